@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Syrovia.Models;
+using Newtonsoft.Json;
+using Xamarin.CommunityToolkit.Extensions;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Syrovia
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class CancelOrder : ContentPage
+	{
+		System.Timers.Timer timer;
+
+		int hours;
+		int mins;
+		int secs;
+		int milliseconds;
+		public string UserIDH { get; set; }
+		public string ordnoh { get; set; }
+		public string regidh { get; set; }
+		public string lath { get; set; }
+		public string longth { get; set; }
+		public string mcategoryh { get; set; }	
+		public CancelOrder(string uname, string ordno, string lat, string longt, string mcategory)
+		{
+			InitializeComponent();
+			UserIDH = uname;
+			ordnoh = ordno;
+			mcategoryh = mcategory;
+			lath = lat;
+			longth = longt;
+			this.getcartsum(ordnoh);
+			this.getcartsumord(ordnoh);
+			this.getorder(ordnoh);
+			ordet.Text = "ORDER #" + ordnoh;
+			timer = new System.Timers.Timer();
+			timer.Interval = 1000;
+
+			timer.Elapsed += Timer_Elapsed;
+			timer.Start();
+			navpt();
+			OrderConfirmed confirmedPopup = new OrderConfirmed(UserIDH, ordnoh, lath, longth, mcategoryh);
+			this.ShowPopup(confirmedPopup);
+		}
+		protected override bool OnBackButtonPressed()
+		{
+			return true;
+		}
+		private void Timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+		{
+			
+			secs++;
+
+			if (secs > 59)
+			{
+				timer.Stop();
+				timerimg.IsVisible = false;
+
+			}
+			Device.BeginInvokeOnMainThread(() => {
+				if (secs > 10)
+				{
+					timerimg.Source="t50.png";
+
+				}
+				if (secs > 20)
+				{
+
+					timerimg.Source = "t40.png";
+				}
+				if (secs > 30)
+				{
+					timerimg.Source = "t30.png";
+
+				}
+				if (secs > 40)
+				{
+					timerimg.Source = "t20.png";
+
+				}
+				if (secs > 50)
+				{
+					timerimg.Source = "t10.png";
+
+				}
+				if (secs > 57)
+				{
+					timerimg.Source = "t0.png";
+
+				}
+
+			});
+		}
+		public async void navpt()
+        {
+			await Task.Delay(60000);
+			timer.Stop();
+			await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+ 
+		}
+		private void UserImageButton_Clicked(object sender, EventArgs e)
+		{
+			if (UserIDH == "")
+			{
+				Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+			}
+			else
+			{
+				Navigation.PushAsync(new ProfileInfo(UserIDH, lath, longth, mcategoryh));
+			}
+
+		}
+		public async void getcartsum(string ordno)
+		{
+
+			var clientitm = new HttpClient(new HttpClientHandler());
+			var resulti = await clientitm.GetStringAsync("http://orders.example:42143/items/getorddet?ordno=" + ordno);
+			List<Getorddet> datai = JsonConvert.DeserializeObject<List<Getorddet>>(resulti);
+			BindableLayout.SetItemsSource(itemsview, datai);
+
+		}
+		public async void getorder(string ordno)
+		{
+
+			var client = new HttpClient(new HttpClientHandler());
+			var result = await client.GetStringAsync("http://orders.example:42143/items/getorder?ordno=" + ordno);
+			List<Getorder> data = JsonConvert.DeserializeObject<List<Getorder>>(result);
+
+			for (int i = 0; i < data.Count; i++)
+			{
+				Getorder bd = data[i];
+				entityname.Text = bd.entityname;
+				eadd.Text = bd.entityaddresss;
+				regidh = bd.regid;
+				delname.Text = bd.delvertoname;
+				dadd.Text = bd.delvertoadd;
+				orderstatus.Text = bd.orderstatus;
+
+				if(bd.orderstatus =="Delivered")
+                {
+					orddeldet.IsVisible = true;
+					DateTime conv = Convert.ToDateTime(bd.deltime);
+					orddeldate.Text = "Delivered on : " + conv.ToString("MMMM dd yyyy hh:mm tt");
+					orddelby.Text = "by " + bd.delby;
+
+				}
+                else
+                {
+					orddeldet.IsVisible = false;
+				}
+				
+			
+            }
+
+		}
+		private void proceed_Clicked(object sender, EventArgs e)
+		{
+			Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+		}
+		public async void getcartsumord(string ordno)
+		{
+
+			var clientsum = new HttpClient(new HttpClientHandler());
+			var resultsum = await clientsum.GetStringAsync("http://orders.example:42143/items/getcartsumord?ordno=" + ordno);
+			List<Getordcartsumdet> datasum = JsonConvert.DeserializeObject<List<Getordcartsumdet>>(resultsum);
+			for (int i = 0; i < datasum.Count; i++)
+			{
+				Getordcartsumdet bd = datasum[i];
+
+				amount.Text = "₹" + bd.amount.ToString();
+				discount.Text = "₹" + bd.totaldiscount.ToString();
+				delchgs.Text = "₹" + bd.delcchgs.ToString();
+				payable.Text = "₹" + bd.totamount.ToString();
+				gstpack.Text = "₹" + bd.gstpack.ToString();
+				if (bd.paymenttype.ToString() == "Cash On Delivery")
+				{
+					pamenttype.Text = "Paid by cash";
+
+				}
+				else
+				{
+					pamenttype.Text = "Paid Via Bank";
+				}
+				itemdet.Text = ", " + bd.noofitems.ToString() + " Items, ₹" + bd.totamount.ToString();
+			}
+		}
+		private void ImageButton_Clicked(object sender, EventArgs e)
+		{
+			timer.Stop();
+			Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+		}
+		private async void cancel_Clicked(object sender, EventArgs e)
+		{
+            var client = new HttpClient(new HttpClientHandler());
+            if (await DisplayAlert("Alert!", "Do you want to cancel this order ?", "Yes", "No"))
+            {
+				timer.Stop();
+				var result = await client.GetStringAsync("http://orders.example:42143/items/canorder?uname=" + UserIDH + "&ordno=" + ordnoh);
+				List<Valresult> data = JsonConvert.DeserializeObject<List<Valresult>>(result);
+				await DisplayAlert("Alert!", "Order cancelled successfully", "Ok");
+				await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+			}
+		}
+
+		private async void Homebutton_Clicked(object sender, EventArgs e)
+		{
+			await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+		}
+
+        private void Help_Clicked(object sender, EventArgs e)
+        {
+			Navigation.PushAsync(new Help(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+		}
+		private async void Foodbutton_Clicked(object sender, EventArgs e)
+		{
+			await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "Food"));
+		}
+
+		private async void Meatbutton_Clicked(object sender, EventArgs e)
+		{
+			await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "Meat"));
+		}
+
+		private async void Store_Clicked(object sender, EventArgs e)
+		{
+			await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "General Store"));
+		}
+	}
+}

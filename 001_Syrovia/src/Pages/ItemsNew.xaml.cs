@@ -1,0 +1,10 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Syrovia
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ItemsNew : ContentPage
+    {
+    }
+}

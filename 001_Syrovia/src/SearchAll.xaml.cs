@@ -1,0 +1,509 @@
+using Syrovia.Models;
+using Newtonsoft.Json;
+using Plugin.DeviceInfo;
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Syrovia
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SearchAll : ContentPage
+    {
+        public string UserIDH
+        {
+            get; set;
+        }
+
+        public string filtypeh
+        {
+            get; set;
+        }
+        public string lath
+        {
+            get; set;
+        }
+        public string longth
+        {
+            get; set;
+        }
+        public string mcategoryh
+        {
+            get; set;
+        }
+        public SearchAll(string uname, string lat, string longt, string mcategory)
+        {
+            InitializeComponent();
+            UserIDH = uname;
+            lath = lat;
+            longth = longt;
+            mcategoryh = mcategory;
+            getrecentsearch();
+            getfood();
+            getmeat();
+            getstores();
+        }
+        protected override bool OnBackButtonPressed()
+        {
+            Navigation.PushAsync(new Menutypes(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+
+            return true;
+        }
+        async void Button_Clicked_1(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new Menutypes(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+
+        }
+        public async void getfood()
+        {
+            var client = new HttpClient();
+            var stream = await client.GetStringAsync("http://shopapi.example:42143/items/getsubcategorylistall?mcategory=food");
+            var list = JsonConvert.DeserializeObject<List<Getcatlist>>(stream);
+            food.ItemsSource = list;
+        }
+        public async void getmeat()
+        {
+            var client = new HttpClient();
+            var stream = await client.GetStringAsync("http://shopapi.example:42143/items/getsubcategorylistall?mcategory=meat");
+            var list = JsonConvert.DeserializeObject<List<Getcatlist>>(stream);
+            meat.ItemsSource = list;
+        }
+        public async void getstores()
+        {
+            var client = new HttpClient();
+            string  cat = "general store";
+            var stream = await client.GetStringAsync("http://shopapi.example:42143/items/getsubcategorylistall?mcategory="+cat);
+            var list = JsonConvert.DeserializeObject<List<Getcatlist>>(stream);
+            stores.ItemsSource = list;
+        }
+        void SearchBar_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (!string.IsNullOrEmpty(e.NewTextValue))
+            {
+                food.IsVisible = false;
+                meat.IsVisible = false;
+                stores.IsVisible = false;
+                recdet.IsVisible = false;popgrocery.IsVisible = false;
+                getserlist(e.NewTextValue);
+            }
+        }
+
+        void UserImageButton_Clicked(object sender, EventArgs e)
+        {
+            if (UserIDH == "")
+            {
+                Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+
+            }
+            else
+            {
+                Navigation.PushAsync(new ProfileInfo(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+
+            }
+        }
+        private static string QueryValue(object value)
+        {
+            return Uri.EscapeDataString(Convert.ToString(value) ?? "");
+        }
+
+        public async void getserlist(string uname)
+        {
+            var client = new HttpClient();
+
+            var stream = await client.GetStringAsync("http://shopapi.example:42143/items/getsearchlistall?uname=" + Uri.EscapeDataString(uname ?? ""));
+            var list = JsonConvert.DeserializeObject<List<Getsearchlist>>(stream);
+            LV.ItemsSource = list;
+        }
+
+        public async void getrecentsearch()
+        {
+            string cookid = CrossDeviceInfo.Current.Id;
+            var client = new HttpClient();
+            var stream = await client.GetStringAsync("http://shopapi.example:42143/items/getrecentsearch?cookid="+QueryValue(cookid)+"&uname="+QueryValue(UserIDH)+"&mcategory="+QueryValue(mcategoryh));
+            var list = JsonConvert.DeserializeObject<List<Getrecentsearch>>(stream);
+
+            if(list==null||list.Count==0)
+            {
+                search1.IsVisible = false;
+                search2.IsVisible = false;
+                search3.IsVisible = false;
+                search4.IsVisible = false;
+            }
+            else if (list.Count==1)
+            {
+                search1.IsVisible = true;
+                search2.IsVisible = false;
+                search3.IsVisible = false;
+                search4.IsVisible = false;
+                recentsearch1.Text = list[0].recentsearch;
+                searchtype1.Text = list[0].searchtype;
+                regid1.Text = list[0].regid.ToString();
+                
+            }
+            else if(list.Count == 2)
+            {
+                search1.IsVisible = true;
+                search2.IsVisible = true;
+                search3.IsVisible = false;
+                search4.IsVisible = false;
+                recentsearch1.Text = list[0].recentsearch;
+                searchtype1.Text = list[0].searchtype;
+                regid1.Text = list[0].regid.ToString();
+                recentsearch2.Text = list[1].recentsearch;
+                searchtype2.Text = list[1].searchtype;
+                regid2.Text = list[1].regid.ToString();
+            }
+            else if(list.Count == 3)
+            {
+                search1.IsVisible = true;
+                search2.IsVisible = true;
+                search3.IsVisible = true;
+                search4.IsVisible = false;
+                recentsearch1.Text = list[0].recentsearch;
+                searchtype1.Text = list[0].searchtype;
+                regid1.Text = list[0].regid.ToString();
+                recentsearch2.Text = list[1].recentsearch;
+                searchtype2.Text = list[1].searchtype;
+                regid2.Text = list[1].regid.ToString();
+                recentsearch3.Text = list[2].recentsearch;
+                searchtype3.Text = list[2].searchtype;
+                regid3.Text = list[2].regid.ToString();
+            }
+            else if(list.Count == 4)
+            {
+                search1.IsVisible = true;
+                search2.IsVisible = true;
+                search3.IsVisible = true;
+                search4.IsVisible = true;
+                recentsearch1.Text = list[0].recentsearch;
+                searchtype1.Text = list[0].searchtype;
+                regid1.Text = list[0].regid.ToString();
+                recentsearch2.Text = list[1].recentsearch;
+                searchtype2.Text = list[1].searchtype;
+                regid2.Text = list[1].regid.ToString();
+                recentsearch3.Text = list[2].recentsearch;
+                searchtype3.Text = list[2].searchtype;
+                regid3.Text = list[2].regid.ToString();
+                recentsearch4.Text = list[3].recentsearch;
+                searchtype4.Text = list[3].searchtype;
+                regid4.Text = list[3].regid.ToString();
+            }
+
+
+
+        }
+
+        async void LV_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if(e.CurrentSelection!=null )
+            {
+                var shoplist = (Getsearchlist)e.CurrentSelection[0];
+                if(shoplist.searchtype== "Item by Category")
+                {
+                    await Navigation.PushAsync(new Items(shoplist.regid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
+
+                }
+                else if(shoplist.searchtype == "Sub Category")
+                {
+                    await Navigation.PushAsync(new ItemRest(UserIDH, searchdet.Text, lath.ToString(), longth.ToString(), shoplist.mcategory));
+
+                }
+                else if (shoplist.searchtype == "in Dish")
+                {
+
+                    await Navigation.PushAsync(new Viewitem(shoplist.regid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
+
+                }
+                else if (shoplist.searchtype == "inshops")
+                {
+                    filtypeh = "inshops";
+                    var cookid = CrossDeviceInfo.Current.Id;
+
+                    var client = new HttpClient();
+                    var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid="+QueryValue(shoplist.regid)+"&searchtype="+QueryValue(filtypeh)+"&recentsearch="+QueryValue(shoplist.recentsearch)+"&cookid="+QueryValue(cookid)+"&uname="+QueryValue(UserIDH));
+                    var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
+
+                    var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid="+QueryValue(shoplist.regid)) ;
+                    var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
+                    if (listshopopen[0].RESULT=="Closed")
+                    {
+                        await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+
+                        await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+
+                    }
+                    else
+                    {
+                        await Navigation.PushAsync(new ItemsNew("", shoplist.regid.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                    }
+
+                }
+            }
+        }
+        async void ImageButton_Clicked(object sender, EventArgs e)
+        {
+            var buttonitem = sender as StackLayout;
+            string seritem = "";
+            string navcond = "";
+            string cookid = CrossDeviceInfo.Current.Id;
+            string mcategoryhn = "";
+            if (buttonitem != null)
+            {
+
+                var buttonitemId = buttonitem.AutomationId;
+
+               
+                var client = new HttpClient();
+
+                foreach (View child in buttonitem.Children)
+                {
+                    if (child is StackLayout && ((StackLayout)child).StyleId == "dishdet")
+                    {
+                        foreach (View labels in ((StackLayout)child).Children)
+                        {
+                            if (labels is Label)
+                            {
+                                var label1 = (Label)labels;
+                                var label1text = label1.Text;
+                                var label1Id = label1.StyleId;
+
+                                if (label1Id.StartsWith("searchname"))
+                                {
+                                    seritem = label1text;
+
+                                }
+                                if (label1Id.StartsWith("mcategory"))
+                                {
+                                    mcategoryhn = label1text;
+
+                                }
+
+                                if (label1Id.StartsWith("searchtype"))
+                                {
+                                    navcond = label1text;
+
+                                }
+
+                            }
+                        }
+                    }
+                }
+                if (navcond == "in Restaurant")
+                {
+                    filtypeh = "Rest";
+
+                    var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(buttonitemId) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(seritem) + "&cookid=" + QueryValue(cookid) + "&uname=" + QueryValue(UserIDH));
+                    var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
+
+                    var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid=" + QueryValue(buttonitemId));
+                    var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
+                    if (listshopopen[0].RESULT == "Closed")
+                    {
+                        await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+
+                        await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+
+                    }
+                    else
+                    {
+                        await Navigation.PushAsync(new ItemsNew("", buttonitemId.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                    }
+                }
+                if (navcond == "in Dish")
+                {
+                    filtypeh = "SubCat";
+
+                    var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(buttonitemId) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(seritem) + "&cookid=" + QueryValue(cookid) + "&uname=" + QueryValue(UserIDH));
+                    var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
+
+                    await Navigation.PushAsync(new ItemRest(UserIDH, searchdet.Text, lath.ToString(), longth.ToString(), mcategoryhn));
+
+                }
+
+            }
+        }
+        async void subimgcat_Clicked(object sender, EventArgs e)
+        {
+            var buttonitem = sender as StackLayout;
+            if (buttonitem != null)
+            {
+
+                var buttonitemId = buttonitem.AutomationId;
+                string mcattype = "";
+
+
+                foreach (View child in (buttonitem.Parent as StackLayout).Children)
+                {
+
+                    if (child is Label)
+                    {
+                        var label1 = (Label)child;
+                        var label1Id = label1.StyleId;
+                        var label1text = label1.Text;
+
+                        if (label1Id.StartsWith("mcattype"))
+                        {
+                            mcattype = label1text;
+
+                        }
+
+
+
+                    }
+                }
+  
+
+                await Navigation.PushAsync(new CatRest(UserIDH, buttonitemId.ToString(), lath.ToString(), longth.ToString(),mcattype));
+
+
+            }
+        }
+        async void LVS_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.CurrentSelection != null)
+            {
+                var shoplist = (Getsearchlist)e.CurrentSelection[0];
+                if (shoplist.searchtype == "Item by Category")
+                {
+                    filtypeh = "Subcat";
+                    var cookiddata = CrossDeviceInfo.Current.Id;
+
+                    var client = new HttpClient();
+                    var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.regid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.recentsearch) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
+                    var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
+
+                    await Navigation.PushAsync(new Items(shoplist.regid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
+
+                }
+                else if (shoplist.searchtype == "Sub Category")
+                {
+                    filtypeh = "SubCat";
+                    var cookiddata = CrossDeviceInfo.Current.Id;
+
+                    var client = new HttpClient();
+                    var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.regid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.recentsearch) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
+                    var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
+
+                    await Navigation.PushAsync(new ItemRest(UserIDH, searchdet.Text, lath.ToString(), longth.ToString(), shoplist.mcategory));
+
+                }
+                else if (shoplist.searchtype == "in Dish")
+                {
+                    filtypeh = "Rest";
+                    var cookiddata = CrossDeviceInfo.Current.Id;
+
+                    var client = new HttpClient();
+                    var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.regid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.recentsearch) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
+                    var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
+
+                    await Navigation.PushAsync(new Viewitem(shoplist.regid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
+
+                }
+                else if (shoplist.searchtype == "inshops")
+                {
+                    filtypeh = "Rest";
+                    var cookiddata = CrossDeviceInfo.Current.Id;
+
+                    var client = new HttpClient();
+                    var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.regid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.recentsearch) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
+                    var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
+
+                    var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid=" + QueryValue(shoplist.regid));
+                    var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
+                    if (listshopopen[0].RESULT == "Closed")
+                    {
+                        await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+
+                        await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+
+                    }
+                    else
+                    {
+                        await Navigation.PushAsync(new ItemsNew("", shoplist.regid.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                    }
+
+                }
+            }
+        }
+
+        async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            var buttonitem = sender as StackLayout;
+            string seritem = "";
+            string navcond = "";
+
+            string refidh = "";
+
+            foreach (View child in buttonitem.Children)
+            {
+
+                if (child is Label)
+                {
+                    var label1 = (Label)child;
+                    var label1Id = label1.StyleId;
+                    var label1text = label1.Text;
+
+                    if (label1Id.StartsWith("recentsearch"))
+                    {
+                        seritem = label1text;
+
+                    }
+                  
+                    if (label1Id.StartsWith("searchtype"))
+                    {
+                        navcond = label1text;
+
+                    }
+                    if (label1Id.StartsWith("regid"))
+                    {
+                        refidh = label1text;
+
+                    }
+
+
+
+                }
+
+            }
+            
+
+            var client = new HttpClient();
+            string locgeocoord = CrossDeviceInfo.Current.Id;
+
+            if (navcond.ToUpper().Contains("REST"))
+            {
+                filtypeh = "Rest";
+                var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(refidh) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(seritem) + "&cookid=" + QueryValue(locgeocoord) + "&uname=" + QueryValue(UserIDH));
+                var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
+
+                var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid=" + QueryValue(refidh));
+                var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
+                if (listshopopen[0].RESULT == "Closed")
+                {
+                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+
+                    await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+
+                }
+                else
+                {
+                    await Navigation.PushAsync(new ItemsNew(seritem, refidh.ToString(), UserIDH, filtypeh, lath, longth, mcategoryh));
+                }
+
+            }
+            else
+            {
+                filtypeh = "SubCat";
+                var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(refidh) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(seritem) + "&cookid=" + QueryValue(locgeocoord) + "&uname=" + QueryValue(UserIDH));
+                var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
+
+                await Navigation.PushAsync(new ItemRest(UserIDH, seritem, lath, longth, mcategoryh));
+
+            }
+
+        }
+    }
+
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Syrovia
+{
+    public partial class Items : ContentPage
+    {
+    }
+}

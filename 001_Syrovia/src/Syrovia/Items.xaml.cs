@@ -1,0 +1,451 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using Newtonsoft.Json;
+using Xamarin.Forms;
+using Syrovia.Models;
+
+namespace Syrovia
+{   
+    public partial class Items : ContentPage
+    {
+        private async void Add_Clicked(object sender, EventArgs e)
+        {
+            Frame s = sender as Frame;
+            if (UserIDH == "" || UserIDH == null)
+            {
+                await Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+            }
+            else
+            {
+                if (s != null)
+                {
+                    string itemcodes = s.AutomationId;
+                    String rate = "";
+                    String ItemCodeh = "";
+                    String ItemNameh = "";
+                    String discounth="";
+
+
+                    StackLayout cust = s.Parent as StackLayout;
+                    AbsoluteLayout dep1 = cust.Parent as AbsoluteLayout;
+                    AbsoluteLayout dep2 = dep1.Parent as AbsoluteLayout;
+                    Frame dep3 = dep2.Parent as Frame;
+                    StackLayout dep4 = dep3.Parent as StackLayout;
+                    Grid bsv = dep4.Parent as Grid;                    
+                    
+                    foreach (var it in bsv.Children)
+                    {
+                        if (it is StackLayout && ((StackLayout)it).StyleId.StartsWith("itemdet"))
+                        {
+                            foreach (var dj in ((StackLayout)it).Children)
+                            {
+                                if (dj is Label)
+                                {
+                                    string itg = ((Label)dj).Text;
+                                    string ghu = ((Label)dj).StyleId;
+                                    if (ghu.StartsWith("ItemCode"))
+                                    {
+                                        ItemCodeh = itg;
+                                    }
+                                    if (ghu.StartsWith("ItemName"))
+                                    {
+                                        ItemNameh = itg;
+                                    }
+                                    if (ghu.StartsWith("pricehid"))
+                                    {
+                                        
+                                        rate = itg.Replace("₹", "");
+                                    }
+                                    if (ghu.StartsWith("discounthid"))
+                                    {
+
+                                        discounth = itg.Replace("₹", "");
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    
+                    s.IsVisible = false;
+                    var handler = new HttpClientHandler();
+                    HttpClient client = new HttpClient(handler);
+                    foreach (var j in cust.Children)
+                    {
+                        if (j is Frame)
+                        {
+
+                            string sfg = ((Frame)j).StyleId;
+                            if (sfg.StartsWith("but1"))
+                            {
+                                ((Frame)j).IsVisible = false;
+                            }
+                            if (sfg.StartsWith("but2"))
+                            {
+                                ((Frame)j).IsVisible = true;
+                                var bsl = ((Layout)j).Children;
+                                foreach (Xamarin.Forms.Element hgf in bsl)
+                                {
+                                    if (hgf is StackLayout && ((StackLayout)hgf).StyleId.StartsWith("itqty"))
+                                    {
+                                        if (ItemCodeh == itemcodes)
+                                        {
+                                            ((StackLayout)hgf).IsVisible = true;
+
+                                            foreach (var sd in ((StackLayout)hgf).Children)
+                                            {
+                                                if (sd is Label)
+                                                {
+                                                    string en = ((Label)sd).StyleId;
+                                                    if (en.StartsWith("Quantity"))
+                                                    {
+                                                        ((Label)sd).Text = "1";
+                                                    }
+                                                }
+
+                                            }
+                                        }
+
+
+
+                                    }
+
+                                }
+                            }
+                        }
+                    }
+
+                    string customizeditemcodeh = "";
+                    string customizeditemnameh = "";
+                    string customizeditemvalueh = "";
+
+
+                    if (regid.Text != "" && regid.Text != null)
+                    {
+                        if (regidh != regid.Text)
+                        {
+                            bool answa = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
+
+                            if (answa == true)
+                            {
+                                var uri = "http://orders.example:42143/items/addtocartrep?uname=" + UserIDH;
+
+
+                                string contentrep = await client.GetStringAsync(uri);
+                                var employeerep = JsonConvert
+                                    .DeserializeObject<List<Syrovia.Models.Valresult>>(contentrep);
+
+                                var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDH + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount="+discounth;
+
+                                string content = await client.GetStringAsync(uri2);
+                                var employee = JsonConvert
+                                    .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
+
+                                var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ UserIDH;
+
+                                string content2 = await client.GetStringAsync(uri3);
+                                var employee2 = JsonConvert
+                                    .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
+
+                                var uri4 = "http://orders.example:42143/items/getordcartsum?uname=" + UserIDH + "&mcategory="+ mcategoryh;
+                                string content4 = await client.GetStringAsync(uri4);
+                                var employee4 = JsonConvert
+                                    .DeserializeObject<List<Syrovia.Models.Getordcartsum>>(content4);
+                                for (int item = 0; item < employee4.Count; item++)
+                                {
+                                    Syrovia.Models.Getordcartsum element = employee4[item];
+                                    if (Convert.ToInt32(element.noofitems) > 0)
+                                    {
+                                        regid.Text = element.regid;
+                                        botframe.IsVisible = true;
+                                        cartitem.Text = element.noofitems;
+                                        if (Convert.ToInt32(element.noofitems) > 1)
+                                        {
+                                            itemsadd.Text = " Items added";
+                                        }
+                                        resturent.Text = element.resturent;
+                                        botframe.HeightRequest = 60;
+                                    }
+                                    else
+                                    {
+                                        botframe.IsVisible = false;
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+
+                            var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDH + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
+
+                            string content = await client.GetStringAsync(uri2);
+                            var employee = JsonConvert
+                                .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
+
+                            var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + UserIDH;
+
+                            string content2 = await client.GetStringAsync(uri3);
+                            var employee2 = JsonConvert
+                                .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
+                            listOfTableItems = employee2;
+                            itemsview.ItemsSource = employee2;
+                            getcartsum(UserIDH);
+                        }
+                    }
+                    else
+                    {
+
+                        var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDH + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
+
+                        string content = await client.GetStringAsync(uri2);
+                        var employee = JsonConvert
+                            .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
+
+                        var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + UserIDH;
+
+                        string content2 = await client.GetStringAsync(uri3);
+                        var employee2 = JsonConvert
+                            .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
+                        listOfTableItems = employee2;
+                        itemsview.ItemsSource = employee2;
+                        getcartsum(UserIDH);
+                    }
+
+                    
+                }
+            }
+        }
+
+        public async void addtocart(string itemcode, string itemanames, string uname, string refid, string quantity, string itemrate, string itemvalue, string itemdiscount)
+        {
+            var handler = new HttpClientHandler();
+            HttpClient client = new HttpClient(handler);
+
+            string customizeditemcodeh = "";
+            string customizeditemnameh = "";
+            string customizeditemvalueh = "";
+
+
+
+            if (regid.Text != "" && regid.Text != null)
+            {
+                if (regidh != regid.Text)
+                {
+                    bool answa = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
+
+                    if (answa == true)
+                    {
+                        var uri = "http://orders.example:42143/items/addtocartrep?uname=" + UserIDH;
+
+
+                        string contentrep = await client.GetStringAsync(uri);
+                        var employeerep = JsonConvert
+                            .DeserializeObject<List<Syrovia.Models.Valresult>>(contentrep);
+
+                        var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount="+ itemdiscount;
+
+                        string content = await client.GetStringAsync(uri2);
+                        var employee = JsonConvert
+                            .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
+
+                        var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ UserIDH;
+
+                        string content2 = await client.GetStringAsync(uri3);
+                        var employee2 = JsonConvert
+                            .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
+                        itemsview.ItemsSource = employee2;
+
+                        var uri4 = "http://orders.example:42143/items/getordcartsum?uname=" + UserIDH + "&mcategory="+ mcategoryh;
+                        string content4 = await client.GetStringAsync(uri4);
+                        var employee4 = JsonConvert
+                            .DeserializeObject<List<Syrovia.Models.Getordcartsum>>(content4);
+                        for (int item = 0; item < employee4.Count; item++)
+                        {
+                            Syrovia.Models.Getordcartsum element = employee4[item];
+                            if (Convert.ToInt32(element.noofitems) > 0)
+                            {
+                                regid.Text = element.regid;
+                                botframe.IsVisible = true;
+                                cartitem.Text = element.noofitems;
+                                if (Convert.ToInt32(element.noofitems) > 1)
+                                {
+                                    itemsadd.Text = " Items added";
+                                }
+                                resturent.Text = element.resturent;
+                                botframe.HeightRequest = 60;
+                            }
+                            else
+                            {
+                                botframe.IsVisible = false;
+                            }
+                        }
+                    }
+                }
+                else
+                {
+                    var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
+
+                    string content = await client.GetStringAsync(uri2);
+                    var employee = JsonConvert
+                        .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
+                }
+            }
+            else
+            {
+
+                var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
+
+                string content = await client.GetStringAsync(uri2);
+                var employee = JsonConvert
+                    .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
+            }            
+        }
+
+        public async void addtocartordupd(string itemcode, string itemanames, string uname, string refid, string quantity, string itemrate, string itemvalue, string cartid)
+        {
+            var handler = new HttpClientHandler();
+            HttpClient client = new HttpClient(handler);
+
+
+            string customizeditemcodeh = "";
+            string customizeditemnameh = "";
+            string customizeditemvalueh = "";
+
+            var uri2 = "http://orders.example:42143/items/addtocartordupd?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&customizeditemvalue=" + customizeditemvalueh + "&cartid=" + cartid;
+
+
+
+            string content = await client.GetStringAsync(uri2);
+            var employee = JsonConvert
+                .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
+        }
+        private async void ImageButton_Clicked(object sender, EventArgs e)
+        {
+
+            var handler = new HttpClientHandler();
+            HttpClient client = new HttpClient(handler);
+            var uri = "http://orders.example:42143/items/restopen?regid=" + regidh;
+            string content = await client.GetStringAsync(uri);
+            var employee = JsonConvert
+                .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
+
+            string resval = employee[0].RESULT;
+            if (resval == "Closed")
+            {
+                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+            }
+            else
+            {
+                await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
+            }
+        }
+
+        private async void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
+        {
+            var handler = new HttpClientHandler();
+            HttpClient client = new HttpClient(handler);
+            var uri = "http://orders.example:42143/items/restopen?regid=" + regidh;
+            string content = await client.GetStringAsync(uri);
+            var employee = JsonConvert
+                .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
+
+            string resval = employee[0].RESULT;
+            if (resval == "Closed")
+            {
+                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+            }
+            else
+            {
+                await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
+            }
+        }
+        public async void getoff()
+        {
+            var handler = new HttpClientHandler();
+            HttpClient client = new HttpClient(handler);
+            var uri = "http://orders.example:42143/items/getofferdisrest?regid=" + regidh;
+            string content = await client.GetStringAsync(uri);
+            var employee = JsonConvert
+                .DeserializeObject<List<Syrovia.Models.Getofferdis>>(content);
+            LV.ItemsSource = employee;
+            offcnt = employee.Count;
+            if (employee.Count > 0)
+            {
+                LV.IsVisible = true;
+            }
+            else
+            {
+                LV.IsVisible = false;
+            }
+
+        }
+        private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new RestSearch(regidh, UserIDH, lath, longth, mcategoryh));
+        }
+
+        private async void Button_Clicked_1(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+        }
+
+        private async void TapGestureRecognizer_Tapped_4(object sender, EventArgs e)
+        {
+            var handler = new HttpClientHandler();
+            HttpClient client = new HttpClient(handler);
+            bool answa = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
+
+            if (answa == true)
+            {
+                var uri = "http://orders.example:42143/items/addtocartrep?uname=" + UserIDH;
+
+
+                string contentrep = await client.GetStringAsync(uri);
+                var employeerep = JsonConvert
+                    .DeserializeObject<List<Syrovia.Models.Valresult>>(contentrep);
+
+                cotsumframe.IsVisible = false;
+                botframe.IsVisible = false;
+
+                var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ UserIDH;
+
+                string content2 = await client.GetStringAsync(uri3);
+                var employee2 = JsonConvert
+                    .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
+
+                itemsview.ItemsSource = employee2;
+            }
+        }
+
+        private void itemsview_Scrolled(object sender, ItemsViewScrolledEventArgs e)
+        {
+            double size = e.VerticalOffset;
+            if (size<250)
+            {
+                NavigationPage.SetHasNavigationBar(this, true);
+                backpush.IsVisible = true;
+                itemsearchframe.IsVisible = false;
+                return;
+            }
+              
+            if (size > 420&&nextbooklen< 5)
+            {
+                NavigationPage.SetHasBackButton(this, false);
+                backpush.IsVisible = false;
+                restdis.IsVisible = false;
+                NavigationPage.SetHasNavigationBar(this, true);
+                itemsearchframe.IsVisible = true;
+            }
+            if (size > 520 && nextbooklen > 5)
+            {
+                NavigationPage.SetHasBackButton(this, false);
+                backpush.IsVisible = false;
+                restdis.IsVisible = false;
+                NavigationPage.SetHasNavigationBar(this, true);
+                itemsearchframe.IsVisible = true;
+            }
+        }
+    }
+}

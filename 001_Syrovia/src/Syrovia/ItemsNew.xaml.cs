@@ -1,0 +1,481 @@
+using Syrovia.Models;
+using Newtonsoft.Json;
+using Plugin.DeviceInfo;
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Syrovia
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ItemsNew : ContentPage
+    {
+
+        ViewCell lastCell;
+        public string UserIDH { get; set; }
+        public string regidh { get; set; }
+        public string subcath { get; set; }
+        public string filttypeh { get; set; }
+        public string lath { get; set; }
+        public string longth { get; set; }
+        public string mcategoryh { get; set; }
+        List<Getitemlistid> listOfTableItems = new List<Getitemlistid>();
+        public int offcnt { get; set; }
+        public int nextbooklen { get; set; }
+        public ItemsNew(string subcat, string regid, string uname, string filttype, string lat, string longt, string mcategory)
+        {
+            regidh = regid;
+            UserIDH = uname;
+            subcath = subcat;
+            lath = lat;
+            longth = longt;
+            filttypeh = filttype;
+            mcategoryh = mcategory;
+            InitializeComponent();
+            getcat();
+            getrestdet();
+            getitems();
+            if (uname != null)
+            {
+                if (uname != "")
+                {
+                    getcartsum(uname);
+                }
+                else
+                {
+                    botframe.IsVisible = false;
+                }
+            }
+            else
+            {
+                botframe.IsVisible = false;
+            }
+        }
+
+
+        async void Button_Clicked_1(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+        }
+
+        async void getrestdet()
+        {
+            var client = new HttpClient(new HttpClientHandler());
+            string urlget = "http://shop.example:42143/";
+            var value = await client.GetStringAsync(urlget + "items/getreginfouser?regid=" + regidh + "&lat="+lath+"&longt="+longth);
+            List<Getreginfouser> obj = JsonConvert.DeserializeObject<List<Getreginfouser>>(value);
+            restname.Text = obj[0].entityname;
+            rating.Text = obj[0].rating.ToString();
+            distance.Text = obj[0].dist.Replace("Distance - ","");
+            delchgs.Text = obj[0].delchgs;
+        }
+        public async void getcat()
+        {
+            var client = new HttpClient(new HttpClientHandler());
+            string urlget = "http://shop.example:42143/";
+            var value = await client.GetStringAsync(urlget + "items/getcustcat?regid=" + regidh);
+            List<Getcustcat> obj = JsonConvert.DeserializeObject<List<Getcustcat>>(value);
+            Category.ItemsSource = obj;
+
+        }
+
+        async void subimgcat_Clicked(object sender, EventArgs e)
+        {
+            var istk = sender as StackLayout;
+            if (istk != null)
+            {
+                var selectedidh = istk.StyleId;
+                var itemh = istk.AutomationId;
+                selcat.Text = itemh;
+                var client = new HttpClient(new HttpClientHandler());
+                string urlget = "http://shop.example:42143/";
+                var value = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + itemh + "&uname="+ UserIDH);
+                List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value);
+                listOfTableItems = obj;
+                itemsview.ItemsSource = obj;
+            }
+        }
+
+        public async void getitems()
+        {
+            var client = new HttpClient(new HttpClientHandler());
+            string urlget = "http://shop.example:42143/";
+            var value = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + UserIDH);
+            List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value);
+            listOfTableItems = obj;
+            itemsview.ItemsSource = obj;
+            Task.WaitAll();
+            loadimg.IsVisible = false;
+            dis1.IsVisible = true;
+
+        }
+
+        async void inc_Clicked(object sender, EventArgs e)
+        {
+            var istk = sender as StackLayout;
+            int newquantity = 1;
+            string rate = "";
+            string ItemCodeh = "";
+            string ItemNameh = "";
+            var par = istk.Parent as StackLayout;
+            var parentStackLayout = (StackLayout)((Frame)((StackLayout)istk.Parent).Parent).Parent;
+            var parentGrid = (Grid)((StackLayout)((Frame)((AbsoluteLayout)((AbsoluteLayout)parentStackLayout.Parent).Parent).Parent).Parent).Parent;
+            foreach (var child in parentGrid.Children)
+            {
+                if (child is StackLayout && ((StackLayout)child).StyleId.StartsWith("itemdet"))
+                {
+                    var stack = (StackLayout)child;
+                    foreach (var itm in stack.Children)
+                    {
+                        if (itm is Label)
+                        {
+                            var label = (Label)itm;
+                            var text = label.Text;
+                            var ids = label.StyleId;
+                            if (ids.StartsWith("ItemCode"))
+                            {
+                                ItemCodeh = text;
+                            }
+                            if (ids.StartsWith("ItemName"))
+                            {
+                                ItemNameh = text;
+                            }
+                            if (ids.StartsWith("pricehid"))
+                            {
+                                rate = text.Replace("₹", "");
+                            }
+
+                        }
+                    }
+                }
+            }
+            var client = new HttpClient(new HttpClientHandler());
+            string urlget = "http://shop.example:42143/";
+            var cust = await client.GetStringAsync(urlget + "items/getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh);
+            List<Getitemlist> objcust = JsonConvert.DeserializeObject<List<Getitemlist>>(cust);
+            if (objcust == null || objcust.Count==0)
+            {
+                foreach (var layout1x in par.Children)
+                {
+                    if (layout1x is Label)
+                    {
+                        var text = ((Label)layout1x).Text;
+                        var ids = ((Label)layout1x).StyleId;
+                        if (ids.StartsWith("Quantity"))
+                        {
+                            int num1 = Convert.ToInt32(text);
+                            ((Label)layout1x).Text = (num1 + 1).ToString();
+                            newquantity = num1 + 1;
+                        }
+                    }
+                }
+
+                string vl = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
+                addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, newquantity.ToString(), rate, vl, ItemCodeh);
+                getcartsum(UserIDH);
+            }
+        }
+
+        public async void getcartsum(string uname)
+        {
+            var client = new HttpClient(new HttpClientHandler());
+            string urlget = "http://shop.example:42143/";
+            var value = await client.GetStringAsync(urlget + "items/getordcartsum?uname=" + uname + "&mcategory=" + mcategoryh);
+            List<Getordcartsum> obj = JsonConvert.DeserializeObject<List<Getordcartsum>>(value);
+            for (int i = 0; i < obj.Count; i++)
+            {
+                var item = obj[i];
+                if (Convert.ToInt32(item.noofitems) > 0)
+                {
+                    regid.Text = item.regid;
+                    cotsumframe.IsVisible = true;
+                    botframe.IsVisible = true;
+                    cartitem.Text = item.noofitems;
+                    if (Convert.ToInt32(item.noofitems) > 1)
+                    {
+                        itemsadd.Text = " Items added";
+                    }
+                    resturent.Text = item.resturent;
+                }
+                else
+                {
+                    cotsumframe.IsVisible = false;
+                    botframe.IsVisible = false;
+                }
+            }
+        }
+
+        async void desc_Clicked(object sender, EventArgs e)
+        {
+            var istk = sender as StackLayout;
+            int newquantity = 1;
+            string rate = "";
+            string ItemCodeh = "";
+            string ItemNameh = "";
+            var par = istk.Parent as StackLayout;
+            var par1 = par.Parent as Frame;
+            var parentStackLayout = (StackLayout)par1.Parent;
+            var parentGrid = (Grid)((StackLayout)((Frame)((AbsoluteLayout)((AbsoluteLayout)parentStackLayout.Parent).Parent).Parent).Parent).Parent;
+            foreach (var child in parentGrid.Children)
+            {
+                if (child is StackLayout && ((StackLayout)child).StyleId.StartsWith("itemdet"))
+                {
+                    var stack = (StackLayout)child;
+                    foreach (var itm in stack.Children)
+                    {
+                        if (itm is Label)
+                        {
+                            var label = (Label)itm;
+                            var text = label.Text;
+                            var ids = label.StyleId;
+                            if (ids.StartsWith("ItemCode"))
+                            {
+                                ItemCodeh = text;
+                            }
+                            if (ids.StartsWith("ItemName"))
+                            {
+                                ItemNameh = text;
+                            }
+                            if (ids.StartsWith("pricehid"))
+                            {
+                                rate = text.Replace("₹", "");
+                            }
+                        }
+                    }
+                }
+            }
+
+            var client = new HttpClient(new HttpClientHandler());
+            string urlget = "http://shop.example:42143/";
+            var cust = await client.GetStringAsync(urlget + "items/getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh);
+            List<Getitemlist> objcust = JsonConvert.DeserializeObject<List<Getitemlist>>(cust);
+            if (objcust == null || objcust.Count == 0)
+            {
+                foreach (var layout1x in par.Children)
+                {
+                    if (layout1x is Label)
+                    {
+                        var text = ((Label)layout1x).Text;
+                        var ids = ((Label)layout1x).StyleId;
+                        if (ids.StartsWith("Quantity"))
+                        {
+                            int num1 = Convert.ToInt32(text);
+                            if (num1 - 1 > 0)
+                            {
+                                ((Label)layout1x).Text = (num1 - 1).ToString();
+                                newquantity = num1 - 1;
+                                string vl = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
+                                addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, newquantity.ToString(), rate, vl, ItemCodeh);
+                                getcartsum(UserIDH);
+                            }
+                            else
+                            {
+                                foreach (var layout1 in parentStackLayout.Children)
+                                {
+                                    if (layout1 is Frame)
+                                    {
+                                        var uh = ((Frame)layout1).StyleId;
+                                        if (uh.StartsWith("but1"))
+                                        {
+                                            ((Frame)layout1).IsVisible = true;
+                                        }
+
+                                        if (uh.StartsWith("but2"))
+                                        {
+                                            ((Frame)layout1).IsVisible = false;
+                                        }
+                                    }
+                                }
+
+                                string vl = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
+                                var itemdeldata = client.GetStringAsync(urlget + "items/updcartdetst?uname=" + UserIDH + "&quantity=" + newquantity + "&id=" + ItemCodeh);
+                                List<Valresult> allocitdel = JsonConvert.DeserializeObject<List<Valresult>>(await itemdeldata);
+                                getcartsum(UserIDH);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        async void Add_Clicked(object sender, EventArgs e)
+        {
+            var fr = sender as Frame;
+            
+            if (UserIDH == "" || UserIDH == null)
+            {
+                await Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+            }
+            else if (fr != null)
+            {
+                selcat.Text = "ALL";
+                var selectedidh = fr.AutomationId;
+                var parent = fr.Parent as StackLayout;
+                var parentGrid = (Grid)((StackLayout)((Frame)((AbsoluteLayout)((AbsoluteLayout)parent.Parent).Parent).Parent).Parent).Parent;
+                string rate = "";
+                string ItemCodeh = "";
+                string ItemNameh = "";
+                string discounth = "";
+                foreach (var child in parentGrid.Children)
+                {
+                    if (child is StackLayout && ((StackLayout)child).StyleId.StartsWith("itemdet"))
+                    {
+                        var stack = (StackLayout)child;
+                        foreach (var itm in stack.Children)
+                        {
+                            if (itm is Label)
+                            {
+                                var label = (Label)itm;
+                                var text = label.Text;
+                                var ids = label.StyleId;
+                                if (ids.StartsWith("ItemCode"))
+                                {
+                                    ItemCodeh = text;
+                                }
+                                if (ids.StartsWith("ItemName"))
+                                {
+                                    ItemNameh = text;
+                                }
+                                if (ids.StartsWith("pricehid"))
+                                {
+                                    rate = text.Replace("₹", "");
+                                }
+                                if (ids.StartsWith("discounthid"))
+                                {
+                                    discounth = text.Replace("₹", "");
+                                }
+
+                            }
+                        }
+                    }
+                }
+
+                fr.IsVisible = false;
+                HttpClient client = new HttpClient();
+                foreach (var layout in parent.Children)
+                {
+
+                    if (layout is Frame)
+                    {
+                        var uh = ((Frame)layout).StyleId;
+                        if (uh.StartsWith("but1"))
+                        {
+                            ((Frame)layout).IsVisible = false;
+                        }
+
+                        if (uh.StartsWith("but2"))
+                        {
+                            
+                            ((Frame)layout).IsVisible = true;
+                            foreach (var layout1 in ((Frame)layout).Children)
+                            {
+                                if (layout1 is StackLayout)
+                                {
+                                    var uh2 = ((StackLayout)layout1).StyleId;
+                                    if (uh2.StartsWith("itqty") && ItemCodeh == selectedidh)
+                                    {
+                                        ((StackLayout)layout1).IsVisible = true;
+                                        foreach (var layout1x in ((StackLayout)layout1).Children)
+                                        {
+                                            if (layout1x is Label)
+                                            {
+                                                var text = ((Label)layout1x).Text;
+                                                var ids = ((Label)layout1x).StyleId;
+                                                if (ids.StartsWith("Quantity"))
+                                                {
+                                                    ((Label)layout1x).Text = "1";
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                }
+                string customizeditemcodeh = "";
+                string customizeditemnameh = "";
+                string customizeditemvalueh = "";
+                if (regid.Text != "" && regid.Text != null)
+                {
+                    if (regidh != regid.Text)
+                    {
+
+                        bool answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
+                        if (answer != false)
+                        {
+                            string urlget = "http://shop.example:42143/";
+                            var value1 = await client.GetStringAsync(urlget + "items/addtocartrep?uname=" + UserIDH);
+                            List<Valresult> addcartrep = JsonConvert.DeserializeObject<List<Valresult>>(value1);
+                            var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDH+ "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
+                            List<Valresult> addcartItems = JsonConvert.DeserializeObject<List<Valresult>>(value);
+
+                            var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + UserIDH);
+                            List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value2);
+                            itemsview.ItemsSource = obj;
+                            var value1x = await client.GetStringAsync(urlget + "items/getordcartsum?uname=" + UserIDH + "&mcategory="+ mcategoryh);
+                            List<Getordcartsum> obj1x = JsonConvert.DeserializeObject<List<Getordcartsum>>(value1x);
+                            for (int i = 0; i < obj1x.Count; i++)
+                            {
+                                var item = obj1x[i];
+                                if (Convert.ToInt32(item.noofitems) > 0)
+                                {
+                                    regid.Text = item.regid;
+                                    botframe.IsVisible = true;
+                                    cartitem.Text = item.noofitems;
+                                    if (Convert.ToInt32(item.noofitems) > 1)
+                                    {
+                                        itemsadd.Text= " Items added";
+                                    }
+                                    resturent.Text = item.resturent;
+                                    botframe.HeightRequest = 60;
+                                }
+                                else
+                                {
+                                    botframe.IsVisible = false;
+                                }
+                            }
+                        }
+
+                    }
+                    else
+                    {
+                        string urlget = "http://shop.example:42143/";
+                        var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDH + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
+                        List<Valresult> addcartItems = JsonConvert.DeserializeObject<List<Valresult>>(value);
+                        var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + UserIDH);
+                        List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value2);
+
+                        listOfTableItems = obj;
+                        itemsview.ItemsSource = obj;
+                        Task.WaitAll();
+                        getcartsum(UserIDH);
+                    }
+                }
+                else
+                {
+                    string urlget = "http://shop.example:42143/";
+                    var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDH + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
+                    List<Valresult> addcartItems = JsonConvert.DeserializeObject<List<Valresult>>(value);
+                    var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + UserIDH);
+                    List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value2);
+
+
+                    listOfTableItems = obj;
+                    itemsview.ItemsSource = obj;
+                    Task.WaitAll();
+                    getcartsum(UserIDH);
+                }
+            }
+
+
+
+        }
+    }
+
+}

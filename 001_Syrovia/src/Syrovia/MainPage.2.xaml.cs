@@ -1,0 +1,349 @@
+using Syrovia.Models;
+using CarouselView.FormsPlugin.Abstractions;
+using Newtonsoft.Json;
+using Plugin.DeviceInfo;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.GoogleMaps;
+
+namespace Syrovia
+{
+    public partial class MainPage : ContentPage
+    {
+        private async void showloc()
+        {
+            try
+            {
+                var identifier = CrossDeviceInfo.Current.Id;
+
+                HttpClientHandler clienthttp = new HttpClientHandler();
+                HttpClient client = new HttpClient(clienthttp);
+                var ids = await client.GetStringAsync("http://delivery.example:42143/items/valcook?uname=" + identifier);
+                var valres = JsonConvert.DeserializeObject<List<Valresult>>(ids);
+                if (valres[0].RESULT != "")
+                {
+                    UserIDH = valres[0].RESULT;
+                    if (UserIDH != null)
+                    {
+                        var addu = await client.GetStringAsync("http://delivery.example:42143/items/address_user_cart?UserIDH=" + UserIDH);
+                        var addru = JsonConvert.DeserializeObject<List<Addressuser>>(addu);
+                        if (addru.Count > 0)
+                        {
+                            curloc.Text = addru[0].last_location;
+                            lath = Convert.ToDouble(addru[0].last_latitude);
+                            longth = Convert.ToDouble(addru[0].last_longitude);
+                            curloc.Text = "Delivered to :" + addru[0].last_pincode;
+                            Models.userpincode.pincode = addru[0].last_pincode;
+                            getrest(lath.ToString(), longth.ToString());
+                        }
+                        else
+                        {
+                            Location location = await Geolocation.GetLastKnownLocationAsync();
+                            if (location != null)
+                            {
+                                lath = location.Latitude;
+                                longth = location.Longitude;
+
+                                IEnumerable<Placemark> placemarks = await Geocoding.GetPlacemarksAsync(lath, longth);
+                                Placemark placemark = placemarks?.FirstOrDefault();
+
+                                if (placemark != null)
+                                {
+                                    curloc.Text = "Delivered to :" + placemark.PostalCode;
+                                    loct.Text = placemark.SubAdminArea;
+                                    userpincode.pincode = placemark.PostalCode;
+                                    getrest(lath.ToString(), longth.ToString());
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch (FeatureNotSupportedException ex)
+            {
+                await this.DisplayAlert("Faild", ex.Message, "OK");
+            }
+            catch (PermissionException ex)
+            {
+                await this.DisplayAlert("Faild", ex.Message, "OK");
+            }
+            catch (Exception ex)
+            {
+                await this.DisplayAlert("Faild", ex.Message, "OK");
+            }
+        }
+
+        private void additem_Clicked(object sender, EventArgs e)
+        {
+            Navigation.PushAsync(new Additem(UserID.Text, lath.ToString(), longth.ToString(), mcategoryh));
+        }
+
+        private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            Navigation.PushAsync(new SearchList(UserID.Text, lath.ToString(), longth.ToString(), mcategoryh));
+        }
+
+        private async void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
+        {
+            HttpClientHandler clienthttp = new HttpClientHandler();
+            HttpClient client = new HttpClient(clienthttp);
+            var chkreg = await client.GetStringAsync("http://delivery.example:42143/items/restopen?regid=" + regid.Text);
+            var valres = JsonConvert.DeserializeObject<List<Valresult>>(chkreg);
+            if (valres[0].RESULT == "Closed")
+            {
+                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+                return;
+            }
+            else
+            {
+                await Navigation.PushAsync(new Cart(UserID.Text, regid.Text, "", lath.ToString(), longth.ToString(), mcategoryh));
+            }
+        }
+
+        private async void ImageButton_Clicked_1(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(), longth.ToString(), mcategoryh));
+        }
+
+        private async void TapGestureRecognizer_Tapped_2(object sender, EventArgs e)
+        {
+            Xamarin.Forms.StackLayout Labelsend = sender as Xamarin.Forms.StackLayout;
+            string reststatus = "";
+            string identifier = CrossDeviceInfo.Current.Id;
+
+            if (Labelsend != null)
+            {
+                var recprnt = Labelsend.AutomationId;
+                string regidh = "";
+                foreach (Xamarin.Forms.View child in Labelsend.Children)
+                {
+                    if (child is Xamarin.Forms.Label)
+                    {
+                        var texts = (child as Xamarin.Forms.Label).Text;
+                        var stys = (child as Xamarin.Forms.Label).StyleId;
+                        if (stys.StartsWith("regid"))
+                        {
+                            regidh = texts;
+                        }
+                        if (stys.StartsWith("reststa"))
+                        {
+                            reststatus = texts;
+                        }
+                    }
+                }
+                HttpClientHandler clienthttp = new HttpClientHandler();
+                HttpClient client = new HttpClient(clienthttp);
+                if (reststatus.Contains("Closed"))
+                {
+                    await Navigation.PushAsync(new ClosedItem(recprnt, regidh, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                    return;
+                }
+                else
+                {
+                    var recup = await client.GetStringAsync("http://delivery.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + recprnt + "&cookid=" + identifier + "&uname=" + UserIDH);
+
+                    var recres = JsonConvert.DeserializeObject<List<Valresult>>(recup);
+                    await Navigation.PushAsync(new ItemsNew(recprnt, regidh, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
+                }
+
+            }
+        }
+
+        private async void Homebutton_Clicked(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new Menutypes(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+        }
+
+        private async void Foodbutton_Clicked(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "Food"));
+        }
+
+        private async void Meatbutton_Clicked(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "Meat"));
+        }
+
+        private async void Store_Clicked(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "General Store"));
+        }
+
+        protected override void OnAppearing()
+        {
+            timer = new System.Timers.Timer(TimeSpan.FromSeconds(10).TotalMilliseconds)
+            {
+                AutoReset = true,
+                Enabled = true
+
+            };
+            timer.Elapsed += Timer_Elapsed;
+            if (UserIDH != null)
+            {
+                if (UserIDH != "")
+                {
+                    getcartsum();
+                }
+            }
+        }
+
+        public async void getcartsum()
+        {
+            HttpClientHandler clienthttp = new HttpClientHandler();
+            HttpClient client = new HttpClient(clienthttp);
+
+            var ids = await client.GetStringAsync("http://delivery.example:42143/items/getordcartsum?uname=" + UserIDH+ "&mcategory=" + mcategoryh); //itemcountoforder
+            var valres = JsonConvert.DeserializeObject<List<Getordcartsum>>(ids);
+            if (valres.Count > 0)
+            {
+                for (int i = 0; i < valres.Count; i++)
+                {
+                    var items = valres[i];
+                    if (Convert.ToInt32(items.noofitems) > 0)
+                    {
+                        regid.Text = items.regid;
+                        cotsumframe.IsVisible = true;
+                        cartitem.Text = items.noofitems;
+                        if (Convert.ToInt32(items.noofitems) > 1)
+                        {
+                            itemsadd.Text = " Items added";
+                        }
+                        resturent.Text = items.resturent;
+                    }
+                    else
+                    {
+                        cotsumframe.IsVisible = false;
+                        botframe.IsVisible = false;
+                    }
+                }
+            }
+            else
+            {
+                cotsumframe.IsVisible = false;
+                botframe.IsVisible = false;
+            }
+            await poporddet();
+        }
+        protected override void OnDisappearing()
+        {
+            timer?.Dispose();
+            base.OnDisappearing();
+        }
+        private void Timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+        {
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                if (LV.Position == totoff)
+                {
+                    LV.Position = 0;
+                }
+                else
+                {
+                    LV.Position = LV.Position + 1;
+                }
+            });
+        }
+
+        private async void TapGestureRecognizer_Tapped_3(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(), longth.ToString(), mcategoryh));
+        }
+
+        private async void TapGestureRecognizer_Tapped_4(object sender, EventArgs e)
+        {
+            HttpClientHandler clienthttp = new HttpClientHandler();
+            HttpClient client = new HttpClient(clienthttp);
+            bool answer = await DisplayAlert("Alert!", "Do you want to remove this cart ?", "Yes", "No");
+            if (answer == true)
+            {
+                var chkexist = await client.GetStringAsync("http://delivery.example:42143/items/addtocartrep?uname=" + UserIDH);
+                var valres = JsonConvert.DeserializeObject<List<Valresult>>(chkexist);
+                cotsumframe.IsVisible = false;
+                botframe.IsVisible = false;
+            }
+        }
+
+        private async void offrestclick(object sender, EventArgs e)
+        {
+            Xamarin.Forms.StackLayout stack = sender as Xamarin.Forms.StackLayout;
+            var titl = stack.AutomationId;
+            if (titl == "")
+            {
+                await Navigation.PushAsync(new Offerven( UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+            }
+            else
+            {
+                await Navigation.PushAsync(new ItemsNew("", titl, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
+            }
+        }
+        private async Task poporddet()
+        {
+            HttpClientHandler clienthttp = new HttpClientHandler();
+            HttpClient client = new HttpClient(clienthttp);
+
+            var ids = await client.GetStringAsync("http://delivery.example:42143/items/getrecordinfo?uname=" + UserIDH);
+            var recinfo = JsonConvert.DeserializeObject<List<Getrecordinfo>>(ids);
+            if (recinfo == null || recinfo.Count == 0)
+            {
+                orddet.IsVisible = false;
+            }
+            else
+            {
+                orddet.IsVisible = true;
+                dustatus.Text = recinfo[0].ustatus;
+                dumessage.Text = recinfo[0].umessage;
+                Ordnoh = recinfo[0].ordernumber;
+            }
+        }
+
+        private async void TapGestureRecognizer_Tapped_5(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new Orddeldet(UserIDH, Ordnoh, lath.ToString(), longth.ToString(), mcategoryh));
+        }
+
+        private void TapGestureRecognizer_Tapped_6(object sender, EventArgs e)
+        {
+            Navigation.PushAsync(new Help(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+        }
+
+        public async void popcnt(string lat, string tlong)
+        {
+            var pcount = "";
+            HttpClientHandler clienthttp = new HttpClientHandler();
+            HttpClient client = new HttpClient(clienthttp);
+
+            var ids = await client.GetStringAsync("http://delivery.example:42143/items/getrestcnt?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
+            var recinfo = JsonConvert.DeserializeObject<List<Valresult>>(ids);
+            if (recinfo == null || recinfo.Count == 0)
+            {
+                orddet.IsVisible = false;
+            }
+            else
+            {
+                orddet.IsVisible = true;
+                pcount = recinfo[0].RESULT;
+            }
+            if(mcategoryh== "Food")
+            {
+                thead.Text = pcount;
+                Category.IsVisible = true;
+            }
+            if (mcategoryh == "Meat")
+            {
+                thead.Text = pcount;
+                Category.IsVisible = true;
+            }
+            if (mcategoryh == "General Store")
+            {
+                thead.Text = pcount;
+                Category.IsVisible = false;
+            }
+        }
+    }
+}

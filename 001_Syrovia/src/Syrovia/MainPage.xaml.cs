@@ -1,0 +1,459 @@
+using Syrovia.Models;
+using Syrovia.ViewModel;
+using FFImageLoading;
+using Newtonsoft.Json;
+using Plugin.DeviceInfo;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.GoogleMaps;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
+
+namespace Syrovia
+{
+    public partial class MainPage : ContentPage
+    {
+        public string filtypeh { get; set; }
+        public string UserIDH { get; set; }
+        public string UserIDHN { get; set; }
+        public double lath { get; set; }
+        public double longth { get; set; }
+        public string cartex { get; set; }
+        public string mcategoryh { get; set; }
+        public string Ordnoh { get; set; }
+        public ObservableCollection<Getcategory> Seasonlist { get; set; } = new ObservableCollection<Getcategory>();
+        public int totoff { get; set; }
+        private System.Timers.Timer timer;
+        public MainPage(string uname, string lat, string longt, string mcategory)
+        {
+            InitializeComponent();
+            mcategoryh = mcategory;
+            UserIDHN = "";
+
+            if (mcategoryh == "Food")
+            {
+                Foodbutton.Source = "Foodiconsel.png";
+            }
+            if (mcategoryh == "Meat")
+            {
+                Meatbutton.Source = "meaticonsel.png";
+            }
+            if (mcategoryh == "General Store")
+            {
+                Store.Source = "storeiconsel.png";
+            }
+            keeplogin(uname, lat, longt);
+
+            GetRep();
+            filtypeh = "Rest";
+            filtypeh = "SubCat";
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            return false;
+        }
+
+        public async void getcat(string lat, string tlong)
+        {
+            var client = new HttpClient(new HttpClientHandler());
+            string content = await client.GetStringAsync("http://api.example:42143/items/getofferdisnew?lat=" + lat + "&tlong=" + tlong+ "&mcategory="+ mcategoryh);
+            List<getoffimg> employee = JsonConvert.DeserializeObject<List<getoffimg>>(content);
+            this.LV.ItemsSource = employee;
+            totoff = employee.Count;
+        }
+
+        public async void keeplogin(string uname, string lat, string longt)
+        {
+            var client = new HttpClient(new HttpClientHandler());
+            if (uname == null || uname == "")
+            {
+                string id = CrossDeviceInfo.Current.Id;
+                string content = await client.GetStringAsync("http://api.example:42143/items/valcook?uname=" + id);
+                List<Valresult> values = JsonConvert.DeserializeObject<List<Valresult>>(content);
+                if (values[0].RESULT!="")
+                {
+                    UserIDHN = values[0].RESULT;
+                    UserID.Text = UserIDHN;
+                    if (UserIDHN != null && UserIDHN !="")
+                    {
+                        userprbt.Source = "menu.png";
+                        userprbt.WidthRequest = 50;
+                        userprbt.HeightRequest = 50;
+                        UserIDH = UserIDHN;
+                        string content12 = await client.GetStringAsync("http://api.example:42143/items/address_user_cart?UserIDH=" + UserIDHN);
+                        List<Addressuser> valuesnew = JsonConvert.DeserializeObject<List<Addressuser>>(content12);
+                        if (valuesnew.Count > 0)
+                        {
+                            lath = Convert.ToDouble(valuesnew[0].last_latitude);
+                            longth = Convert.ToDouble(valuesnew[0].last_longitude);
+                            this.curloc.Text = "Delivered to :" + valuesnew[0].last_pincode;
+                            this.loct.Text = valuesnew[0].last_location;
+                            userpincode.pincode = valuesnew[0].last_pincode;
+                            getrest(lath.ToString(), longth.ToString());
+                            getcat(lath.ToString(), longth.ToString());
+                            popcnt(lath.ToString(), longth.ToString());
+                        }
+                        else
+                        {
+                            var coder = new Geocoder();
+                            var location = await Geolocation.GetLastKnownLocationAsync();
+                            if (location != null)
+                            {
+                                lath = location.Latitude;
+                                longth = location.Longitude;
+                                var locations = await Geocoding.GetPlacemarksAsync(lath, longth);
+                                var mks = locations?.FirstOrDefault();
+                                if (mks != null)
+                                {
+                                    this.curloc.Text = "Delivered to :" + mks.PostalCode;
+                                    userpincode.pincode = mks.PostalCode;
+                                    getrest(lath.ToString(), longth.ToString());
+                                    getcat(lath.ToString(), longth.ToString());
+                                    popcnt(lath.ToString(), longth.ToString());
+                                }
+                            }
+                        }
+                        getcartsum();
+                        await poporddet();
+                    }
+                    else
+                    {
+                        var coder = new Geocoder();
+                        var location = await Geolocation.GetLastKnownLocationAsync();
+                        if (location != null)
+                        {
+                            lath = location.Latitude;
+                            longth = location.Longitude;
+                            var locations = await Geocoding.GetPlacemarksAsync(lath, longth);
+                            var mks = locations?.FirstOrDefault();
+                            if (mks != null)
+                            {
+                                this.curloc.Text = "Delivered to :" + mks.PostalCode;
+                                this.loct.Text = mks.SubAdminArea;
+                                userpincode.pincode = mks.PostalCode;
+                                getrest(lath.ToString(), longth.ToString());
+                                getcat(lath.ToString(), longth.ToString());
+                                popcnt(lath.ToString(), longth.ToString());
+                                await poporddet();
+                            }
+                        }
+                    }
+                    
+                } 
+                else if (lat == "" || lat == null)
+                {
+                    var coder = new Geocoder();
+                    var location = await Geolocation.GetLastKnownLocationAsync();
+                    if (location != null)
+                    {
+                        lath = location.Latitude;
+                        longth = location.Longitude;
+                        var locations = await Geocoding.GetPlacemarksAsync(lath, longth);
+                        var mks = locations?.FirstOrDefault();
+                        if (mks != null)
+                        {
+                            this.curloc.Text = "Delivered to :" + mks.PostalCode;
+                            this.loct.Text = mks.SubAdminArea;
+                            userpincode.pincode = mks.PostalCode;
+                            getrest(lath.ToString(), longth.ToString());
+                            getcat(lath.ToString(), longth.ToString());
+                            popcnt(lath.ToString(), longth.ToString());
+                            await poporddet();
+                        }
+                    }
+                }
+                else 
+                {
+                    lath = Convert.ToDouble(lat);
+                    longth = Convert.ToDouble(longt);
+                    this.curloc.Text = "Delivered to :" + userpincode.pincode;
+                    getrest(lath.ToString(), longth.ToString());
+                    getcat(lath.ToString(), longth.ToString());
+                    popcnt(lath.ToString(), longth.ToString());
+                    await poporddet();
+                }
+            }
+            else
+            {
+                UserID.Text = uname;
+                UserIDH = uname;
+                userprbt.Source = "menu.png";
+                userprbt.WidthRequest = 50;
+                userprbt.HeightRequest = 50;
+                if (lat == "" || lat== null)
+                {
+                    string content12 = await client.GetStringAsync("http://api.example:42143/items/address_user_cart?UserIDH=" + UserIDH);
+                    List<Addressuser> valuesnew = JsonConvert.DeserializeObject<List<Addressuser>>(content12);
+                    if (valuesnew.Count>0)
+                    {
+                        this.curloc.Text = valuesnew[0].last_location;
+                        lath = Convert.ToDouble(valuesnew[0].last_latitude);
+                        longth = Convert.ToDouble(valuesnew[0].last_longitude);
+                        this.curloc.Text = "Delivered to :" + valuesnew[0].last_pincode;
+                        userpincode.pincode = valuesnew[0].last_pincode;
+                        getrest(lath.ToString(), longth.ToString());
+                        getcat(lath.ToString(), longth.ToString());
+                        popcnt(lath.ToString(), longth.ToString());
+                        await poporddet();
+                    }
+                    else
+                    { 
+                        var coder = new Geocoder();
+                        var location = await Geolocation.GetLastKnownLocationAsync();
+                        if (location != null)
+                        {
+                            lath = location.Latitude;
+                            longth = location.Longitude;
+                            var locations = await Geocoding.GetPlacemarksAsync(lath, longth);
+                            var mks = locations?.FirstOrDefault();
+                            if (mks != null)
+                            {
+                                this.curloc.Text = "Delivered to :" + mks.PostalCode;
+                                this.loct.Text = mks.SubAdminArea;
+                                userpincode.pincode = mks.PostalCode;
+                                getrest(lath.ToString(), longth.ToString());
+                                getcat(lath.ToString(), longth.ToString());
+                                popcnt(lath.ToString(), longth.ToString());
+                                await poporddet();
+                            }
+                        }
+                    }
+                }
+                else
+                {
+                    lath = Convert.ToDouble(lat);
+                    longth = Convert.ToDouble(longt);
+                    this.curloc.Text = "Delivered to :" + userpincode.pincode;
+                    getrest(lath.ToString(), longth.ToString());
+                    getcat(lath.ToString(), longth.ToString());
+                    popcnt(lath.ToString(), longth.ToString());
+                    await poporddet();
+                }
+            }
+
+        }
+
+        public async void GetRep()
+        {
+            var client = new HttpClient(new HttpClientHandler());
+            string contents = await client.GetStringAsync("http://api.example:42143/items/getsubcategorylist?mcategory="+ mcategoryh);
+            List<Getcatlist> employeech = JsonConvert.DeserializeObject<List<Getcatlist>>(contents);
+            this.Category.ItemsSource = employeech;
+        }
+        private async void subimg_Clicked(object sender, EventArgs e)
+        {
+            StackLayout rblankbutton = sender as StackLayout;
+            string stat="";
+            string id = CrossDeviceInfo.Current.Id;
+            if (rblankbutton != null)
+            {
+                string result = rblankbutton.StyleId;
+              string  resultn = rblankbutton.AutomationId;
+                Frame cf = ((AbsoluteLayout)rblankbutton.Parent).Parent as Frame;
+                StackLayout sl = cf.Parent as StackLayout;
+                string regidh = "";
+                foreach (var item in sl.Children)
+                {
+                    if (item is StackLayout)
+                    {
+                        foreach (var item2 in ((StackLayout)item).Children)
+                        {
+                            if (item2 is Label)
+                            {
+                                string current1 = ((Label)item2).Text;
+                                string current0 = ((Label)item2).StyleId;
+                                if (current0.StartsWith("regid"))
+                                {
+                                    regidh = current1;
+                                }
+                                if (current0.StartsWith("reststa"))
+                                {
+                                    stat = current1;
+                                }
+                            }
+                        }
+                    }
+                }
+                var client = new HttpClient(new HttpClientHandler());
+                if (stat.Contains("Closed"))
+                {
+                    await Navigation.PushAsync(new ClosedItem(resultn, regidh, UserIDH, filtypeh, lath.ToString(), longth.ToString(),mcategoryh));
+                }
+                else
+                {
+                    string content = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + resultn + "&cookid=" + id + "&uname=" + UserIDH);
+                    List<Valresult> results = JsonConvert.DeserializeObject<List<Valresult>>(content);
+                    await Navigation.PushAsync(new ItemsNew(resultn, regidh, UserID.Text, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
+                }
+            }
+        }
+        private async void subimgcat_Clicked(object sender, EventArgs e)
+        {
+            StackLayout rblankbutton = sender as StackLayout;
+            string id = CrossDeviceInfo.Current.Id;
+            if (rblankbutton != null)
+            {
+                string result = rblankbutton.StyleId;
+                string resultn = rblankbutton.AutomationId;
+                await Navigation.PushAsync(new CatRest(UserIDH, resultn, lath.ToString(), longth.ToString(), mcategoryh));
+            }
+        }
+
+        private void cat_Clicked(object sender, EventArgs e)
+        {
+            Button rblankbutton = sender as Button;
+            if (rblankbutton != null)
+            {
+                string result = rblankbutton.StyleId;
+                string resultn = rblankbutton.AutomationId;
+                Navigation.PushAsync(new Category(resultn, UserID.Text, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+            }
+        }
+
+        private void ImageButton_Clicked(object sender, EventArgs e)
+        {
+            if (UserID.Text == "" || UserID.Text == null)
+            {
+                Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh)); ;
+            }
+            else
+            {
+                Navigation.PushAsync(new ProfileInfo(UserID.Text, lath.ToString(), longth.ToString(), mcategoryh)); ;  
+            }
+        }
+
+        private void Switch_Toggled(object sender, ToggledEventArgs e)
+        {
+
+        }
+
+        private  async void getrest(string lat,string tlong)
+        {
+            filtypeh = "Rest";
+           
+            var client = new HttpClient(new HttpClientHandler());
+                string contents = await client.GetStringAsync("http://api.example:42143/items/getrestlist?lat=" + lat + "&tlong=" + tlong+ "&mcategory="+ mcategoryh);
+                List<Getrestlistuser> employee = JsonConvert.DeserializeObject<List<Getrestlistuser>>(contents);
+                string contentsnm = await client.GetStringAsync("http://api.example:42143/items/getrestlistclosed?lat=" + lath.ToString() + "&tlong=" + longth.ToString() + "&mcategory=" + mcategoryh);
+                List<Valresult> valuesnm = JsonConvert.DeserializeObject<List<Valresult>>(contentsnm);
+                if (valuesnm==null || valuesnm.Count==0)
+                {
+                    await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+                }
+
+                else
+                {
+                    if (valuesnm[0].RESULT == "Y")
+                    {
+                        this.restlist.ItemsSource = employee;
+                    }
+                    else
+                    {
+                        await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+                    }
+                }
+
+            Task.WaitAll();
+            loadimg.IsVisible = false;
+            dis1.IsVisible = true;
+        }
+
+        private async void getrestcl(string lat, string tlong)
+        {
+            filtypeh = "Rest";
+            var client = new HttpClient(new HttpClientHandler());
+            string contents = await client.GetStringAsync("http://api.example:42143/items/getrestlistcl?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
+            List<Getrestlistuser> employee = JsonConvert.DeserializeObject<List<Getrestlistuser>>(contents);
+            if (employee==null || employee.Count==0)
+            {
+                string contents1 = await client.GetStringAsync("http://api.example:42143/items/getrestlistclosed?lat=" + lath.ToString() + "&tlong=" + longth.ToString() + "&mcategory=" + mcategoryh);
+                List<Valresult> employee1 = JsonConvert.DeserializeObject<List<Valresult>>(contents1);
+                if (employee1==null || employee1.Count==0)
+                {
+                    await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+                }
+                else
+                {
+                    if (employee1[0].RESULT == "Y")
+                    {
+                        await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+                    }
+                    else
+                    {
+                        avail.IsVisible = false;
+                        notavail.IsVisible = true;
+                        if (mcategoryh=="Food")
+                        {
+                            ttype.Text = "Sorry ! Restaurants are not accepting orders at your location;";
+                        }
+                        else
+                        {
+                            ttype.Text = "Sorry ! Shops are not accepting orders at your location;";
+                        }
+                    }
+                }
+                
+            }
+            else
+            {
+                avail.IsVisible = true;
+                notavail.IsVisible = false;
+            }
+        }
+        private async void dish_Clicked(object sender, EventArgs e)
+        {
+            filtypeh = "SubCat";
+            var client = new HttpClient(new HttpClientHandler());
+            string contents = await client.GetStringAsync("http://api.example:42143/items/getsubcategorylist?mcategory=" + mcategoryh);
+            List<Getcatlist> employee = JsonConvert.DeserializeObject<List<Getcatlist>>(contents);
+            this.Category.ItemsSource = employee;
+            Category.IsVisible = true;
+            restlist.IsVisible = false;
+        }
+
+        private void LV_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var orderDetailsModelDetailsModelDetailsModelDetails = e.CurrentSelection?.FirstOrDefault() as Getofferdis;
+            var details = orderDetailsModelDetailsModelDetailsModelDetails == null ? null : $"{orderDetailsModelDetailsModelDetailsModelDetails.regid}";
+            Navigation.PushAsync(new ItemsNew("", details, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
+        }
+
+        private async void Cat_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var id = CrossDeviceInfo.Current.Id;
+            var pageDetails = e.CurrentSelection?.FirstOrDefault() as Getcatlist;
+            string details;
+            details = pageDetails?.cat1;
+            if (details==null)
+            {
+                details = pageDetails?.cat1;
+            }
+            else
+            {
+                if (filtypeh == "SubCat")
+                {
+                    await Navigation.PushAsync(new CatRest(UserID.Text, details, lath.ToString(), longth.ToString(), mcategoryh));
+                }
+                else
+                {
+                    var client = new HttpClient(new HttpClientHandler());
+                    if (filtypeh == "Rest")
+                    {
+                        string contentmsence = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?recentsearch=" + details + "&cookid=" + id + "&uname=" + UserIDH);
+                        List<Valresult> valuesmsence = JsonConvert.DeserializeObject<List<Valresult>>(contentmsence);
+                    }
+                    await Navigation.PushAsync(new ItemsNew(details,"0", UserID.Text, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
+                }
+
+
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+namespace Syrovia
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SearchAll : ContentPage
+    {
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Syrovia.Models;
+using Newtonsoft.Json;
+using Xamarin.CommunityToolkit.UI.Views;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Syrovia
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class OrderConfirmed : Popup
+    {
+        public string UserIDH { get; set; }
+        public string ordnoh { get; set; }
+        public string regidh { get; set; }
+
+        public string lath { get; set; }
+        public string longth { get; set; }
+        public string mcategoryh { get; set; }
+        public OrderConfirmed(string uname,string ordno,string lat, string longt,string mcategory)
+        {
+            InitializeComponent();
+            UserIDH = uname;
+            ordnoh = ordno;
+            mcategoryh = mcategory;
+            lath = lat;
+            longth = longt;
+            
+            getorder(ordnoh);
+
+            
+        }
+
+
+
+
+
+        public async void getorder(string ordno)
+        {
+            var client = new HttpClient();
+            var content= await client.GetStringAsync("http://orders.example:42143/items/getorder?ordno="+ordno);
+            var vitem = JsonConvert.DeserializeObject<List<Getorder>>(content);
+            for (int i = 0; i < vitem.Count; i++)
+            {
+                var dcsitem = vitem[i];
+                
+                regidh = dcsitem.regid;
+                delname.Text = dcsitem.delvertoname;
+                deladdress.Text = dcsitem.delvertoadd;
+            }
+
+            await Task.Delay(5000);
+            Dismiss("");
+        }
+    }
+}
