@@ -44,17 +44,9 @@ namespace Syrovia
         private ImageButton Meatbutton;
         private ImageButton Store;
 
-        public MainPage()
+        private void BuildPage()
         {
-            InitializeComponent();
-        }
-
-        private void InitializeComponent()
-        {
-            Resources = new ResourceDictionary
-            {
-                { "InvertedBoolConverter", new Xamarin.CommunityToolkit.Converters.InvertedBoolConverter() }
-            };
+            Resources.Add("InvertedBoolConverter", new Xamarin.CommunityToolkit.Converters.InvertedBoolConverter());
             NavigationPage.SetHasBackButton(this, false);
             NavigationPage.SetTitleView(this, CreateTitleView());
 
@@ -73,7 +65,7 @@ namespace Syrovia
             restlist = new CollectionView
             {
                 Header = CreateListHeader(),
-                ItemTemplate = new DataTemplate(LoadRestaurantTemplate)
+                ItemTemplate = CreateSubCategoryTemplate()
             };
 
             var mainContent = new StackLayout
@@ -297,7 +289,7 @@ namespace Syrovia
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 AnimateTransition = true,
-                ItemTemplate = new DataTemplate(LoadBannerTemplate)
+                ItemTemplate = OfferTemplate()
             };
 
             avail = new StackLayout
@@ -335,7 +327,7 @@ namespace Syrovia
                 HeightRequest = 250,
                 IsVisible = false,
                 ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Horizontal),
-                ItemTemplate = new DataTemplate(LoadCategoryTemplate)
+                ItemTemplate = (DataTemplate)Resources["TheTemplate"]
             };
 
             thead = new Label
@@ -561,91 +553,6 @@ namespace Syrovia
         {
             return (string)Application.Current.Resources[key];
         }
-
-        private void TapGestureRecognizer_Tapped_3(object sender, EventArgs e)
-        {
-            Navigation.PushModalAsync(new Searchpage());
-        }
-
-        private void ImageButton_Clicked_1(object sender, EventArgs e)
-        {
-            Navigation.PushModalAsync(new Searchpage());
-        }
-
-        private void ImageButton_Clicked(object sender, EventArgs e)
-        {
-            if ((string)Application.Current.Properties["guestuser"] == "yes")
-            {
-                Application.Current.MainPage.DisplayAlert("Sorry", "Please Login to Start Using the SYROVIA Food & Drinks.", "OK");
-                return;
-            }
-            else
-            {
-                Navigation.PushModalAsync(new myaccount());
-            }
-        }
-
-        private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
-        {
-            Navigation.PushModalAsync(new Searchpage());
-        }
-
-        private void TapGestureRecognizer_Tapped_5(object sender, EventArgs e)
-        {
-            Navigation.PushModalAsync(new trackorder());
-        }
-
-        private void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
-        {
-            Navigation.PushModalAsync(new Mycart());
-        }
-
-        private void TapGestureRecognizer_Tapped_4(object sender, EventArgs e)
-        {
-            Preferences.Remove("orderid");
-            cotsumframe.IsVisible = false;
-        }
-
-        private void Foodbutton_Clicked(object sender, EventArgs e)
-        {
-            if ((string)Application.Current.Properties["guestuser"] == "yes")
-            {
-                Application.Current.MainPage.DisplayAlert("Sorry", "Please Login to Start Using the SYROVIA Food & Drinks.", "OK");
-                return;
-            }
-            else
-            {
-                Navigation.PushModalAsync(new favourite());
-            }
-        }
-
-        private void Meatbutton_Clicked(object sender, EventArgs e)
-        {
-            if ((string)Application.Current.Properties["guestuser"] == "yes")
-            {
-                Application.Current.MainPage.DisplayAlert("Sorry", "Please Login to Start Using the SYROVIA Food & Drinks.", "OK");
-                return;
-            }
-            else
-            {
-                Navigation.PushModalAsync(new mymeat());
-            }
-        }
-
-        private void Store_Clicked(object sender, EventArgs e)
-        {
-            if ((string)Application.Current.Properties["guestuser"] == "yes")
-            {
-                Application.Current.MainPage.DisplayAlert("Sorry", "Please Login to Start Using the SYROVIA Food & Drinks.", "OK");
-                return;
-            }
-            else
-            {
-                Navigation.PushModalAsync(new storelist());
-            }
-        }
-
-
     }
 
   

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Syrovia
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchAll : ContentPage
     {
         private StackLayout restdis;
@@ -32,14 +31,7 @@ namespace Syrovia
         private CollectionView stores;
         private CollectionView LV;
 
-        public SearchAll()
-        {
-            InitializeComponent();
-            Shell.SetNavBarIsVisible(this, false);
-            Shell.SetTabBarIsVisible(this, false);
-        }
-
-        private void InitializeComponent()
+        private void BuildPage()
         {
             NavigationPage.SetHasBackButton(this, false);
 
@@ -293,7 +285,7 @@ namespace Syrovia
                 HeightRequest = 110,
                 Margin = new Thickness(15, 20, 0, 0),
                 ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Horizontal),
-                ItemTemplate = new DataTemplate(new FoodItemTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = CategoryItemTemplate()
             };
             content.Children.Add(food);
             content.Children.Add(new BoxView { HeightRequest = 10, BackgroundColor = Color.FromHex("#EAEAEA") });
@@ -306,7 +298,7 @@ namespace Syrovia
                 HeightRequest = 110,
                 Margin = new Thickness(15, 20, 0, 0),
                 ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Horizontal),
-                ItemTemplate = new DataTemplate(new MeatItemTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = (DataTemplate)Resources["MeatTemplate"]
             };
             content.Children.Add(meat);
             content.Children.Add(new BoxView { HeightRequest = 10, BackgroundColor = Color.FromHex("#EAEAEA") });
@@ -329,13 +321,13 @@ namespace Syrovia
                 HeightRequest = 110,
                 Margin = new Thickness(15, 20, 0, 0),
                 ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Horizontal),
-                ItemTemplate = new DataTemplate(new StoreItemTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = CreateCategoryPairTemplate()
             };
             content.Children.Add(stores);
 
             LV = new CollectionView
             {
-                ItemTemplate = new DataTemplate(new ResultItemTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = CreateSearchResultTemplate()
             };
             content.Children.Add(LV);
 

@@ -33,9 +33,8 @@ namespace Syrovia
         {
             get; set;
         }
-        public SearchAll(string uname, string lat, string longt, string mcategory)
+        public SearchAll(string uname, string lat, string longt, string mcategory) : this()
         {
-            InitializeComponent();
             UserIDH = uname;
             lath = lat;
             longth = longt;
@@ -202,7 +201,7 @@ namespace Syrovia
                 var shoplist = (Getsearchlist)e.CurrentSelection[0];
                 if(shoplist.searchtype== "Item by Category")
                 {
-                    await Navigation.PushAsync(new Items(shoplist.regid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
+                    await Navigation.PushAsync(new Items("", shoplist.refid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
 
                 }
                 else if(shoplist.searchtype == "Sub Category")
@@ -213,7 +212,7 @@ namespace Syrovia
                 else if (shoplist.searchtype == "in Dish")
                 {
 
-                    await Navigation.PushAsync(new Viewitem(shoplist.regid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
+                    await Navigation.PushAsync(new Items("", shoplist.refid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
 
                 }
                 else if (shoplist.searchtype == "inshops")
@@ -222,10 +221,10 @@ namespace Syrovia
                     var cookid = CrossDeviceInfo.Current.Id;
 
                     var client = new HttpClient();
-                    var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid="+QueryValue(shoplist.regid)+"&searchtype="+QueryValue(filtypeh)+"&recentsearch="+QueryValue(shoplist.recentsearch)+"&cookid="+QueryValue(cookid)+"&uname="+QueryValue(UserIDH));
+                    var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid="+QueryValue(shoplist.refid)+"&searchtype="+QueryValue(filtypeh)+"&recentsearch="+QueryValue(shoplist.uname)+"&cookid="+QueryValue(cookid)+"&uname="+QueryValue(UserIDH));
                     var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
 
-                    var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid="+QueryValue(shoplist.regid)) ;
+                    var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid="+QueryValue(shoplist.refid)) ;
                     var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
                     if (listshopopen[0].RESULT=="Closed")
                     {
@@ -236,7 +235,7 @@ namespace Syrovia
                     }
                     else
                     {
-                        await Navigation.PushAsync(new ItemsNew("", shoplist.regid.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                        await Navigation.PushAsync(new ItemsNew("", shoplist.refid.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
                     }
 
                 }
@@ -371,10 +370,10 @@ namespace Syrovia
                     var cookiddata = CrossDeviceInfo.Current.Id;
 
                     var client = new HttpClient();
-                    var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.regid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.recentsearch) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
+                    var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
                     var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
 
-                    await Navigation.PushAsync(new Items(shoplist.regid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
+                    await Navigation.PushAsync(new Items("", shoplist.refid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
 
                 }
                 else if (shoplist.searchtype == "Sub Category")
@@ -383,7 +382,7 @@ namespace Syrovia
                     var cookiddata = CrossDeviceInfo.Current.Id;
 
                     var client = new HttpClient();
-                    var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.regid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.recentsearch) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
+                    var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
                     var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
 
                     await Navigation.PushAsync(new ItemRest(UserIDH, searchdet.Text, lath.ToString(), longth.ToString(), shoplist.mcategory));
@@ -395,10 +394,10 @@ namespace Syrovia
                     var cookiddata = CrossDeviceInfo.Current.Id;
 
                     var client = new HttpClient();
-                    var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.regid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.recentsearch) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
+                    var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
                     var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
 
-                    await Navigation.PushAsync(new Viewitem(shoplist.regid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
+                    await Navigation.PushAsync(new Items("", shoplist.refid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
 
                 }
                 else if (shoplist.searchtype == "inshops")
@@ -407,10 +406,10 @@ namespace Syrovia
                     var cookiddata = CrossDeviceInfo.Current.Id;
 
                     var client = new HttpClient();
-                    var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.regid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.recentsearch) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
+                    var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
                     var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
 
-                    var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid=" + QueryValue(shoplist.regid));
+                    var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid=" + QueryValue(shoplist.refid));
                     var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
                     if (listshopopen[0].RESULT == "Closed")
                     {
@@ -421,7 +420,7 @@ namespace Syrovia
                     }
                     else
                     {
-                        await Navigation.PushAsync(new ItemsNew("", shoplist.regid.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                        await Navigation.PushAsync(new ItemsNew("", shoplist.refid.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
                     }
 
                 }

@@ -11,8 +11,6 @@ using Xamarin.Forms.Xaml;
 using Newtonsoft.Json;
 
 using Syrovia.Models;
-using Syrovia.Views;
-using SyroviaEmpty.Views;
 
 namespace Syrovia
 {

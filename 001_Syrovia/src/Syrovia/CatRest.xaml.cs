@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Net.Http;
 using Syrovia.Models;
-using Syrovia.Service;
 using Newtonsoft.Json;
 using Plugin.DeviceInfo;
 using Xamarin.Essentials;

@@ -4,5 +4,9 @@ namespace Syrovia
 {
     public partial class Items : ContentPage
     {
+        private sealed partial class ItemTemplate
+        {
+            internal Items root;
+        }
     }
 }

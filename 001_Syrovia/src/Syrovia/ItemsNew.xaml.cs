@@ -36,6 +36,8 @@ namespace Syrovia
             filttypeh = filttype;
             mcategoryh = mcategory;
             InitializeComponent();
+            Category.ItemTemplate = CreateCategoryItemTemplate();
+            itemsview.ItemTemplate = new DataTemplate(LoadDataTemplate);
             getcat();
             getrestdet();
             getitems();

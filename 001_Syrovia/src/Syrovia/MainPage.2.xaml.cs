@@ -326,7 +326,6 @@ namespace Syrovia
             }
             else
             {
-                orddet.IsVisible = true;
                 pcount = recinfo[0].RESULT;
             }
             if(mcategoryh== "Food")

@@ -14,7 +14,8 @@ namespace Syrovia
         public MainPage()
         {
             InitializeComponent();
-            getResturent();
+            BuildPage();
+            showloc();
             Permissions.RequestAsync<Permissions.LocationAlways>();
 #pragma warning disable CS0612 // Type or member is obsolete
             MessagingCenter.Subscribe<App, string>((App)Application.Current, "location", (obj, arg) =>
@@ -33,7 +34,7 @@ namespace Syrovia
             thead.Text = "Top Exclusive Retailer";
             itemsearch.IsVisible = false;
         }
-        void offrestclick(System.Object sender, System.EventArgs e)
+        void offrestclick_web(System.Object sender, System.EventArgs e)
         {
             Device.OpenUri(new Uri("https://offers.example/offer.php?regid=" + regid.Text + "&id=" + UserID.Text + ""));
         }

@@ -10,18 +10,12 @@ using System.Net.Http;
 using Newtonsoft.Json;
 using System.Runtime;
 using Plugin.DeviceInfo;
-using Syrovia.Pages;
 using Syrovia.Utils;
 
 namespace Syrovia
 {
     public partial class MainPage : ContentPage
     {
-        public MainPage()
-        {
-            InitializeComponent();
-        }
-
         private object FindResource(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))

@@ -1,5 +1,4 @@
 using Syrovia.Models;
-using Syrovia.ViewModel;
 using FFImageLoading;
 using Newtonsoft.Json;
 using Plugin.DeviceInfo;
@@ -33,6 +32,7 @@ namespace Syrovia
         public MainPage(string uname, string lat, string longt, string mcategory)
         {
             InitializeComponent();
+            BuildPage();
             mcategoryh = mcategory;
             UserIDHN = "";
 

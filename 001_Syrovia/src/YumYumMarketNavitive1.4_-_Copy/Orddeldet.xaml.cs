@@ -112,7 +112,7 @@ namespace Syrovia
                             long1 = latlongpick[1];
                             lat2 = latlongdel[0];
                             long2 = latlongdel[1];
-                            var polyline = new Polyline
+                            var polyline = new Xamarin.Forms.Maps.Polyline
                             {
                                 StrokeColor = Color.Orange,
                                 StrokeWidth = 8

@@ -3,8 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FFImageLoading.Svg.Forms;
 using CarouselView.FormsPlugin.Abstractions;
-using static Syrovia.Services.ApiParams;
-using static Syrovia.Models.Master;
 using Newtonsoft.Json;
 using Xamarin.Essentials;
 using Xamarin.Forms.Shapes;
@@ -13,7 +11,6 @@ using Xamarin.CommunityToolkit.UI.Views;
 
 namespace Syrovia
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ItemsNew : ContentPage
     {
 

@@ -9,7 +9,6 @@ using FFImageLoading;
 
 namespace Syrovia
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ClosedItem : ContentPage
     {
         private Frame itemsearchframe;

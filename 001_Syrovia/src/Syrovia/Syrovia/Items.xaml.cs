@@ -1,6 +1,4 @@
-using Syrovia.custom;
 using Syrovia.Models;
-using Syrovia.Services;
 using FFImageLoading;
 using Newtonsoft.Json;
 using System.Linq;

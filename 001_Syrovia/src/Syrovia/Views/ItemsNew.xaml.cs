@@ -3,7 +3,6 @@ using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Maps;
 using Syrovia.Models;
-using Syrovia.Model;
 using Newtonsoft.Json;
 using System.Net.Http;
 using Plugin.DeviceInfo;

@@ -8,14 +8,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Syrovia
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchAll : ContentPage
     {
-
-        public SearchAll()
-        {
-            InitializeComponent();
-        }
 
         private DataTemplate CreateCategoryPairTemplate()
         {

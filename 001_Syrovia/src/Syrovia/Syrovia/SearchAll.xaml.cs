@@ -1,9 +1,0 @@
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-namespace Syrovia
-{
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class SearchAll : ContentPage
-    {
-    }
-}

@@ -1,0 +1,46 @@
+// J1: open the app and see what is delivered at my location (jobs.md J1), and NARest where nothing serves it.
+using System.Threading.Tasks;
+using Xunit;
+
+namespace AppTests
+{
+    [Collection("UI")]
+    public class HomeFeedTests
+    {
+        [Fact]
+        public async Task AtKoramangalaTheFeedShowsTheRestaurantsServingIt()
+        {
+            await using var phone = await Session.StartAsync("12.9352,77.6245");
+            var s = phone.Text;
+
+            Assert.StartsWith("== MainPage ==", s);
+            Assert.Contains("title: Delivered to :560034 | [drbt.png] | Koramangala | [user.png]", s);
+            Assert.Contains("[LV 1]* (offer_spiceroute.png)", s);
+            Assert.Contains("[Category 1] (biryani.png) | Biryani | (northindian.png) | North Indian", s);
+            Assert.Contains("4 RESTAURANTS AROUND YOU", s);
+            Assert.Contains("[restlist 1] (spiceroute.png) | Spice Route Biryani | Biryani, North Indian, Mughlai | 0.3 km |", s);
+            Assert.Contains("[restlist 2] (dragonwok.png, grey) | Closed | Dragon Wok | Chinese, Thai | 0.3 km |", s);
+            Assert.DoesNotContain("loadernew.gif", s);
+
+            s = phone.Do("tap storeicon.png");
+            Assert.Contains("3 SHOPS AROUND YOU", s);
+            Assert.Contains("[restlist 1] (kirana.png) | Koramangala Kirana |", s);
+            Assert.DoesNotContain("Spice Route", s);
+        }
+
+        [Fact]
+        public async Task AtWhitefieldNothingServesAndTheAppSaysSo()
+        {
+            await using var phone = await Session.StartAsync("12.9698,77.7500");
+            var s = phone.Text;
+
+            Assert.StartsWith("== NARest ==", s);
+            Assert.Contains("title: Delivered to :560066 | [drbt.png] | Whitefield | [user.png]", s);
+            Assert.Contains("We are not there yet !", s);
+
+            s = phone.Do("back");
+            Assert.StartsWith("== MainPage ==", s);
+            Assert.Contains("0 RESTAURANTS AROUND YOU", s);
+        }
+    }
+}

@@ -1,0 +1,48 @@
+// Test helper: a fresh backend replacement (its seed state) and a fresh phone running the real App on the host's
+// screen, driven with the text screen's commands; each command returns the screen as text.
+//   await using var phone = await Session.StartAsync("12.9352,77.6245");
+//   var s = phone.Do("tap user.png");
+using System;
+using System.Threading.Tasks;
+using Syrovia.Backend;
+using Syrovia.Host;
+using Xamarin.Forms.StandIn;
+using Xunit;
+
+namespace AppTests
+{
+    // The app and the backend are one per process: the UI tests run one at a time.
+    [CollectionDefinition("UI", DisableParallelization = true)]
+    public class UiCollection
+    {
+    }
+
+    public sealed class Session : IAsyncDisposable
+    {
+        BackendServer backend;
+        Screen screen;
+
+        // The screen after the app started (or after the last command).
+        public string Text { get; private set; }
+
+        public static async Task<Session> StartAsync(string location, string deviceId = "test-device")
+        {
+            var port = Environment.GetEnvironmentVariable("SYROVIA_BACKEND_PORT");
+            var session = new Session { backend = await BackendServer.StartAsync(port == null ? BackendServer.DefaultPort : int.Parse(port)) };
+            Phone.Reset();
+            Phone.DeviceId = deviceId;
+            Screen.SetLocation(location);
+            session.screen = Screen.Start();
+            session.Text = session.screen.Look();
+            return session;
+        }
+
+        public string Do(string command) => Text = screen.Do(command);
+
+        public async ValueTask DisposeAsync()
+        {
+            screen?.Dispose();
+            await backend.DisposeAsync();
+        }
+    }
+}
