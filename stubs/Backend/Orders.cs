@@ -64,7 +64,7 @@ namespace Syrovia.Backend
                 });
             });
 
-            // F3: the order's lines.
+            // F3: the order's lines; itemdis is the veg / non-veg mark OrderDet shows before each.
             Api.Get(app, store, "/items/getorddet", q =>
             {
                 var o = store.FindOrder(q["ordno"]);
@@ -73,6 +73,7 @@ namespace Syrovia.Backend
                     return Api.Rows();
                 }
                 var user = store.Users.First(u => u.Id == o.UserId);
+                var r = store.FindRestaurant(o.RegId);
                 return o.Lines.Select(l => new
                 {
                     id = l.Id,
@@ -84,7 +85,7 @@ namespace Syrovia.Backend
                     itemvalue = (double?)l.Value,
                     itemrate = (double?)l.Rate,
                     quantity = (double?)l.Quantity,
-                    itemdis = Store.Invariant(l.Discount)
+                    itemdis = r.Items.First(i => i.Code == l.Code).Type == "Veg" ? "veg.png" : "nonveg.png"
                 }).ToList();
             });
 

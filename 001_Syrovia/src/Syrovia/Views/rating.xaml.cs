@@ -52,7 +52,7 @@ namespace Syrovia
             {
                 var item = res[i];
                 restname.Text = item.entityname;
-                delby.Text = item.delvertoname;
+                delby.Text = item.delby;
             }
         }
         public async void getorddet()
@@ -225,7 +225,7 @@ namespace Syrovia
                 }
                 if (item is ImageButton)
                 {
-                    if (((ImageButton)item).StyleId == "thumbsup")
+                    if (((ImageButton)item).StyleId == "thumbsdown")
                     {
                         (item as ImageButton).Source = "thumbsdownrat.png";
                     }
