@@ -102,9 +102,10 @@ namespace Syrovia.Backend
                 });
             });
 
-            // C13: banners of the offers near the position; a scheme banner has no restaurant.
+            // C13: banners of the restaurants' offers near the position (a tap opens the banner's restaurant: the app
+            // cannot tell a scheme banner, its regid being a long?).
             Api.Get(app, store, "/items/getofferdisnew", q =>
-                OffersNear(store, q).Where(o => !string.IsNullOrEmpty(o.Banner)).Select(o => new { id = o.Id, regid = o.RegId, img1 = o.Banner }).ToList());
+                OffersNear(store, q).Where(o => o.RegId != null && !string.IsNullOrEmpty(o.Banner)).Select(o => new { id = o.Id, regid = o.RegId, img1 = o.Banner }).ToList());
 
             // C14: every offer that has a taking part restaurant.
             Api.Get(app, store, "/items/getofferdisall", q => store.Offers.Where(o => Members(store, o).Count > 0).Select(o => OfferRow(store, o)).ToList());

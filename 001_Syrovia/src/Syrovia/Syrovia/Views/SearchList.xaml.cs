@@ -231,7 +231,7 @@ namespace Syrovia
                                     }
                                         if (mcat == "in Dish")
                                         {
-                                        filtypeh = "Rest";
+                                        filtypeh = "SubCat";
 
                                         var content1 = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EscapeQueryValue(refid) + "&searchtype=" + EscapeQueryValue(filtypeh) + "&recentsearch=" + EscapeQueryValue(seritem) + "&cookid=" + EscapeQueryValue(cookid) + "&uname=" + EscapeQueryValue(UserIDH) + "&mcategory=" + EscapeQueryValue(mcategoryh));
                                         var result = JsonConvert.DeserializeObject<List<Valresult>>(content1);
@@ -366,7 +366,7 @@ namespace Syrovia
 
                 var content1 = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EscapeQueryValue(refidh) + "&searchtype=" + EscapeQueryValue(filtypeh) + "&recentsearch=" + EscapeQueryValue(details) + "&cookid=" + EscapeQueryValue(cookid) + "&uname=" + EscapeQueryValue(UserIDH));
                 var result = JsonConvert.DeserializeObject<List<Valresult>>(content1);
-                await this.Navigation.PushAsync(new ItemRest(UserIDH, searchitlist.Text, lath, longth, mcategoryh));
+                await this.Navigation.PushAsync(new ItemRest(UserIDH, details, lath, longth, mcategoryh));
             }
 
 

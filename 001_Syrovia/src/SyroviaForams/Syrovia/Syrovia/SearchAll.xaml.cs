@@ -62,6 +62,7 @@ namespace Syrovia
                 secondColumn.Children.Add(CreateCategoryImage("cat2", "img2"));
 
                 var secondName = CreateCategoryLabel("cat2", LayoutOptions.FillAndExpand);
+                secondName.StyleId = "subcat";
                 secondName.HorizontalTextAlignment = TextAlignment.Center;
                 secondName.WidthRequest = 100;
                 secondColumn.Children.Add(secondName);
@@ -72,6 +73,7 @@ namespace Syrovia
                 secondColumn.Children.Add(secondStatus);
 
                 var secondRegId = CreateCategoryLabel("regid2", LayoutOptions.CenterAndExpand);
+                secondRegId.StyleId = "regid";
                 secondRegId.IsVisible = false;
                 secondColumn.Children.Add(secondRegId);
 
