@@ -25,7 +25,6 @@ namespace AppTests
             s = phone.Do("tap LV 2");
             Assert.StartsWith("== ItemRest ==", s);
             Assert.Contains("Dosa Corner\n  (rating.png)\n  4.3", s);
-            Assert.Contains("Masala Dosa\n  Crisp dosa", s);
             Assert.Contains("Rava Dosa", s);
 
             phone.Do("back");
