@@ -216,7 +216,7 @@ namespace Syrovia
         {
             HttpClient itmlst = new HttpClient(new HttpClientHandler());
 
-            var resturantid = JsonConvert.DeserializeObject<List<Models.Valresult>>(await itmlst.GetStringAsync("http://orders.example:42143/items/restopen?regid=" + regidh));
+            var resturantid = JsonConvert.DeserializeObject<List<Models.Valresult>>(await itmlst.GetStringAsync("http://orders.example:42143/items/restopen?regid=" + regid.Text));
             var resstat = resturantid[0].RESULT;
             if (resstat == "Closed")
             {
@@ -226,7 +226,7 @@ namespace Syrovia
             else
             {
 
-                await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
+                await Navigation.PushAsync(new Cart(UserIDH, regid.Text, "", lath, longth, mcategoryh));
             }
         }
 
