@@ -57,7 +57,7 @@ namespace Syrovia
             List<Valresult> uservalidationresult = JsonConvert.DeserializeObject<List<Valresult>>(uservalidation);
             if (uservalidationresult[0].RESULT == "0")
             {
-                await Navigation.PushAsync(new userreg(loginname.Text, lath, longth));
+                await Navigation.PushAsync(new userreg(loginname.Text, lath, longth) { mcategoryh = mcategoryh });
             }
             else
             {
