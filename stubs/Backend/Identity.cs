@@ -1,6 +1,7 @@
 // Part of the stand-in for the Syrovia backend: backend.md section A (users, device logins, OTPs, e-mail, profile).
 // A device is logged in by valotp (cookid -> user) and out by logout; valcook answers the identifier the user
 // logged in with. An OTP is valid for 10 minutes, for its user and the device that asked for it, once.
+// The tests move the backend's clock forward to see an OTP expire:  GET /__clock?minutes=<n>  ->  [{"RESULT":"<now>"}]
 using System;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
@@ -11,6 +12,13 @@ namespace Syrovia.Backend
     {
         public static void Map(WebApplication app, Store store)
         {
+            var late = TimeSpan.Zero;
+            Api.Get(app, store, "/__clock", q =>
+            {
+                late += TimeSpan.FromMinutes(q.Int("minutes", 0));
+                return Api.Result((DateTime.UtcNow + late).ToString("o"));
+            });
+
             // A1: the user this device is logged in as, or "".
             Api.Get(app, store, "/items/valcook", q =>
             {
@@ -20,7 +28,7 @@ namespace Syrovia.Backend
                     return Api.Result("");
                 }
                 var user = store.Users.First(u => u.Id == login.UserId);
-                // The identifier typed at login, unless the profile has changed it since.
+                // The identifier typed at login (it finds the user while logged in), unless another user has it now.
                 return Api.Result(store.FindUser(login.Login) == user ? login.Login : user.Phone);
             });
 
@@ -48,8 +56,8 @@ namespace Syrovia.Backend
             });
 
             // A5, A6: a new OTP for the user and device; the app sends it by SMS or through sendemail.
-            Api.Get(app, store, "/items/crotpphone", q => NewOtp(store, q));
-            Api.Get(app, store, "/items/crotpem", q => NewOtp(store, q));
+            Api.Get(app, store, "/items/crotpphone", q => NewOtp(store, q, DateTime.UtcNow + late));
+            Api.Get(app, store, "/items/crotpem", q => NewOtp(store, q, DateTime.UtcNow + late));
 
             // A7: the mail goes to the outbox (read by the text screen and the tests through /__outbox).
             Api.Get(app, store, "/items/sendemail", q =>
@@ -64,7 +72,7 @@ namespace Syrovia.Backend
                 var user = store.FindUser(q["uname"]);
                 var cookid = q["cookid"];
                 var otp = user == null ? null : store.Otps.LastOrDefault(o => o.UserId == user.Id && o.CookId == cookid);
-                if (otp == null || otp.Expires < DateTime.UtcNow || otp.Code != q["otp"].Trim())
+                if (otp == null || otp.Expires < DateTime.UtcNow + late || otp.Code != q["otp"].Trim())
                 {
                     return Api.Result("INVALID");
                 }
@@ -148,14 +156,14 @@ namespace Syrovia.Backend
             });
         }
 
-        private static object NewOtp(Store store, Query q)
+        private static object NewOtp(Store store, Query q, DateTime now)
         {
             var user = store.FindUser(q["uname"]);
             if (user == null)
             {
                 return Api.Result("");
             }
-            var otp = new Otp { UserId = user.Id, CookId = q["cookid"], Code = Random.Shared.Next(100000, 1000000).ToString(), Expires = DateTime.UtcNow.AddMinutes(10) };
+            var otp = new Otp { UserId = user.Id, CookId = q["cookid"], Code = Random.Shared.Next(100000, 1000000).ToString(), Expires = now.AddMinutes(10) };
             store.Otps.Add(otp);
             return Api.Result(otp.Code);
         }

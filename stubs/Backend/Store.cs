@@ -293,7 +293,8 @@ namespace Syrovia.Backend
             return store;
         }
 
-        // Users: "uname" is the phone or the e-mail the user logged in with (backend.md §0.2).
+        // Users: "uname" is the phone or the e-mail the user logged in with (backend.md §0.2), which finds the user
+        // while logged in with it even after the profile has changed it (§A12-A14).
         public User FindUser(string login)
         {
             login = (login ?? "").Trim();
@@ -301,7 +302,8 @@ namespace Syrovia.Backend
             {
                 return null;
             }
-            return Users.FirstOrDefault(u => u.Phone == login || string.Equals(u.Email, login, StringComparison.OrdinalIgnoreCase));
+            return Users.FirstOrDefault(u => u.Phone == login || string.Equals(u.Email, login, StringComparison.OrdinalIgnoreCase))
+                ?? Users.FirstOrDefault(u => Logins.Any(l => l.UserId == u.Id && string.Equals(l.Login, login, StringComparison.OrdinalIgnoreCase)));
         }
 
         public Restaurant FindRestaurant(string regid)
