@@ -16,6 +16,11 @@ done
 
 . stubs/env.sh
 
+# A backend replacement already running on the port keeps its state across starts of the app: use it.
+if (exec 3<>"/dev/tcp/127.0.0.1/$SYROVIA_BACKEND_PORT") 2>/dev/null; then
+    exec dotnet stubs/Host/bin/Debug/net10.0/Syrovia.Host.dll
+fi
+
 dotnet stubs/Backend/bin/Debug/net10.0/Syrovia.Backend.dll >/dev/null &
 backend=$!
 trap 'kill "$backend" 2>/dev/null; wait "$backend" 2>/dev/null || true' EXIT

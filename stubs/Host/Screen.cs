@@ -23,7 +23,8 @@ namespace Syrovia.Host
     {
         public const string Help =
             "tap <target>             tap an element: x:Name or field name, visible text, image file (user.png),\n" +
-            "                         or <list> <n> [<name or text>] for the n-th item of a list\n" +
+            "                         or <list> <n> [<name or text>] for the n-th item of a list,\n" +
+            "                         or <text> <n> for the n-th of the elements reading <text> (EDIT 2)\n" +
             "type <target> <text>     type into an entry, editor or search bar (replaces its text)\n" +
             "select <list> <n>        select the n-th item of a list, carousel or picker\n" +
             "answer <button>          press a button of the oldest alert or action sheet\n" +
@@ -327,7 +328,7 @@ namespace Syrovia.Host
             return shows;
         }
 
-        // The element a target names: "<list> <n> [<name or text>]", or a name, or a visible text.
+        // The element a target names: "<list> <n> [<name or text>]", or a name, or a visible text, or "<text> <n>".
         Element Find(string target)
         {
             var shows = Current();
@@ -345,6 +346,13 @@ namespace Syrovia.Host
                 target = string.Join(" ", words.Skip(2));
             }
             var elements = shown.Select(s => s.Element).ToList();
+            var last = target.LastIndexOf(' ');
+            if (last > 0 && int.TryParse(target.Substring(last + 1), out var nth) && nth > 0)
+            {
+                var same = elements.Where(e => ScreenTree.TextOf(e) == target.Substring(0, last)).ToList();
+                if (nth <= same.Count)
+                    return same[nth - 1];
+            }
             return elements.FirstOrDefault(e => tree.NameOf(e) == target)
                 ?? elements.FirstOrDefault(e => ScreenTree.TextOf(e) == target)
                 ?? elements.FirstOrDefault(e => string.Equals(ScreenTree.TextOf(e), target, StringComparison.OrdinalIgnoreCase))
