@@ -53,9 +53,11 @@ namespace Xamarin.Essentials
             return Task.FromResult<IEnumerable<Placemark>>(place == null ? new Placemark[0] : new[] { place });
         }
 
-        public static Task<IEnumerable<Location>> GetLocationsAsync(string address)
+        // The platform looks the name up off the caller's turn: the caller goes on before the answer comes.
+        public static async Task<IEnumerable<Location>> GetLocationsAsync(string address)
         {
-            return Task.FromResult<IEnumerable<Location>>(Gazetteer.Search(address).Select(p => p.Location).ToList());
+            await Task.Yield();
+            return Gazetteer.Search(address).Select(p => p.Location).ToList();
         }
     }
 
