@@ -88,29 +88,30 @@ namespace Syrovia.Backend
                 });
             });
 
-            // B5: always adds an address (the edit page sends no address id, so an edit cannot be told from a new one).
+            // B5: adds an address, or with the id that EditAddress sends, updates that address of the user's.
             Api.Get(app, store, "/items/useraddupd", q =>
             {
                 var user = store.FindUser(q["uname"]);
                 var (lat, lon) = Store.ParseLatLong(q["latlong"]);
-                if (user == null || lat == null || lon == null)
+                var id = q.Long("id");
+                var a = id == null ? new Address { Id = store.NextId(), Landmark = "" } : store.Addresses.FirstOrDefault(x => user != null && x.UserId == user.Id && x.Id == id);
+                if (user == null || lat == null || lon == null || a == null)
                 {
                     return Api.Rows(new { Success = "0" });
                 }
-                store.Addresses.Add(new Address
+                a.UserId = user.Id;
+                a.AddType = q["addtype"].Trim();
+                a.FlatNo = q["flatno"].Trim();
+                a.Street = q["useradd"].Trim();
+                a.Locality = q["locality"].Trim();
+                a.City = q["city"].Trim();
+                a.Pincode = q["pincode"].Trim();
+                a.OthVal = q["othval"].Trim();
+                a.LatLong = Store.LatLongText(lat.Value, lon.Value);
+                if (id == null)
                 {
-                    Id = store.NextId(),
-                    UserId = user.Id,
-                    AddType = q["addtype"].Trim(),
-                    FlatNo = q["flatno"].Trim(),
-                    Street = q["useradd"].Trim(),
-                    Locality = q["locality"].Trim(),
-                    City = q["city"].Trim(),
-                    Pincode = q["pincode"].Trim(),
-                    Landmark = "",
-                    OthVal = q["othval"].Trim(),
-                    LatLong = Store.LatLongText(lat.Value, lon.Value)
-                });
+                    store.Addresses.Add(a);
+                }
                 return Api.Success();
             });
 

@@ -112,7 +112,7 @@ namespace Syrovia
         private async void Save_Clicked(object sender, EventArgs e)
         {
             HttpClient httpClientinsernt = new HttpClient(new HttpClientHandler());
-            var consrespinsert = await httpClientinsernt.GetStringAsync("http://api.example:42143/items/useraddupd?uname=" + UserIDH + "&flatno=" + Escape(doorno.Text) + "&useradd=" + Escape(street.Text) + "&locality=" + Escape(locality.Text) + "&city=" + Escape(city.Text) + "&pincode=" + Escape(pincode.Text) + "&latlong=" +latH +"," + longtH+ "&addtype=" +Escape(addtypeH) + "&othval=" +Escape(othname.Text) + "");
+            var consrespinsert = await httpClientinsernt.GetStringAsync("http://api.example:42143/items/useraddupd?uname=" + UserIDH + "&flatno=" + Escape(doorno.Text) + "&useradd=" + Escape(street.Text) + "&locality=" + Escape(locality.Text) + "&city=" + Escape(city.Text) + "&pincode=" + Escape(pincode.Text) + "&latlong=" + latlongh + "&addtype=" +Escape(addtypeH) + "&othval=" +Escape(othname.Text) + "&id=" + idh);
             var jsonvordernsert = JsonConvert.DeserializeObject<List<InsertExec>>(consrespinsert);
 
 
