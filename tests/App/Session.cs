@@ -39,6 +39,14 @@ namespace AppTests
 
         public string Do(string command) => Text = screen.Do(command);
 
+        // The app closed and started again on the same phone, against the same backend.
+        public string Restart()
+        {
+            screen.Dispose();
+            screen = Screen.Start();
+            return Text = screen.Look();
+        }
+
         public async ValueTask DisposeAsync()
         {
             screen?.Dispose();
