@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Net.Http;
+using System.Threading.Tasks;
 using Syrovia.Models;
 using Newtonsoft.Json;
 using Plugin.DeviceInfo;
@@ -460,7 +461,7 @@ namespace Syrovia
                                                         qtyLabel.Text = (quantity - 1).ToString();
                                                         p = quantity - 1;
                                                         value = (Convert.ToDouble(rate) * Convert.ToDouble(p)).ToString();
-                                                        addtocartordupd(ItemCodeh, ItemNameh, UserIDHN, regidp, p.ToString(), rate, value, ItemCodeh);
+                                                        await addtocartordupd(ItemCodeh, ItemNameh, UserIDHN, regidp, p.ToString(), rate, value, ItemCodeh);
                                                         getcartsum(UserIDH);
                                                     }
                                                     else
@@ -574,7 +575,7 @@ namespace Syrovia
                                                 }
                                             }
                                             value = (Convert.ToDouble(rate) * Convert.ToDouble(p)).ToString();
-                                            addtocartordupd(ItemCodeh, ItemNameh, UserIDHN, regidp, p.ToString(), rate, value, ItemCodeh);
+                                            await addtocartordupd(ItemCodeh, ItemNameh, UserIDHN, regidp, p.ToString(), rate, value, ItemCodeh);
                                             getcartsum(UserIDH);
                                         }
                                     };
@@ -1159,7 +1160,7 @@ namespace Syrovia
             }
         }
 
-        public async void addtocartordupd(string itemcode, string itemanames, string uname, string refid, string quantity, string itemrate, string itemvalue, string cartid)
+        public async Task addtocartordupd(string itemcode, string itemanames, string uname, string refid, string quantity, string itemrate, string itemvalue, string cartid)
         {
             HttpClient client = new HttpClient(new HttpClientHandler());
             string customizeditemcodeh = "";

@@ -177,7 +177,7 @@ namespace Syrovia
                 }
 
                 string vl = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
-                addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, newquantity.ToString(), rate, vl, ItemCodeh);
+                await addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, newquantity.ToString(), rate, vl, ItemCodeh);
                 getcartsum(UserIDH);
             }
         }
@@ -271,7 +271,7 @@ namespace Syrovia
                                 ((Label)layout1x).Text = (num1 - 1).ToString();
                                 newquantity = num1 - 1;
                                 string vl = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
-                                addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, newquantity.ToString(), rate, vl, ItemCodeh);
+                                await addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, newquantity.ToString(), rate, vl, ItemCodeh);
                                 getcartsum(UserIDH);
                             }
                             else

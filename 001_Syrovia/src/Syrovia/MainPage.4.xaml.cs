@@ -149,6 +149,7 @@ namespace Syrovia
                     Margin = new Thickness(10, 10, 20, 10),
                     WidthRequest = 160
                 };
+                infoLayout.SetBinding(AutomationIdProperty, "cat1");
                 var infoTap = new TapGestureRecognizer();
                 infoTap.Tapped += TapGestureRecognizer_Tapped_2;
                 infoLayout.GestureRecognizers.Add(infoTap);
