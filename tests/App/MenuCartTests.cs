@@ -1,6 +1,7 @@
 // J7-J10: open a restaurant (ItemsNew, or ClosedItem when closed), search its menu, add items to the cart and change
 // them (jobs.md J7-J10), with the cart rules they rest on: one restaurant per cart (replace), removal at zero, the sum.
 using System.Text.RegularExpressions;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -143,6 +144,12 @@ namespace AppTests
 
             var s = phone.Do("tap restlist 2 Dragon Wok");
             Assert.StartsWith("== ClosedItem ==", s);
+            Assert.StartsWith("== Cart ==", phone.Do("tap View Cart >"));
+
+            // a cart taken while its restaurant was open, which has closed since
+            await new HttpClient().GetStringAsync("http://api.example:42143/items/addtocartord?uname=9876543210&refid=4&itemcode=DW01&quantity=1");
+            phone.Do("back");
+            Assert.StartsWith("== MainPage ==", phone.Do("back"));
             Assert.Contains("-- alert: Alert! / Currently restaurant unvailable to accept order  [Ok]", phone.Do("tap View Cart >"));
             Assert.StartsWith("== MainPage ==", phone.Do("answer Ok"));
 
