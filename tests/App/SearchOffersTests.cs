@@ -79,6 +79,16 @@ namespace AppTests
         }
 
         [Fact]
+        public async Task ARestaurantOpenedFromACuisineIsARecentSearch()
+        {
+            await using var phone = await Session.StartAsync(Koramangala);
+            phone.Do("tap Category 1 biryani.png");
+            Assert.StartsWith("== ItemsNew ==", phone.Do("tap Category 1 Spice Route Biryani"));
+            phone.Do("tap back.png");
+            Assert.Contains("R E C E N T S E A R C H E S :\n  Spice Route Biryani\n", phone.Do("tap Search here"));
+        }
+
+        [Fact]
         public async Task AwayFromThePizzeriaItsBannerIsNotShownAndItsCuisineOpensNARest()
         {
             await using var phone = await Session.StartAsync(Indiranagar);
