@@ -1,5 +1,4 @@
 // J11 open the cart, J12 place an order, J13 cancel it, J16 reorder (jobs.md), and the bill's rules.
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -12,10 +11,7 @@ namespace AppTests
         static async Task<Session> Asha()
         {
             var phone = await Session.StartAsync("12.9352,77.6245");
-            phone.Do("tap user.png");
-            phone.Do("type loginname 9876543210");
-            phone.Do("type auth " + Regex.Match(phone.Do("tap Login"), @"OTP is (\d+)").Groups[1].Value);
-            phone.Do("tap Login");
+            phone.LogIn("9876543210");
             return phone;
         }
 

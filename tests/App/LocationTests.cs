@@ -1,7 +1,6 @@
 // J21-J23: saved addresses (list, delete, edit), adding one (LocateMe, LoacteSearch, AddAddress) and changing the
 // delivery location (SearchPlace, MAPCL), with the backend's rules they rest on (backend.md B).
 using System.Net.Http;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -15,11 +14,7 @@ namespace AppTests
         static async Task<Session> AshaAsync()
         {
             var phone = await Session.StartAsync(Koramangala);
-            phone.Do("tap user.png");
-            phone.Do("type loginname 9876543210");
-            var otp = Regex.Match(phone.Do("tap Login"), @"OTP is (\d+)").Groups[1].Value;
-            phone.Do("type auth " + otp);
-            phone.Do("tap Login");
+            phone.LogIn("9876543210");
             return phone;
         }
 

@@ -1,7 +1,6 @@
 // J2 log in with phone or e-mail and an OTP, J3 register, J4 terms (jobs.md), and the rules they rest on.
 using System;
 using System.Net.Http;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -11,18 +10,6 @@ namespace AppTests
     public class LoginTests
     {
         internal const string Koramangala = "12.9352,77.6245";
-
-        // The OTP of the last SMS or e-mail on the screen.
-        internal static string Otp(Session phone) => Regex.Match(phone.Text, @"OTP is (\d+)", RegexOptions.RightToLeft).Groups[1].Value;
-
-        internal static string LogIn(Session phone, string id)
-        {
-            phone.Do("tap user.png");
-            phone.Do("type loginname " + id);
-            phone.Do("tap Login");
-            phone.Do("type auth " + Otp(phone));
-            return phone.Do("tap Login");
-        }
 
         [Fact]
         public async Task PhoneLoginSendsTheOtpBySmsAndLogsIn()
@@ -41,7 +28,7 @@ namespace AppTests
             Assert.Contains("OTP has been sent again to please use the same to login", s);
             Assert.Contains("-- sms to 9876543210: Dear User, Your OTP is ", s);
 
-            phone.Do("type auth " + Otp(phone));
+            phone.Do("type auth " + phone.Otp());
             s = phone.Do("tap Login");
             Assert.StartsWith("== MainPage ==", s);
             Assert.Contains("title: Delivered to :560034 | [drbt.png] | [menu.png]", s);
@@ -56,7 +43,7 @@ namespace AppTests
             phone.Do("type loginname asha@example.com");
             var s = phone.Do("tap Login");
             Assert.Contains("-- email to asha@example.com: One Time Password (OTP) for your Syrovia Login / Dear User, Your OTP is ", s);
-            phone.Do("type auth " + Otp(phone));
+            phone.Do("type auth " + phone.Otp());
             Assert.Contains("[menu.png]", phone.Do("tap Login"));
 
             s = phone.Restart();
@@ -72,11 +59,11 @@ namespace AppTests
             phone.Do("tap user.png");
             phone.Do("type loginname 9876543210");
             phone.Do("tap Login");
-            var ashas = Otp(phone);
+            var ashas = phone.Otp();
             phone.Do("back");
             phone.Do("type loginname 9123456780");
             phone.Do("tap Login");
-            var ravis = Otp(phone);
+            var ravis = phone.Otp();
 
             phone.Do("type auth " + ashas);
             Assert.Contains("Invalid Credentials", phone.Do("tap Login"));
@@ -90,7 +77,7 @@ namespace AppTests
             phone.Do("answer Ok");
 
             phone.Do("tap ReSend OTP");
-            phone.Do("type auth " + Otp(phone));
+            phone.Do("type auth " + phone.Otp());
             Assert.StartsWith("== MainPage ==", phone.Do("tap Login"));
         }
 
@@ -109,7 +96,7 @@ namespace AppTests
             s = phone.Do("tap Register");
             Assert.StartsWith("== Auth ==", s);
             Assert.Contains("-- sms to 9000000001: Dear User, Your OTP is ", s);
-            phone.Do("type auth " + Otp(phone));
+            phone.Do("type auth " + phone.Otp());
             s = phone.Do("tap Login");
             Assert.Contains("[menu.png]", s);
             Assert.Contains("[Foodiconsel.png]", s);

@@ -1,6 +1,5 @@
 // J7-J10: open a restaurant (ItemsNew, or ClosedItem when closed), search its menu, add items to the cart and change
 // them (jobs.md J7-J10), with the cart rules they rest on: one restaurant per cart (replace), removal at zero, the sum.
-using System.Text.RegularExpressions;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Xunit;
@@ -15,10 +14,7 @@ namespace AppTests
         static async Task<Session> LoggedInAsync()
         {
             var phone = await Session.StartAsync(Koramangala);
-            phone.Do("tap user.png");
-            phone.Do("type loginname 9876543210");
-            phone.Do("type auth " + Regex.Match(phone.Do("tap Login"), @"OTP is (\d+)").Groups[1].Value);
-            Assert.StartsWith("== MainPage ==", phone.Do("tap Login"));
+            Assert.StartsWith("== MainPage ==", phone.LogIn("9876543210"));
             return phone;
         }
 

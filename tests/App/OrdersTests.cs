@@ -1,7 +1,6 @@
 // J14, J15, J17: track the active order, see past orders and their bills, rate an order (jobs.md), on the seed's
 // orders of Asha (#1001 delivered, #1002 on its way) and on one placed the way the checkout page places it.
 using System.Net.Http;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -13,11 +12,7 @@ namespace AppTests
         static async Task<Session> LoggedIn(string phoneNumber)
         {
             var phone = await Session.StartAsync("12.9352,77.6245");
-            phone.Do("tap user.png");
-            phone.Do("type loginname " + phoneNumber);
-            var otp = Regex.Match(phone.Do("tap Login"), @"OTP is (\d+)").Groups[1].Value;
-            phone.Do("type auth " + otp);
-            phone.Do("tap Login");
+            phone.LogIn(phoneNumber);
             return phone;
         }
 

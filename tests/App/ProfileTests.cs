@@ -11,7 +11,7 @@ namespace AppTests
         public async Task MyProfileShowsAndUpdatesTheUser()
         {
             await using var phone = await Session.StartAsync(LoginTests.Koramangala);
-            LoginTests.LogIn(phone, "asha@example.com");
+            phone.LogIn("asha@example.com");
             phone.Do("tap menu.png");
             var s = phone.Do("tap My Profile");
             Assert.Contains("<username: Asha Rao>", s);
@@ -42,7 +42,7 @@ namespace AppTests
         public async Task MyProfileChecksTheFieldsAsWritten()
         {
             await using var phone = await Session.StartAsync(LoginTests.Koramangala);
-            LoginTests.LogIn(phone, "9876543210");
+            phone.LogIn("9876543210");
             phone.Do("tap menu.png");
             phone.Do("tap My Profile");
 
@@ -65,7 +65,7 @@ namespace AppTests
         public async Task TheMenuShowsHelpAndLogsOut()
         {
             await using var phone = await Session.StartAsync(LoginTests.Koramangala);
-            LoginTests.LogIn(phone, "9876543210");
+            phone.LogIn("9876543210");
             var s = phone.Do("tap menu.png");
             Assert.Contains("[menulist 1] My Profile\n  [menulist 2] Orders\n  [menulist 3] Address\n  [menulist 4] Home\n  [menulist 5] Help\n  [menulist 6] Logout", s);
 

@@ -3,6 +3,7 @@
 //   await using var phone = await Session.StartAsync("12.9352,77.6245");
 //   var s = phone.Do("tap user.png");
 using System;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Syrovia.Backend;
 using Syrovia.Host;
@@ -38,6 +39,19 @@ namespace AppTests
         }
 
         public string Do(string command) => Text = screen.Do(command);
+
+        // The OTP of the last SMS or e-mail on the screen.
+        public string Otp() => Regex.Match(Text, @"OTP is (\d+)", RegexOptions.RightToLeft).Groups[1].Value;
+
+        // Logs in as a user does: the user icon, LoginPage with the phone or e-mail, Auth with the OTP received.
+        public string LogIn(string id)
+        {
+            Do("tap user.png");
+            Do("type loginname " + id);
+            Do("tap Login");
+            Do("type auth " + Otp());
+            return Do("tap Login");
+        }
 
         // The app closed and started again on the same phone, against the same backend.
         public string Restart()
