@@ -118,8 +118,9 @@ namespace Syrovia.Backend
             }
         }
 
-        // A bill row (Getordcartsumdet), for the cart (E6) and for an order (F4).
-        public static object BillRow(Restaurant restaurant, Bill bill, string paymentType)
+        // A bill row (Getordcartsumdet), for the cart (E6: the gross fee, then its discount) and for an order (F4: the
+        // fee charged, after the delivery discount, as its pages show no discount row).
+        public static object BillRow(Restaurant restaurant, Bill bill, string paymentType, bool netFee = false)
         {
             return new
             {
@@ -130,7 +131,7 @@ namespace Syrovia.Backend
                 amount = (double?)bill.Amount,
                 totaldiscount = (double?)bill.TotalDiscount,
                 totamount = (double?)bill.Total,
-                delcchgs = (double?)bill.DeliveryCharge,
+                delcchgs = (double?)(netFee ? bill.DeliveryCharge - bill.DeliveryDiscount : bill.DeliveryCharge),
                 gstpack = (double?)bill.GstPack,
                 deldiscount = (double?)bill.DeliveryDiscount
             };

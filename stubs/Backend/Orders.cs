@@ -93,7 +93,7 @@ namespace Syrovia.Backend
             Api.Get(app, store, "/items/getcartsumord", q =>
             {
                 var o = store.FindOrder(q["ordno"]);
-                return o == null ? Api.Rows() : Api.Rows(Cart.BillRow(store.FindRestaurant(o.RegId), o.Bill, o.PaymentType));
+                return o == null ? Api.Rows() : Api.Rows(Cart.BillRow(store.FindRestaurant(o.RegId), o.Bill, o.PaymentType, netFee: true));
             });
 
             // F5: the user's active orders (neither delivered nor cancelled), newest first.

@@ -86,6 +86,19 @@ namespace AppTests
             s = phone.Do("tap Bill Summary");
             Assert.Contains("Delivery Partner Fee\n  ₹42\n  Grand Total\n  ₹294", s);
             Assert.Contains("You saved\n  ₹40\n  on this order\n  ₹20 on delivery fee", s);
+
+            // Opened again from the menu, Cart bills and places the order at the address it shows (Work); the order's
+            // bill shows the fee it is charged, after the delivery discount.
+            phone.Do("back");
+            phone.Do("back");
+            phone.Do("back");
+            phone.Do("back");
+            phone.Do("tap View Cart >");
+            Assert.Contains("Delivery Partner Fee\n  ₹42\n  Grand Total\n  ₹294", phone.Do("tap Bill Summary"));
+            phone.Do("back");
+            s = phone.Do("tap PLACE ORDER");
+            Assert.Contains("Item Total\n  ₹240\n  Delivery partner fee\n  ₹22\n  GST and Restaurent Charges\n  ₹32\n", s);
+            Assert.Contains("Bill Total\n  ₹294", s);
         }
 
         // Reorder from MyOrders (empty cart) and from OrderDet (the replace question), then View Cart from home and

@@ -54,7 +54,7 @@ namespace AppTests
             phone.Do("tap back.png");
             s = phone.Do("tap addrview 1 Pizza Piazza");
             Assert.Contains("ORDER #1002 | Out for Delivery", s);
-            Assert.Contains("Paid Via Bank", s);
+            Assert.Contains("Delivery partner fee\n  ₹0\n  GST and Restaurent Charges\n  ₹43.9\n  Discount Applied\n  ₹50\n  Paid Via Bank\n  Bill Total\n  ₹421.9", s);
             Assert.DoesNotContain("Delivered on", s);
 
             phone.Do("tap back.png");

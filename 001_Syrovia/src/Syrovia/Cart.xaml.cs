@@ -44,6 +44,8 @@ namespace Syrovia
                 if (addru.Count > 0)
                 {
                     deladdress.Text = addru[0].last_location;
+                    lath = addru[0].last_latitude;
+                    longth = addru[0].last_longitude;
                 }
             }
         }
