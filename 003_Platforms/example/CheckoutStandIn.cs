@@ -3,7 +3,8 @@
 // com/razorpay/PluginCheckoutInteractor, records each call made on it with its arguments, and, when the user
 // picks an external wallet, calls the merchant's com/razorpay/ExternalWalletListener through JNI as the SDK does.
 // As a billing stand-in it never reports a payment as made: processPayment is only recorded, and nothing here
-// calls onPaymentSuccess.
+// calls onPaymentSuccess; when the checkout ends, it tells the merchant's com/razorpay/PaymentResultListener that
+// the payment was not made, through onPaymentError. It also answers a com/razorpay/RzpJSONCallback with a JSON object.
 using System;
 using System.Collections.Generic;
 using Android.Runtime;
@@ -50,6 +51,34 @@ namespace RazorpayExample {
 			JNIEnv.DeleteLocalRef (native_walletName);
 		}
 
+		// The checkout ends with no payment made: the merchant's listener hears onPaymentError (code, description),
+		// never onPaymentSuccess.
+		public unsafe void End (IntPtr listener)
+		{
+			IntPtr native_description = JNIEnv.NewString ("Payment cancelled: no payment was made");
+			IntPtr listenerClass = JNIEnv.GetObjectClass (listener);
+			IntPtr onPaymentError = JNIEnv.GetMethodID (listenerClass, "onPaymentError", "(ILjava/lang/String;)V");
+			JValue* args = stackalloc JValue [2];
+			args [0] = new JValue (0);
+			args [1] = new JValue (native_description);
+			JNIEnv.CallVoidMethod (listener, onPaymentError, args);
+			JNIEnv.DeleteLocalRef (listenerClass);
+			JNIEnv.DeleteLocalRef (native_description);
+		}
+
+		// The checkout answers the merchant's com/razorpay/RzpJSONCallback: onResponse (response).
+		public unsafe void Respond (IntPtr callback, JSONObjectStandIn response)
+		{
+			IntPtr native_response = response.NewLocalRef ();
+			IntPtr callbackClass = JNIEnv.GetObjectClass (callback);
+			IntPtr onResponse = JNIEnv.GetMethodID (callbackClass, "onResponse", "(Lorg/json/JSONObject;)V");
+			JValue* args = stackalloc JValue [1];
+			args [0] = new JValue (native_response);
+			JNIEnv.CallVoidMethod (callback, onResponse, args);
+			JNIEnv.DeleteLocalRef (callbackClass);
+			JNIEnv.DeleteLocalRef (native_response);
+		}
+
 		// The arguments as Java has them: PluginCheckoutInteractor's methods take ints and Strings.
 		static string Arguments (string signature, JValue[] args)
 		{
@@ -63,6 +92,14 @@ namespace RazorpayExample {
 				}
 			}
 			return string.Join (", ", values);
+		}
+	}
+
+	// Stand-in for an org.json.JSONObject on the Java side.
+	public sealed class JSONObjectStandIn : JavaSideObject {
+
+		public JSONObjectStandIn () : base ("org/json/JSONObject")
+		{
 		}
 	}
 

@@ -2,8 +2,9 @@
 //  - C# to Java: the app calls IPluginCheckoutInteractor through the binding's IPluginCheckoutInteractorInvoker,
 //    and the calls reach the Java-side checkout stand-in with their arguments;
 //  - Java to C#: the checkout stand-in, on an external wallet, calls the app's IExternalWalletListener through
-//    the connector its [Register] names (IExternalWalletListenerInvoker's n_OnExternalWalletSelected...).
-// No payment is made: the checkout stand-in never reports one.
+//    the connector its [Register] names (IExternalWalletListenerInvoker's n_OnExternalWalletSelected...); when the
+//    checkout ends, it reports to the app's IPaymentResultListener (IPaymentResultListenerInvoker's n_OnPaymentError...).
+// No payment is made: the checkout stand-in never reports one as made.
 using System;
 using Android.Runtime;
 using Com.Razorpay;
@@ -17,6 +18,20 @@ namespace RazorpayExample {
 		{
 			Console.WriteLine ("  app: OnExternalWalletSelected (\"{0}\", PaymentData {{ UserContact = {1}, UserEmail = {2} }})",
 					walletName, paymentData.UserContact, paymentData.UserEmail);
+		}
+	}
+
+	// The app's side: what an activity that takes payments implements.
+	class PaymentListener : Java.Lang.Object, IPaymentResultListener {
+
+		public void OnPaymentSuccess (string paymentId)
+		{
+			Console.WriteLine ("  app: OnPaymentSuccess (\"{0}\")", paymentId);
+		}
+
+		public void OnPaymentError (int code, string description)
+		{
+			Console.WriteLine ("  app: OnPaymentError ({0}, \"{1}\")", code, description);
 		}
 	}
 
@@ -48,7 +63,8 @@ namespace RazorpayExample {
 			checkout.SelectExternalWallet ("paytm", "9876543210", "customer@example.com", listener.Handle);
 
 			Console.WriteLine ();
-			Console.WriteLine ("No payment was made: the checkout stand-in never reports one.");
+			Console.WriteLine ("Java -> C#: the checkout ends; it reports the payment as not made to the app's listener");
+			checkout.End (new PaymentListener ().Handle);
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using Android.Runtime;
 using Com.Razorpay;
+using Org.Json;
 using RazorpayExample;
 using Xunit;
 
@@ -19,6 +20,31 @@ namespace RazorpayBinding.Tests {
 			}
 		}
 
+		class RecordingPaymentListener : Java.Lang.Object, IPaymentResultListener {
+
+			public string Result;
+
+			public void OnPaymentSuccess (string p0)
+			{
+				Result = "success " + p0;
+			}
+
+			public void OnPaymentError (int p0, string p1)
+			{
+				Result = "error " + p0 + " " + p1;
+			}
+		}
+
+		class RecordingJSONCallback : Java.Lang.Object, IRzpJSONCallback {
+
+			public JSONObject Response;
+
+			public void OnResponse (JSONObject p0)
+			{
+				Response = p0;
+			}
+		}
+
 		[Fact]
 		public void ExternalWalletFromJavaReachesTheListenerWithItsArguments ()
 		{
@@ -29,6 +55,27 @@ namespace RazorpayBinding.Tests {
 			Assert.Equal ("paytm", listener.WalletName);
 			Assert.Equal ("9876543210", listener.PaymentData.UserContact);
 			Assert.Equal ("customer@example.com", listener.PaymentData.UserEmail);
+		}
+
+		[Fact]
+		public void CheckoutEndFromJavaReachesThePaymentResultListenerAsNotMade ()
+		{
+			var listener = new RecordingPaymentListener ();
+
+			new CheckoutStandIn ().End (listener.Handle);
+
+			Assert.Equal ("error 0 Payment cancelled: no payment was made", listener.Result);
+		}
+
+		[Fact]
+		public void ResponseFromJavaReachesTheJSONCallbackWithItsObject ()
+		{
+			var callback = new RecordingJSONCallback ();
+			var response = new JSONObjectStandIn ();
+
+			new CheckoutStandIn ().Respond (callback.Handle, response);
+
+			Assert.Same (Java.Lang.Object.GetObject<JSONObject> (response.NewLocalRef (), JniHandleOwnership.TransferLocalRef), callback.Response);
 		}
 
 		[Fact]
