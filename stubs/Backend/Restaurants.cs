@@ -12,9 +12,12 @@ namespace Syrovia.Backend
     {
         public static void Map(WebApplication app, Store store)
         {
-            // C1, C2: the sub-categories of a main category, two per row.
+            // C1: the sub-categories of a main category, two per row.
             Api.Get(app, store, "/items/getsubcategorylist", q => Pairs(SubCategoriesOf(store, q["mcategory"])));
-            Api.Get(app, store, "/items/getsubcategorylistall", q => Pairs(SubCategoriesOf(store, q["mcategory"])));
+            // C2: the same, but SearchAll's meat list (its MeatTemplate reads cat1) shows one a row.
+            Api.Get(app, store, "/items/getsubcategorylistall", q => !string.Equals(q["mcategory"], "meat", StringComparison.OrdinalIgnoreCase)
+                ? Pairs(SubCategoriesOf(store, q["mcategory"]))
+                : SubCategoriesOf(store, q["mcategory"]).Select(s => (object)new { cat1 = s.Name, img1 = s.Image, sta1 = "", regid1 = "" }).ToList());
 
             // C3: three per row; category is a main category, anything else lists them all.
             Api.Get(app, store, "/items/getsubcategory", q =>

@@ -1,4 +1,4 @@
-// J21-J23: saved addresses (list, delete, edit), adding one (LocateMe, LoacteSearch, AddAddress) and changing the
+// J21-J23: saved addresses (list, delete, edit), adding one (LocateMe, SearchPlace, AddAddress) and changing the
 // delivery location (SearchPlace, MAPCL), with the backend's rules they rest on (backend.md B).
 using System.Net.Http;
 using System.Threading.Tasks;

@@ -111,7 +111,7 @@ namespace AppTests
             s = phone.Do("tap Search");
             Assert.StartsWith("== SearchAll ==", s);
             Assert.Contains("[food 1] (biryani.png) | Biryani | (northindian.png) | North Indian", s);
-            Assert.Contains("[meat 1] (chicken.png) | Chicken", s);
+            Assert.Contains("[meat 1] (chicken.png) | Chicken\n  [meat 2] (mutton.png) | Mutton\n  [meat 3] (fish.png) | Fish\n  [meat 4] (eggs.png) | Eggs", s);
             Assert.Contains("[stores 1] (fruits.png) | Fruits | (vegetables.png) | Vegetables", s);
 
             s = phone.Do("type searchdet chicken");
@@ -121,6 +121,16 @@ namespace AppTests
             Assert.StartsWith("== ItemRest ==", s);
             Assert.Contains("Pizza Piazza", s);
             Assert.DoesNotContain("Fresh Cuts", s);
+
+            phone.Do("back");
+            phone.Do("tap Category 1 biryani.png");
+            phone.Do("tap LV 3");
+            phone.Do("tap homeicon.png");
+            phone.Do("tap Search");
+            s = phone.Do("tap meat 4 eggs.png");
+            Assert.StartsWith("== CatRest ==", s);
+            Assert.Contains("[Category 1] (freshcuts.png) | Fresh Cuts Meat Shop |", s);
+            Assert.DoesNotContain("[Category 2]", s);
         }
 
         [Fact]

@@ -1,4 +1,3 @@
-global using LoacteSearch = Syrovia.SearchPlace;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +9,7 @@ using Xamarin.Forms.Xaml;
 namespace Syrovia
 {
     // Finds a place by name (or the current location): from a header it goes on to MAPCL, from LocateMe's Change
-    // (as LoacteSearch, with a sourtype) back to LocateMe.
+    // (with a sourtype) back to LocateMe.
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchPlace : ContentPage
     {

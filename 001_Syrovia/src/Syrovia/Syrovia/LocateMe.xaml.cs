@@ -162,7 +162,7 @@ namespace Syrovia
 
         private async void changeloc_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new LoacteSearch(UserIDH, regidh, mcategoryh,sourtypeh)) ;
+            await Navigation.PushAsync(new SearchPlace(UserIDH, regidh, mcategoryh,sourtypeh)) ;
 
         }
         private async void Button_Clicked(object sender, EventArgs e)
