@@ -2,6 +2,7 @@
 // http_proxy and https_proxy. A plain request (absolute-form, e.g. "GET http://api.example:42143/items/... HTTP/1.1")
 // is passed byte for byte to the inner HTTP endpoint; "CONNECT login.easywaysms.com:443" is answered
 // "200 Connection established" and its tunnel is passed to the inner HTTPS endpoint (the SMS gateway's certificate).
+// While Offline is set (the tests' phone without a network), every request is answered 502 Bad Gateway.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -21,6 +22,8 @@ namespace Syrovia.Backend
         private Task acceptLoop = Task.CompletedTask;
         private int httpPort;
         private int httpsPort;
+
+        public bool Offline { get; set; }
 
         private Front(TcpListener listener)
         {
@@ -79,9 +82,9 @@ namespace Syrovia.Backend
                 var firstLine = Encoding.ASCII.GetString(head.ToArray()).Split("\r\n")[0];
                 var parts = firstLine.Split(' ');
                 int port;
-                if (parts[0] == "CONNECT")
+                if (Offline || parts[0] == "CONNECT")
                 {
-                    if (!parts[1].StartsWith(GatewayHost + ":", StringComparison.OrdinalIgnoreCase))
+                    if (Offline || !parts[1].StartsWith(GatewayHost + ":", StringComparison.OrdinalIgnoreCase))
                     {
                         await client.SendAsync(Encoding.ASCII.GetBytes("HTTP/1.1 502 Bad Gateway\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
                         return;

@@ -4,7 +4,7 @@
 // In-process (tests):  await using var server = await BackendServer.StartAsync(port);
 //   It listens on 127.0.0.1:<port> (default 42143) and throws InvalidOperationException when the port is taken or
 //   when the certificate made by stubs/env.sh is missing. State lives as long as the returned object; disposing
-//   it stops the server. Every start begins again from seed.json.
+//   it stops the server. Every start begins again from seed.json. server.Offline = true: every request gets 502.
 // Settings (environment): SYROVIA_BACKEND_PORT (default 42143), SYROVIA_CA_DIR (set by stubs/env.sh).
 using System;
 using System.IO;
@@ -98,6 +98,12 @@ namespace Syrovia.Backend
                 await front.DisposeAsync();
                 throw;
             }
+        }
+
+        public bool Offline
+        {
+            get => front.Offline;
+            set => front.Offline = value;
         }
 
         public async ValueTask DisposeAsync()

@@ -53,6 +53,9 @@ namespace AppTests
             return Do("tap Login");
         }
 
+        // The phone loses (true) or gets back (false) its network: every request then fails with 502 Bad Gateway.
+        public void Offline(bool offline) => backend.Offline = offline;
+
         // The app closed and started again on the same phone, against the same backend.
         public string Restart()
         {
