@@ -2,7 +2,8 @@
 // http_proxy and https_proxy. A plain request (absolute-form, e.g. "GET http://api.example:42143/items/... HTTP/1.1")
 // is passed byte for byte to the inner HTTP endpoint; "CONNECT login.easywaysms.com:443" is answered
 // "200 Connection established" and its tunnel is passed to the inner HTTPS endpoint (the SMS gateway's certificate).
-// While Offline is set (the tests' phone without a network), every request is answered 502 Bad Gateway.
+// While Offline is set (the tests' phone without a network), every request is answered 502 Bad Gateway; setting it
+// closes the connections already open.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -23,7 +24,21 @@ namespace Syrovia.Backend
         private int httpPort;
         private int httpsPort;
 
-        public bool Offline { get; set; }
+        private bool offline;
+
+        // Setting it also closes the connections already open, so that no kept-alive one goes on passing requests.
+        public bool Offline
+        {
+            get => offline;
+            set
+            {
+                offline = value;
+                if (value)
+                {
+                    CloseOpen();
+                }
+            }
+        }
 
         private Front(TcpListener listener)
         {
@@ -199,6 +214,11 @@ namespace Syrovia.Backend
         {
             listener.Stop();
             await acceptLoop;
+            CloseOpen();
+        }
+
+        private void CloseOpen()
+        {
             lock (open)
             {
                 foreach (var socket in open)
