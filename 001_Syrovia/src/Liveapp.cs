@@ -60,7 +60,7 @@ namespace Syrovia
         }
         void UserImageButton_Clicked(object sender, System.EventArgs e)
         {
-            if(UserIDH=="")
+            if(UserIDH=="" || UserIDH==null)
             {
                 Navigation.PushAsync(new CurrentLoc(), true);
             }
@@ -110,7 +110,7 @@ namespace Syrovia
                 {
                     imgname2=imgname.Text;
                 }
-                var statusResult = await client.GetStringAsync("http://app-server.example:42143/Items/newitem?itemname=" + Uri.EscapeDataString(ItemName.Text) + "&description=" + Uri.EscapeDataString(Description.Text) + "&category=" + Uri.EscapeDataString(catnamepick.SelectedItem.ToString()) + "&subcategory=" + Uri.EscapeDataString(subcatname.SelectedItem.ToString()) + "&Uom=" + Uri.EscapeDataString(UOM.Text) + "&itemtype=" + Uri.EscapeDataString(itemtypeh.SelectedItem?.ToString() ?? "") + "&createdby=" + Uri.EscapeDataString(UserIDH ?? "") + "&imagename=" + Uri.EscapeDataString(imgname2) + "&imagepath=" + Uri.EscapeDataString(fileURL));
+                var statusResult = await client.GetStringAsync("http://app-server.example:42143/Items/newitem?itemname=" + Uri.EscapeDataString(ItemName.Text) + "&description=" + Uri.EscapeDataString(Description.Text) + "&category=" + Uri.EscapeDataString(catnamepick.SelectedItem.ToString()) + "&subcategory=" + Uri.EscapeDataString(subcatname.SelectedItem?.ToString() ?? "") + "&Uom=" + Uri.EscapeDataString(UOM.Text) + "&itemtype=" + Uri.EscapeDataString(itemtypeh.SelectedItem?.ToString() ?? "") + "&createdby=" + Uri.EscapeDataString(UserIDH ?? "") + "&imagename=" + Uri.EscapeDataString(imgname2) + "&imagepath=" + Uri.EscapeDataString(fileURL));
                 var listlogin = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.InsertExec>>(statusResult);
                 for (int i = 0; i < listlogin.Count; i++)
                 {
@@ -128,6 +128,7 @@ namespace Syrovia
             catch (Exception ex)
             {
                 var exp = ex.Message;
+                await DisplayAlert("Faild", exp, "OK");
             }
         }
         private async void imgupload_Clicked(object sender, EventArgs e)
@@ -168,42 +169,63 @@ namespace Syrovia
         public async void itemtype()
         {
             System.Net.Http.HttpClient client = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler());
-            var conType = await client.GetStringAsync("http://app-server.example:42143/items/getittype");
-            var listsite1 = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.Valresult>>(conType);
-            itemtypelist = new System.Collections.ObjectModel.ObservableCollection<string>();
-            foreach (var str in listsite1)
+            try
             {
-                itemtypelist.Add(str.RESULT);
+                var conType = await client.GetStringAsync("http://app-server.example:42143/items/getittype");
+                var listsite1 = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.Valresult>>(conType);
+                itemtypelist = new System.Collections.ObjectModel.ObservableCollection<string>();
+                foreach (var str in listsite1)
+                {
+                    itemtypelist.Add(str.RESULT);
+                }
+                itemtypeh.ItemsSource = itemtypelist;
             }
-            itemtypeh.ItemsSource = itemtypelist;
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         //Picker Category
         public System.Collections.ObjectModel.ObservableCollection<String> categorylist { get; set; }
         public async void category()
         {
             System.Net.Http.HttpClient client = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler());
-            var conType = await client.GetStringAsync("http://app-server.example:42143/items/getcatlist");
-            var listsite1 = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.Valresult>>(conType);
-            categorylist = new System.Collections.ObjectModel.ObservableCollection<string>();
-            foreach (var str in listsite1)
+            try
             {
-                categorylist.Add(str.RESULT);
+                var conType = await client.GetStringAsync("http://app-server.example:42143/items/getcatlist");
+                var listsite1 = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.Valresult>>(conType);
+                categorylist = new System.Collections.ObjectModel.ObservableCollection<string>();
+                foreach (var str in listsite1)
+                {
+                    categorylist.Add(str.RESULT);
+                }
+                catnamepick.ItemsSource = categorylist;
             }
-            catnamepick.ItemsSource = categorylist;
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         //Picker Subcategory
         public System.Collections.ObjectModel.ObservableCollection<String> subcategorylist { get; set; }
         public async void subcategory(string categoryt)
         {
             System.Net.Http.HttpClient client = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler());
-            var conType = await client.GetStringAsync("http://app-server.example:42143/items/getsubcatlist?category=" + Uri.EscapeDataString(categoryt));
-            var listsite1 = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.Valresult>>(conType);
-            subcategorylist = new System.Collections.ObjectModel.ObservableCollection<string>();
-            foreach (var str in listsite1)
+            try
             {
-                subcategorylist.Add(str.RESULT);
+                var conType = await client.GetStringAsync("http://app-server.example:42143/items/getsubcatlist?category=" + Uri.EscapeDataString(categoryt));
+                var listsite1 = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.Valresult>>(conType);
+                subcategorylist = new System.Collections.ObjectModel.ObservableCollection<string>();
+                foreach (var str in listsite1)
+                {
+                    subcategorylist.Add(str.RESULT);
+                }
+                subcatname.ItemsSource = subcategorylist;
             }
-            subcatname.ItemsSource = subcategorylist;
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         private void catnameh_SelectedIndexChanged(object sender, EventArgs e)

@@ -80,10 +80,17 @@ namespace Syrovia
         public async void getcartsum(string uname)
         {
             HttpClient http2 = new HttpClient(new HttpClientHandler());
-            String Uri = "http://delivery-api.example:42143/items/getprofilemenu?uname=" + uname;
-            var responseString = await http2.GetStringAsync(Uri);
-            List<Valresult> menulst = JsonConvert.DeserializeObject<List<Valresult>>(responseString);
-            menulist.ItemsSource = menulst;
+            String Uri = "http://delivery-api.example:42143/items/getprofilemenu?uname=" + System.Uri.EscapeDataString(uname ?? "");
+            try
+            {
+                var responseString = await http2.GetStringAsync(Uri);
+                List<Valresult> menulst = JsonConvert.DeserializeObject<List<Valresult>>(responseString);
+                menulist.ItemsSource = menulst;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         // On selecting  menu item navigate to corresponding page
         private async void menulist_ItemTapped(object sender, ItemTappedEventArgs e)
@@ -120,10 +127,17 @@ namespace Syrovia
             if (details.RESULT == "Logout")
             {
                 HttpClient http2 = new HttpClient(new HttpClientHandler());
-                String Uri = "http://delivery-api.example:42143/items/logout?uname=" + useridh;
-                var responseString = await http2.GetStringAsync(Uri);
-                List<Valresult> menulst = JsonConvert.DeserializeObject<List<Valresult>>(responseString);
-                await Navigation.PushAsync(new LoginPage(useridh,lath.ToString(), longth.ToString(), mcategoryh));
+                String Uri = "http://delivery-api.example:42143/items/logout?uname=" + System.Uri.EscapeDataString(useridh ?? "");
+                try
+                {
+                    var responseString = await http2.GetStringAsync(Uri);
+                    List<Valresult> menulst = JsonConvert.DeserializeObject<List<Valresult>>(responseString);
+                    await Navigation.PushAsync(new LoginPage(useridh,lath.ToString(), longth.ToString(), mcategoryh));
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("Faild", ex.Message, "OK");
+                }
             }
         }
         // Update restaurant open/closed display on change event
@@ -146,14 +160,14 @@ namespace Syrovia
                             if (tswith.IsToggled)
                             {
                                 lbl.Text = "Open";
-                                String Uri = "http://delivery-api.example:42143/items/updrestdis?uname=" + useridh + "&display=1";
+                                String Uri = "http://delivery-api.example:42143/items/updrestdis?uname=" + System.Uri.EscapeDataString(useridh ?? "") + "&display=1";
                                 var responseString = await client.GetStringAsync(Uri);
                                 JsonConvert.DeserializeObject<List<Getitemlist>>(responseString);
                             }
                             else
                             {
                                 lbl.Text = "Closed";
-                                String Uri = "http://delivery-api.example:42143/items/updrestdis?uname=" + useridh + "&display=0";
+                                String Uri = "http://delivery-api.example:42143/items/updrestdis?uname=" + System.Uri.EscapeDataString(useridh ?? "") + "&display=0";
                                 var responseString = await client.GetStringAsync(Uri);
                                 JsonConvert.DeserializeObject<List<Getitemlist>>(responseString);
                             }

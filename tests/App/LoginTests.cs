@@ -132,5 +132,57 @@ namespace AppTests
             Assert.Contains("-- opened: http://appvendor.example/Terms%20and%20Conditions.aspx", phone.Do("tap Terms and Conditions"));
             Assert.Contains("-- opened: http://appvendor.example/Terms%20and%20Conditions.aspx", phone.Do("tap Privacy Policy"));
         }
+
+        [Fact]
+        public async Task AnEmailWithAPlusRegistersLogsInAndOutAsTyped()
+        {
+            await using var phone = await Session.StartAsync(Koramangala);
+            phone.Do("tap user.png");
+            phone.Do("type loginname meera+food@example.com");
+            Assert.Contains("<loginemail: meera+food@example.com>", phone.Do("tap Login"));
+            phone.Do("type loginname Meera Iyer");
+            phone.Do("type loginphone 9000000001");
+            phone.Do("tap Register");
+            phone.Do("type auth " + phone.Otp());
+            phone.Do("tap Login");
+            phone.Do("tap menu.png");
+            Assert.Contains("<useremail: meera+food@example.com>", phone.Do("tap My Profile"));
+            phone.Do("back");
+            phone.Do("tap Logout");
+
+            phone.Do("type loginname meera+food@example.com");
+            Assert.Contains("-- email to meera+food@example.com: ", phone.Do("tap Login"));
+            Assert.Contains("-- email to meera+food@example.com: ", phone.Do("tap ReSend OTP"));
+            phone.Do("type auth " + phone.Otp());
+            Assert.Contains("[menu.png]", phone.Do("tap Login"));
+            phone.Do("tap menu.png");
+            Assert.StartsWith("== LoginPage ==", phone.Do("tap Logout"));
+            Assert.Contains("[user.png]", phone.Restart());
+        }
+
+        [Fact]
+        public async Task WithoutANetworkTheLoginPagesSaySoAndKeepRunning()
+        {
+            await using var phone = await Session.StartAsync(Koramangala);
+            phone.Do("tap user.png");
+            phone.Do("type loginname 9000000001");
+            phone.Do("tap Login");
+            phone.Do("type loginname Meera Iyer");
+            phone.Offline(true);
+            Assert.Contains("-- alert: Faild / ", phone.Do("tap Register"));
+            phone.Do("answer OK");
+            phone.Do("back");
+            phone.Do("type loginname 9876543210");
+            Assert.Contains("-- alert: Faild / ", phone.Do("tap Login"));
+            phone.Do("answer OK");
+            phone.Offline(false);
+            Assert.StartsWith("== Auth ==", phone.Do("tap Login"));
+            phone.Offline(true);
+            Assert.Contains("-- alert: Faild / ", phone.Do("tap ReSend OTP"));
+            phone.Do("answer OK");
+            phone.Do("back");
+            phone.Do("back");
+            Assert.Contains("-- alert: Faild / ", phone.Do("tap user.png"));
+        }
     }
 }

@@ -80,5 +80,21 @@ namespace AppTests
             Assert.StartsWith("== MainPage ==", s);
             Assert.Contains("[user.png]", s);
         }
+
+        [Fact]
+        public async Task WithoutANetworkTheProfileMenuSaysSoAndKeepsRunning()
+        {
+            await using var phone = await Session.StartAsync(LoginTests.Koramangala);
+            phone.LogIn("9876543210");
+            phone.Do("tap menu.png");
+            phone.Offline(true);
+            Assert.Contains("-- alert: Faild / ", phone.Do("tap Logout"));
+            phone.Do("answer OK");
+            Assert.Contains("-- alert: Faild / ", phone.Do("tap menu.png"));
+            phone.Do("answer OK");
+            phone.Offline(false);
+            phone.Do("back");
+            Assert.StartsWith("== LoginPage ==", phone.Do("tap Logout"));
+        }
     }
 }

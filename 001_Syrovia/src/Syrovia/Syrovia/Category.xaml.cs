@@ -70,7 +70,7 @@ namespace Syrovia
 
         private void UserImageButton_Clicked(object sender, EventArgs e)
         {
-            if (UserIDH == "")
+            if (UserIDH == "" || UserIDH == null)
             {
                 Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
             }
@@ -82,11 +82,18 @@ namespace Syrovia
         public async void getcat(string categoryh)
         {
             HttpClient client = new HttpClient(new HttpClientHandler());
-            string apiUrl = "http://api.example:42143/items/getsubcategory?category="+categoryh;
+            string apiUrl = "http://api.example:42143/items/getsubcategory?category="+Uri.EscapeDataString(categoryh ?? "");
 
-            string responseBody = await client.GetStringAsync(apiUrl);
-            var details = JsonConvert.DeserializeObject<List<Getcatlist>>(responseBody);
-            CategoryView.ItemsSource = details;
+            try
+            {
+                string responseBody = await client.GetStringAsync(apiUrl);
+                var details = JsonConvert.DeserializeObject<List<Getcatlist>>(responseBody);
+                CategoryView.ItemsSource = details;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         private void subimg_Clicked(Object sender, EventArgs e)
         {

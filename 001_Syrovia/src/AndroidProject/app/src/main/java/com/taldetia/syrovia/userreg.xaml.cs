@@ -56,40 +56,47 @@ namespace Syrovia
                 return;
             }
             HttpClient client = new HttpClient(new HttpClientHandler());
-            string chkvalemail = await client.GetStringAsync("http://api.example:42143/items/valemail?email=" + loginemail.Text + "&phone=" + loginphone.Text);
-            var valemail = JsonConvert.DeserializeObject<System.Collections.Generic.List<Models.Valresult>>(chkvalemail);
-            for (int i = 0; i < valemail.Count; i++)
+            try
             {
-                if (valemail[i].RESULT == "0")
+                string chkvalemail = await client.GetStringAsync("http://api.example:42143/items/valemail?email=" + Uri.EscapeDataString(loginemail.Text ?? "") + "&phone=" + Uri.EscapeDataString(loginphone.Text));
+                var valemail = JsonConvert.DeserializeObject<System.Collections.Generic.List<Models.Valresult>>(chkvalemail);
+                for (int i = 0; i < valemail.Count; i++)
                 {
-                    string reg = await client.GetStringAsync("http://api.example:42143/items/reguser?uname=" + loginname.Text + "&phone=" + loginphone.Text + "&email=" + loginemail.Text);
-                    var boduser = JsonConvert.DeserializeObject<System.Collections.Generic.List<Models.Valresult>>(reg);
-
-                    string otppost = await client.GetStringAsync("http://api.example:42143/items/crotpphone?uname=" + loginphone.Text + "&cookid=" + cookid);
-                    var otplog = JsonConvert.DeserializeObject<System.Collections.Generic.List<Models.Valresult>>(otppost);
-
-                    for (int j = 0; j < otplog.Count; j++)
+                    if (valemail[i].RESULT == "0")
                     {
-                        
-                        otp = otplog[j].RESULT;
-                       
-                    }
+                        string reg = await client.GetStringAsync("http://api.example:42143/items/reguser?uname=" + Uri.EscapeDataString(loginname.Text) + "&phone=" + Uri.EscapeDataString(loginphone.Text) + "&email=" + Uri.EscapeDataString(loginemail.Text ?? ""));
+                        var boduser = JsonConvert.DeserializeObject<System.Collections.Generic.List<Models.Valresult>>(reg);
 
-                    HttpClientHandler insecureHandler = new HttpClientHandler();
-                            string by = "YOUR_SMS_API_KEY";
-                            string to = loginphone.Text;
-                            string id = "YOUR_SENDER_ID";
-                            string msg = "Dear User, Your OTP is " + otp + " . Valid for 10 minutes. Please do not share this OTP. Regards Example Services.";
-                            string url = $"https://login.easywaysms.com/app/smsapi/index.php?key={by}&contacts={to}&senderid={id}&campaign=0&routeid=7&type=text&msg={msg}";
-                            HttpClient clients = new HttpClient(insecureHandler);
-                            string otpsend = await clients.GetStringAsync(url);
-                            await Navigation.PushAsync(new Auth(loginphone.Text, lath, longth, mcategoryh));
+                        string otppost = await client.GetStringAsync("http://api.example:42143/items/crotpphone?uname=" + Uri.EscapeDataString(loginphone.Text) + "&cookid=" + cookid);
+                        var otplog = JsonConvert.DeserializeObject<System.Collections.Generic.List<Models.Valresult>>(otppost);
+
+                        for (int j = 0; j < otplog.Count; j++)
+                        {
+                        
+                            otp = otplog[j].RESULT;
+                       
+                        }
+
+                        HttpClientHandler insecureHandler = new HttpClientHandler();
+                                string by = "YOUR_SMS_API_KEY";
+                                string to = Uri.EscapeDataString(loginphone.Text);
+                                string id = "YOUR_SENDER_ID";
+                                string msg = "Dear User, Your OTP is " + otp + " . Valid for 10 minutes. Please do not share this OTP. Regards Example Services.";
+                                string url = $"https://login.easywaysms.com/app/smsapi/index.php?key={by}&contacts={to}&senderid={id}&campaign=0&routeid=7&type=text&msg={msg}";
+                                HttpClient clients = new HttpClient(insecureHandler);
+                                string otpsend = await clients.GetStringAsync(url);
+                                await Navigation.PushAsync(new Auth(loginphone.Text, lath, longth, mcategoryh));
+                    }
+                    else
+                    {
+                        await DisplayAlert("Error", "Email / Phone already exists", "Ok");
+                        break;
+                    }
                 }
-                else
-                {
-                    await DisplayAlert("Error", "Email / Phone already exists", "Ok");
-                    break;
-                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
 
 
