@@ -57,25 +57,46 @@ namespace Syrovia
         }
         public async void getfood()
         {
-            var client = new HttpClient();
-            var stream = await client.GetStringAsync("http://shopapi.example:42143/items/getsubcategorylistall?mcategory=food");
-            var list = JsonConvert.DeserializeObject<List<Getcatlist>>(stream);
-            food.ItemsSource = list;
+            try
+            {
+                var client = new HttpClient();
+                var stream = await client.GetStringAsync("http://shopapi.example:42143/items/getsubcategorylistall?mcategory=food");
+                var list = JsonConvert.DeserializeObject<List<Getcatlist>>(stream);
+                food.ItemsSource = list;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         public async void getmeat()
         {
-            var client = new HttpClient();
-            var stream = await client.GetStringAsync("http://shopapi.example:42143/items/getsubcategorylistall?mcategory=meat");
-            var list = JsonConvert.DeserializeObject<List<Getcatlist>>(stream);
-            meat.ItemsSource = list;
+            try
+            {
+                var client = new HttpClient();
+                var stream = await client.GetStringAsync("http://shopapi.example:42143/items/getsubcategorylistall?mcategory=meat");
+                var list = JsonConvert.DeserializeObject<List<Getcatlist>>(stream);
+                meat.ItemsSource = list;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         public async void getstores()
         {
-            var client = new HttpClient();
-            string  cat = "general store";
-            var stream = await client.GetStringAsync("http://shopapi.example:42143/items/getsubcategorylistall?mcategory="+cat);
-            var list = JsonConvert.DeserializeObject<List<Getcatlist>>(stream);
-            stores.ItemsSource = list;
+            try
+            {
+                var client = new HttpClient();
+                string  cat = "general store";
+                var stream = await client.GetStringAsync("http://shopapi.example:42143/items/getsubcategorylistall?mcategory="+cat);
+                var list = JsonConvert.DeserializeObject<List<Getcatlist>>(stream);
+                stores.ItemsSource = list;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         void SearchBar_TextChanged(object sender, TextChangedEventArgs e)
         {
@@ -109,85 +130,99 @@ namespace Syrovia
 
         public async void getserlist(string uname)
         {
-            var client = new HttpClient();
+            try
+            {
+                var client = new HttpClient();
 
-            var stream = await client.GetStringAsync("http://shopapi.example:42143/items/getsearchlistall?uname=" + Uri.EscapeDataString(uname ?? ""));
-            var list = JsonConvert.DeserializeObject<List<Getsearchlist>>(stream);
-            LV.ItemsSource = list;
+                var stream = await client.GetStringAsync("http://shopapi.example:42143/items/getsearchlistall?uname=" + Uri.EscapeDataString(uname ?? ""));
+                var list = JsonConvert.DeserializeObject<List<Getsearchlist>>(stream);
+                LV.ItemsSource = list;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         public async void getrecentsearch()
         {
             string cookid = CrossDeviceInfo.Current.Id;
-            var client = new HttpClient();
-            var stream = await client.GetStringAsync("http://shopapi.example:42143/items/getrecentsearch?cookid="+QueryValue(cookid)+"&uname="+QueryValue(UserIDH)+"&mcategory="+QueryValue(mcategoryh));
-            var list = JsonConvert.DeserializeObject<List<Getrecentsearch>>(stream);
+            try
+            {
+                var client = new HttpClient();
+                var stream = await client.GetStringAsync("http://shopapi.example:42143/items/getrecentsearch?cookid="+QueryValue(cookid)+"&uname="+QueryValue(UserIDH)+"&mcategory="+QueryValue(mcategoryh));
+                var list = JsonConvert.DeserializeObject<List<Getrecentsearch>>(stream);
 
-            if(list==null||list.Count==0)
-            {
-                search1.IsVisible = false;
-                search2.IsVisible = false;
-                search3.IsVisible = false;
-                search4.IsVisible = false;
-            }
-            else if (list.Count==1)
-            {
-                search1.IsVisible = true;
-                search2.IsVisible = false;
-                search3.IsVisible = false;
-                search4.IsVisible = false;
-                recentsearch1.Text = list[0].recentsearch;
-                searchtype1.Text = list[0].searchtype;
-                regid1.Text = list[0].regid.ToString();
+                if(list==null||list.Count==0)
+                {
+                    search1.IsVisible = false;
+                    search2.IsVisible = false;
+                    search3.IsVisible = false;
+                    search4.IsVisible = false;
+                }
+                else if (list.Count==1)
+                {
+                    search1.IsVisible = true;
+                    search2.IsVisible = false;
+                    search3.IsVisible = false;
+                    search4.IsVisible = false;
+                    recentsearch1.Text = list[0].recentsearch;
+                    searchtype1.Text = list[0].searchtype;
+                    regid1.Text = list[0].regid.ToString();
                 
+                }
+                else if(list.Count == 2)
+                {
+                    search1.IsVisible = true;
+                    search2.IsVisible = true;
+                    search3.IsVisible = false;
+                    search4.IsVisible = false;
+                    recentsearch1.Text = list[0].recentsearch;
+                    searchtype1.Text = list[0].searchtype;
+                    regid1.Text = list[0].regid.ToString();
+                    recentsearch2.Text = list[1].recentsearch;
+                    searchtype2.Text = list[1].searchtype;
+                    regid2.Text = list[1].regid.ToString();
+                }
+                else if(list.Count == 3)
+                {
+                    search1.IsVisible = true;
+                    search2.IsVisible = true;
+                    search3.IsVisible = true;
+                    search4.IsVisible = false;
+                    recentsearch1.Text = list[0].recentsearch;
+                    searchtype1.Text = list[0].searchtype;
+                    regid1.Text = list[0].regid.ToString();
+                    recentsearch2.Text = list[1].recentsearch;
+                    searchtype2.Text = list[1].searchtype;
+                    regid2.Text = list[1].regid.ToString();
+                    recentsearch3.Text = list[2].recentsearch;
+                    searchtype3.Text = list[2].searchtype;
+                    regid3.Text = list[2].regid.ToString();
+                }
+                else if(list.Count == 4)
+                {
+                    search1.IsVisible = true;
+                    search2.IsVisible = true;
+                    search3.IsVisible = true;
+                    search4.IsVisible = true;
+                    recentsearch1.Text = list[0].recentsearch;
+                    searchtype1.Text = list[0].searchtype;
+                    regid1.Text = list[0].regid.ToString();
+                    recentsearch2.Text = list[1].recentsearch;
+                    searchtype2.Text = list[1].searchtype;
+                    regid2.Text = list[1].regid.ToString();
+                    recentsearch3.Text = list[2].recentsearch;
+                    searchtype3.Text = list[2].searchtype;
+                    regid3.Text = list[2].regid.ToString();
+                    recentsearch4.Text = list[3].recentsearch;
+                    searchtype4.Text = list[3].searchtype;
+                    regid4.Text = list[3].regid.ToString();
+                }
             }
-            else if(list.Count == 2)
+            catch (Exception ex)
             {
-                search1.IsVisible = true;
-                search2.IsVisible = true;
-                search3.IsVisible = false;
-                search4.IsVisible = false;
-                recentsearch1.Text = list[0].recentsearch;
-                searchtype1.Text = list[0].searchtype;
-                regid1.Text = list[0].regid.ToString();
-                recentsearch2.Text = list[1].recentsearch;
-                searchtype2.Text = list[1].searchtype;
-                regid2.Text = list[1].regid.ToString();
-            }
-            else if(list.Count == 3)
-            {
-                search1.IsVisible = true;
-                search2.IsVisible = true;
-                search3.IsVisible = true;
-                search4.IsVisible = false;
-                recentsearch1.Text = list[0].recentsearch;
-                searchtype1.Text = list[0].searchtype;
-                regid1.Text = list[0].regid.ToString();
-                recentsearch2.Text = list[1].recentsearch;
-                searchtype2.Text = list[1].searchtype;
-                regid2.Text = list[1].regid.ToString();
-                recentsearch3.Text = list[2].recentsearch;
-                searchtype3.Text = list[2].searchtype;
-                regid3.Text = list[2].regid.ToString();
-            }
-            else if(list.Count == 4)
-            {
-                search1.IsVisible = true;
-                search2.IsVisible = true;
-                search3.IsVisible = true;
-                search4.IsVisible = true;
-                recentsearch1.Text = list[0].recentsearch;
-                searchtype1.Text = list[0].searchtype;
-                regid1.Text = list[0].regid.ToString();
-                recentsearch2.Text = list[1].recentsearch;
-                searchtype2.Text = list[1].searchtype;
-                regid2.Text = list[1].regid.ToString();
-                recentsearch3.Text = list[2].recentsearch;
-                searchtype3.Text = list[2].searchtype;
-                regid3.Text = list[2].regid.ToString();
-                recentsearch4.Text = list[3].recentsearch;
-                searchtype4.Text = list[3].searchtype;
-                regid4.Text = list[3].regid.ToString();
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
 
 
@@ -196,7 +231,7 @@ namespace Syrovia
 
         async void LV_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if(e.CurrentSelection!=null )
+            if(e.CurrentSelection!=null && e.CurrentSelection.Count > 0)
             {
                 var shoplist = (Getsearchlist)e.CurrentSelection[0];
                 if(shoplist.searchtype== "Item by Category")
@@ -220,22 +255,29 @@ namespace Syrovia
                     filtypeh = "inshops";
                     var cookid = CrossDeviceInfo.Current.Id;
 
-                    var client = new HttpClient();
-                    var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid="+QueryValue(shoplist.refid)+"&searchtype="+QueryValue(filtypeh)+"&recentsearch="+QueryValue(shoplist.uname)+"&cookid="+QueryValue(cookid)+"&uname="+QueryValue(UserIDH));
-                    var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
-
-                    var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid="+QueryValue(shoplist.refid)) ;
-                    var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
-                    if (listshopopen[0].RESULT=="Closed")
+                    try
                     {
-                        await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                        var client = new HttpClient();
+                        var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid="+QueryValue(shoplist.refid)+"&searchtype="+QueryValue(filtypeh)+"&recentsearch="+QueryValue(shoplist.uname)+"&cookid="+QueryValue(cookid)+"&uname="+QueryValue(UserIDH));
+                        var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
 
-                        await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                        var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid="+QueryValue(shoplist.refid)) ;
+                        var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
+                        if (listshopopen[0].RESULT=="Closed")
+                        {
+                            await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
 
+                            await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+
+                        }
+                        else
+                        {
+                            await Navigation.PushAsync(new ItemsNew("", shoplist.refid.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                        }
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        await Navigation.PushAsync(new ItemsNew("", shoplist.refid.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                        await DisplayAlert("Faild", ex.Message, "OK");
                     }
 
                 }
@@ -293,31 +335,45 @@ namespace Syrovia
                 {
                     filtypeh = "Rest";
 
-                    var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(buttonitemId) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(seritem) + "&cookid=" + QueryValue(cookid) + "&uname=" + QueryValue(UserIDH));
-                    var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
-
-                    var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid=" + QueryValue(buttonitemId));
-                    var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
-                    if (listshopopen[0].RESULT == "Closed")
+                    try
                     {
-                        await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                        var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(buttonitemId) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(seritem) + "&cookid=" + QueryValue(cookid) + "&uname=" + QueryValue(UserIDH));
+                        var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
 
-                        await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                        var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid=" + QueryValue(buttonitemId));
+                        var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
+                        if (listshopopen[0].RESULT == "Closed")
+                        {
+                            await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
 
+                            await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+
+                        }
+                        else
+                        {
+                            await Navigation.PushAsync(new ItemsNew("", buttonitemId.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                        }
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        await Navigation.PushAsync(new ItemsNew("", buttonitemId.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                        await DisplayAlert("Faild", ex.Message, "OK");
                     }
                 }
                 if (navcond == "in Dish")
                 {
                     filtypeh = "SubCat";
 
-                    var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(buttonitemId) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(seritem) + "&cookid=" + QueryValue(cookid) + "&uname=" + QueryValue(UserIDH));
-                    var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
+                    try
+                    {
+                        var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(buttonitemId) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(seritem) + "&cookid=" + QueryValue(cookid) + "&uname=" + QueryValue(UserIDH));
+                        var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
 
-                    await Navigation.PushAsync(new ItemRest(UserIDH, searchdet.Text, lath.ToString(), longth.ToString(), mcategoryhn));
+                        await Navigation.PushAsync(new ItemRest(UserIDH, searchdet.Text, lath.ToString(), longth.ToString(), mcategoryhn));
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
+                    }
 
                 }
 
@@ -361,7 +417,7 @@ namespace Syrovia
         }
         async void LVS_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (e.CurrentSelection != null)
+            if (e.CurrentSelection != null && e.CurrentSelection.Count > 0)
             {
                 var shoplist = (Getsearchlist)e.CurrentSelection[0];
                 if (shoplist.searchtype == "Item by Category")
@@ -369,11 +425,18 @@ namespace Syrovia
                     filtypeh = "Subcat";
                     var cookiddata = CrossDeviceInfo.Current.Id;
 
-                    var client = new HttpClient();
-                    var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
-                    var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
+                    try
+                    {
+                        var client = new HttpClient();
+                        var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
+                        var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
 
-                    await Navigation.PushAsync(new Items("", shoplist.refid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
+                        await Navigation.PushAsync(new Items("", shoplist.refid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
+                    }
 
                 }
                 else if (shoplist.searchtype == "Sub Category")
@@ -381,23 +444,37 @@ namespace Syrovia
                     filtypeh = "SubCat";
                     var cookiddata = CrossDeviceInfo.Current.Id;
 
-                    var client = new HttpClient();
-                    var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
-                    var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
+                    try
+                    {
+                        var client = new HttpClient();
+                        var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
+                        var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
 
-                    await Navigation.PushAsync(new ItemRest(UserIDH, searchdet.Text, lath.ToString(), longth.ToString(), shoplist.mcategory));
+                        await Navigation.PushAsync(new ItemRest(UserIDH, searchdet.Text, lath.ToString(), longth.ToString(), shoplist.mcategory));
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
+                    }
 
                 }
                 else if (shoplist.searchtype == "in Dish")
                 {
-                    filtypeh = "Rest";
+                    filtypeh = "SubCat";
                     var cookiddata = CrossDeviceInfo.Current.Id;
 
-                    var client = new HttpClient();
-                    var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
-                    var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
+                    try
+                    {
+                        var client = new HttpClient();
+                        var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
+                        var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
 
-                    await Navigation.PushAsync(new Items("", shoplist.refid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
+                        await Navigation.PushAsync(new Items("", shoplist.refid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
+                    }
 
                 }
                 else if (shoplist.searchtype == "inshops")
@@ -405,22 +482,29 @@ namespace Syrovia
                     filtypeh = "Rest";
                     var cookiddata = CrossDeviceInfo.Current.Id;
 
-                    var client = new HttpClient();
-                    var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
-                    var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
-
-                    var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid=" + QueryValue(shoplist.refid));
-                    var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
-                    if (listshopopen[0].RESULT == "Closed")
+                    try
                     {
-                        await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                        var client = new HttpClient();
+                        var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
+                        var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
 
-                        await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                        var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid=" + QueryValue(shoplist.refid));
+                        var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
+                        if (listshopopen[0].RESULT == "Closed")
+                        {
+                            await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
 
+                            await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+
+                        }
+                        else
+                        {
+                            await Navigation.PushAsync(new ItemsNew("", shoplist.refid.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                        }
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        await Navigation.PushAsync(new ItemsNew("", shoplist.refid.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                        await DisplayAlert("Faild", ex.Message, "OK");
                     }
 
                 }
@@ -471,35 +555,42 @@ namespace Syrovia
             var client = new HttpClient();
             string locgeocoord = CrossDeviceInfo.Current.Id;
 
-            if (navcond.ToUpper().Contains("REST"))
+            try
             {
-                filtypeh = "Rest";
-                var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(refidh) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(seritem) + "&cookid=" + QueryValue(locgeocoord) + "&uname=" + QueryValue(UserIDH));
-                var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
-
-                var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid=" + QueryValue(refidh));
-                var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
-                if (listshopopen[0].RESULT == "Closed")
+                if (navcond.ToUpper().Contains("REST"))
                 {
-                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                    filtypeh = "Rest";
+                    var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(refidh) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(seritem) + "&cookid=" + QueryValue(locgeocoord) + "&uname=" + QueryValue(UserIDH));
+                    var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
 
-                    await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                    var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid=" + QueryValue(refidh));
+                    var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
+                    if (listshopopen[0].RESULT == "Closed")
+                    {
+                        await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+
+                        await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+
+                    }
+                    else
+                    {
+                        await Navigation.PushAsync(new ItemsNew(seritem, refidh.ToString(), UserIDH, filtypeh, lath, longth, mcategoryh));
+                    }
 
                 }
                 else
                 {
-                    await Navigation.PushAsync(new ItemsNew(seritem, refidh.ToString(), UserIDH, filtypeh, lath, longth, mcategoryh));
+                    filtypeh = "SubCat";
+                    var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(refidh) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(seritem) + "&cookid=" + QueryValue(locgeocoord) + "&uname=" + QueryValue(UserIDH));
+                    var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
+
+                    await Navigation.PushAsync(new ItemRest(UserIDH, seritem, lath, longth, mcategoryh));
+
                 }
-
             }
-            else
+            catch (Exception ex)
             {
-                filtypeh = "SubCat";
-                var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(refidh) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(seritem) + "&cookid=" + QueryValue(locgeocoord) + "&uname=" + QueryValue(UserIDH));
-                var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
-
-                await Navigation.PushAsync(new ItemRest(UserIDH, seritem, lath, longth, mcategoryh));
-
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
 
         }

@@ -1,4 +1,5 @@
 // J1: open the app and see what is delivered at my location (jobs.md J1), and NARest where nothing serves it.
+using System.Globalization;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -41,6 +42,55 @@ namespace AppTests
             s = phone.Do("back");
             Assert.StartsWith("== MainPage ==", s);
             Assert.Contains("0 RESTAURANTS AROUND YOU", s);
+        }
+
+        [Fact]
+        public async Task WithoutANetworkTheHomePageAndItsCartBarSaySoAndKeepRunning()
+        {
+            await using var phone = await Session.StartAsync("12.9352,77.6245");
+            phone.LogIn("9876543210");
+            phone.Do("tap restlist 1 Spice Route Biryani");
+            phone.Do("tap itemsview 1 Add");
+            Assert.Contains("View Cart >", phone.Restart());
+
+            phone.Offline(true);
+            var s = phone.Do("tap View Cart >");
+            Assert.DoesNotContain("has stopped", s);
+            Assert.Contains("-- alert: Faild /", s);
+            phone.Do("answer OK");
+
+            s = phone.Restart();
+            Assert.StartsWith("== MainPage ==", s);
+            Assert.Contains("-- alert: Faild /", s);
+            while (s.Contains("-- alert: Faild /"))
+                s = phone.Do("answer OK");
+            Assert.DoesNotContain("has stopped", s);
+        }
+
+        [Fact]
+        public async Task OnAPhoneWithADecimalCommaTheSavedLocationStillFindsItsRestaurants()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                await using var phone = await Session.StartAsync("12.9352,77.6245");
+                phone.LogIn("9876543210");
+                phone.Do("tap curloc");
+                phone.Do("type searchplace hsr");
+                phone.Do("tap placelist 1");
+                phone.Do("tap Confirm Location");
+
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                var s = phone.Restart();
+                Assert.StartsWith("== MainPage ==", s);
+                Assert.Contains("[restlist 1] (pizzapiazza.png) | Pizza Piazza", s);
+                s = phone.Do("tap Category 1 biryani.png");
+                Assert.Contains("[Category 1] (spiceroute.png) | Spice Route Biryani |", s);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

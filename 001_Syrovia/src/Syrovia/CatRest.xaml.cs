@@ -53,27 +53,41 @@ namespace Syrovia
         }
         public async void GetRep(string cat)
         {
-            HttpClient h = new HttpClient(new HttpClientHandler());
-            var json = await h.GetStringAsync("http://api.example:42143/items/getrestlistcat?lat=" + lath + "&tlong=" + longth + "&cat=" + cat + "&mcategory=" + mcategoryh);
+            try
+            {
+                HttpClient h = new HttpClient(new HttpClientHandler());
+                var json = await h.GetStringAsync("http://api.example:42143/items/getrestlistcat?lat=" + lath + "&tlong=" + longth + "&cat=" + Uri.EscapeDataString(cat ?? "") + "&mcategory=" + mcategoryh);
 
-            var obj = JsonConvert.DeserializeObject<List<Getrestlistuser>>(json);
-            if (obj == null || obj.Count == 0)
-            {
-                await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+                var obj = JsonConvert.DeserializeObject<List<Getrestlistuser>>(json);
+                if (obj == null || obj.Count == 0)
+                {
+                    await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+                }
+                else
+                {
+                    Category.ItemsSource = obj;
+                }
             }
-            else
+            catch (Exception ex)
             {
-                Category.ItemsSource = obj;
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
             
         }
         public async void getoff(string lat, string tlong)
         {
-            HttpClient h1 = new HttpClient(new HttpClientHandler());
-            var json = await h1.GetStringAsync("http://api.example:42143/items/getofferdis?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
+            try
+            {
+                HttpClient h1 = new HttpClient(new HttpClientHandler());
+                var json = await h1.GetStringAsync("http://api.example:42143/items/getofferdis?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
 
-            var obj1 = JsonConvert.DeserializeObject<List<Getofferdis>>(json);
-            LV.ItemsSource = obj1;
+                var obj1 = JsonConvert.DeserializeObject<List<Getofferdis>>(json);
+                LV.ItemsSource = obj1;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         private async void subimg_Clicked(object sender, EventArgs e)
@@ -125,10 +139,17 @@ namespace Syrovia
                 }
                 else
                 {
-                    var HttpRequestResultres = await httpclient.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + mname + "&cookid=" + cookid + "&uname=" + UserIDH);
-                    var valacc = JsonConvert.DeserializeObject<List<Valresult>>(HttpRequestResultres);
+                    try
+                    {
+                        var HttpRequestResultres = await httpclient.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(mname ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        var valacc = JsonConvert.DeserializeObject<List<Valresult>>(HttpRequestResultres);
 
-                    await Navigation.PushAsync(new ItemsNew(mname, regidh, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
+                        await Navigation.PushAsync(new ItemsNew(mname, regidh, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
+                    }
                 }
 
             }
@@ -166,39 +187,53 @@ namespace Syrovia
                 var itemSelected1 = (e.CurrentSelection.FirstOrDefault() as Getcatlist);
                 details = itemSelected?.cat1;
             }
-            else if(details == null)
+            if(details == null)
             {
                 var itemSelected2 = (e.CurrentSelection.FirstOrDefault() as Getcatlist);
                 details = itemSelected?.cat2;
             }
-            else if (details == null)
+            if (details == null)
             {
                 var itemSelected2 = (e.CurrentSelection.FirstOrDefault() as Getcatlist);
                 details = itemSelected?.cat3;
             }
 
-            else if (details == null)
+            if (details == null)
             {
-                if (filtypeh == "Rest")
+                try
                 {
-                    var HttpRequestResultres = await httpclient.GetStringAsync("http://api.example:42143/items/recentsearchupd?recentsearch=" + details + "&cookid=" + cookid + "&uname=" + UserIDH);
-                    var valacc = JsonConvert.DeserializeObject<List<Valresult>>(HttpRequestResultres);
+                    if (filtypeh == "Rest")
+                    {
+                        var HttpRequestResultres = await httpclient.GetStringAsync("http://api.example:42143/items/recentsearchupd?recentsearch=" + Uri.EscapeDataString(details ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        var valacc = JsonConvert.DeserializeObject<List<Valresult>>(HttpRequestResultres);
+                    }
+                    await Navigation.PushAsync(new ItemsNew("a", "0", UserIDH, filtypeh, lath, longth, mcategoryh));
                 }
-                await Navigation.PushAsync(new ItemsNew("a", "0", UserIDH, filtypeh, lath, longth, mcategoryh));
+                catch (Exception ex)
+                {
+                    await DisplayAlert("Faild", ex.Message, "OK");
+                }
             }
 
             else
             {
-                if (filtypeh == "Rest")
+                try
                 {
+                    if (filtypeh == "Rest")
+                    {
 
-                    var HttpRequestResultres = await httpclient.GetStringAsync("http://api.example:42143/items/recentsearchupd?recentsearch=" + details + "&cookid=" + cookid + "&uname=" + UserIDH);
-                    var valacc = JsonConvert.DeserializeObject<List<Valresult>>(HttpRequestResultres);
+                        var HttpRequestResultres = await httpclient.GetStringAsync("http://api.example:42143/items/recentsearchupd?recentsearch=" + Uri.EscapeDataString(details ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        var valacc = JsonConvert.DeserializeObject<List<Valresult>>(HttpRequestResultres);
 
 
+                    }
+
+                    await Navigation.PushAsync(new ItemsNew(details, "0", UserIDH, filtypeh, lath, longth, mcategoryh));
                 }
-
-                await Navigation.PushAsync(new ItemsNew(details, "0", UserIDH, filtypeh, lath, longth, mcategoryh));
+                catch (Exception ex)
+                {
+                    await DisplayAlert("Faild", ex.Message, "OK");
+                }
             }
         }
 
@@ -251,11 +286,18 @@ namespace Syrovia
 
                 if (!rs.Contains("Closed"))
                 {
-                    var HttpRequestResultres = await httpclient.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + mname + "&cookid=" + cookid + "&uname=" + UserIDH);
+                    try
+                    {
+                        var HttpRequestResultres = await httpclient.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(mname ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                 
-                    var valacc = JsonConvert.DeserializeObject<List<Valresult>>(HttpRequestResultres);
+                        var valacc = JsonConvert.DeserializeObject<List<Valresult>>(HttpRequestResultres);
                   
-                        await Navigation.PushAsync(new ItemsNew(mname, regidh, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                            await Navigation.PushAsync(new ItemsNew(mname, regidh, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
+                    }
 
                     
                 }

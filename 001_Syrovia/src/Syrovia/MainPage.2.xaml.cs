@@ -3,6 +3,7 @@ using CarouselView.FormsPlugin.Abstractions;
 using Newtonsoft.Json;
 using Plugin.DeviceInfo;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -30,16 +31,16 @@ namespace Syrovia
                     UserIDH = valres[0].RESULT;
                     if (UserIDH != null)
                     {
-                        var addu = await client.GetStringAsync("http://delivery.example:42143/items/address_user_cart?UserIDH=" + UserIDH);
+                        var addu = await client.GetStringAsync("http://delivery.example:42143/items/address_user_cart?UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
                         var addru = JsonConvert.DeserializeObject<List<Addressuser>>(addu);
                         if (addru.Count > 0)
                         {
                             curloc.Text = addru[0].last_location;
-                            lath = Convert.ToDouble(addru[0].last_latitude);
-                            longth = Convert.ToDouble(addru[0].last_longitude);
+                            lath = Convert.ToDouble(addru[0].last_latitude, CultureInfo.InvariantCulture);
+                            longth = Convert.ToDouble(addru[0].last_longitude, CultureInfo.InvariantCulture);
                             curloc.Text = "Delivered to :" + addru[0].last_pincode;
                             Models.userpincode.pincode = addru[0].last_pincode;
-                            getrest(lath.ToString(), longth.ToString());
+                            getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                         }
                         else
                         {
@@ -57,7 +58,7 @@ namespace Syrovia
                                     curloc.Text = "Delivered to :" + placemark.PostalCode;
                                     loct.Text = placemark.SubAdminArea;
                                     userpincode.pincode = placemark.PostalCode;
-                                    getrest(lath.ToString(), longth.ToString());
+                                    getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                                 }
                             }
                         }
@@ -80,35 +81,42 @@ namespace Syrovia
 
         private void additem_Clicked(object sender, EventArgs e)
         {
-            Navigation.PushAsync(new Additem(UserID.Text, lath.ToString(), longth.ToString(), mcategoryh));
+            Navigation.PushAsync(new Additem(UserID.Text, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
         }
 
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            Navigation.PushAsync(new SearchList(UserID.Text, lath.ToString(), longth.ToString(), mcategoryh));
+            Navigation.PushAsync(new SearchList(UserID.Text, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
         }
 
         private async void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
         {
-            HttpClientHandler clienthttp = new HttpClientHandler();
-            HttpClient client = new HttpClient(clienthttp);
-            var chkreg = await client.GetStringAsync("http://delivery.example:42143/items/restopen?regid=" + regid.Text);
-            var valres = JsonConvert.DeserializeObject<List<Valresult>>(chkreg);
-            if (valres[0].RESULT == "Closed")
+            try
             {
-                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-                await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
-                return;
+                HttpClientHandler clienthttp = new HttpClientHandler();
+                HttpClient client = new HttpClient(clienthttp);
+                var chkreg = await client.GetStringAsync("http://delivery.example:42143/items/restopen?regid=" + regid.Text);
+                var valres = JsonConvert.DeserializeObject<List<Valresult>>(chkreg);
+                if (valres[0].RESULT == "Closed")
+                {
+                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                    await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                    return;
+                }
+                else
+                {
+                    await Navigation.PushAsync(new Cart(UserID.Text, regid.Text, "", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                }
             }
-            else
+            catch (Exception ex)
             {
-                await Navigation.PushAsync(new Cart(UserID.Text, regid.Text, "", lath.ToString(), longth.ToString(), mcategoryh));
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
         private async void ImageButton_Clicked_1(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(), longth.ToString(), mcategoryh));
+            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
         }
 
         private async void TapGestureRecognizer_Tapped_2(object sender, EventArgs e)
@@ -141,15 +149,22 @@ namespace Syrovia
                 HttpClient client = new HttpClient(clienthttp);
                 if (reststatus.Contains("Closed"))
                 {
-                    await Navigation.PushAsync(new ClosedItem(recprnt, regidh, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                    await Navigation.PushAsync(new ClosedItem(recprnt, regidh, UserIDH, filtypeh, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
                     return;
                 }
                 else
                 {
-                    var recup = await client.GetStringAsync("http://delivery.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + recprnt + "&cookid=" + identifier + "&uname=" + UserIDH);
+                    try
+                    {
+                        var recup = await client.GetStringAsync("http://delivery.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(recprnt ?? "") + "&cookid=" + identifier + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
 
-                    var recres = JsonConvert.DeserializeObject<List<Valresult>>(recup);
-                    await Navigation.PushAsync(new ItemsNew(recprnt, regidh, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
+                        var recres = JsonConvert.DeserializeObject<List<Valresult>>(recup);
+                        await Navigation.PushAsync(new ItemsNew(recprnt, regidh, UserIDH, "Rest", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
+                    }
                 }
 
             }
@@ -157,22 +172,22 @@ namespace Syrovia
 
         private async void Homebutton_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new Menutypes(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+            await Navigation.PushAsync(new Menutypes(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
         }
 
         private async void Foodbutton_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "Food"));
+            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), "Food"));
         }
 
         private async void Meatbutton_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "Meat"));
+            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), "Meat"));
         }
 
         private async void Store_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "General Store"));
+            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), "General Store"));
         }
 
         protected override void OnAppearing()
@@ -195,40 +210,47 @@ namespace Syrovia
 
         public async void getcartsum()
         {
-            HttpClientHandler clienthttp = new HttpClientHandler();
-            HttpClient client = new HttpClient(clienthttp);
-
-            var ids = await client.GetStringAsync("http://delivery.example:42143/items/getordcartsum?uname=" + UserIDH+ "&mcategory=" + mcategoryh); //itemcountoforder
-            var valres = JsonConvert.DeserializeObject<List<Getordcartsum>>(ids);
-            if (valres.Count > 0)
+            try
             {
-                for (int i = 0; i < valres.Count; i++)
+                HttpClientHandler clienthttp = new HttpClientHandler();
+                HttpClient client = new HttpClient(clienthttp);
+
+                var ids = await client.GetStringAsync("http://delivery.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "")+ "&mcategory=" + mcategoryh); //itemcountoforder
+                var valres = JsonConvert.DeserializeObject<List<Getordcartsum>>(ids);
+                if (valres.Count > 0)
                 {
-                    var items = valres[i];
-                    if (Convert.ToInt32(items.noofitems) > 0)
+                    for (int i = 0; i < valres.Count; i++)
                     {
-                        regid.Text = items.regid;
-                        cotsumframe.IsVisible = true;
-                        cartitem.Text = items.noofitems;
-                        if (Convert.ToInt32(items.noofitems) > 1)
+                        var items = valres[i];
+                        if (Convert.ToInt32(items.noofitems) > 0)
                         {
-                            itemsadd.Text = " Items added";
+                            regid.Text = items.regid;
+                            cotsumframe.IsVisible = true;
+                            cartitem.Text = items.noofitems;
+                            if (Convert.ToInt32(items.noofitems) > 1)
+                            {
+                                itemsadd.Text = " Items added";
+                            }
+                            resturent.Text = items.resturent;
                         }
-                        resturent.Text = items.resturent;
-                    }
-                    else
-                    {
-                        cotsumframe.IsVisible = false;
-                        botframe.IsVisible = false;
+                        else
+                        {
+                            cotsumframe.IsVisible = false;
+                            botframe.IsVisible = false;
+                        }
                     }
                 }
+                else
+                {
+                    cotsumframe.IsVisible = false;
+                    botframe.IsVisible = false;
+                }
+                await poporddet();
             }
-            else
+            catch (Exception ex)
             {
-                cotsumframe.IsVisible = false;
-                botframe.IsVisible = false;
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
-            await poporddet();
         }
         protected override void OnDisappearing()
         {
@@ -252,7 +274,7 @@ namespace Syrovia
 
         private async void TapGestureRecognizer_Tapped_3(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(), longth.ToString(), mcategoryh));
+            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
         }
 
         private async void TapGestureRecognizer_Tapped_4(object sender, EventArgs e)
@@ -262,10 +284,17 @@ namespace Syrovia
             bool answer = await DisplayAlert("Alert!", "Do you want to remove this cart ?", "Yes", "No");
             if (answer == true)
             {
-                var chkexist = await client.GetStringAsync("http://delivery.example:42143/items/addtocartrep?uname=" + UserIDH);
-                var valres = JsonConvert.DeserializeObject<List<Valresult>>(chkexist);
-                cotsumframe.IsVisible = false;
-                botframe.IsVisible = false;
+                try
+                {
+                    var chkexist = await client.GetStringAsync("http://delivery.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                    var valres = JsonConvert.DeserializeObject<List<Valresult>>(chkexist);
+                    cotsumframe.IsVisible = false;
+                    botframe.IsVisible = false;
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("Faild", ex.Message, "OK");
+                }
             }
         }
 
@@ -275,11 +304,11 @@ namespace Syrovia
             var titl = stack.AutomationId;
             if (titl == "")
             {
-                await Navigation.PushAsync(new Offerven( UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+                await Navigation.PushAsync(new Offerven( UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
             }
             else
             {
-                await Navigation.PushAsync(new ItemsNew("", titl, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
+                await Navigation.PushAsync(new ItemsNew("", titl, UserIDH, "Rest", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
             }
         }
         private async Task poporddet()
@@ -287,7 +316,7 @@ namespace Syrovia
             HttpClientHandler clienthttp = new HttpClientHandler();
             HttpClient client = new HttpClient(clienthttp);
 
-            var ids = await client.GetStringAsync("http://delivery.example:42143/items/getrecordinfo?uname=" + UserIDH);
+            var ids = await client.GetStringAsync("http://delivery.example:42143/items/getrecordinfo?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
             var recinfo = JsonConvert.DeserializeObject<List<Getrecordinfo>>(ids);
             if (recinfo == null || recinfo.Count == 0)
             {
@@ -304,29 +333,36 @@ namespace Syrovia
 
         private async void TapGestureRecognizer_Tapped_5(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new Orddeldet(UserIDH, Ordnoh, lath.ToString(), longth.ToString(), mcategoryh));
+            await Navigation.PushAsync(new Orddeldet(UserIDH, Ordnoh, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
         }
 
         private void TapGestureRecognizer_Tapped_6(object sender, EventArgs e)
         {
-            Navigation.PushAsync(new Help(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+            Navigation.PushAsync(new Help(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
         }
 
         public async void popcnt(string lat, string tlong)
         {
             var pcount = "";
-            HttpClientHandler clienthttp = new HttpClientHandler();
-            HttpClient client = new HttpClient(clienthttp);
+            try
+            {
+                HttpClientHandler clienthttp = new HttpClientHandler();
+                HttpClient client = new HttpClient(clienthttp);
 
-            var ids = await client.GetStringAsync("http://delivery.example:42143/items/getrestcnt?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
-            var recinfo = JsonConvert.DeserializeObject<List<Valresult>>(ids);
-            if (recinfo == null || recinfo.Count == 0)
-            {
-                orddet.IsVisible = false;
+                var ids = await client.GetStringAsync("http://delivery.example:42143/items/getrestcnt?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
+                var recinfo = JsonConvert.DeserializeObject<List<Valresult>>(ids);
+                if (recinfo == null || recinfo.Count == 0)
+                {
+                    orddet.IsVisible = false;
+                }
+                else
+                {
+                    pcount = recinfo[0].RESULT;
+                }
             }
-            else
+            catch (Exception ex)
             {
-                pcount = recinfo[0].RESULT;
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
             if(mcategoryh== "Food")
             {

@@ -3,6 +3,7 @@ using FFImageLoading;
 using Newtonsoft.Json;
 using Plugin.DeviceInfo;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -62,43 +63,75 @@ namespace Syrovia
 
         public async void getcat(string lat, string tlong)
         {
-            var client = new HttpClient(new HttpClientHandler());
-            string content = await client.GetStringAsync("http://api.example:42143/items/getofferdisnew?lat=" + lat + "&tlong=" + tlong+ "&mcategory="+ mcategoryh);
-            List<getoffimg> employee = JsonConvert.DeserializeObject<List<getoffimg>>(content);
-            this.LV.ItemsSource = employee;
-            totoff = employee.Count;
+            try
+            {
+                var client = new HttpClient(new HttpClientHandler());
+                string content = await client.GetStringAsync("http://api.example:42143/items/getofferdisnew?lat=" + lat + "&tlong=" + tlong+ "&mcategory="+ mcategoryh);
+                List<getoffimg> employee = JsonConvert.DeserializeObject<List<getoffimg>>(content);
+                this.LV.ItemsSource = employee;
+                totoff = employee.Count;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         public async void keeplogin(string uname, string lat, string longt)
         {
-            var client = new HttpClient(new HttpClientHandler());
-            if (uname == null || uname == "")
+            try
             {
-                string id = CrossDeviceInfo.Current.Id;
-                string content = await client.GetStringAsync("http://api.example:42143/items/valcook?uname=" + id);
-                List<Valresult> values = JsonConvert.DeserializeObject<List<Valresult>>(content);
-                if (values[0].RESULT!="")
+                var client = new HttpClient(new HttpClientHandler());
+                if (uname == null || uname == "")
                 {
-                    UserIDHN = values[0].RESULT;
-                    UserID.Text = UserIDHN;
-                    if (UserIDHN != null && UserIDHN !="")
+                    string id = CrossDeviceInfo.Current.Id;
+                    string content = await client.GetStringAsync("http://api.example:42143/items/valcook?uname=" + id);
+                    List<Valresult> values = JsonConvert.DeserializeObject<List<Valresult>>(content);
+                    if (values[0].RESULT!="")
                     {
-                        userprbt.Source = "menu.png";
-                        userprbt.WidthRequest = 50;
-                        userprbt.HeightRequest = 50;
-                        UserIDH = UserIDHN;
-                        string content12 = await client.GetStringAsync("http://api.example:42143/items/address_user_cart?UserIDH=" + UserIDHN);
-                        List<Addressuser> valuesnew = JsonConvert.DeserializeObject<List<Addressuser>>(content12);
-                        if (valuesnew.Count > 0)
+                        UserIDHN = values[0].RESULT;
+                        UserID.Text = UserIDHN;
+                        if (UserIDHN != null && UserIDHN !="")
                         {
-                            lath = Convert.ToDouble(valuesnew[0].last_latitude);
-                            longth = Convert.ToDouble(valuesnew[0].last_longitude);
-                            this.curloc.Text = "Delivered to :" + valuesnew[0].last_pincode;
-                            this.loct.Text = valuesnew[0].last_location;
-                            userpincode.pincode = valuesnew[0].last_pincode;
-                            getrest(lath.ToString(), longth.ToString());
-                            getcat(lath.ToString(), longth.ToString());
-                            popcnt(lath.ToString(), longth.ToString());
+                            userprbt.Source = "menu.png";
+                            userprbt.WidthRequest = 50;
+                            userprbt.HeightRequest = 50;
+                            UserIDH = UserIDHN;
+                            string content12 = await client.GetStringAsync("http://api.example:42143/items/address_user_cart?UserIDH=" + Uri.EscapeDataString(UserIDHN ?? ""));
+                            List<Addressuser> valuesnew = JsonConvert.DeserializeObject<List<Addressuser>>(content12);
+                            if (valuesnew.Count > 0)
+                            {
+                                lath = Convert.ToDouble(valuesnew[0].last_latitude, CultureInfo.InvariantCulture);
+                                longth = Convert.ToDouble(valuesnew[0].last_longitude, CultureInfo.InvariantCulture);
+                                this.curloc.Text = "Delivered to :" + valuesnew[0].last_pincode;
+                                this.loct.Text = valuesnew[0].last_location;
+                                userpincode.pincode = valuesnew[0].last_pincode;
+                                getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                                getcat(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                                popcnt(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                            }
+                            else
+                            {
+                                var coder = new Geocoder();
+                                var location = await Geolocation.GetLastKnownLocationAsync();
+                                if (location != null)
+                                {
+                                    lath = location.Latitude;
+                                    longth = location.Longitude;
+                                    var locations = await Geocoding.GetPlacemarksAsync(lath, longth);
+                                    var mks = locations?.FirstOrDefault();
+                                    if (mks != null)
+                                    {
+                                        this.curloc.Text = "Delivered to :" + mks.PostalCode;
+                                        userpincode.pincode = mks.PostalCode;
+                                        getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                                        getcat(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                                        popcnt(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                                    }
+                                }
+                            }
+                            getcartsum();
+                            await poporddet();
                         }
                         else
                         {
@@ -113,98 +146,19 @@ namespace Syrovia
                                 if (mks != null)
                                 {
                                     this.curloc.Text = "Delivered to :" + mks.PostalCode;
+                                    this.loct.Text = mks.SubAdminArea;
                                     userpincode.pincode = mks.PostalCode;
-                                    getrest(lath.ToString(), longth.ToString());
-                                    getcat(lath.ToString(), longth.ToString());
-                                    popcnt(lath.ToString(), longth.ToString());
+                                    getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                                    getcat(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                                    popcnt(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                                    await poporddet();
                                 }
                             }
                         }
-                        getcartsum();
-                        await poporddet();
-                    }
-                    else
-                    {
-                        var coder = new Geocoder();
-                        var location = await Geolocation.GetLastKnownLocationAsync();
-                        if (location != null)
-                        {
-                            lath = location.Latitude;
-                            longth = location.Longitude;
-                            var locations = await Geocoding.GetPlacemarksAsync(lath, longth);
-                            var mks = locations?.FirstOrDefault();
-                            if (mks != null)
-                            {
-                                this.curloc.Text = "Delivered to :" + mks.PostalCode;
-                                this.loct.Text = mks.SubAdminArea;
-                                userpincode.pincode = mks.PostalCode;
-                                getrest(lath.ToString(), longth.ToString());
-                                getcat(lath.ToString(), longth.ToString());
-                                popcnt(lath.ToString(), longth.ToString());
-                                await poporddet();
-                            }
-                        }
-                    }
                     
-                } 
-                else if (lat == "" || lat == null)
-                {
-                    var coder = new Geocoder();
-                    var location = await Geolocation.GetLastKnownLocationAsync();
-                    if (location != null)
+                    } 
+                    else if (lat == "" || lat == null)
                     {
-                        lath = location.Latitude;
-                        longth = location.Longitude;
-                        var locations = await Geocoding.GetPlacemarksAsync(lath, longth);
-                        var mks = locations?.FirstOrDefault();
-                        if (mks != null)
-                        {
-                            this.curloc.Text = "Delivered to :" + mks.PostalCode;
-                            this.loct.Text = mks.SubAdminArea;
-                            userpincode.pincode = mks.PostalCode;
-                            getrest(lath.ToString(), longth.ToString());
-                            getcat(lath.ToString(), longth.ToString());
-                            popcnt(lath.ToString(), longth.ToString());
-                            await poporddet();
-                        }
-                    }
-                }
-                else 
-                {
-                    lath = Convert.ToDouble(lat);
-                    longth = Convert.ToDouble(longt);
-                    this.curloc.Text = "Delivered to :" + userpincode.pincode;
-                    getrest(lath.ToString(), longth.ToString());
-                    getcat(lath.ToString(), longth.ToString());
-                    popcnt(lath.ToString(), longth.ToString());
-                    await poporddet();
-                }
-            }
-            else
-            {
-                UserID.Text = uname;
-                UserIDH = uname;
-                userprbt.Source = "menu.png";
-                userprbt.WidthRequest = 50;
-                userprbt.HeightRequest = 50;
-                if (lat == "" || lat== null)
-                {
-                    string content12 = await client.GetStringAsync("http://api.example:42143/items/address_user_cart?UserIDH=" + UserIDH);
-                    List<Addressuser> valuesnew = JsonConvert.DeserializeObject<List<Addressuser>>(content12);
-                    if (valuesnew.Count>0)
-                    {
-                        this.curloc.Text = valuesnew[0].last_location;
-                        lath = Convert.ToDouble(valuesnew[0].last_latitude);
-                        longth = Convert.ToDouble(valuesnew[0].last_longitude);
-                        this.curloc.Text = "Delivered to :" + valuesnew[0].last_pincode;
-                        userpincode.pincode = valuesnew[0].last_pincode;
-                        getrest(lath.ToString(), longth.ToString());
-                        getcat(lath.ToString(), longth.ToString());
-                        popcnt(lath.ToString(), longth.ToString());
-                        await poporddet();
-                    }
-                    else
-                    { 
                         var coder = new Geocoder();
                         var location = await Geolocation.GetLastKnownLocationAsync();
                         if (location != null)
@@ -218,34 +172,102 @@ namespace Syrovia
                                 this.curloc.Text = "Delivered to :" + mks.PostalCode;
                                 this.loct.Text = mks.SubAdminArea;
                                 userpincode.pincode = mks.PostalCode;
-                                getrest(lath.ToString(), longth.ToString());
-                                getcat(lath.ToString(), longth.ToString());
-                                popcnt(lath.ToString(), longth.ToString());
+                                getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                                getcat(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                                popcnt(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                                 await poporddet();
                             }
                         }
+                    }
+                    else 
+                    {
+                        lath = Convert.ToDouble(lat, CultureInfo.InvariantCulture);
+                        longth = Convert.ToDouble(longt, CultureInfo.InvariantCulture);
+                        this.curloc.Text = "Delivered to :" + userpincode.pincode;
+                        getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                        getcat(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                        popcnt(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                        await poporddet();
                     }
                 }
                 else
                 {
-                    lath = Convert.ToDouble(lat);
-                    longth = Convert.ToDouble(longt);
-                    this.curloc.Text = "Delivered to :" + userpincode.pincode;
-                    getrest(lath.ToString(), longth.ToString());
-                    getcat(lath.ToString(), longth.ToString());
-                    popcnt(lath.ToString(), longth.ToString());
-                    await poporddet();
+                    UserID.Text = uname;
+                    UserIDH = uname;
+                    userprbt.Source = "menu.png";
+                    userprbt.WidthRequest = 50;
+                    userprbt.HeightRequest = 50;
+                    if (lat == "" || lat== null)
+                    {
+                        string content12 = await client.GetStringAsync("http://api.example:42143/items/address_user_cart?UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        List<Addressuser> valuesnew = JsonConvert.DeserializeObject<List<Addressuser>>(content12);
+                        if (valuesnew.Count>0)
+                        {
+                            this.curloc.Text = valuesnew[0].last_location;
+                            lath = Convert.ToDouble(valuesnew[0].last_latitude, CultureInfo.InvariantCulture);
+                            longth = Convert.ToDouble(valuesnew[0].last_longitude, CultureInfo.InvariantCulture);
+                            this.curloc.Text = "Delivered to :" + valuesnew[0].last_pincode;
+                            userpincode.pincode = valuesnew[0].last_pincode;
+                            getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                            getcat(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                            popcnt(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                            await poporddet();
+                        }
+                        else
+                        { 
+                            var coder = new Geocoder();
+                            var location = await Geolocation.GetLastKnownLocationAsync();
+                            if (location != null)
+                            {
+                                lath = location.Latitude;
+                                longth = location.Longitude;
+                                var locations = await Geocoding.GetPlacemarksAsync(lath, longth);
+                                var mks = locations?.FirstOrDefault();
+                                if (mks != null)
+                                {
+                                    this.curloc.Text = "Delivered to :" + mks.PostalCode;
+                                    this.loct.Text = mks.SubAdminArea;
+                                    userpincode.pincode = mks.PostalCode;
+                                    getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                                    getcat(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                                    popcnt(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                                    await poporddet();
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        lath = Convert.ToDouble(lat, CultureInfo.InvariantCulture);
+                        longth = Convert.ToDouble(longt, CultureInfo.InvariantCulture);
+                        this.curloc.Text = "Delivered to :" + userpincode.pincode;
+                        getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                        getcat(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                        popcnt(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
+                        await poporddet();
+                    }
                 }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
 
         }
 
         public async void GetRep()
         {
-            var client = new HttpClient(new HttpClientHandler());
-            string contents = await client.GetStringAsync("http://api.example:42143/items/getsubcategorylist?mcategory="+ mcategoryh);
-            List<Getcatlist> employeech = JsonConvert.DeserializeObject<List<Getcatlist>>(contents);
-            this.Category.ItemsSource = employeech;
+            try
+            {
+                var client = new HttpClient(new HttpClientHandler());
+                string contents = await client.GetStringAsync("http://api.example:42143/items/getsubcategorylist?mcategory="+ mcategoryh);
+                List<Getcatlist> employeech = JsonConvert.DeserializeObject<List<Getcatlist>>(contents);
+                this.Category.ItemsSource = employeech;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         private async void subimg_Clicked(object sender, EventArgs e)
         {
@@ -284,13 +306,20 @@ namespace Syrovia
                 var client = new HttpClient(new HttpClientHandler());
                 if (stat.Contains("Closed"))
                 {
-                    await Navigation.PushAsync(new ClosedItem(resultn, regidh, UserIDH, filtypeh, lath.ToString(), longth.ToString(),mcategoryh));
+                    await Navigation.PushAsync(new ClosedItem(resultn, regidh, UserIDH, filtypeh, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture),mcategoryh));
                 }
                 else
                 {
-                    string content = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + resultn + "&cookid=" + id + "&uname=" + UserIDH);
-                    List<Valresult> results = JsonConvert.DeserializeObject<List<Valresult>>(content);
-                    await Navigation.PushAsync(new ItemsNew(resultn, regidh, UserID.Text, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
+                    try
+                    {
+                        string content = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(resultn ?? "") + "&cookid=" + id + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        List<Valresult> results = JsonConvert.DeserializeObject<List<Valresult>>(content);
+                        await Navigation.PushAsync(new ItemsNew(resultn, regidh, UserID.Text, "Rest", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
+                    }
                 }
             }
         }
@@ -302,7 +331,7 @@ namespace Syrovia
             {
                 string result = rblankbutton.StyleId;
                 string resultn = rblankbutton.AutomationId;
-                await Navigation.PushAsync(new CatRest(UserIDH, resultn, lath.ToString(), longth.ToString(), mcategoryh));
+                await Navigation.PushAsync(new CatRest(UserIDH, resultn, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
             }
         }
 
@@ -313,7 +342,7 @@ namespace Syrovia
             {
                 string result = rblankbutton.StyleId;
                 string resultn = rblankbutton.AutomationId;
-                Navigation.PushAsync(new Category(resultn, UserID.Text, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                Navigation.PushAsync(new Category(resultn, UserID.Text, filtypeh, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
             }
         }
 
@@ -321,11 +350,11 @@ namespace Syrovia
         {
             if (UserID.Text == "" || UserID.Text == null)
             {
-                Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh)); ;
+                Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh)); ;
             }
             else
             {
-                Navigation.PushAsync(new ProfileInfo(UserID.Text, lath.ToString(), longth.ToString(), mcategoryh)); ;  
+                Navigation.PushAsync(new ProfileInfo(UserID.Text, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh)); ;  
             }
         }
 
@@ -338,27 +367,34 @@ namespace Syrovia
         {
             filtypeh = "Rest";
            
-            var client = new HttpClient(new HttpClientHandler());
-                string contents = await client.GetStringAsync("http://api.example:42143/items/getrestlist?lat=" + lat + "&tlong=" + tlong+ "&mcategory="+ mcategoryh);
-                List<Getrestlistuser> employee = JsonConvert.DeserializeObject<List<Getrestlistuser>>(contents);
-                string contentsnm = await client.GetStringAsync("http://api.example:42143/items/getrestlistclosed?lat=" + lath.ToString() + "&tlong=" + longth.ToString() + "&mcategory=" + mcategoryh);
-                List<Valresult> valuesnm = JsonConvert.DeserializeObject<List<Valresult>>(contentsnm);
-                if (valuesnm==null || valuesnm.Count==0)
-                {
-                    await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
-                }
-
-                else
-                {
-                    if (valuesnm[0].RESULT == "Y")
+            try
+            {
+                var client = new HttpClient(new HttpClientHandler());
+                    string contents = await client.GetStringAsync("http://api.example:42143/items/getrestlist?lat=" + lat + "&tlong=" + tlong+ "&mcategory="+ mcategoryh);
+                    List<Getrestlistuser> employee = JsonConvert.DeserializeObject<List<Getrestlistuser>>(contents);
+                    string contentsnm = await client.GetStringAsync("http://api.example:42143/items/getrestlistclosed?lat=" + lath.ToString(CultureInfo.InvariantCulture) + "&tlong=" + longth.ToString(CultureInfo.InvariantCulture) + "&mcategory=" + mcategoryh);
+                    List<Valresult> valuesnm = JsonConvert.DeserializeObject<List<Valresult>>(contentsnm);
+                    if (valuesnm==null || valuesnm.Count==0)
                     {
-                        this.restlist.ItemsSource = employee;
+                        await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
                     }
+
                     else
                     {
-                        await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+                        if (valuesnm[0].RESULT == "Y")
+                        {
+                            this.restlist.ItemsSource = employee;
+                        }
+                        else
+                        {
+                            await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                        }
                     }
-                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
 
             Task.WaitAll();
             loadimg.IsVisible = false;
@@ -368,61 +404,75 @@ namespace Syrovia
         private async void getrestcl(string lat, string tlong)
         {
             filtypeh = "Rest";
-            var client = new HttpClient(new HttpClientHandler());
-            string contents = await client.GetStringAsync("http://api.example:42143/items/getrestlistcl?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
-            List<Getrestlistuser> employee = JsonConvert.DeserializeObject<List<Getrestlistuser>>(contents);
-            if (employee==null || employee.Count==0)
+            try
             {
-                string contents1 = await client.GetStringAsync("http://api.example:42143/items/getrestlistclosed?lat=" + lath.ToString() + "&tlong=" + longth.ToString() + "&mcategory=" + mcategoryh);
-                List<Valresult> employee1 = JsonConvert.DeserializeObject<List<Valresult>>(contents1);
-                if (employee1==null || employee1.Count==0)
+                var client = new HttpClient(new HttpClientHandler());
+                string contents = await client.GetStringAsync("http://api.example:42143/items/getrestlistcl?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
+                List<Getrestlistuser> employee = JsonConvert.DeserializeObject<List<Getrestlistuser>>(contents);
+                if (employee==null || employee.Count==0)
                 {
-                    await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
-                }
-                else
-                {
-                    if (employee1[0].RESULT == "Y")
+                    string contents1 = await client.GetStringAsync("http://api.example:42143/items/getrestlistclosed?lat=" + lath.ToString(CultureInfo.InvariantCulture) + "&tlong=" + longth.ToString(CultureInfo.InvariantCulture) + "&mcategory=" + mcategoryh);
+                    List<Valresult> employee1 = JsonConvert.DeserializeObject<List<Valresult>>(contents1);
+                    if (employee1==null || employee1.Count==0)
                     {
-                        await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+                        await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
                     }
                     else
                     {
-                        avail.IsVisible = false;
-                        notavail.IsVisible = true;
-                        if (mcategoryh=="Food")
+                        if (employee1[0].RESULT == "Y")
                         {
-                            ttype.Text = "Sorry ! Restaurants are not accepting orders at your location;";
+                            await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
                         }
                         else
                         {
-                            ttype.Text = "Sorry ! Shops are not accepting orders at your location;";
+                            avail.IsVisible = false;
+                            notavail.IsVisible = true;
+                            if (mcategoryh=="Food")
+                            {
+                                ttype.Text = "Sorry ! Restaurants are not accepting orders at your location;";
+                            }
+                            else
+                            {
+                                ttype.Text = "Sorry ! Shops are not accepting orders at your location;";
+                            }
                         }
                     }
-                }
                 
+                }
+                else
+                {
+                    avail.IsVisible = true;
+                    notavail.IsVisible = false;
+                }
             }
-            else
+            catch (Exception ex)
             {
-                avail.IsVisible = true;
-                notavail.IsVisible = false;
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
         private async void dish_Clicked(object sender, EventArgs e)
         {
             filtypeh = "SubCat";
-            var client = new HttpClient(new HttpClientHandler());
-            string contents = await client.GetStringAsync("http://api.example:42143/items/getsubcategorylist?mcategory=" + mcategoryh);
-            List<Getcatlist> employee = JsonConvert.DeserializeObject<List<Getcatlist>>(contents);
-            this.Category.ItemsSource = employee;
+            try
+            {
+                var client = new HttpClient(new HttpClientHandler());
+                string contents = await client.GetStringAsync("http://api.example:42143/items/getsubcategorylist?mcategory=" + mcategoryh);
+                List<Getcatlist> employee = JsonConvert.DeserializeObject<List<Getcatlist>>(contents);
+                this.Category.ItemsSource = employee;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
             Category.IsVisible = true;
             restlist.IsVisible = false;
         }
 
         private void LV_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var orderDetailsModelDetailsModelDetailsModelDetails = e.CurrentSelection?.FirstOrDefault() as Getofferdis;
+            var orderDetailsModelDetailsModelDetailsModelDetails = e.CurrentSelection?.FirstOrDefault() as getoffimg;
             var details = orderDetailsModelDetailsModelDetailsModelDetails == null ? null : $"{orderDetailsModelDetailsModelDetailsModelDetails.regid}";
-            Navigation.PushAsync(new ItemsNew("", details, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
+            Navigation.PushAsync(new ItemsNew("", details, UserIDH, "Rest", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
         }
 
         private async void Cat_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -439,17 +489,24 @@ namespace Syrovia
             {
                 if (filtypeh == "SubCat")
                 {
-                    await Navigation.PushAsync(new CatRest(UserID.Text, details, lath.ToString(), longth.ToString(), mcategoryh));
+                    await Navigation.PushAsync(new CatRest(UserID.Text, details, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
                 }
                 else
                 {
-                    var client = new HttpClient(new HttpClientHandler());
-                    if (filtypeh == "Rest")
+                    try
                     {
-                        string contentmsence = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?recentsearch=" + details + "&cookid=" + id + "&uname=" + UserIDH);
-                        List<Valresult> valuesmsence = JsonConvert.DeserializeObject<List<Valresult>>(contentmsence);
+                        var client = new HttpClient(new HttpClientHandler());
+                        if (filtypeh == "Rest")
+                        {
+                            string contentmsence = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?recentsearch=" + Uri.EscapeDataString(details ?? "") + "&cookid=" + id + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                            List<Valresult> valuesmsence = JsonConvert.DeserializeObject<List<Valresult>>(contentmsence);
+                        }
+                        await Navigation.PushAsync(new ItemsNew(details,"0", UserID.Text, "Rest", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
                     }
-                    await Navigation.PushAsync(new ItemsNew(details,"0", UserID.Text, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
+                    }
                 }
 
 

@@ -1,6 +1,7 @@
 using Syrovia.Models;
 using Newtonsoft.Json;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
@@ -47,7 +48,7 @@ namespace Syrovia
         {
             try
             {
-                var location = await Geocoding.GetPlacemarksAsync(Convert.ToDouble(lath), Convert.ToDouble(longth));
+                var location = await Geocoding.GetPlacemarksAsync(Convert.ToDouble(lath, CultureInfo.InvariantCulture), Convert.ToDouble(longth, CultureInfo.InvariantCulture));
 
                 var placemark = location?.FirstOrDefault();
                 if (placemark != null)
@@ -83,13 +84,20 @@ namespace Syrovia
         }
         public async void getcat()
         {
-            var httpClient = new HttpClient(new HttpClientHandler());
+            try
+            {
+                var httpClient = new HttpClient(new HttpClientHandler());
 
-            var response = await httpClient.GetStringAsync("http://api.example:42143/items/getofferdisall");
+                var response = await httpClient.GetStringAsync("http://api.example:42143/items/getofferdisall");
 
-            var resut = JsonConvert.DeserializeObject<List<Getofferdis>>(response);
+                var resut = JsonConvert.DeserializeObject<List<Getofferdis>>(response);
 
-            LV.ItemsSource = resut;
+                LV.ItemsSource = resut;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
 
 
         }

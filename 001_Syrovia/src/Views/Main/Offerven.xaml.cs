@@ -2,6 +2,7 @@ using Syrovia.Models;
 using Newtonsoft.Json;
 using Plugin.DeviceInfo;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -25,11 +26,11 @@ namespace Syrovia
         public Offerven(string uname, string lat, string longt, string mcategory)
         {
             InitializeComponent();
-            lath = Convert.ToDouble(lat);
-            longth = Convert.ToDouble(longt);
+            lath = Convert.ToDouble(lat, CultureInfo.InvariantCulture);
+            longth = Convert.ToDouble(longt, CultureInfo.InvariantCulture);
             mcategoryh = mcategory;
             showloc();
-            getrest(lath.ToString(), longth.ToString());
+            getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
             UserID.Text = uname;
             UserIDH = uname;
 
@@ -52,7 +53,7 @@ namespace Syrovia
                 {
                     curloc.Text = "Delivered to :" + placemark.PostalCode;
                     loct.Text = placemark.SubAdminArea;
-                    getrest(lath.ToString(), longth.ToString());
+                    getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
 
                 }
             }
@@ -75,21 +76,28 @@ namespace Syrovia
         private async void getrest(string lat, string tlong)
         {
             filtypeh = "Rest";
-            HttpClient client = new HttpClient(new HttpClientHandler());
-            var searchresult = await client.GetStringAsync("http://api.example:42143/items/getrestlistoff" + "?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
-            List<Getrestlistuser> result = JsonConvert.DeserializeObject<List<Getrestlistuser>>(searchresult);
-            BindableLayout.SetItemsSource(restlist, result);
+            try
+            {
+                HttpClient client = new HttpClient(new HttpClientHandler());
+                var searchresult = await client.GetStringAsync("http://api.example:42143/items/getrestlistoff" + "?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
+                List<Getrestlistuser> result = JsonConvert.DeserializeObject<List<Getrestlistuser>>(searchresult);
+                BindableLayout.SetItemsSource(restlist, result);
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
 
         }
         void TapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)
         {
-            Navigation.PushAsync(new SearchList(UserID.Text, lath.ToString(), longth.ToString(), mcategoryh));
+            Navigation.PushAsync(new SearchList(UserID.Text, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
         }
 
         private async void ImageButton_Clicked_1(object sender, EventArgs e)
         {
 
-            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(), longth.ToString(), mcategoryh));
+            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
 
         }
 
@@ -128,9 +136,16 @@ namespace Syrovia
                 HttpClient client = new HttpClient(new HttpClientHandler());
                 if (restsh.Contains("Closed") == false)
                 {
-                    var searchresult = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd" + "?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + recents + "&cookid=" + cookid + "&uname=" + UserIDH);
-                    List<Valresult> result = JsonConvert.DeserializeObject<List<Valresult>>(searchresult);
-                    await Navigation.PushAsync(new ItemsNew(recents, regidh, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                    try
+                    {
+                        var searchresult = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd" + "?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(recents ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        List<Valresult> result = JsonConvert.DeserializeObject<List<Valresult>>(searchresult);
+                        await Navigation.PushAsync(new ItemsNew(recents, regidh, UserIDH, filtypeh, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
+                    }
 
                 }
             }
@@ -139,32 +154,32 @@ namespace Syrovia
 
         private async void Homebutton_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new Menutypes(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+            await Navigation.PushAsync(new Menutypes(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
 
         }
 
         private async void Foodbutton_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "Food"));
+            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), "Food"));
 
         }
 
         private async void Meatbutton_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "Meat"));
+            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), "Meat"));
 
         }
 
         private async void Store_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "General Store"));
+            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), "General Store"));
 
         }
 
         private async void TapGestureRecognizer_Tapped_3(object sender, System.EventArgs e)
         {
 
-            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(), longth.ToString(),mcategoryh));
+            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture),mcategoryh));
 
         }
 
@@ -172,12 +187,12 @@ namespace Syrovia
         {
             if (UserID.Text == "" || UserID.Text == null)
             {
-                Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+                Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
 
             }
             else
             {
-                Navigation.PushAsync(new ProfileInfo(UserID.Text, lath.ToString(), longth.ToString(), mcategoryh));
+                Navigation.PushAsync(new ProfileInfo(UserID.Text, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
 
             }
         }
@@ -226,9 +241,16 @@ namespace Syrovia
                 HttpClient client = new HttpClient(new HttpClientHandler());
                 if (restsh.Contains("Closed") == false)
                 {
-                    var searchresult = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd" + "?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + imgid + "&cookid=" + cookid + "&uname=" + UserIDH);
-                    List<Valresult> result = JsonConvert.DeserializeObject<List<Valresult>>(searchresult);
-                    await Navigation.PushAsync(new ItemsNew(imgid, regidh, UserID.Text, filtypeh, lath.ToString(), longth.ToString(),mcategoryh));
+                    try
+                    {
+                        var searchresult = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd" + "?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(imgid ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        List<Valresult> result = JsonConvert.DeserializeObject<List<Valresult>>(searchresult);
+                        await Navigation.PushAsync(new ItemsNew(imgid, regidh, UserID.Text, filtypeh, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture),mcategoryh));
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
+                    }
 
                 }
             }

@@ -54,10 +54,17 @@ namespace Syrovia
         public async void GetCat()
         {
 
-            HttpClient client = new HttpClient(new HttpClientHandler());
-            var content = await client.GetStringAsync("http://api.example:42143/items/getsubcategorylist?mcategory=" + EscapeQueryValue(mcategoryh));
-            var Catlist = JsonConvert.DeserializeObject<List<Getcatlist>>(content);
-            Category.ItemsSource = Catlist;
+            try
+            {
+                HttpClient client = new HttpClient(new HttpClientHandler());
+                var content = await client.GetStringAsync("http://api.example:42143/items/getsubcategorylist?mcategory=" + EscapeQueryValue(mcategoryh));
+                var Catlist = JsonConvert.DeserializeObject<List<Getcatlist>>(content);
+                Category.ItemsSource = Catlist;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         private void SearchBar_TextChanged(object sender, TextChangedEventArgs e)
@@ -87,10 +94,17 @@ namespace Syrovia
 
         public async void getserlist(string uname)
         {
-            HttpClient client = new HttpClient(new HttpClientHandler());
-            var content = await client.GetStringAsync("http://api.example:42143/items/getsearchlist?uname=" + Uri.EscapeDataString(uname) + "&mcategory="+ EscapeQueryValue(mcategoryh));
-            var ilist = JsonConvert.DeserializeObject<List<Getsearchlist>>(content);
-            LV.ItemsSource = ilist;
+            try
+            {
+                HttpClient client = new HttpClient(new HttpClientHandler());
+                var content = await client.GetStringAsync("http://api.example:42143/items/getsearchlist?uname=" + Uri.EscapeDataString(uname) + "&mcategory="+ EscapeQueryValue(mcategoryh));
+                var ilist = JsonConvert.DeserializeObject<List<Getsearchlist>>(content);
+                LV.ItemsSource = ilist;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
 
         }
 
@@ -98,82 +112,96 @@ namespace Syrovia
         public async void GetRep()
         {
 
-            HttpClient client = new HttpClient(new HttpClientHandler());
-            var content = await client.GetStringAsync("http://api.example:42143/items/getsubcategorylist?mcategory=" + EscapeQueryValue(mcategoryh));
-            var Catlist = JsonConvert.DeserializeObject<List<Getcatlist>>(content);
-            Category.ItemsSource = Catlist;
+            try
+            {
+                HttpClient client = new HttpClient(new HttpClientHandler());
+                var content = await client.GetStringAsync("http://api.example:42143/items/getsubcategorylist?mcategory=" + EscapeQueryValue(mcategoryh));
+                var Catlist = JsonConvert.DeserializeObject<List<Getcatlist>>(content);
+                Category.ItemsSource = Catlist;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         public async void getrecentsearch()
         {
             string cookid = CrossDeviceInfo.Current.Id;
-            HttpClient client = new HttpClient(new HttpClientHandler());
-            var content = await client.GetStringAsync("http://api.example:42143/items/getrecentsearch?cookid=" + EscapeQueryValue(cookid) + "&uname="+ EscapeQueryValue(UserIDH) + "&mcategory="+ EscapeQueryValue(mcategoryh));
-            var ratelist = JsonConvert.DeserializeObject<List<Getrecentsearch>>(content);
-            if(ratelist == null || ratelist.Count == 0)
+            try
             {
-                search1.IsVisible = false;
-                search2.IsVisible = false;
-                search3.IsVisible = false;
-                search4.IsVisible = false;
-            }
-            else if (ratelist.Count == 1)
-            {
-                search1.IsVisible = true;
-                search2.IsVisible = false;
-                search3.IsVisible = false;
-                search4.IsVisible = false;
-                recentsearch1.Text = ratelist[0].recentsearch;
-                searchtype1.Text = ratelist[0].searchtype;
-                regid1.Text = ratelist[0].regid.ToString();
+                HttpClient client = new HttpClient(new HttpClientHandler());
+                var content = await client.GetStringAsync("http://api.example:42143/items/getrecentsearch?cookid=" + EscapeQueryValue(cookid) + "&uname="+ EscapeQueryValue(UserIDH) + "&mcategory="+ EscapeQueryValue(mcategoryh));
+                var ratelist = JsonConvert.DeserializeObject<List<Getrecentsearch>>(content);
+                if(ratelist == null || ratelist.Count == 0)
+                {
+                    search1.IsVisible = false;
+                    search2.IsVisible = false;
+                    search3.IsVisible = false;
+                    search4.IsVisible = false;
+                }
+                else if (ratelist.Count == 1)
+                {
+                    search1.IsVisible = true;
+                    search2.IsVisible = false;
+                    search3.IsVisible = false;
+                    search4.IsVisible = false;
+                    recentsearch1.Text = ratelist[0].recentsearch;
+                    searchtype1.Text = ratelist[0].searchtype;
+                    regid1.Text = ratelist[0].regid.ToString();
                 
+                }
+                else if (ratelist.Count == 2)
+                {
+                    search1.IsVisible = true;
+                    search2.IsVisible = true;
+                    search3.IsVisible = false;
+                    search4.IsVisible = false;
+                    recentsearch1.Text = ratelist[0].recentsearch;
+                    searchtype1.Text = ratelist[0].searchtype;
+                    regid1.Text = ratelist[0].regid.ToString();
+                    recentsearch2.Text = ratelist[1].recentsearch;
+                    searchtype2.Text = ratelist[1].searchtype;
+                    regid2.Text = ratelist[1].regid.ToString();
+                }
+                else if (ratelist.Count == 3)
+                {
+                    search1.IsVisible = true;
+                    search2.IsVisible = true;
+                    search3.IsVisible = true;
+                    search4.IsVisible = false;
+                    recentsearch1.Text = ratelist[0].recentsearch;
+                    searchtype1.Text = ratelist[0].searchtype;
+                    regid1.Text = ratelist[0].regid.ToString();
+                    recentsearch2.Text = ratelist[1].recentsearch;
+                    searchtype2.Text = ratelist[1].searchtype;
+                    regid2.Text = ratelist[1].regid.ToString();
+                    recentsearch3.Text = ratelist[2].recentsearch;
+                    searchtype3.Text = ratelist[2].searchtype;
+                    regid3.Text = ratelist[2].regid.ToString();
+                }
+                else if (ratelist.Count == 4)
+                {
+                    search1.IsVisible = true;
+                    search2.IsVisible = true;
+                    search3.IsVisible = true;
+                    search4.IsVisible = true;
+                    recentsearch1.Text = ratelist[0].recentsearch;
+                    searchtype1.Text = ratelist[0].searchtype;
+                    regid1.Text = ratelist[0].regid.ToString();
+                    recentsearch2.Text = ratelist[1].recentsearch;
+                    searchtype2.Text = ratelist[1].searchtype;
+                    regid2.Text = ratelist[1].regid.ToString();
+                    recentsearch3.Text = ratelist[2].recentsearch;
+                    searchtype3.Text = ratelist[2].searchtype;
+                    regid3.Text = ratelist[2].regid.ToString();
+                    recentsearch4.Text = ratelist[3].recentsearch;
+                    searchtype4.Text = ratelist[3].searchtype;
+                    regid4.Text = ratelist[3].regid.ToString();
+                }
             }
-            else if (ratelist.Count == 2)
+            catch (Exception ex)
             {
-                search1.IsVisible = true;
-                search2.IsVisible = true;
-                search3.IsVisible = false;
-                search4.IsVisible = false;
-                recentsearch1.Text = ratelist[0].recentsearch;
-                searchtype1.Text = ratelist[0].searchtype;
-                regid1.Text = ratelist[0].regid.ToString();
-                recentsearch2.Text = ratelist[1].recentsearch;
-                searchtype2.Text = ratelist[1].searchtype;
-                regid2.Text = ratelist[1].regid.ToString();
-            }
-            else if (ratelist.Count == 3)
-            {
-                search1.IsVisible = true;
-                search2.IsVisible = true;
-                search3.IsVisible = true;
-                search4.IsVisible = false;
-                recentsearch1.Text = ratelist[0].recentsearch;
-                searchtype1.Text = ratelist[0].searchtype;
-                regid1.Text = ratelist[0].regid.ToString();
-                recentsearch2.Text = ratelist[1].recentsearch;
-                searchtype2.Text = ratelist[1].searchtype;
-                regid2.Text = ratelist[1].regid.ToString();
-                recentsearch3.Text = ratelist[2].recentsearch;
-                searchtype3.Text = ratelist[2].searchtype;
-                regid3.Text = ratelist[2].regid.ToString();
-            }
-            else if (ratelist.Count == 4)
-            {
-                search1.IsVisible = true;
-                search2.IsVisible = true;
-                search3.IsVisible = true;
-                search4.IsVisible = true;
-                recentsearch1.Text = ratelist[0].recentsearch;
-                searchtype1.Text = ratelist[0].searchtype;
-                regid1.Text = ratelist[0].regid.ToString();
-                recentsearch2.Text = ratelist[1].recentsearch;
-                searchtype2.Text = ratelist[1].searchtype;
-                regid2.Text = ratelist[1].regid.ToString();
-                recentsearch3.Text = ratelist[2].recentsearch;
-                searchtype3.Text = ratelist[2].searchtype;
-                regid3.Text = ratelist[2].regid.ToString();
-                recentsearch4.Text = ratelist[3].recentsearch;
-                searchtype4.Text = ratelist[3].searchtype;
-                regid4.Text = ratelist[3].regid.ToString();
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -189,38 +217,40 @@ namespace Syrovia
                 StackLayout sl1 = sl.Parent as StackLayout;
 
                 HttpClient client = new HttpClient(new HttpClientHandler());
-                foreach (View v in sl1.Children)
+                try
                 {
-
-                    if (v is StackLayout)
+                    foreach (View v in sl1.Children)
                     {
-                        StackLayout sl2 = v as StackLayout;
-                        foreach (View v1 in sl2.Children)
-                        {
-                            if (v1 is Label)
-                            {
-                                Label label = v1 as Label;
-                                string mcat = label.Text;
-                                if (label.StyleId.StartsWith("searchtype"))
-                                {
-                                    if (mcat == "in Restaurant")
-                                    {
-                                        filtypeh = "Rest";
-                                      
-                                        var content1 = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EscapeQueryValue(refid) + "&searchtype=" + EscapeQueryValue(filtypeh) + "&recentsearch=" + EscapeQueryValue(seritem) + "&cookid=" + EscapeQueryValue(cookid) + "&uname=" + EscapeQueryValue(UserIDH) + "&mcategory=" + EscapeQueryValue(mcategoryh));
-                                        var result = JsonConvert.DeserializeObject<List<Valresult>>(content1);
-                                        var content = await client.GetStringAsync("http://api.example:42143/items/restopen?regid=" + EscapeQueryValue(refid));
-                                        var open = JsonConvert.DeserializeObject<List<Valresult>>(content);
 
-                                            if (open[0].RESULT == "Closed")
-                                            {
-                                                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-                                            await this.Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
-                                        }
-                                           else
-                                            {
-                                            await this.Navigation.PushAsync(new ItemsNew("",refid, UserIDH, "Rest",lath.ToString(),longth.ToString(), mcategoryh));
-                                        }
+                        if (v is StackLayout)
+                        {
+                            StackLayout sl2 = v as StackLayout;
+                            foreach (View v1 in sl2.Children)
+                            {
+                                if (v1 is Label)
+                                {
+                                    Label label = v1 as Label;
+                                    string mcat = label.Text;
+                                    if (label.StyleId.StartsWith("searchtype"))
+                                    {
+                                        if (mcat == "in Restaurant")
+                                        {
+                                            filtypeh = "Rest";
+                                      
+                                            var content1 = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EscapeQueryValue(refid) + "&searchtype=" + EscapeQueryValue(filtypeh) + "&recentsearch=" + EscapeQueryValue(seritem) + "&cookid=" + EscapeQueryValue(cookid) + "&uname=" + EscapeQueryValue(UserIDH) + "&mcategory=" + EscapeQueryValue(mcategoryh));
+                                            var result = JsonConvert.DeserializeObject<List<Valresult>>(content1);
+                                            var content = await client.GetStringAsync("http://api.example:42143/items/restopen?regid=" + EscapeQueryValue(refid));
+                                            var open = JsonConvert.DeserializeObject<List<Valresult>>(content);
+
+                                                if (open[0].RESULT == "Closed")
+                                                {
+                                                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                                                await this.Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                                            }
+                                               else
+                                                {
+                                                await this.Navigation.PushAsync(new ItemsNew("",refid, UserIDH, "Rest",lath.ToString(),longth.ToString(), mcategoryh));
+                                            }
                                       
                                        
 
@@ -228,23 +258,28 @@ namespace Syrovia
 
 
 
-                                    }
-                                        if (mcat == "in Dish")
-                                        {
-                                        filtypeh = "SubCat";
+                                        }
+                                            if (mcat == "in Dish")
+                                            {
+                                            filtypeh = "SubCat";
 
-                                        var content1 = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EscapeQueryValue(refid) + "&searchtype=" + EscapeQueryValue(filtypeh) + "&recentsearch=" + EscapeQueryValue(seritem) + "&cookid=" + EscapeQueryValue(cookid) + "&uname=" + EscapeQueryValue(UserIDH) + "&mcategory=" + EscapeQueryValue(mcategoryh));
-                                        var result = JsonConvert.DeserializeObject<List<Valresult>>(content1);
-                                        await this.Navigation.PushAsync(new ItemRest(UserIDH, searchitlist.Text, lath.ToString(), longth.ToString(), mcategoryh));
+                                            var content1 = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EscapeQueryValue(refid) + "&searchtype=" + EscapeQueryValue(filtypeh) + "&recentsearch=" + EscapeQueryValue(seritem) + "&cookid=" + EscapeQueryValue(cookid) + "&uname=" + EscapeQueryValue(UserIDH) + "&mcategory=" + EscapeQueryValue(mcategoryh));
+                                            var result = JsonConvert.DeserializeObject<List<Valresult>>(content1);
+                                            await this.Navigation.PushAsync(new ItemRest(UserIDH, searchitlist.Text, lath.ToString(), longth.ToString(), mcategoryh));
 
+                                        }
                                     }
+
+
                                 }
 
-
                             }
-
                         }
                     }
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("Faild", ex.Message, "OK");
                 }
             }
         }
@@ -266,6 +301,7 @@ namespace Syrovia
         private async void LV_SelectionChanged(object sender, SelectionChangedEventArgs e)
 
         {
+            if (e.CurrentSelection.Count == 0) return;
             var searchtype = (e.CurrentSelection.FirstOrDefault() as Getsearchlist)?.searchtype;
             var details = (e.CurrentSelection.FirstOrDefault() as Getsearchlist)?.uname;
             var refidh = (e.CurrentSelection.FirstOrDefault() as Getsearchlist)?.refid.ToString();
@@ -273,33 +309,40 @@ namespace Syrovia
           HttpClient client = new HttpClient(new HttpClientHandler());
             string cookid = CrossDeviceInfo.Current.Id;
 
-            if (searchtype.ToUpper().Contains("REST"))
+            try
             {
-                filtypeh = "Rest";
-                var content1 = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EscapeQueryValue(refidh) + "&searchtype=" + EscapeQueryValue(filtypeh) + "&recentsearch=" + EscapeQueryValue(details) + "&cookid=" + EscapeQueryValue(cookid) + "&uname=" + EscapeQueryValue(UserIDH) + "&mcategory=" + EscapeQueryValue(mcategoryh));
-                var result = JsonConvert.DeserializeObject<List<Valresult>>(content1);
-   
-                var content = await client.GetStringAsync("http://api.example:42143/items/restopen?regid=" + EscapeQueryValue(refidh));
-                var open = JsonConvert.DeserializeObject<List<Valresult>>(content);
-                if (open[0].RESULT == "Closed")
+                if (searchtype.ToUpper().Contains("REST"))
                 {
-                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-                    await this.Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                    filtypeh = "Rest";
+                    var content1 = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EscapeQueryValue(refidh) + "&searchtype=" + EscapeQueryValue(filtypeh) + "&recentsearch=" + EscapeQueryValue(details) + "&cookid=" + EscapeQueryValue(cookid) + "&uname=" + EscapeQueryValue(UserIDH) + "&mcategory=" + EscapeQueryValue(mcategoryh));
+                    var result = JsonConvert.DeserializeObject<List<Valresult>>(content1);
+   
+                    var content = await client.GetStringAsync("http://api.example:42143/items/restopen?regid=" + EscapeQueryValue(refidh));
+                    var open = JsonConvert.DeserializeObject<List<Valresult>>(content);
+                    if (open[0].RESULT == "Closed")
+                    {
+                        await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                        await this.Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                    }
+                    else
+                    {
+                        await this.Navigation.PushAsync(new ItemsNew(details, refidh, UserIDH,filtypeh,lath,longth, mcategoryh));
+                    }
+        
+          
                 }
                 else
                 {
-                    await this.Navigation.PushAsync(new ItemsNew(details, refidh, UserIDH,filtypeh,lath,longth, mcategoryh));
-                }
-        
-          
-            }
-            else
-            {
-                filtypeh = "SubCat";
+                    filtypeh = "SubCat";
 
-                var content1 = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EscapeQueryValue(refidh) + "&searchtype=" + EscapeQueryValue(filtypeh) + "&recentsearch=" + EscapeQueryValue(details) + "&cookid=" + EscapeQueryValue(cookid) + "&uname=" + EscapeQueryValue(UserIDH) + "&mcategory=" + EscapeQueryValue(mcategoryh));
-                var result = JsonConvert.DeserializeObject<List<Valresult>>(content1);
-                await this.Navigation.PushAsync(new ItemRest(UserIDH, searchitlist.Text, lath, longth, mcategoryh));
+                    var content1 = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EscapeQueryValue(refidh) + "&searchtype=" + EscapeQueryValue(filtypeh) + "&recentsearch=" + EscapeQueryValue(details) + "&cookid=" + EscapeQueryValue(cookid) + "&uname=" + EscapeQueryValue(UserIDH) + "&mcategory=" + EscapeQueryValue(mcategoryh));
+                    var result = JsonConvert.DeserializeObject<List<Valresult>>(content1);
+                    await this.Navigation.PushAsync(new ItemRest(UserIDH, searchitlist.Text, lath, longth, mcategoryh));
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
            
 
@@ -338,35 +381,42 @@ namespace Syrovia
             HttpClient client = new HttpClient(new HttpClientHandler());
             string cookid = CrossDeviceInfo.Current.Id;
 
-            if (searchtype.ToUpper().Contains("REST"))
+            try
             {
-                filtypeh = "Rest";
-                var content1 = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EscapeQueryValue(refidh) + "&searchtype=" + EscapeQueryValue(filtypeh) + "&recentsearch=" + EscapeQueryValue(details) + "&cookid=" + EscapeQueryValue(cookid) + "&uname=" + EscapeQueryValue(UserIDH));
-                var result = JsonConvert.DeserializeObject<List<Valresult>>(content1);
-
-                var content = await client.GetStringAsync("http://api.example:42143/items/restopen?regid=" + EscapeQueryValue(refidh));
-                var open = JsonConvert.DeserializeObject<List<Valresult>>(content);
-                if (open[0].RESULT == "Closed")
+                if (searchtype.ToUpper().Contains("REST"))
                 {
-                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-                    await this.Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                    filtypeh = "Rest";
+                    var content1 = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EscapeQueryValue(refidh) + "&searchtype=" + EscapeQueryValue(filtypeh) + "&recentsearch=" + EscapeQueryValue(details) + "&cookid=" + EscapeQueryValue(cookid) + "&uname=" + EscapeQueryValue(UserIDH));
+                    var result = JsonConvert.DeserializeObject<List<Valresult>>(content1);
+
+                    var content = await client.GetStringAsync("http://api.example:42143/items/restopen?regid=" + EscapeQueryValue(refidh));
+                    var open = JsonConvert.DeserializeObject<List<Valresult>>(content);
+                    if (open[0].RESULT == "Closed")
+                    {
+                        await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                        await this.Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                    }
+                    else
+                    {
+                        await this.Navigation.PushAsync(new ItemsNew(details,refidh, UserIDH,filtypeh,lath,longth, mcategoryh));
+                    }
+
+
+
+
                 }
                 else
                 {
-                    await this.Navigation.PushAsync(new ItemsNew(details,refidh, UserIDH,filtypeh,lath,longth, mcategoryh));
+                    filtypeh = "SubCat";
+
+                    var content1 = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EscapeQueryValue(refidh) + "&searchtype=" + EscapeQueryValue(filtypeh) + "&recentsearch=" + EscapeQueryValue(details) + "&cookid=" + EscapeQueryValue(cookid) + "&uname=" + EscapeQueryValue(UserIDH));
+                    var result = JsonConvert.DeserializeObject<List<Valresult>>(content1);
+                    await this.Navigation.PushAsync(new ItemRest(UserIDH, details, lath, longth, mcategoryh));
                 }
-
-
-
-
             }
-            else
+            catch (Exception ex)
             {
-                filtypeh = "SubCat";
-
-                var content1 = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EscapeQueryValue(refidh) + "&searchtype=" + EscapeQueryValue(filtypeh) + "&recentsearch=" + EscapeQueryValue(details) + "&cookid=" + EscapeQueryValue(cookid) + "&uname=" + EscapeQueryValue(UserIDH));
-                var result = JsonConvert.DeserializeObject<List<Valresult>>(content1);
-                await this.Navigation.PushAsync(new ItemRest(UserIDH, details, lath, longth, mcategoryh));
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
 
 
