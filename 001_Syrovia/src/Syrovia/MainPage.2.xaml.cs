@@ -81,12 +81,12 @@ namespace Syrovia
 
         private void additem_Clicked(object sender, EventArgs e)
         {
-            Navigation.PushAsync(new Additem(UserID.Text, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+            Navigation.PushAsync(new Additem(UserID.Text, lath.ToString(), longth.ToString(), mcategoryh));
         }
 
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            Navigation.PushAsync(new SearchList(UserID.Text, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+            Navigation.PushAsync(new SearchList(UserID.Text, lath.ToString(), longth.ToString(), mcategoryh));
         }
 
         private async void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
@@ -100,12 +100,12 @@ namespace Syrovia
                 if (valres[0].RESULT == "Closed")
                 {
                     await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-                    await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                    await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
                     return;
                 }
                 else
                 {
-                    await Navigation.PushAsync(new Cart(UserID.Text, regid.Text, "", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                    await Navigation.PushAsync(new Cart(UserID.Text, regid.Text, "", lath.ToString(), longth.ToString(), mcategoryh));
                 }
             }
             catch (Exception ex)
@@ -116,7 +116,7 @@ namespace Syrovia
 
         private async void ImageButton_Clicked_1(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(), longth.ToString(), mcategoryh));
         }
 
         private async void TapGestureRecognizer_Tapped_2(object sender, EventArgs e)
@@ -149,7 +149,7 @@ namespace Syrovia
                 HttpClient client = new HttpClient(clienthttp);
                 if (reststatus.Contains("Closed"))
                 {
-                    await Navigation.PushAsync(new ClosedItem(recprnt, regidh, UserIDH, filtypeh, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                    await Navigation.PushAsync(new ClosedItem(recprnt, regidh, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
                     return;
                 }
                 else
@@ -159,7 +159,7 @@ namespace Syrovia
                         var recup = await client.GetStringAsync("http://delivery.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(recprnt ?? "") + "&cookid=" + identifier + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
 
                         var recres = JsonConvert.DeserializeObject<List<Valresult>>(recup);
-                        await Navigation.PushAsync(new ItemsNew(recprnt, regidh, UserIDH, "Rest", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                        await Navigation.PushAsync(new ItemsNew(recprnt, regidh, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
                     }
                     catch (Exception ex)
                     {
@@ -172,22 +172,22 @@ namespace Syrovia
 
         private async void Homebutton_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new Menutypes(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+            await Navigation.PushAsync(new Menutypes(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
         }
 
         private async void Foodbutton_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), "Food"));
+            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "Food"));
         }
 
         private async void Meatbutton_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), "Meat"));
+            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "Meat"));
         }
 
         private async void Store_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), "General Store"));
+            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "General Store"));
         }
 
         protected override void OnAppearing()
@@ -274,7 +274,7 @@ namespace Syrovia
 
         private async void TapGestureRecognizer_Tapped_3(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(), longth.ToString(), mcategoryh));
         }
 
         private async void TapGestureRecognizer_Tapped_4(object sender, EventArgs e)
@@ -304,11 +304,11 @@ namespace Syrovia
             var titl = stack.AutomationId;
             if (titl == "")
             {
-                await Navigation.PushAsync(new Offerven( UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                await Navigation.PushAsync(new Offerven( UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
             }
             else
             {
-                await Navigation.PushAsync(new ItemsNew("", titl, UserIDH, "Rest", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                await Navigation.PushAsync(new ItemsNew("", titl, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
             }
         }
         private async Task poporddet()
@@ -333,12 +333,12 @@ namespace Syrovia
 
         private async void TapGestureRecognizer_Tapped_5(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new Orddeldet(UserIDH, Ordnoh, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+            await Navigation.PushAsync(new Orddeldet(UserIDH, Ordnoh, lath.ToString(), longth.ToString(), mcategoryh));
         }
 
         private void TapGestureRecognizer_Tapped_6(object sender, EventArgs e)
         {
-            Navigation.PushAsync(new Help(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+            Navigation.PushAsync(new Help(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
         }
 
         public async void popcnt(string lat, string tlong)

@@ -181,8 +181,8 @@ namespace Syrovia
                     }
                     else 
                     {
-                        lath = Convert.ToDouble(lat, CultureInfo.InvariantCulture);
-                        longth = Convert.ToDouble(longt, CultureInfo.InvariantCulture);
+                        lath = Convert.ToDouble(lat);
+                        longth = Convert.ToDouble(longt);
                         this.curloc.Text = "Delivered to :" + userpincode.pincode;
                         getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                         getcat(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
@@ -238,8 +238,8 @@ namespace Syrovia
                     }
                     else
                     {
-                        lath = Convert.ToDouble(lat, CultureInfo.InvariantCulture);
-                        longth = Convert.ToDouble(longt, CultureInfo.InvariantCulture);
+                        lath = Convert.ToDouble(lat);
+                        longth = Convert.ToDouble(longt);
                         this.curloc.Text = "Delivered to :" + userpincode.pincode;
                         getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                         getcat(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
@@ -306,7 +306,7 @@ namespace Syrovia
                 var client = new HttpClient(new HttpClientHandler());
                 if (stat.Contains("Closed"))
                 {
-                    await Navigation.PushAsync(new ClosedItem(resultn, regidh, UserIDH, filtypeh, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture),mcategoryh));
+                    await Navigation.PushAsync(new ClosedItem(resultn, regidh, UserIDH, filtypeh, lath.ToString(), longth.ToString(),mcategoryh));
                 }
                 else
                 {
@@ -314,7 +314,7 @@ namespace Syrovia
                     {
                         string content = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(resultn ?? "") + "&cookid=" + id + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                         List<Valresult> results = JsonConvert.DeserializeObject<List<Valresult>>(content);
-                        await Navigation.PushAsync(new ItemsNew(resultn, regidh, UserID.Text, "Rest", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                        await Navigation.PushAsync(new ItemsNew(resultn, regidh, UserID.Text, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
                     }
                     catch (Exception ex)
                     {
@@ -331,7 +331,7 @@ namespace Syrovia
             {
                 string result = rblankbutton.StyleId;
                 string resultn = rblankbutton.AutomationId;
-                await Navigation.PushAsync(new CatRest(UserIDH, resultn, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                await Navigation.PushAsync(new CatRest(UserIDH, resultn, lath.ToString(), longth.ToString(), mcategoryh));
             }
         }
 
@@ -342,7 +342,7 @@ namespace Syrovia
             {
                 string result = rblankbutton.StyleId;
                 string resultn = rblankbutton.AutomationId;
-                Navigation.PushAsync(new Category(resultn, UserID.Text, filtypeh, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                Navigation.PushAsync(new Category(resultn, UserID.Text, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
             }
         }
 
@@ -350,11 +350,11 @@ namespace Syrovia
         {
             if (UserID.Text == "" || UserID.Text == null)
             {
-                Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh)); ;
+                Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh)); ;
             }
             else
             {
-                Navigation.PushAsync(new ProfileInfo(UserID.Text, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh)); ;  
+                Navigation.PushAsync(new ProfileInfo(UserID.Text, lath.ToString(), longth.ToString(), mcategoryh)); ;  
             }
         }
 
@@ -376,7 +376,7 @@ namespace Syrovia
                     List<Valresult> valuesnm = JsonConvert.DeserializeObject<List<Valresult>>(contentsnm);
                     if (valuesnm==null || valuesnm.Count==0)
                     {
-                        await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                        await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
                     }
 
                     else
@@ -387,7 +387,7 @@ namespace Syrovia
                         }
                         else
                         {
-                            await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                            await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
                         }
                     }
             }
@@ -415,13 +415,13 @@ namespace Syrovia
                     List<Valresult> employee1 = JsonConvert.DeserializeObject<List<Valresult>>(contents1);
                     if (employee1==null || employee1.Count==0)
                     {
-                        await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                        await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
                     }
                     else
                     {
                         if (employee1[0].RESULT == "Y")
                         {
-                            await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                            await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
                         }
                         else
                         {
@@ -472,7 +472,7 @@ namespace Syrovia
         {
             var orderDetailsModelDetailsModelDetailsModelDetails = e.CurrentSelection?.FirstOrDefault() as getoffimg;
             var details = orderDetailsModelDetailsModelDetailsModelDetails == null ? null : $"{orderDetailsModelDetailsModelDetailsModelDetails.regid}";
-            Navigation.PushAsync(new ItemsNew("", details, UserIDH, "Rest", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+            Navigation.PushAsync(new ItemsNew("", details, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
         }
 
         private async void Cat_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -489,7 +489,7 @@ namespace Syrovia
             {
                 if (filtypeh == "SubCat")
                 {
-                    await Navigation.PushAsync(new CatRest(UserID.Text, details, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                    await Navigation.PushAsync(new CatRest(UserID.Text, details, lath.ToString(), longth.ToString(), mcategoryh));
                 }
                 else
                 {
@@ -501,7 +501,7 @@ namespace Syrovia
                             string contentmsence = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?recentsearch=" + Uri.EscapeDataString(details ?? "") + "&cookid=" + id + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                             List<Valresult> valuesmsence = JsonConvert.DeserializeObject<List<Valresult>>(contentmsence);
                         }
-                        await Navigation.PushAsync(new ItemsNew(details,"0", UserID.Text, "Rest", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                        await Navigation.PushAsync(new ItemsNew(details,"0", UserID.Text, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
                     }
                     catch (Exception ex)
                     {

@@ -48,7 +48,7 @@ namespace Syrovia
         {
             try
             {
-                var location = await Geocoding.GetPlacemarksAsync(Convert.ToDouble(lath, CultureInfo.InvariantCulture), Convert.ToDouble(longth, CultureInfo.InvariantCulture));
+                var location = await Geocoding.GetPlacemarksAsync(Convert.ToDouble(lath), Convert.ToDouble(longth));
 
                 var placemark = location?.FirstOrDefault();
                 if (placemark != null)

@@ -26,8 +26,8 @@ namespace Syrovia
         public Offerven(string uname, string lat, string longt, string mcategory)
         {
             InitializeComponent();
-            lath = Convert.ToDouble(lat, CultureInfo.InvariantCulture);
-            longth = Convert.ToDouble(longt, CultureInfo.InvariantCulture);
+            lath = Convert.ToDouble(lat);
+            longth = Convert.ToDouble(longt);
             mcategoryh = mcategory;
             showloc();
             getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
@@ -91,13 +91,13 @@ namespace Syrovia
         }
         void TapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)
         {
-            Navigation.PushAsync(new SearchList(UserID.Text, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+            Navigation.PushAsync(new SearchList(UserID.Text, lath.ToString(), longth.ToString(), mcategoryh));
         }
 
         private async void ImageButton_Clicked_1(object sender, EventArgs e)
         {
 
-            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(), longth.ToString(), mcategoryh));
 
         }
 
@@ -140,7 +140,7 @@ namespace Syrovia
                     {
                         var searchresult = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd" + "?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(recents ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                         List<Valresult> result = JsonConvert.DeserializeObject<List<Valresult>>(searchresult);
-                        await Navigation.PushAsync(new ItemsNew(recents, regidh, UserIDH, filtypeh, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                        await Navigation.PushAsync(new ItemsNew(recents, regidh, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
                     }
                     catch (Exception ex)
                     {
@@ -154,32 +154,32 @@ namespace Syrovia
 
         private async void Homebutton_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new Menutypes(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+            await Navigation.PushAsync(new Menutypes(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
 
         }
 
         private async void Foodbutton_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), "Food"));
+            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "Food"));
 
         }
 
         private async void Meatbutton_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), "Meat"));
+            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "Meat"));
 
         }
 
         private async void Store_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), "General Store"));
+            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), "General Store"));
 
         }
 
         private async void TapGestureRecognizer_Tapped_3(object sender, System.EventArgs e)
         {
 
-            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture),mcategoryh));
+            await Navigation.PushAsync(new SearchPlace("", UserIDH, "", lath.ToString(), longth.ToString(),mcategoryh));
 
         }
 
@@ -187,12 +187,12 @@ namespace Syrovia
         {
             if (UserID.Text == "" || UserID.Text == null)
             {
-                Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
 
             }
             else
             {
-                Navigation.PushAsync(new ProfileInfo(UserID.Text, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture), mcategoryh));
+                Navigation.PushAsync(new ProfileInfo(UserID.Text, lath.ToString(), longth.ToString(), mcategoryh));
 
             }
         }
@@ -245,7 +245,7 @@ namespace Syrovia
                     {
                         var searchresult = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd" + "?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(imgid ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                         List<Valresult> result = JsonConvert.DeserializeObject<List<Valresult>>(searchresult);
-                        await Navigation.PushAsync(new ItemsNew(imgid, regidh, UserID.Text, filtypeh, lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture),mcategoryh));
+                        await Navigation.PushAsync(new ItemsNew(imgid, regidh, UserID.Text, filtypeh, lath.ToString(), longth.ToString(),mcategoryh));
                     }
                     catch (Exception ex)
                     {
