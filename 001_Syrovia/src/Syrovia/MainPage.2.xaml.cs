@@ -3,6 +3,7 @@ using CarouselView.FormsPlugin.Abstractions;
 using Newtonsoft.Json;
 using Plugin.DeviceInfo;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -30,16 +31,16 @@ namespace Syrovia
                     UserIDH = valres[0].RESULT;
                     if (UserIDH != null)
                     {
-                        var addu = await client.GetStringAsync("http://delivery.example:42143/items/address_user_cart?UserIDH=" + UserIDH);
+                        var addu = await client.GetStringAsync("http://delivery.example:42143/items/address_user_cart?UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
                         var addru = JsonConvert.DeserializeObject<List<Addressuser>>(addu);
                         if (addru.Count > 0)
                         {
                             curloc.Text = addru[0].last_location;
-                            lath = Convert.ToDouble(addru[0].last_latitude);
-                            longth = Convert.ToDouble(addru[0].last_longitude);
+                            lath = Convert.ToDouble(addru[0].last_latitude, CultureInfo.InvariantCulture);
+                            longth = Convert.ToDouble(addru[0].last_longitude, CultureInfo.InvariantCulture);
                             curloc.Text = "Delivered to :" + addru[0].last_pincode;
                             Models.userpincode.pincode = addru[0].last_pincode;
-                            getrest(lath.ToString(), longth.ToString());
+                            getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                         }
                         else
                         {
@@ -57,7 +58,7 @@ namespace Syrovia
                                     curloc.Text = "Delivered to :" + placemark.PostalCode;
                                     loct.Text = placemark.SubAdminArea;
                                     userpincode.pincode = placemark.PostalCode;
-                                    getrest(lath.ToString(), longth.ToString());
+                                    getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                                 }
                             }
                         }
@@ -90,19 +91,26 @@ namespace Syrovia
 
         private async void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
         {
-            HttpClientHandler clienthttp = new HttpClientHandler();
-            HttpClient client = new HttpClient(clienthttp);
-            var chkreg = await client.GetStringAsync("http://delivery.example:42143/items/restopen?regid=" + regid.Text);
-            var valres = JsonConvert.DeserializeObject<List<Valresult>>(chkreg);
-            if (valres[0].RESULT == "Closed")
+            try
             {
-                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-                await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
-                return;
+                HttpClientHandler clienthttp = new HttpClientHandler();
+                HttpClient client = new HttpClient(clienthttp);
+                var chkreg = await client.GetStringAsync("http://delivery.example:42143/items/restopen?regid=" + regid.Text);
+                var valres = JsonConvert.DeserializeObject<List<Valresult>>(chkreg);
+                if (valres[0].RESULT == "Closed")
+                {
+                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                    await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+                    return;
+                }
+                else
+                {
+                    await Navigation.PushAsync(new Cart(UserID.Text, regid.Text, "", lath.ToString(), longth.ToString(), mcategoryh));
+                }
             }
-            else
+            catch (Exception ex)
             {
-                await Navigation.PushAsync(new Cart(UserID.Text, regid.Text, "", lath.ToString(), longth.ToString(), mcategoryh));
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -146,10 +154,17 @@ namespace Syrovia
                 }
                 else
                 {
-                    var recup = await client.GetStringAsync("http://delivery.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + recprnt + "&cookid=" + identifier + "&uname=" + UserIDH);
+                    try
+                    {
+                        var recup = await client.GetStringAsync("http://delivery.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(recprnt ?? "") + "&cookid=" + identifier + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
 
-                    var recres = JsonConvert.DeserializeObject<List<Valresult>>(recup);
-                    await Navigation.PushAsync(new ItemsNew(recprnt, regidh, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
+                        var recres = JsonConvert.DeserializeObject<List<Valresult>>(recup);
+                        await Navigation.PushAsync(new ItemsNew(recprnt, regidh, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
+                    }
                 }
 
             }
@@ -195,40 +210,47 @@ namespace Syrovia
 
         public async void getcartsum()
         {
-            HttpClientHandler clienthttp = new HttpClientHandler();
-            HttpClient client = new HttpClient(clienthttp);
-
-            var ids = await client.GetStringAsync("http://delivery.example:42143/items/getordcartsum?uname=" + UserIDH+ "&mcategory=" + mcategoryh); //itemcountoforder
-            var valres = JsonConvert.DeserializeObject<List<Getordcartsum>>(ids);
-            if (valres.Count > 0)
+            try
             {
-                for (int i = 0; i < valres.Count; i++)
+                HttpClientHandler clienthttp = new HttpClientHandler();
+                HttpClient client = new HttpClient(clienthttp);
+
+                var ids = await client.GetStringAsync("http://delivery.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "")+ "&mcategory=" + mcategoryh); //itemcountoforder
+                var valres = JsonConvert.DeserializeObject<List<Getordcartsum>>(ids);
+                if (valres.Count > 0)
                 {
-                    var items = valres[i];
-                    if (Convert.ToInt32(items.noofitems) > 0)
+                    for (int i = 0; i < valres.Count; i++)
                     {
-                        regid.Text = items.regid;
-                        cotsumframe.IsVisible = true;
-                        cartitem.Text = items.noofitems;
-                        if (Convert.ToInt32(items.noofitems) > 1)
+                        var items = valres[i];
+                        if (Convert.ToInt32(items.noofitems) > 0)
                         {
-                            itemsadd.Text = " Items added";
+                            regid.Text = items.regid;
+                            cotsumframe.IsVisible = true;
+                            cartitem.Text = items.noofitems;
+                            if (Convert.ToInt32(items.noofitems) > 1)
+                            {
+                                itemsadd.Text = " Items added";
+                            }
+                            resturent.Text = items.resturent;
                         }
-                        resturent.Text = items.resturent;
-                    }
-                    else
-                    {
-                        cotsumframe.IsVisible = false;
-                        botframe.IsVisible = false;
+                        else
+                        {
+                            cotsumframe.IsVisible = false;
+                            botframe.IsVisible = false;
+                        }
                     }
                 }
+                else
+                {
+                    cotsumframe.IsVisible = false;
+                    botframe.IsVisible = false;
+                }
+                await poporddet();
             }
-            else
+            catch (Exception ex)
             {
-                cotsumframe.IsVisible = false;
-                botframe.IsVisible = false;
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
-            await poporddet();
         }
         protected override void OnDisappearing()
         {
@@ -262,10 +284,17 @@ namespace Syrovia
             bool answer = await DisplayAlert("Alert!", "Do you want to remove this cart ?", "Yes", "No");
             if (answer == true)
             {
-                var chkexist = await client.GetStringAsync("http://delivery.example:42143/items/addtocartrep?uname=" + UserIDH);
-                var valres = JsonConvert.DeserializeObject<List<Valresult>>(chkexist);
-                cotsumframe.IsVisible = false;
-                botframe.IsVisible = false;
+                try
+                {
+                    var chkexist = await client.GetStringAsync("http://delivery.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                    var valres = JsonConvert.DeserializeObject<List<Valresult>>(chkexist);
+                    cotsumframe.IsVisible = false;
+                    botframe.IsVisible = false;
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("Faild", ex.Message, "OK");
+                }
             }
         }
 
@@ -287,7 +316,7 @@ namespace Syrovia
             HttpClientHandler clienthttp = new HttpClientHandler();
             HttpClient client = new HttpClient(clienthttp);
 
-            var ids = await client.GetStringAsync("http://delivery.example:42143/items/getrecordinfo?uname=" + UserIDH);
+            var ids = await client.GetStringAsync("http://delivery.example:42143/items/getrecordinfo?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
             var recinfo = JsonConvert.DeserializeObject<List<Getrecordinfo>>(ids);
             if (recinfo == null || recinfo.Count == 0)
             {
@@ -315,18 +344,25 @@ namespace Syrovia
         public async void popcnt(string lat, string tlong)
         {
             var pcount = "";
-            HttpClientHandler clienthttp = new HttpClientHandler();
-            HttpClient client = new HttpClient(clienthttp);
+            try
+            {
+                HttpClientHandler clienthttp = new HttpClientHandler();
+                HttpClient client = new HttpClient(clienthttp);
 
-            var ids = await client.GetStringAsync("http://delivery.example:42143/items/getrestcnt?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
-            var recinfo = JsonConvert.DeserializeObject<List<Valresult>>(ids);
-            if (recinfo == null || recinfo.Count == 0)
-            {
-                orddet.IsVisible = false;
+                var ids = await client.GetStringAsync("http://delivery.example:42143/items/getrestcnt?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
+                var recinfo = JsonConvert.DeserializeObject<List<Valresult>>(ids);
+                if (recinfo == null || recinfo.Count == 0)
+                {
+                    orddet.IsVisible = false;
+                }
+                else
+                {
+                    pcount = recinfo[0].RESULT;
+                }
             }
-            else
+            catch (Exception ex)
             {
-                pcount = recinfo[0].RESULT;
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
             if(mcategoryh== "Food")
             {

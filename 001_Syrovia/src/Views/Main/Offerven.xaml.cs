@@ -2,6 +2,7 @@ using Syrovia.Models;
 using Newtonsoft.Json;
 using Plugin.DeviceInfo;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -29,7 +30,7 @@ namespace Syrovia
             longth = Convert.ToDouble(longt);
             mcategoryh = mcategory;
             showloc();
-            getrest(lath.ToString(), longth.ToString());
+            getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
             UserID.Text = uname;
             UserIDH = uname;
 
@@ -52,7 +53,7 @@ namespace Syrovia
                 {
                     curloc.Text = "Delivered to :" + placemark.PostalCode;
                     loct.Text = placemark.SubAdminArea;
-                    getrest(lath.ToString(), longth.ToString());
+                    getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
 
                 }
             }
@@ -75,10 +76,17 @@ namespace Syrovia
         private async void getrest(string lat, string tlong)
         {
             filtypeh = "Rest";
-            HttpClient client = new HttpClient(new HttpClientHandler());
-            var searchresult = await client.GetStringAsync("http://api.example:42143/items/getrestlistoff" + "?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
-            List<Getrestlistuser> result = JsonConvert.DeserializeObject<List<Getrestlistuser>>(searchresult);
-            BindableLayout.SetItemsSource(restlist, result);
+            try
+            {
+                HttpClient client = new HttpClient(new HttpClientHandler());
+                var searchresult = await client.GetStringAsync("http://api.example:42143/items/getrestlistoff" + "?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
+                List<Getrestlistuser> result = JsonConvert.DeserializeObject<List<Getrestlistuser>>(searchresult);
+                BindableLayout.SetItemsSource(restlist, result);
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
 
         }
         void TapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)
@@ -128,9 +136,16 @@ namespace Syrovia
                 HttpClient client = new HttpClient(new HttpClientHandler());
                 if (restsh.Contains("Closed") == false)
                 {
-                    var searchresult = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd" + "?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + recents + "&cookid=" + cookid + "&uname=" + UserIDH);
-                    List<Valresult> result = JsonConvert.DeserializeObject<List<Valresult>>(searchresult);
-                    await Navigation.PushAsync(new ItemsNew(recents, regidh, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                    try
+                    {
+                        var searchresult = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd" + "?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(recents ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        List<Valresult> result = JsonConvert.DeserializeObject<List<Valresult>>(searchresult);
+                        await Navigation.PushAsync(new ItemsNew(recents, regidh, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
+                    }
 
                 }
             }
@@ -226,9 +241,16 @@ namespace Syrovia
                 HttpClient client = new HttpClient(new HttpClientHandler());
                 if (restsh.Contains("Closed") == false)
                 {
-                    var searchresult = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd" + "?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + imgid + "&cookid=" + cookid + "&uname=" + UserIDH);
-                    List<Valresult> result = JsonConvert.DeserializeObject<List<Valresult>>(searchresult);
-                    await Navigation.PushAsync(new ItemsNew(imgid, regidh, UserID.Text, filtypeh, lath.ToString(), longth.ToString(),mcategoryh));
+                    try
+                    {
+                        var searchresult = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd" + "?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(imgid ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        List<Valresult> result = JsonConvert.DeserializeObject<List<Valresult>>(searchresult);
+                        await Navigation.PushAsync(new ItemsNew(imgid, regidh, UserID.Text, filtypeh, lath.ToString(), longth.ToString(),mcategoryh));
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
+                    }
 
                 }
             }
