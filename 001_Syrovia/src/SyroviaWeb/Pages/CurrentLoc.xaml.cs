@@ -38,8 +38,8 @@ namespace Syrovia
                     IEnumerable<string> possibleAddresses = await geoCoder.GetAddressesForPositionAsync(position);
                     var address = possibleAddresses.FirstOrDefault();
                     curloc.Text = address;
-                    string lat = locations.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
-                    string longt = locations.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                    string lat = locations.Latitude.ToString();
+                    string longt = locations.Longitude.ToString();
                     var uname = CrossDeviceInfo.Current.Id;
                     HttpClientHandler clientHandler = new HttpClientHandler();
                     HttpClient client = new HttpClient(clientHandler);
@@ -55,7 +55,7 @@ namespace Syrovia
                                 {
                                 if (!String.IsNullOrEmpty(curloc.Text))
                                 {
-                                    var curlocs = await client.GetStringAsync("http://api.example:42143/rest/Saveaddress?address=" + Uri.EscapeDataString(curloc.Text) + "&lath=" + lat + "&longth=" + longt + "&UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
+                                    var curlocs = await client.GetStringAsync("http://api.example:42143/rest/Saveaddress?address=" + Uri.EscapeDataString(curloc.Text) + "&lath=" + locations.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&longth=" + locations.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
                                     var tstatus = JsonConvert.DeserializeObject<List<InsertExec>>(curlocs);
                                     for (int i = 0; i < tstatus.Count; i++)
                                     {
