@@ -1,5 +1,6 @@
 // J21-J23: saved addresses (list, delete, edit), adding one (LocateMe, SearchPlace, AddAddress) and changing the
 // delivery location (SearchPlace, MAPCL), with the backend's rules they rest on (backend.md B).
+using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Xunit;
@@ -128,6 +129,93 @@ namespace AppTests
             phone.Do("type street CMH Road");
             s = phone.Do("tap Save");
             Assert.Contains("[addrview 3] (work.png) | Work | 7, CMH Road, 560038", s);
+        }
+
+        [Fact]
+        public async Task WithoutANetworkTheAddressPagesSaySoAndKeepRunning()
+        {
+            await using var phone = await AshaAsync();
+            phone.Do("tap menu.png");
+            phone.Offline(true);
+            const string faild = "-- alert: Faild / Response status code does not indicate success: 502 (Bad Gateway).";
+            Assert.Contains(faild, phone.Do("tap Address"));
+            phone.Do("answer OK");
+            phone.Offline(false);
+            phone.Do("back");
+            phone.Do("tap Address");
+            phone.Offline(true);
+            Assert.Contains(faild, phone.Do("tap addrview 2 EDIT"));
+            phone.Do("answer OK");
+            Assert.Contains(faild, phone.Do("tap Save"));
+            phone.Do("answer OK");
+            phone.Do("back");
+            phone.Do("tap addrview 1 DELETE");
+            Assert.Contains(faild, phone.Do("answer Yes"));
+            phone.Do("answer OK");
+            phone.Do("tap + Add New Address");
+            Assert.Contains(faild, phone.Do("tap Confirm Location"));
+            phone.Do("answer OK");
+            Assert.Contains(faild, phone.Do("pin Search Location"));
+            phone.Do("answer OK");
+            var s = phone.Do("tap Save");
+            Assert.StartsWith("== AddAddress ==", s);
+            Assert.Contains(faild, s);
+            Assert.DoesNotContain("!!", s);
+        }
+
+        [Fact]
+        public async Task SavingAnAddressThatIsGoneSaysSo()
+        {
+            await using var phone = await AshaAsync();
+            phone.Do("tap menu.png");
+            phone.Do("tap Address");
+            phone.Do("tap addrview 2 EDIT");
+            Assert.Contains("\"Success\":\"1\"", await Call("deluseradd?id=2&uname=9876543210"));
+            var s = phone.Do("tap Save");
+            Assert.StartsWith("== EditAddress ==", s);
+            Assert.Contains("-- alert: Notification / Error  [Ok]", s);
+        }
+
+        [Fact]
+        public async Task UseCurrentLocationMovesTheMapAndWhatIsSaved()
+        {
+            await using var phone = await AshaAsync();
+            phone.Do("location 12.9116,77.6474"); // HSR Layout
+            phone.Do("tap curloc");
+            phone.Do("type searchplace indiranagar");
+            phone.Do("tap placelist 1");
+            Assert.Contains("map at 12.9116,77.6474 ±0.08 km", phone.Do("tap Use Current Location"));
+            Assert.Contains("title: Delivered to :560102", phone.Do("tap Confirm Location"));
+            Assert.Contains("\"last_latitude\":\"12.9116\"", await Call("address_user_cart?UserIDH=9876543210"));
+
+            phone.Do("location " + Koramangala);
+            phone.Do("tap menu.png");
+            phone.Do("tap Address");
+            phone.Do("tap + Add New Address");
+            phone.Do("location 12.9116,77.6474");
+            Assert.Contains("map at 12.9116,77.6474 ±0.08 km", phone.Do("tap Use Current Location"));
+            Assert.Contains("<pincode: 560102>", phone.Do("tap Confirm Location"));
+        }
+
+        [Fact]
+        public async Task APhoneThatWritesADecimalCommaSavesTheNewAddress()
+        {
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                await using var phone = await AshaAsync();
+                phone.Do("tap menu.png");
+                phone.Do("tap Address");
+                phone.Do("location 12.9116,77.6474");
+                phone.Do("tap + Add New Address");
+                phone.Do("tap Confirm Location");
+                phone.Do("type doorno 7");
+                Assert.Contains("[addrview 3] (location.png) | 7, 560102", phone.Do("tap Save"));
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = null;
+            }
         }
     }
 }

@@ -41,6 +41,7 @@ namespace Syrovia
                     places.AddRange(await Geocoding.GetPlacemarksAsync(location.Latitude, location.Longitude));
                 }
             }
+            if (searchplace.Text != e.NewTextValue) return; // an older lookup, the box has moved on
             placelist.ItemsSource = places;
         }
 

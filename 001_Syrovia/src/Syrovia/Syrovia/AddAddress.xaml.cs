@@ -2,6 +2,7 @@ using Syrovia.Models;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using Xamarin.Essentials;
@@ -60,6 +61,12 @@ namespace Syrovia
             return Uri.EscapeDataString(value ?? "");
         }
 
+        // The coordinates come from LocateMe in the phone's culture; the server reads them invariant.
+        private static string Inv(string value)
+        {
+            return Convert.ToDouble(value).ToString(CultureInfo.InvariantCulture);
+        }
+
         private void Button_Clicked(object sender, EventArgs e)
         {
             addtypeH = "Home";
@@ -102,30 +109,45 @@ namespace Syrovia
 
         private async void Save_Clicked(object sender, EventArgs e)
         {          
-            HttpClient client = new HttpClient(new HttpClientHandler());                 
-            var useraddupd = await client.GetStringAsync("http://shop-api.example:42143/items/useraddupd?uname=" + UserIDH + "&flatno=" + Esc(doorno.Text) + "&useradd=" + Esc(street.Text) + "&locality=" + Esc(locality.Text) + "&city=" + Esc(city.Text) + "&pincode=" + Esc(pincode.Text) + "&latlong=" + latH + "," + longtH + "&addtype=" + Esc(addtypeH) + "&othval=" + Esc(othname.Text));
-            var useraddres = JsonConvert.DeserializeObject<List<InsertExec>>(useraddupd);
+            try
+            {
+                HttpClient client = new HttpClient(new HttpClientHandler());                 
+                var useraddupd = await client.GetStringAsync("http://shop-api.example:42143/items/useraddupd?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&flatno=" + Esc(doorno.Text) + "&useradd=" + Esc(street.Text) + "&locality=" + Esc(locality.Text) + "&city=" + Esc(city.Text) + "&pincode=" + Esc(pincode.Text) + "&latlong=" + Inv(latH) + "," + Inv(longtH) + "&addtype=" + Esc(addtypeH) + "&othval=" + Esc(othname.Text));
+                var useraddres = JsonConvert.DeserializeObject<List<InsertExec>>(useraddupd);
 
-            if (sourtypeh == "My Address")
-            {
-                await Navigation.PushAsync(new Address(UserIDH, regidH,latH, longtH, mcategoryh));
+                if (sourtypeh == "My Address")
+                {
+                    await Navigation.PushAsync(new Address(UserIDH, regidH,latH, longtH, mcategoryh));
+                }
+                else
+                {
+                    string useradd = doorno.Text + " " + street.Text + " " + locality.Text + " " + city.Text + " " + pincode.Text;
+                    var carts = await client.GetStringAsync("http://shop-api.example:42143/rest/Saveaddress?address=" + Esc(useradd) + "&lath=" + Inv(latH) + "&longth=" + Inv(longtH) + "&UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
+                    var res = JsonConvert.DeserializeObject<List<InsertExec>>(carts);
+                    await Navigation.PushAsync(new Cart(UserIDH, regidH,useradd, latH, longtH, mcategoryh));
+                }
             }
-            else
+            catch (Exception ex)
             {
-                string useradd = doorno.Text + " " + street.Text + " " + locality.Text + " " + city.Text + " " + pincode.Text;
-                var carts = await client.GetStringAsync("http://shop-api.example:42143/rest/Saveaddress?address=" + Esc(useradd) + "&lath=" + latH + "&longth=" + longtH + "&UserIDH=" + UserIDH);
-                var res = JsonConvert.DeserializeObject<List<InsertExec>>(carts);
-                await Navigation.PushAsync(new Cart(UserIDH, regidH,useradd, latH, longtH, mcategoryh));
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
         public async void getuserdet(string uname)
         {
-            HttpClient client = new HttpClient(new HttpClientHandler());
-            var userdets = await client.GetStringAsync("http://shop-api.example:42143/items/getuserdet?uname=" + uname);
-            var userdet = JsonConvert.DeserializeObject<List<Getuserdet>>(userdets);
+            try
+            {
+                HttpClient client = new HttpClient(new HttpClientHandler());
+                var userdets = await client.GetStringAsync("http://shop-api.example:42143/items/getuserdet?uname=" + Uri.EscapeDataString(uname ?? ""));
+                var userdet = JsonConvert.DeserializeObject<List<Getuserdet>>(userdets);
+                if (userdet.Count == 0) return;
 
-            pname.Text = userdet[0].username;
-            phoneno.Text = userdet[0].userphone.ToString();            
+                pname.Text = userdet[0].username;
+                phoneno.Text = userdet[0].userphone.ToString();            
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         private void doorno_Focused(object sender, FocusEventArgs e)
         {

@@ -1,6 +1,7 @@
 using Syrovia.Models;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using Xamarin.Essentials;
@@ -91,72 +92,79 @@ namespace Syrovia
 
             showmaplayout.Children.Add(map);
 
-            if (address == "" || address == null)
+            try
             {
-                 var position = await Geolocation.GetLastKnownLocationAsync();
-                if (position == null)
+                if (address == "" || address == null)
                 {
-                    return;
-                }
-                map.MoveToRegion(MapSpan.FromCenterAndRadius(
-                                      new Position(position.Latitude, position.Longitude), Distance.FromMiles(1)));
+                     var position = await Geolocation.GetLastKnownLocationAsync();
+                    if (position == null)
+                    {
+                        return;
+                    }
+                    map.MoveToRegion(MapSpan.FromCenterAndRadius(
+                                          new Position(position.Latitude, position.Longitude), Distance.FromMiles(1)));
                                        
-                var position1 = new Position(position.Latitude, position.Longitude);
-                var possibleAddresses = await geoCoder.GetAddressesForPositionAsync(position1);
-                var address1 = possibleAddresses.FirstOrDefault();
-                addressh = address1;
-                curlocname.Text = address1;
-                lath = position.Latitude;
-                longth = position.Longitude;
+                    var position1 = new Position(position.Latitude, position.Longitude);
+                    var possibleAddresses = await geoCoder.GetAddressesForPositionAsync(position1);
+                    var address1 = possibleAddresses.FirstOrDefault();
+                    addressh = address1;
+                    curlocname.Text = address1;
+                    lath = position.Latitude;
+                    longth = position.Longitude;
 
-                var pin = new Pin
-                {
-                    Label = "Your Location",
-                    Type = Xamarin.Forms.Maps.PinType.Place,
-                    Position = new Position(position.Latitude, position.Longitude)
-                };
-                map.Pins.Add(pin);
-            }
-
-            else
-            {
-                 var location = await Geocoding.GetLocationsAsync(address);
-                locationr = location?.FirstOrDefault();
-                if (locationr == null)
-                {
-                    return;
+                    var pin = new Pin
+                    {
+                        Label = "Your Location",
+                        Type = Xamarin.Forms.Maps.PinType.Place,
+                        Position = new Position(position.Latitude, position.Longitude)
+                    };
+                    map.Pins.Add(pin);
                 }
 
-                map.MoveToRegion(MapSpan.FromCenterAndRadius(
-                                      new Position(locationr.Latitude, locationr.Longitude), Distance.FromMiles(0.05)));
-
-
-                var pin = new Pin
+                else
                 {
-                    Label = "Search Location",
-                    Address = address,
+                     var location = await Geocoding.GetLocationsAsync(address);
+                    locationr = location?.FirstOrDefault();
+                    if (locationr == null)
+                    {
+                        return;
+                    }
 
-                    Type = Xamarin.Forms.Maps.PinType.Place,
-                    Position = new Position(locationr.Latitude, locationr.Longitude)
-                };
-                curlocname.Text = address;
-                addressh = address;
+                    map.MoveToRegion(MapSpan.FromCenterAndRadius(
+                                          new Position(locationr.Latitude, locationr.Longitude), Distance.FromMiles(0.05)));
 
-                lath = locationr.Latitude;
-                longth = locationr.Longitude;
 
-                pin.MarkerClicked += async (s, args) =>
-                {
-                    // Stop the default pin click behavior
-                    args.HideInfoWindow = true;
+                    var pin = new Pin
+                    {
+                        Label = "Search Location",
+                        Address = address,
 
-                    var pin1 = (Pin)s;
-                    var add1 = pin1.Address;
-                    await Navigation.PushAsync(new AddAddress(UserIDH, add1, locationr.Latitude.ToString(), locationr.Longitude.ToString(), regidh, mcategoryh,sourtypeh));
+                        Type = Xamarin.Forms.Maps.PinType.Place,
+                        Position = new Position(locationr.Latitude, locationr.Longitude)
+                    };
+                    curlocname.Text = address;
+                    addressh = address;
 
-                };
+                    lath = locationr.Latitude;
+                    longth = locationr.Longitude;
 
-                map.Pins.Add(pin);
+                    pin.MarkerClicked += async (s, args) =>
+                    {
+                        // Stop the default pin click behavior
+                        args.HideInfoWindow = true;
+
+                        var pin1 = (Pin)s;
+                        var add1 = pin1.Address;
+                        await Navigation.PushAsync(new AddAddress(UserIDH, add1, locationr.Latitude.ToString(), locationr.Longitude.ToString(), regidh, mcategoryh,sourtypeh));
+
+                    };
+
+                    map.Pins.Add(pin);
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -171,21 +179,28 @@ namespace Syrovia
 
             if (!String.IsNullOrEmpty(curlocname.Text))
             {
-                var r = await client.GetStringAsync("http://api.example:42143/rest/Saveaddress?address=" + Uri.EscapeDataString(curlocname.Text) + "&lath=" + lath.ToString() + "&longth=" + longth.ToString() + "&UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
-                var tstatus = JsonConvert.DeserializeObject<List<InsertExec>>(r);
-                
-                for (int i = 0; i < tstatus.Count; i++)
+                try
                 {
-                    if (tstatus[i].Success == "1")
+                    var r = await client.GetStringAsync("http://api.example:42143/rest/Saveaddress?address=" + Uri.EscapeDataString(curlocname.Text) + "&lath=" + lath.ToString(CultureInfo.InvariantCulture) + "&longth=" + longth.ToString(CultureInfo.InvariantCulture) + "&UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
+                    var tstatus = JsonConvert.DeserializeObject<List<InsertExec>>(r);
+                
+                    for (int i = 0; i < tstatus.Count; i++)
                     {
-                        await Navigation.PushAsync(new AddAddress(UserIDH, curlocname.Text, lath.ToString(), longth.ToString(), regidh, mcategoryh, sourtypeh));
-                    }
-                    else
-                    {
-                        await DisplayAlert("Notification", "Error", "Ok");
-                        break;
-                    }
+                        if (tstatus[i].Success == "1")
+                        {
+                            await Navigation.PushAsync(new AddAddress(UserIDH, curlocname.Text, lath.ToString(), longth.ToString(), regidh, mcategoryh, sourtypeh));
+                        }
+                        else
+                        {
+                            await DisplayAlert("Notification", "Error", "Ok");
+                            break;
+                        }
 
+                    }
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("Faild", ex.Message, "OK");
                 }
 
             }
@@ -198,11 +213,13 @@ namespace Syrovia
 
             if (location != null)
             {
-                var map = new Map();
+                var map = (Map)showmaplayout.Children[0];
                 var position = new Position(location.Latitude, location.Longitude);
                 var possibleAddresses = await geoCoder.GetAddressesForPositionAsync(position);
                 var address1 = possibleAddresses.FirstOrDefault();
                 curlocname.Text = address1;
+                lath = location.Latitude;
+                longth = location.Longitude;
                 map.MoveToRegion(MapSpan.FromCenterAndRadius(
                                       new Position(location.Latitude, location.Longitude), Distance.FromMiles(0.05)));
             }

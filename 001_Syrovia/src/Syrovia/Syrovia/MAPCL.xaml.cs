@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -93,68 +94,118 @@ namespace Syrovia
             var geoCoder = new Geocoder();
             showmaplayout.Children.Add(map);
 
-            if (lat == "" || lat == null)
+            try
             {
-                if (address == "" || address == null )
+                if (lat == "" || lat == null)
                 {
-                    var position = await Geolocation.GetLastKnownLocationAsync();
-                    map.MoveToRegion(MapSpan.FromCenterAndRadius
-                       (new Position(position.Latitude, position.Longitude), Distance.FromMiles(1.0)));
-                    var pin = new Pin
+                    if (address == "" || address == null )
                     {
-                        Label = "Your Location",
-                        Type = PinType.Place,
-                        Position = new Position(position.Latitude, position.Longitude)
-                    };
+                        var position = await Geolocation.GetLastKnownLocationAsync();
+                        if (position == null)
+                        {
+                            return;
+                        }
+                        map.MoveToRegion(MapSpan.FromCenterAndRadius
+                           (new Position(position.Latitude, position.Longitude), Distance.FromMiles(1.0)));
+                        var pin = new Pin
+                        {
+                            Label = "Your Location",
+                            Type = PinType.Place,
+                            Position = new Position(position.Latitude, position.Longitude)
+                        };
 
-                    Position position1 = new Position(position.Latitude, position.Longitude);
-                    IEnumerable < string > adress = await geoCoder.GetAddressesForPositionAsync(position1);
-                    string realaddress = adress.FirstOrDefault();
-                    addressh = realaddress;
+                        Position position1 = new Position(position.Latitude, position.Longitude);
+                        IEnumerable < string > adress = await geoCoder.GetAddressesForPositionAsync(position1);
+                        string realaddress = adress.FirstOrDefault();
+                        addressh = realaddress;
                     
-                    curlocname.Text = realaddress;
-                    lath = position.Latitude.ToString();
-                    longth = position.Longitude.ToString();
-                    var add = await Geocoding.GetPlacemarksAsync(position.Latitude, position.Longitude);
-                    var s = add?.FirstOrDefault();
+                        curlocname.Text = realaddress;
+                        lath = position.Latitude.ToString();
+                        longth = position.Longitude.ToString();
+                        var add = await Geocoding.GetPlacemarksAsync(position.Latitude, position.Longitude);
+                        var s = add?.FirstOrDefault();
 
 
-                    if (s != null)
-                    {
-                        pincode = s.PostalCode;
+                        if (s != null)
+                        {
+                            pincode = s.PostalCode;
+                        }
+                        map.Pins.Add(pin);
                     }
-                    map.Pins.Add(pin);
+                    else
+                    {
+                        var locations = await Geocoding.GetLocationsAsync(address);
+                        var position = locations?.FirstOrDefault();
+                        if (position == null)
+                        {
+                            return;
+                        }
+                        map.MoveToRegion(MapSpan.FromCenterAndRadius
+                           (new Position(position.Latitude, position.Longitude), Distance.FromMiles(0.05)));
+                        Position position1 = new Position(position.Latitude, position.Longitude);
+                        IEnumerable<string> adress = await geoCoder.GetAddressesForPositionAsync(position1);
+                        addressh = adress.FirstOrDefault();
+                        string a = adress.FirstOrDefault();
+                        curlocname.Text = a;
+                        lath = position.Latitude.ToString();
+                        longth = position.Longitude.ToString();
+                        var pin = new Pin
+                        {
+                            Label = "Search Location",
+                            Address = address,
+                            Type = PinType.Place,
+                            Position = new Position(position.Latitude, position.Longitude)
+                        };
+
+                    
+                        pin.MarkerClicked += async (s, args) =>
+                        {
+                            args.HideInfoWindow = true;
+                            var pinSelected = (Pin)s;
+                            var pinlabel = pinSelected.Address;
+
+                            await Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+                        };
+                        var add = await Geocoding.GetPlacemarksAsync(Convert.ToDouble(lath), Convert.ToDouble(longth));
+                        var placemark = add?.FirstOrDefault();
+
+
+                        if (placemark != null)
+                        {
+                            pincode = placemark.PostalCode;
+                        }
+                        map.Pins.Add(pin);
+                    }
+                
+
+               
                 }
-                else
-                {
-                    var locations = await Geocoding.GetLocationsAsync(address);
-                    var position = locations?.FirstOrDefault();
+                else {
                     map.MoveToRegion(MapSpan.FromCenterAndRadius
-                       (new Position(position.Latitude, position.Longitude), Distance.FromMiles(0.05)));
-                    Position position1 = new Position(position.Latitude, position.Longitude);
-                    IEnumerable<string> adress = await geoCoder.GetAddressesForPositionAsync(position1);
-                    addressh = adress.FirstOrDefault();
-                    string a = adress.FirstOrDefault();
-                    curlocname.Text = a;
-                    lath = position.Latitude.ToString();
-                    longth = position.Longitude.ToString();
+                           (new Position((Convert.ToDouble(lat)), (Convert.ToDouble(longt))), Distance.FromMiles(0.05)));
+                    Position position13 = new Position((Convert.ToDouble(lat)), (Convert.ToDouble(longt)));
+                    IEnumerable<string> adress13 = await geoCoder.GetAddressesForPositionAsync(position13);
+                    addressh = address;
+                    string a = adress13.FirstOrDefault();
+                    curlocname.Text = address;
+                    lath = lat;
+                    longth = longt;
                     var pin = new Pin
                     {
                         Label = "Search Location",
                         Address = address,
                         Type = PinType.Place,
-                        Position = new Position(position.Latitude, position.Longitude)
+                        Position = new Position((Convert.ToDouble(lat)), (Convert.ToDouble(longt)))
                     };
 
-                    
                     pin.MarkerClicked += async (s, args) =>
                     {
                         args.HideInfoWindow = true;
                         var pinSelected = (Pin)s;
                         var pinlabel = pinSelected.Address;
-
                         await Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
                     };
+
                     var add = await Geocoding.GetPlacemarksAsync(Convert.ToDouble(lath), Convert.ToDouble(longth));
                     var placemark = add?.FirstOrDefault();
 
@@ -164,47 +215,12 @@ namespace Syrovia
                         pincode = placemark.PostalCode;
                     }
                     map.Pins.Add(pin);
-                }
-                
 
-               
+                }
             }
-            else {
-                map.MoveToRegion(MapSpan.FromCenterAndRadius
-                       (new Position((Convert.ToDouble(lat)), (Convert.ToDouble(longt))), Distance.FromMiles(0.05)));
-                Position position13 = new Position((Convert.ToDouble(lat)), (Convert.ToDouble(longt)));
-                IEnumerable<string> adress13 = await geoCoder.GetAddressesForPositionAsync(position13);
-                addressh = address;
-                string a = adress13.FirstOrDefault();
-                curlocname.Text = address;
-                lath = lat;
-                longth = longt;
-                var pin = new Pin
-                {
-                    Label = "Search Location",
-                    Address = address,
-                    Type = PinType.Place,
-                    Position = new Position((Convert.ToDouble(lat)), (Convert.ToDouble(longt)))
-                };
-
-                pin.MarkerClicked += async (s, args) =>
-                {
-                    args.HideInfoWindow = true;
-                    var pinSelected = (Pin)s;
-                    var pinlabel = pinSelected.Address;
-                    await Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
-                };
-
-                var add = await Geocoding.GetPlacemarksAsync(Convert.ToDouble(lath), Convert.ToDouble(longth));
-                var placemark = add?.FirstOrDefault();
-
-
-                if (placemark != null)
-                {
-                    pincode = placemark.PostalCode;
-                }
-                map.Pins.Add(pin);
-
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
             
             
@@ -228,21 +244,28 @@ namespace Syrovia
             {
                 if (UserIDH != "")
                 {
-                    string address = curlocname.Text;
-                    string responseInJson = await client.GetStringAsync("http://api.example:42143/rest/Saveaddress?address=" + Uri.EscapeDataString(address) + "&lath=" + lath + "&longth=" + longth + "&pincode=" + pincode + "&UserIDH=" + UserIDH);
-                    List<InsertExec> tstatus = JsonConvert.DeserializeObject<List<InsertExec>>(responseInJson);
-                    for (int i = 0; i < tstatus.Count; i++)
+                    try
                     {
-                        if (tstatus[i].Success == "1")
+                        string address = curlocname.Text;
+                        string responseInJson = await client.GetStringAsync("http://api.example:42143/rest/Saveaddress?address=" + Uri.EscapeDataString(address) + "&lath=" + Convert.ToDouble(lath).ToString(CultureInfo.InvariantCulture) + "&longth=" + Convert.ToDouble(longth).ToString(CultureInfo.InvariantCulture) + "&pincode=" + pincode + "&UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        List<InsertExec> tstatus = JsonConvert.DeserializeObject<List<InsertExec>>(responseInJson);
+                        for (int i = 0; i < tstatus.Count; i++)
                         {
-                            userpincode.pincode = pincode;
-                            await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+                            if (tstatus[i].Success == "1")
+                            {
+                                userpincode.pincode = pincode;
+                                await Navigation.PushAsync(new MainPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
+                            }
+                            else
+                            {
+                                await DisplayAlert("Notification", "Error", "Ok");
+                                break;
+                            }
                         }
-                        else
-                        {
-                            await DisplayAlert("Notification", "Error", "Ok");
-                            break;
-                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
                     }
                 }
                 else
@@ -265,13 +288,16 @@ namespace Syrovia
 
             if (locations != null)
             {
-                Map map = new Map();
+                Map map = (Map)showmaplayout.Children[0];
                 if (locations != null)
                 {
                     Position position1 = new Position(locations.Latitude, locations.Longitude);
                     IEnumerable<string> adress = await geoCoder.GetAddressesForPositionAsync(position1);
                     string a = adress.FirstOrDefault();
                     curlocname.Text = a;
+                    lath = locations.Latitude.ToString();
+                    longth = locations.Longitude.ToString();
+                    pincode = (await Geocoding.GetPlacemarksAsync(locations.Latitude, locations.Longitude))?.FirstOrDefault()?.PostalCode;
                     map.MoveToRegion(MapSpan.FromCenterAndRadius
                     (new Position(locations.Latitude, locations.Longitude), Distance.FromMiles(0.05)));
                 }

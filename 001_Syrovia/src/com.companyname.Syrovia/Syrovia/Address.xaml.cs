@@ -44,10 +44,17 @@ namespace Syrovia
 
         public async void getadd(string uname)
         {
-            HttpClient client = new HttpClient(new HttpClientHandler());
-            String s = await client.GetStringAsync($"http://api.example:42143/items/getuseradd?uname={uname}");
-            List<Getuseradd> json = JsonConvert.DeserializeObject<List<Getuseradd>>(s);
-            addrview.ItemsSource = json;
+            try
+            {
+                HttpClient client = new HttpClient(new HttpClientHandler());
+                String s = await client.GetStringAsync($"http://api.example:42143/items/getuseradd?uname={Uri.EscapeDataString(uname ?? "")}");
+                List<Getuseradd> json = JsonConvert.DeserializeObject<List<Getuseradd>>(s);
+                addrview.ItemsSource = json;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         private async void addaddress_Clicked(object sender, EventArgs e)
@@ -136,16 +143,23 @@ namespace Syrovia
                 }
             }
 
-            HttpClient client = new HttpClient(new HttpClientHandler());
-            String str = await client.GetStringAsync($"http://api.example:42143/rest/Saveaddress?address={Uri.EscapeDataString(useraddress ?? "")}&lath={latlongh.Split(',')[0]}&longth={latlongh.Split(',')[1]}&UserIDH={UserIDH}");
-            List<InsertExec> InsertItems = JsonConvert.DeserializeObject<List<InsertExec>>(str);
-            if (InsertItems[0].Success == "1")
+            try
             {
-                await Navigation.PushAsync(new Cart(UserIDH, regidH, useraddress, latlongh.Split(',')[0].ToString(), latlongh.Split(',')[1].ToString(), mcategoryh));
+                HttpClient client = new HttpClient(new HttpClientHandler());
+                String str = await client.GetStringAsync($"http://api.example:42143/rest/Saveaddress?address={Uri.EscapeDataString(useraddress ?? "")}&lath={latlongh.Split(',')[0]}&longth={latlongh.Split(',')[1]}&UserIDH={Uri.EscapeDataString(UserIDH ?? "")}");
+                List<InsertExec> InsertItems = JsonConvert.DeserializeObject<List<InsertExec>>(str);
+                if (InsertItems[0].Success == "1")
+                {
+                    await Navigation.PushAsync(new Cart(UserIDH, regidH, useraddress, latlongh.Split(',')[0].ToString(), latlongh.Split(',')[1].ToString(), mcategoryh));
+                }
+                else
+                {
+                    await DisplayAlert("Notification", "Error", "Ok");
+                }
             }
-            else
+            catch (Exception ex)
             {
-                await DisplayAlert("Notification", "Error", "Ok");
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
 
         }
@@ -176,9 +190,16 @@ namespace Syrovia
                 bool answer = await DisplayAlert("Alert!", "Are you sure you want to remove this address ?", "Yes", "No");
                 if (answer)
                 {
-                    String str = await client.GetStringAsync($"http://api.example:42143/items/deluseradd?id={id}&uname={UserIDH}");
-                    List<InsertExec> InsertItems = JsonConvert.DeserializeObject<List<InsertExec>>(str);
-                    getadd(UserIDH);
+                    try
+                    {
+                        String str = await client.GetStringAsync($"http://api.example:42143/items/deluseradd?id={id}&uname={Uri.EscapeDataString(UserIDH ?? "")}");
+                        List<InsertExec> InsertItems = JsonConvert.DeserializeObject<List<InsertExec>>(str);
+                        getadd(UserIDH);
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
+                    }
                 }
             }
         }

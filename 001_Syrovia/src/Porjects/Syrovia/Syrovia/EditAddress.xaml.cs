@@ -49,17 +49,25 @@ namespace Syrovia
         public async void popaddr()
         {
 
-            HttpClient httpClient1 = new HttpClient(new HttpClientHandler());
-            var consresp1 = await httpClient1.GetStringAsync("http://api.example:42143/items/getuseraddid?id=" + idh + "&uname=" + UserIDH + "");
-            var jsonvorderhis = JsonConvert.DeserializeObject<List<Getuseraddid>>(consresp1);
+            try
+            {
+                HttpClient httpClient1 = new HttpClient(new HttpClientHandler());
+                var consresp1 = await httpClient1.GetStringAsync("http://api.example:42143/items/getuseraddid?id=" + idh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
+                var jsonvorderhis = JsonConvert.DeserializeObject<List<Getuseraddid>>(consresp1);
+                if (jsonvorderhis.Count == 0) return;
 
-            doorno.Text = jsonvorderhis[0].flatno;
-            street.Text = jsonvorderhis[0].useraddress;
-            locality.Text = jsonvorderhis[0].locality;
-            pincode.Text = jsonvorderhis[0].userpin.ToString();
-            city.Text = jsonvorderhis[0].usercity.ToString();
-            addtypeH = jsonvorderhis[0].addtype.ToString();
-            latlongh = jsonvorderhis[0].latlong.ToString();
+                doorno.Text = jsonvorderhis[0].flatno;
+                street.Text = jsonvorderhis[0].useraddress;
+                locality.Text = jsonvorderhis[0].locality;
+                pincode.Text = jsonvorderhis[0].userpin.ToString();
+                city.Text = jsonvorderhis[0].usercity.ToString();
+                addtypeH = jsonvorderhis[0].addtype.ToString();
+                latlongh = jsonvorderhis[0].latlong.ToString();
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
 
 
         }
@@ -111,24 +119,46 @@ namespace Syrovia
 
         private async void Save_Clicked(object sender, EventArgs e)
         {
-            HttpClient httpClientinsernt = new HttpClient(new HttpClientHandler());
-            var consrespinsert = await httpClientinsernt.GetStringAsync("http://api.example:42143/items/useraddupd?uname=" + UserIDH + "&flatno=" + Escape(doorno.Text) + "&useradd=" + Escape(street.Text) + "&locality=" + Escape(locality.Text) + "&city=" + Escape(city.Text) + "&pincode=" + Escape(pincode.Text) + "&latlong=" + latlongh + "&addtype=" +Escape(addtypeH) + "&othval=" +Escape(othname.Text) + "&id=" + idh);
-            var jsonvordernsert = JsonConvert.DeserializeObject<List<InsertExec>>(consrespinsert);
+            try
+            {
+                HttpClient httpClientinsernt = new HttpClient(new HttpClientHandler());
+                var consrespinsert = await httpClientinsernt.GetStringAsync("http://api.example:42143/items/useraddupd?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&flatno=" + Escape(doorno.Text) + "&useradd=" + Escape(street.Text) + "&locality=" + Escape(locality.Text) + "&city=" + Escape(city.Text) + "&pincode=" + Escape(pincode.Text) + "&latlong=" + latlongh + "&addtype=" +Escape(addtypeH) + "&othval=" +Escape(othname.Text) + "&id=" + idh);
+                var jsonvordernsert = JsonConvert.DeserializeObject<List<InsertExec>>(consrespinsert);
 
 
-            await Navigation.PushAsync(new Address(UserIDH, regidH, latH, longtH,mcategoryh));
+                if (jsonvordernsert[0].Success == "1")
+                {
+                    await Navigation.PushAsync(new Address(UserIDH, regidH, latH, longtH,mcategoryh));
+                }
+                else
+                {
+                    await DisplayAlert("Notification", "Error", "Ok");
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
 
         }
 
         public async void getuserdet(string uname)
         {
-            HttpClient httpClient2 = new HttpClient(new HttpClientHandler());
+            try
+            {
+                HttpClient httpClient2 = new HttpClient(new HttpClientHandler());
 
-            var consresp2 = await httpClient2.GetStringAsync("http://api.example:42143/items/getuserdet?uname=" + uname + "");
-            var jsonvorderhis2 = JsonConvert.DeserializeObject<List<Getuserdet>>(consresp2);
+                var consresp2 = await httpClient2.GetStringAsync("http://api.example:42143/items/getuserdet?uname=" + Uri.EscapeDataString(uname ?? "") + "");
+                var jsonvorderhis2 = JsonConvert.DeserializeObject<List<Getuserdet>>(consresp2);
+                if (jsonvorderhis2.Count == 0) return;
 
-            pname.Text = jsonvorderhis2[0].username;
-            phoneno.Text = jsonvorderhis2[0].userphone.ToString();
+                pname.Text = jsonvorderhis2[0].username;
+                phoneno.Text = jsonvorderhis2[0].userphone.ToString();
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         private void doorno_Focused(object sender, FocusEventArgs e)
