@@ -33,28 +33,42 @@ namespace Syrovia
 
         private async void SearchBar_TextChanged(object sender, TextChangedEventArgs e)
         {
-            var places = new List<Placemark>();
-            if (!string.IsNullOrEmpty(e.NewTextValue))
+            try
             {
-                foreach (var location in await Geocoding.GetLocationsAsync(e.NewTextValue))
+                var places = new List<Placemark>();
+                if (!string.IsNullOrEmpty(e.NewTextValue))
                 {
-                    places.AddRange(await Geocoding.GetPlacemarksAsync(location.Latitude, location.Longitude));
+                    foreach (var location in await Geocoding.GetLocationsAsync(e.NewTextValue))
+                    {
+                        places.AddRange(await Geocoding.GetPlacemarksAsync(location.Latitude, location.Longitude));
+                    }
                 }
+                if (searchplace.Text != e.NewTextValue) return; // an older lookup, the box has moved on
+                placelist.ItemsSource = places;
             }
-            if (searchplace.Text != e.NewTextValue) return; // an older lookup, the box has moved on
-            placelist.ItemsSource = places;
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         private async void usecurloc_Clicked(object sender, EventArgs e)
         {
-            var location = await Geolocation.GetLastKnownLocationAsync();
-            if (location != null)
+            try
             {
-                var place = (await Geocoding.GetPlacemarksAsync(location.Latitude, location.Longitude))?.FirstOrDefault();
-                if (place != null)
+                var location = await Geolocation.GetLastKnownLocationAsync();
+                if (location != null)
                 {
-                    await showplace(place, location);
+                    var place = (await Geocoding.GetPlacemarksAsync(location.Latitude, location.Longitude))?.FirstOrDefault();
+                    if (place != null)
+                    {
+                        await showplace(place, location);
+                    }
                 }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 

@@ -40,19 +40,26 @@ namespace Syrovia
         }
         public async void popaddr()
         {
-            if (latH != null && longtH != null && AddressH != "" && AddressH!=null)
+            try
             {
-                locdet.Text = AddressH;
-                var placemarks = await Geocoding.GetPlacemarksAsync(Convert.ToDouble(latH),Convert.ToDouble(longtH));
-
-                Placemark placemark = placemarks?.FirstOrDefault();
-
-                if (placemark != null)
+                if (latH != null && longtH != null && AddressH != "" && AddressH!=null)
                 {
-                    this.pincode.Text = placemark.PostalCode;
+                    locdet.Text = AddressH;
+                    var placemarks = await Geocoding.GetPlacemarksAsync(Convert.ToDouble(latH),Convert.ToDouble(longtH));
+
+                    Placemark placemark = placemarks?.FirstOrDefault();
+
+                    if (placemark != null)
+                    {
+                        this.pincode.Text = placemark.PostalCode;
+
+                    }
 
                 }
-
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 

@@ -209,19 +209,26 @@ namespace Syrovia
         private async void Button_Clicked_1(object sender, EventArgs e)
         {
             var geoCoder = new Xamarin.Forms.Maps.Geocoder();
-            var location = await Geolocation.GetLastKnownLocationAsync();
-
-            if (location != null)
+            try
             {
-                var map = (Map)showmaplayout.Children[0];
-                var position = new Position(location.Latitude, location.Longitude);
-                var possibleAddresses = await geoCoder.GetAddressesForPositionAsync(position);
-                var address1 = possibleAddresses.FirstOrDefault();
-                curlocname.Text = address1;
-                lath = location.Latitude;
-                longth = location.Longitude;
-                map.MoveToRegion(MapSpan.FromCenterAndRadius(
-                                      new Position(location.Latitude, location.Longitude), Distance.FromMiles(0.05)));
+                var location = await Geolocation.GetLastKnownLocationAsync();
+
+                if (location != null)
+                {
+                    var map = (Map)showmaplayout.Children[0];
+                    var position = new Position(location.Latitude, location.Longitude);
+                    var possibleAddresses = await geoCoder.GetAddressesForPositionAsync(position);
+                    var address1 = possibleAddresses.FirstOrDefault();
+                    curlocname.Text = address1;
+                    lath = location.Latitude;
+                    longth = location.Longitude;
+                    map.MoveToRegion(MapSpan.FromCenterAndRadius(
+                                          new Position(location.Latitude, location.Longitude), Distance.FromMiles(0.05)));
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
 
         }

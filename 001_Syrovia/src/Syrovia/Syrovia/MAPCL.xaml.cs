@@ -284,25 +284,32 @@ namespace Syrovia
         {
            
             var geoCoder = new Geocoder();
-            var locations = await Geolocation.GetLastKnownLocationAsync();
-
-            if (locations != null)
+            try
             {
-                Map map = (Map)showmaplayout.Children[0];
+                var locations = await Geolocation.GetLastKnownLocationAsync();
+
                 if (locations != null)
                 {
-                    Position position1 = new Position(locations.Latitude, locations.Longitude);
-                    IEnumerable<string> adress = await geoCoder.GetAddressesForPositionAsync(position1);
-                    string a = adress.FirstOrDefault();
-                    curlocname.Text = a;
-                    lath = locations.Latitude.ToString();
-                    longth = locations.Longitude.ToString();
-                    pincode = (await Geocoding.GetPlacemarksAsync(locations.Latitude, locations.Longitude))?.FirstOrDefault()?.PostalCode;
-                    map.MoveToRegion(MapSpan.FromCenterAndRadius
-                    (new Position(locations.Latitude, locations.Longitude), Distance.FromMiles(0.05)));
-                }
+                    Map map = (Map)showmaplayout.Children[0];
+                    if (locations != null)
+                    {
+                        Position position1 = new Position(locations.Latitude, locations.Longitude);
+                        IEnumerable<string> adress = await geoCoder.GetAddressesForPositionAsync(position1);
+                        string a = adress.FirstOrDefault();
+                        curlocname.Text = a;
+                        lath = locations.Latitude.ToString();
+                        longth = locations.Longitude.ToString();
+                        pincode = (await Geocoding.GetPlacemarksAsync(locations.Latitude, locations.Longitude))?.FirstOrDefault()?.PostalCode;
+                        map.MoveToRegion(MapSpan.FromCenterAndRadius
+                        (new Position(locations.Latitude, locations.Longitude), Distance.FromMiles(0.05)));
+                    }
 
                 
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
     }

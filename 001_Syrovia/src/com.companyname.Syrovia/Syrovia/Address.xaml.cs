@@ -59,18 +59,25 @@ namespace Syrovia
 
         private async void addaddress_Clicked(object sender, EventArgs e)
         {
-            Location loc = await Geolocation.GetLastKnownLocationAsync();
-            string curloc = "";
-            if (loc != null)
+            try
             {
-                var placemarks = await Geocoding.GetPlacemarksAsync(loc.Latitude, loc.Longitude);
-                var placemark = placemarks?.FirstOrDefault();
-                if (placemark != null)
+                Location loc = await Geolocation.GetLastKnownLocationAsync();
+                string curloc = "";
+                if (loc != null)
                 {
-                    curloc = $"{placemark.FeatureName} {placemark.SubLocality} {placemark.SubAdminArea} {placemark.AdminArea} {placemark.Locality} {placemark.PostalCode}";
+                    var placemarks = await Geocoding.GetPlacemarksAsync(loc.Latitude, loc.Longitude);
+                    var placemark = placemarks?.FirstOrDefault();
+                    if (placemark != null)
+                    {
+                        curloc = $"{placemark.FeatureName} {placemark.SubLocality} {placemark.SubAdminArea} {placemark.AdminArea} {placemark.Locality} {placemark.PostalCode}";
+                    }
                 }
+                await Navigation.PushAsync(new LocateMe(curloc,UserIDH, regidH,lath,longth,mcategoryh, "My Address"));
             }
-            await Navigation.PushAsync(new LocateMe(curloc,UserIDH, regidH,lath,longth,mcategoryh, "My Address"));
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
 
             
         }
