@@ -121,6 +121,11 @@ namespace Syrovia
                 HttpClient client = new HttpClient(new HttpClientHandler());                 
                 var useraddupd = await client.GetStringAsync("http://shop-api.example:42143/items/useraddupd?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&flatno=" + Esc(doorno.Text) + "&useradd=" + Esc(street.Text) + "&locality=" + Esc(locality.Text) + "&city=" + Esc(city.Text) + "&pincode=" + Esc(pincode.Text) + "&latlong=" + Inv(latH) + "," + Inv(longtH) + "&addtype=" + Esc(addtypeH) + "&othval=" + Esc(othname.Text));
                 var useraddres = JsonConvert.DeserializeObject<List<InsertExec>>(useraddupd);
+                if (useraddres[0].Success != "1")
+                {
+                    await DisplayAlert("Notification", "Error", "Ok");
+                    return;
+                }
 
                 if (sourtypeh == "My Address")
                 {
