@@ -120,7 +120,7 @@ namespace Syrovia
         {
             HttpClient getsumitm = new HttpClient(new HttpClientHandler());
 
-            List<Models.Getordcartsum> sub3 = JsonConvert.DeserializeObject<List<Models.Getordcartsum>>(await getsumitm.GetStringAsync("http://orders.example:42143/items/getordcartsum?uname=" + uname + "&mcategory=" + mcategoryh));
+            List<Models.Getordcartsum> sub3 = JsonConvert.DeserializeObject<List<Models.Getordcartsum>>(await getsumitm.GetStringAsync("http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(uname ?? "") + "&mcategory=" + mcategoryh));
 
 
             for (var i = 0; i < sub3.Count; i++)
@@ -151,7 +151,7 @@ namespace Syrovia
         {
             HttpClient get_item = new HttpClient(new HttpClientHandler());
 
-            var sub = JsonConvert.DeserializeObject<List<Models.Getitemlistid>>(await get_item.GetStringAsync("http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=" + filttype + "&uname=" + UserIDH));
+            var sub = JsonConvert.DeserializeObject<List<Models.Getitemlistid>>(await get_item.GetStringAsync("http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=" + filttype + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
 
             listOfTableItems = sub;
 
@@ -266,10 +266,10 @@ namespace Syrovia
             bool answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
             if (answer == true)
             {
-                var nres = JsonConvert.DeserializeObject<List<Models.Valresult>>(await itmlst.GetStringAsync("http://orders.example:42143/items/addtocartrep?uname=" + UserIDH));
+                var nres = JsonConvert.DeserializeObject<List<Models.Valresult>>(await itmlst.GetStringAsync("http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "")));
                 cotsumframe.IsVisible = false;
                 botframe.IsVisible = false;
-                List<Models.Getitemlistid> sub = JsonConvert.DeserializeObject<List<Models.Getitemlistid>>(await itmlst.GetStringAsync("http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + UserIDH));
+                List<Models.Getitemlistid> sub = JsonConvert.DeserializeObject<List<Models.Getitemlistid>>(await itmlst.GetStringAsync("http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
 
 
                 itemsview.ItemsSource = sub;

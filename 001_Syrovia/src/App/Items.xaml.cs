@@ -143,7 +143,7 @@ namespace Syrovia
         public async void getcartsum(string uname)
         {
             HttpClient client = new HttpClient();
-            var httpUrl = "http://orders.example:42143/items/getordcartsum?uname=" + uname + "&mcategory=" + mcategoryh;
+            var httpUrl = "http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(uname ?? "") + "&mcategory=" + mcategoryh;
 
             List<Getordcartsum> listOfTableItems1 = JsonConvert.DeserializeObject<List<Getordcartsum>>(await client.GetStringAsync(httpUrl));
 
@@ -173,7 +173,7 @@ namespace Syrovia
         public async void GetRep(string filttype)
         {
             HttpClient client = new HttpClient();
-            var httpUrl = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=" + filttype + "&uname=" + UserIDH;
+            var httpUrl = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=" + filttype + "&uname=" + Uri.EscapeDataString(UserIDH ?? "");
 
             List<Getitemlistid> listOfItems = JsonConvert.DeserializeObject<List<Getitemlistid>>(await client.GetStringAsync(httpUrl));
             listOfTableItems = listOfItems;
@@ -406,7 +406,7 @@ namespace Syrovia
 
                                 string Amount = (Convert.ToDouble(rate) * Convert.ToDouble(Q)).ToString();
                                 HttpClient client1 = new HttpClient();
-                                var httpUrl1 = "http://orders.example:42143/items/updcartdetst?uname=" + UserIDH;
+                                var httpUrl1 = "http://orders.example:42143/items/updcartdetst?uname=" + Uri.EscapeDataString(UserIDH ?? "");
                                 httpUrl1 += "&quantity=" + Q.ToString() + "&id=" + ItemCodeh;
                                 List<Valresult> UpdInfo = JsonConvert.DeserializeObject<List<Valresult>>(await client1.GetStringAsync(httpUrl1));
                                 getcartsum(UserIDH);

@@ -63,7 +63,7 @@ namespace Syrovia
         public async void addrec(string item)
         {
             HttpClient client = new HttpClient(new HttpClientHandler());
-            string json = await client.GetStringAsync(ApiBase + "getrestsearch?searchval=" + item + "&uname=" + UserIDH + "&lat=" + lath + "&longt=" + longth + "&mcategory=" + mcategoryh);
+            string json = await client.GetStringAsync(ApiBase + "getrestsearch?searchval=" + item + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&lat=" + lath + "&longt=" + longth + "&mcategory=" + mcategoryh);
             List<Getrestsearch> employee = JsonConvert.DeserializeObject<List<Getrestsearch>>(json);
             if (employee == null || employee.Count == 0)
             {
@@ -71,7 +71,7 @@ namespace Syrovia
             }
             else
             {
-                itemlist = JsonConvert.DeserializeObject<List<Getitemlsitsearch>>(await client.GetStringAsync(ApiBase + "getitemlsitsearch?searchval=" + item + "&uname=" + UserIDH + "&lat=" + lath + "&longt=" + longth));
+                itemlist = JsonConvert.DeserializeObject<List<Getitemlsitsearch>>(await client.GetStringAsync(ApiBase + "getitemlsitsearch?searchval=" + item + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&lat=" + lath + "&longt=" + longth));
                 string restregid = "";
                 foreach (View child in testanimals.Children)
                 {
@@ -349,14 +349,14 @@ namespace Syrovia
                                         string customizeditemcodeh = "";
                                         string customizeditemnameh = "";
                                         string customizeditemvalueh = "";
-                                        string orderUrl = ApiBase + "addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDHN + "&refid=" + regidp + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
+                                        string orderUrl = ApiBase + "addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDHN ?? "") + "&refid=" + regidp + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
                                         if (regid.Text != "" && regid.Text != null)
                                         {
                                             if (regidp != regid.Text)
                                             {
                                                 if (await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No"))
                                                 {
-                                                    JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "addtocartrep?uname=" + UserIDH));
+                                                    JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "")));
                                                     JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(orderUrl));
                                                     await Navigation.PushAsync(new ItemsNew("", regidp, UserIDHN, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
                                                 }
@@ -481,7 +481,7 @@ namespace Syrovia
                                                                 }
                                                             }
                                                         }
-                                                        JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "updcartdetst?uname=" + UserIDHN + "&quantity=" + p.ToString() + "&id=" + ItemCodeh));
+                                                        JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "updcartdetst?uname=" + Uri.EscapeDataString(UserIDHN ?? "") + "&quantity=" + p.ToString() + "&id=" + ItemCodeh));
                                                         getcartsum(UserIDH);
                                                     }
                                                 }
@@ -731,9 +731,9 @@ namespace Syrovia
         public async void GetRep(string item)
         {
             HttpClient client = new HttpClient(new HttpClientHandler());
-            string json = await client.GetStringAsync(ApiBase + "getrestsearch?searchval=" + item + "&uname=" + UserIDH + "&lat=" + lath + "&longt=" + longth);
+            string json = await client.GetStringAsync(ApiBase + "getrestsearch?searchval=" + item + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&lat=" + lath + "&longt=" + longth);
             List<Getrestsearch> employee = JsonConvert.DeserializeObject<List<Getrestsearch>>(json);
-            List<Getitemlsitsearch> items = JsonConvert.DeserializeObject<List<Getitemlsitsearch>>(await client.GetStringAsync(ApiBase + "getitemlsitsearch?searchval=" + item + "&uname=" + UserIDH + "&lat=" + lath + "&longt=" + longth));
+            List<Getitemlsitsearch> items = JsonConvert.DeserializeObject<List<Getitemlsitsearch>>(await client.GetStringAsync(ApiBase + "getitemlsitsearch?searchval=" + item + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&lat=" + lath + "&longt=" + longth));
         }
 
         private async void subimg_Clicked(object sender, EventArgs e)
@@ -771,7 +771,7 @@ namespace Syrovia
                 HttpClient client = new HttpClient(new HttpClientHandler());
                 if (!status.Contains("Closed"))
                 {
-                    JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "recentsearchupd?recentsearch=" + search + "&cookid=" + cookid + "&uname=" + UserIDH));
+                    JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "recentsearchupd?recentsearch=" + search + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
                     await Navigation.PushAsync(new ItemsNew(search, restregid, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
                 }
             }
@@ -811,7 +811,7 @@ namespace Syrovia
             {
                 if (filtypeh == "Rest")
                 {
-                    JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "recentsearchupd?recentsearch=" + details + "&cookid=" + cookid + "&uname=" + UserIDH));
+                    JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "recentsearchupd?recentsearch=" + details + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
                 }
                 await Navigation.PushAsync(new ItemsNew("a", "0", UserIDH, filtypeh, lath, longth, mcategoryh));
             }
@@ -819,7 +819,7 @@ namespace Syrovia
             {
                 if (filtypeh == "Rest")
                 {
-                    JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "recentsearchupd?recentsearch=" + details + "&cookid=" + cookid + "&uname=" + UserIDH));
+                    JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "recentsearchupd?recentsearch=" + details + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
                 }
                 await Navigation.PushAsync(new ItemsNew(details, "0", UserIDH, filtypeh, lath, longth, mcategoryh));
             }
@@ -863,7 +863,7 @@ namespace Syrovia
                 HttpClient client = new HttpClient(new HttpClientHandler());
                 if (!status.Contains("Closed"))
                 {
-                    JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "recentsearchupd?regid=" + restregid + "&searchtype=" + filtypeh + "&recentsearch=" + search + "&cookid=" + cookid + "&uname=" + UserIDH));
+                    JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "recentsearchupd?regid=" + restregid + "&searchtype=" + filtypeh + "&recentsearch=" + search + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
                     await Navigation.PushAsync(new ItemsNew(search, restregid, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
                 }
             }
@@ -997,7 +997,7 @@ namespace Syrovia
                                     }
                                 }
                             }
-                            JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "updcartdetst?uname=" + UserIDH + "&quantity=" + p.ToString() + "&id=" + ItemCodeh));
+                            JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "updcartdetst?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&quantity=" + p.ToString() + "&id=" + ItemCodeh));
                             getcartsum(UserIDH);
                         }
                     }
@@ -1084,14 +1084,14 @@ namespace Syrovia
                 string customizeditemcodeh = "";
                 string customizeditemnameh = "";
                 string customizeditemvalueh = "";
-                string orderUrl = ApiBase + "addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDH + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
+                string orderUrl = ApiBase + "addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
                 if (regid.Text != "" && regid.Text != null)
                 {
                     if (regidh != regid.Text)
                     {
                         if (await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No"))
                         {
-                            JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "addtocartrep?uname=" + UserIDH));
+                            JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "")));
                             JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(orderUrl));
                             await Navigation.PushAsync(new ItemsNew("", regidh, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
                         }
@@ -1116,17 +1116,17 @@ namespace Syrovia
             string customizeditemcodeh = "";
             string customizeditemnameh = "";
             string customizeditemvalueh = "";
-            string orderUrl = ApiBase + "addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
+            string orderUrl = ApiBase + "addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
             if (regid.Text != "" && regid.Text != null)
             {
                 if (regidh != regid.Text)
                 {
                     if (await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No"))
                     {
-                        JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "addtocartrep?uname=" + UserIDH));
+                        JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "")));
                         JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(orderUrl));
-                        JsonConvert.DeserializeObject<List<Getitemlistid>>(await client.GetStringAsync(ApiBase + "getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + UserIDH));
-                        List<Getordcartsum> sums = JsonConvert.DeserializeObject<List<Getordcartsum>>(await client.GetStringAsync(ApiBase + "getordcartsum?uname=" + UserIDH + "&mcategory=" + mcategoryh));
+                        JsonConvert.DeserializeObject<List<Getitemlistid>>(await client.GetStringAsync(ApiBase + "getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
+                        List<Getordcartsum> sums = JsonConvert.DeserializeObject<List<Getordcartsum>>(await client.GetStringAsync(ApiBase + "getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory=" + mcategoryh));
                         for (int x = 0; x < sums.Count; x++)
                         {
                             Getordcartsum sum = sums[x];
@@ -1166,13 +1166,13 @@ namespace Syrovia
             string customizeditemcodeh = "";
             string customizeditemnameh = "";
             string customizeditemvalueh = "";
-            JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "addtocartordupd?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&customizeditemvalue=" + customizeditemvalueh + "&cartid=" + cartid));
+            JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "addtocartordupd?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&customizeditemvalue=" + customizeditemvalueh + "&cartid=" + cartid));
         }
 
         public async void getcartsum(string uname)
         {
             HttpClient client = new HttpClient(new HttpClientHandler());
-            List<Getordcartsum> sums = JsonConvert.DeserializeObject<List<Getordcartsum>>(await client.GetStringAsync(ApiBase + "getordcartsum?uname=" + uname + "&mcategory=" + mcategoryh));
+            List<Getordcartsum> sums = JsonConvert.DeserializeObject<List<Getordcartsum>>(await client.GetStringAsync(ApiBase + "getordcartsum?uname=" + Uri.EscapeDataString(uname ?? "") + "&mcategory=" + mcategoryh));
             for (int s = 0; s < sums.Count; s++)
             {
                 Getordcartsum sum = sums[s];
@@ -1213,7 +1213,7 @@ namespace Syrovia
         private async void TapGestureRecognizer_Tapped_4(object sender, EventArgs e)
         {
             HttpClient client = new HttpClient(new HttpClientHandler());
-            JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "addtocartrep?uname=" + UserIDH));
+            JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "")));
             cotsumframe.IsVisible = false;
             botframe.IsVisible = false;
         }

@@ -128,26 +128,26 @@ namespace Syrovia
 
                             if (answa == true)
                             {
-                                var uri = "http://orders.example:42143/items/addtocartrep?uname=" + UserIDH;
+                                var uri = "http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "");
 
 
                                 string contentrep = await client.GetStringAsync(uri);
                                 var employeerep = JsonConvert
                                     .DeserializeObject<List<Syrovia.Models.Valresult>>(contentrep);
 
-                                var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDH + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount="+discounth;
+                                var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount="+discounth;
 
                                 string content = await client.GetStringAsync(uri2);
                                 var employee = JsonConvert
                                     .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
 
-                                var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ UserIDH;
+                                var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ Uri.EscapeDataString(UserIDH ?? "");
 
                                 string content2 = await client.GetStringAsync(uri3);
                                 var employee2 = JsonConvert
                                     .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
 
-                                var uri4 = "http://orders.example:42143/items/getordcartsum?uname=" + UserIDH + "&mcategory="+ mcategoryh;
+                                var uri4 = "http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory="+ mcategoryh;
                                 string content4 = await client.GetStringAsync(uri4);
                                 var employee4 = JsonConvert
                                     .DeserializeObject<List<Syrovia.Models.Getordcartsum>>(content4);
@@ -176,13 +176,13 @@ namespace Syrovia
                         else
                         {
 
-                            var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDH + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
+                            var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
 
                             string content = await client.GetStringAsync(uri2);
                             var employee = JsonConvert
                                 .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
 
-                            var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + UserIDH;
+                            var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "");
 
                             string content2 = await client.GetStringAsync(uri3);
                             var employee2 = JsonConvert
@@ -195,13 +195,13 @@ namespace Syrovia
                     else
                     {
 
-                        var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDH + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
+                        var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
 
                         string content = await client.GetStringAsync(uri2);
                         var employee = JsonConvert
                             .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
 
-                        var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + UserIDH;
+                        var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "");
 
                         string content2 = await client.GetStringAsync(uri3);
                         var employee2 = JsonConvert
@@ -235,27 +235,27 @@ namespace Syrovia
 
                     if (answa == true)
                     {
-                        var uri = "http://orders.example:42143/items/addtocartrep?uname=" + UserIDH;
+                        var uri = "http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "");
 
 
                         string contentrep = await client.GetStringAsync(uri);
                         var employeerep = JsonConvert
                             .DeserializeObject<List<Syrovia.Models.Valresult>>(contentrep);
 
-                        var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount="+ itemdiscount;
+                        var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount="+ itemdiscount;
 
                         string content = await client.GetStringAsync(uri2);
                         var employee = JsonConvert
                             .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
 
-                        var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ UserIDH;
+                        var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ Uri.EscapeDataString(UserIDH ?? "");
 
                         string content2 = await client.GetStringAsync(uri3);
                         var employee2 = JsonConvert
                             .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
                         itemsview.ItemsSource = employee2;
 
-                        var uri4 = "http://orders.example:42143/items/getordcartsum?uname=" + UserIDH + "&mcategory="+ mcategoryh;
+                        var uri4 = "http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory="+ mcategoryh;
                         string content4 = await client.GetStringAsync(uri4);
                         var employee4 = JsonConvert
                             .DeserializeObject<List<Syrovia.Models.Getordcartsum>>(content4);
@@ -283,7 +283,7 @@ namespace Syrovia
                 }
                 else
                 {
-                    var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
+                    var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
 
                     string content = await client.GetStringAsync(uri2);
                     var employee = JsonConvert
@@ -293,7 +293,7 @@ namespace Syrovia
             else
             {
 
-                var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
+                var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
 
                 string content = await client.GetStringAsync(uri2);
                 var employee = JsonConvert
@@ -311,7 +311,7 @@ namespace Syrovia
             string customizeditemnameh = "";
             string customizeditemvalueh = "";
 
-            var uri2 = "http://orders.example:42143/items/addtocartordupd?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&customizeditemvalue=" + customizeditemvalueh + "&cartid=" + cartid;
+            var uri2 = "http://orders.example:42143/items/addtocartordupd?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&customizeditemvalue=" + customizeditemvalueh + "&cartid=" + cartid;
 
 
 
@@ -399,7 +399,7 @@ namespace Syrovia
 
             if (answa == true)
             {
-                var uri = "http://orders.example:42143/items/addtocartrep?uname=" + UserIDH;
+                var uri = "http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "");
 
 
                 string contentrep = await client.GetStringAsync(uri);
@@ -409,7 +409,7 @@ namespace Syrovia
                 cotsumframe.IsVisible = false;
                 botframe.IsVisible = false;
 
-                var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ UserIDH;
+                var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ Uri.EscapeDataString(UserIDH ?? "");
 
                 string content2 = await client.GetStringAsync(uri3);
                 var employee2 = JsonConvert

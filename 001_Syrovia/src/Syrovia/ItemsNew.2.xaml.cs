@@ -26,14 +26,14 @@ namespace Syrovia
                     bool answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
                     if (answer == true)
                     {
-                        string repcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartrep?uname=" + UserIDH + "");
+                        string repcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
                         var repcartitemH = JsonConvert.DeserializeObject<List<Valresult>>(repcartH);
-                        string addcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount + "");
+                        string addcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount + "");
                         var addcartitemH = JsonConvert.DeserializeObject<List<Valresult>>(addcartH);
-                        string itemlstH = await clientH.GetStringAsync(@"http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + UserIDH + "");
+                        string itemlstH = await clientH.GetStringAsync(@"http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
                         var itemlstitemH = JsonConvert.DeserializeObject<List<Getitemlistid>>(itemlstH);
                         itemsview.ItemsSource = itemlstitemH;
-                        string cartsumH = await clientH.GetStringAsync(@"http://orders.example:42143/items/getordcartsum?uname=" + UserIDH + "&mcategory=" + mcategoryh + "");
+                        string cartsumH = await clientH.GetStringAsync(@"http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory=" + mcategoryh + "");
                         var itemscartsumH = JsonConvert.DeserializeObject<List<Getordcartsum>>(cartsumH);
                         foreach (var itemcartsumdataH in itemscartsumH)
                         {
@@ -58,13 +58,13 @@ namespace Syrovia
                 }
                 else
                 {
-                    string addcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount + "");
+                    string addcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount + "");
                     var addcartitemH = JsonConvert.DeserializeObject<List<Valresult>>(addcartH);
                 }
             }
             else
             {
-                string addcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount + "");
+                string addcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount + "");
                 var addcartitemH = JsonConvert.DeserializeObject<List<Valresult>>(addcartH);
             }
         }
@@ -76,7 +76,7 @@ namespace Syrovia
             string customizeditemcodeH = "";
             string customizeditemnameH = "";
             string customizeditemvalueH = "";
-            string addparcel = await client.GetStringAsync(@"http://orders.example:42143/items/addtocartordupd?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeH + "&customizeditemname=" + customizeditemnameH + "&customizeditemvalue=" + customizeditemvalueH + "&customizeditemvalue=" + customizeditemvalueH + "&cartid=" + cartid + "");
+            string addparcel = await client.GetStringAsync(@"http://orders.example:42143/items/addtocartordupd?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeH + "&customizeditemname=" + customizeditemnameH + "&customizeditemvalue=" + customizeditemvalueH + "&customizeditemvalue=" + customizeditemvalueH + "&cartid=" + cartid + "");
             var addparcelResult = JsonConvert.DeserializeObject<List<Valresult>>(addparcel);
         }
 
@@ -124,11 +124,11 @@ namespace Syrovia
             bool answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
             if (answer == true)
             {
-                string repcart = await client.GetStringAsync(@"http://orders.example:42143/items/addtocartrep?uname=" + UserIDH + "");
+                string repcart = await client.GetStringAsync(@"http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
                 var repcartitem = JsonConvert.DeserializeObject<List<Valresult>>(repcart);
                 cotsumframe.IsVisible = false;
                 botframe.IsVisible = false;
-                string itemlst = await client.GetStringAsync(@"http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + UserIDH + "");
+                string itemlst = await client.GetStringAsync(@"http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
                 var itemlstitem = JsonConvert.DeserializeObject<List<Getitemlistid>>(itemlst);
                 itemsview.ItemsSource = itemlstitem;
             }
@@ -139,7 +139,7 @@ namespace Syrovia
             HttpClient client = new HttpClient(new HttpClientHandler());
             if (e.NewTextValue.Length > 3)
             {
-                string itemlst = await client.GetStringAsync(@"http://orders.example:42143/items/getitemsearch?regid=" + regidh + "&cat=" + Uri.EscapeDataString(e.NewTextValue) + "&uname=" + UserIDH + "");
+                string itemlst = await client.GetStringAsync(@"http://orders.example:42143/items/getitemsearch?regid=" + regidh + "&cat=" + Uri.EscapeDataString(e.NewTextValue) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
                 var itemlstitem = JsonConvert.DeserializeObject<List<Getitemlistid>>(itemlst);
                 itemsview.ItemsSource = itemlstitem;
             }

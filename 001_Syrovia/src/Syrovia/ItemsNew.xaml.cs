@@ -95,7 +95,7 @@ namespace Syrovia
                 selcat.Text = itemh;
                 var client = new HttpClient(new HttpClientHandler());
                 string urlget = "http://shop.example:42143/";
-                var value = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + itemh + "&uname="+ UserIDH);
+                var value = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + itemh + "&uname="+ Uri.EscapeDataString(UserIDH ?? ""));
                 List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value);
                 listOfTableItems = obj;
                 itemsview.ItemsSource = obj;
@@ -106,7 +106,7 @@ namespace Syrovia
         {
             var client = new HttpClient(new HttpClientHandler());
             string urlget = "http://shop.example:42143/";
-            var value = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + UserIDH);
+            var value = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
             List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value);
             listOfTableItems = obj;
             itemsview.ItemsSource = obj;
@@ -186,7 +186,7 @@ namespace Syrovia
         {
             var client = new HttpClient(new HttpClientHandler());
             string urlget = "http://shop.example:42143/";
-            var value = await client.GetStringAsync(urlget + "items/getordcartsum?uname=" + uname + "&mcategory=" + mcategoryh);
+            var value = await client.GetStringAsync(urlget + "items/getordcartsum?uname=" + Uri.EscapeDataString(uname ?? "") + "&mcategory=" + mcategoryh);
             List<Getordcartsum> obj = JsonConvert.DeserializeObject<List<Getordcartsum>>(value);
             for (int i = 0; i < obj.Count; i++)
             {
@@ -294,7 +294,7 @@ namespace Syrovia
                                 }
 
                                 string vl = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
-                                var itemdeldata = client.GetStringAsync(urlget + "items/updcartdetst?uname=" + UserIDH + "&quantity=" + newquantity + "&id=" + ItemCodeh);
+                                var itemdeldata = client.GetStringAsync(urlget + "items/updcartdetst?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&quantity=" + newquantity + "&id=" + ItemCodeh);
                                 List<Valresult> allocitdel = JsonConvert.DeserializeObject<List<Valresult>>(await itemdeldata);
                                 getcartsum(UserIDH);
                             }
@@ -412,15 +412,15 @@ namespace Syrovia
                         if (answer != false)
                         {
                             string urlget = "http://shop.example:42143/";
-                            var value1 = await client.GetStringAsync(urlget + "items/addtocartrep?uname=" + UserIDH);
+                            var value1 = await client.GetStringAsync(urlget + "items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                             List<Valresult> addcartrep = JsonConvert.DeserializeObject<List<Valresult>>(value1);
-                            var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDH+ "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
+                            var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")+ "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
                             List<Valresult> addcartItems = JsonConvert.DeserializeObject<List<Valresult>>(value);
 
-                            var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + UserIDH);
+                            var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                             List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value2);
                             itemsview.ItemsSource = obj;
-                            var value1x = await client.GetStringAsync(urlget + "items/getordcartsum?uname=" + UserIDH + "&mcategory="+ mcategoryh);
+                            var value1x = await client.GetStringAsync(urlget + "items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory="+ mcategoryh);
                             List<Getordcartsum> obj1x = JsonConvert.DeserializeObject<List<Getordcartsum>>(value1x);
                             for (int i = 0; i < obj1x.Count; i++)
                             {
@@ -448,9 +448,9 @@ namespace Syrovia
                     else
                     {
                         string urlget = "http://shop.example:42143/";
-                        var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDH + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
+                        var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
                         List<Valresult> addcartItems = JsonConvert.DeserializeObject<List<Valresult>>(value);
-                        var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + UserIDH);
+                        var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                         List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value2);
 
                         listOfTableItems = obj;
@@ -462,9 +462,9 @@ namespace Syrovia
                 else
                 {
                     string urlget = "http://shop.example:42143/";
-                    var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDH + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
+                    var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
                     List<Valresult> addcartItems = JsonConvert.DeserializeObject<List<Valresult>>(value);
-                    var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + UserIDH);
+                    var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                     List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value2);
 
 

@@ -40,7 +40,7 @@ namespace Syrovia
             HttpClientHandler clientHandler;
             cl = new HttpClient(clientHandler = new HttpClientHandler
             { });
-            var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=" + filttype + "&uname=" + UserIDH);
+            var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=" + filttype + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
             var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data);
             listOfTableItems = items;
             itemsview.ItemsSource = items;
@@ -232,7 +232,7 @@ namespace Syrovia
 
                                 string itval = "";
                                 itval = (Convert.ToDouble(rate) * (Convert.ToDouble(desccount))).ToString();
-                                var data1 = await cl.GetStringAsync("http://shop-api.example:42143/items/updcartdetst?uname=" + UserIDH + "&quantity=" + desccount.ToString() + "&id=" + ItemCodeh);
+                                var data1 = await cl.GetStringAsync("http://shop-api.example:42143/items/updcartdetst?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&quantity=" + desccount.ToString() + "&id=" + ItemCodeh);
                                 JsonConvert.DeserializeObject<List<Valresult>>(data1);
 
                                 getcartsum();
@@ -350,18 +350,18 @@ namespace Syrovia
                             if (answer == true)
                             {
 
-                                var data3 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartrep?uname=" + UserIDH);
+                                var data3 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                                 JsonConvert.DeserializeObject<List<Valresult>>(data3);
 
 
-                                var data5 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDH + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
+                                var data5 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
                                 JsonConvert.DeserializeObject<List<Valresult>>(data5);
 
-                                var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + UserIDH);
+                                var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                                 var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data4);
                                 itemsview.ItemsSource = items;
 
-                                var data6 = await cl.GetStringAsync("http://shop-api.example:42143/items/getordcartsum?uname=" + UserIDH);
+                                var data6 = await cl.GetStringAsync("http://shop-api.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                                 var cartsum = JsonConvert.DeserializeObject<List<Getordcartsum>>(data6);
                                 for (int j = 0; j < cartsum.Count; j++)
                                 {
@@ -388,9 +388,9 @@ namespace Syrovia
                         }
                         else
                         {
-                            var data5 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDH + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
+                            var data5 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
                             JsonConvert.DeserializeObject<List<Valresult>>(data5);
-                            var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + UserIDH);
+                            var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                             var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data4);
                             listOfTableItems = items;
                             itemsview.ItemsSource = items;
@@ -400,9 +400,9 @@ namespace Syrovia
 
                     else
                     {
-                        var data5 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + UserIDH + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
+                        var data5 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
                         JsonConvert.DeserializeObject<List<Valresult>>(data5);
-                        var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + UserIDH);
+                        var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                         var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data4);
                         listOfTableItems = items;
                         itemsview.ItemsSource = items;
@@ -433,18 +433,18 @@ namespace Syrovia
                     if (answer == true)
                     {
 
-                        var data3 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartrep?uname=" + UserIDH);
+                        var data3 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                         JsonConvert.DeserializeObject<List<Valresult>>(data3);
 
 
-                        var data5 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount);
+                        var data5 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount);
                         JsonConvert.DeserializeObject<List<Valresult>>(data5);
 
-                        var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + UserIDH);
+                        var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                         var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data);
                         itemsview.ItemsSource = items;
 
-                        var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getordcartsum?uname=" + UserIDH);
+                        var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                         var cartsum = JsonConvert.DeserializeObject<List<Getordcartsum>>(data4);
                         for (int i = 0; i < cartsum.Count; i++)
                         {
@@ -471,10 +471,10 @@ namespace Syrovia
                 }
                 else
                 {
-                    var data11 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount);
+                    var data11 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount);
                     JsonConvert.DeserializeObject<List<Valresult>>(data11);
 
-                    var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + UserIDH);
+                    var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                     var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data);
                     listOfTableItems = items;
                     itemsview.ItemsSource = items;
@@ -483,10 +483,10 @@ namespace Syrovia
             }
             else
             {
-                var data11 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount);
+                var data11 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount);
                 JsonConvert.DeserializeObject<List<Valresult>>(data11);
 
-                var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + UserIDH);
+                var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                 var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data);
                 listOfTableItems = items;
                 itemsview.ItemsSource = items;
@@ -503,7 +503,7 @@ namespace Syrovia
             String customizeditemcodeh = "";
             String customizeditemnameh = "";
             String customizeditemvalueh = "";
-            var data3 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartordupd?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + UserIDH + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&customizeditemvalue=" + customizeditemvalueh + "&cartid=" + cartid);
+            var data3 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartordupd?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&customizeditemvalue=" + customizeditemvalueh + "&cartid=" + cartid);
             JsonConvert.DeserializeObject<List<Valresult>>(data3);
         }
         public async void getcartsum()
@@ -514,7 +514,7 @@ namespace Syrovia
             cl = new HttpClient(clientHandler = new HttpClientHandler
             { });
 
-            var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getordcartsum?uname=" + UserIDH +"&mcategory="+mcategoryh);
+            var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") +"&mcategory="+mcategoryh);
             var cartsum = JsonConvert.DeserializeObject<List<Getordcartsum>>(data);
             for (int i = 0; i < cartsum.Count; i++)
             {
@@ -559,9 +559,9 @@ namespace Syrovia
             if (answer == true)
             {
 
-                var data3 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartrep?uname=" + UserIDH);
+                var data3 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                 JsonConvert.DeserializeObject<List<Valresult>>(data3);
-                var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + UserIDH);
+                var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                 var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data4);
                 listOfTableItems = items;
                 itemsview.ItemsSource = items;
