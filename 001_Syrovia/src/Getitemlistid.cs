@@ -62,17 +62,24 @@ namespace Syrovia
         {
             HttpClient itmlst = new HttpClient(new HttpClientHandler());
 
-            var resturantid = JsonConvert.DeserializeObject<List<Models.Valresult>>(await itmlst.GetStringAsync("http://orders.example:42143/items/restopen?regid=" + regidh));
-
-            GetRep(filttypeh);
-            if (UserIDH != null)
+            try
             {
-                if (UserIDH != "")
-                {
-                    getcartsum(UserIDH);
-                }
-            }
+                var resturantid = JsonConvert.DeserializeObject<List<Models.Valresult>>(await itmlst.GetStringAsync("http://orders.example:42143/items/restopen?regid=" + regidh));
 
+                GetRep(filttypeh);
+                if (UserIDH != null)
+                {
+                    if (UserIDH != "")
+                    {
+                        getcartsum(UserIDH);
+                    }
+                }
+
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         protected override bool OnBackButtonPressed()
@@ -120,61 +127,82 @@ namespace Syrovia
         {
             HttpClient getsumitm = new HttpClient(new HttpClientHandler());
 
-            List<Models.Getordcartsum> sub3 = JsonConvert.DeserializeObject<List<Models.Getordcartsum>>(await getsumitm.GetStringAsync("http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(uname ?? "") + "&mcategory=" + mcategoryh));
-
-
-            for (var i = 0; i < sub3.Count; i++)
+            try
             {
-                var row = sub3[i];
-                if (Convert.ToInt32(row.noofitems) > 0)
-                {
-                    regid.Text = row.regid;
+                List<Models.Getordcartsum> sub3 = JsonConvert.DeserializeObject<List<Models.Getordcartsum>>(await getsumitm.GetStringAsync("http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(uname ?? "") + "&mcategory=" + mcategoryh));
 
-                    cotsumframe.IsVisible = true;
-                    botframe.IsVisible = true;
-                    cartitem.Text = row.noofitems;
-                    if (Convert.ToInt32(row.noofitems) > 1)
+
+                for (var i = 0; i < sub3.Count; i++)
+                {
+                    var row = sub3[i];
+                    if (Convert.ToInt32(row.noofitems) > 0)
                     {
-                        itemsadd.Text = " Items added";
-                    }
-                    resturent.Text = row.resturent;
-                }
-                else
-                {
-                    cotsumframe.IsVisible = false;
-                    botframe.IsVisible = false;
-                }
+                        regid.Text = row.regid;
 
+                        cotsumframe.IsVisible = true;
+                        botframe.IsVisible = true;
+                        cartitem.Text = row.noofitems;
+                        if (Convert.ToInt32(row.noofitems) > 1)
+                        {
+                            itemsadd.Text = " Items added";
+                        }
+                        resturent.Text = row.resturent;
+                    }
+                    else
+                    {
+                        cotsumframe.IsVisible = false;
+                        botframe.IsVisible = false;
+                    }
+
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
         public async void GetRep(string filttype)
         {
             HttpClient get_item = new HttpClient(new HttpClientHandler());
 
-            var sub = JsonConvert.DeserializeObject<List<Models.Getitemlistid>>(await get_item.GetStringAsync("http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=" + filttype + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
+            try
+            {
+                var sub = JsonConvert.DeserializeObject<List<Models.Getitemlistid>>(await get_item.GetStringAsync("http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=" + filttype + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
 
-            listOfTableItems = sub;
+                listOfTableItems = sub;
 
-            itemsview.ItemsSource = sub;
+                itemsview.ItemsSource = sub;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         private async void getrestdet()
         {
             HttpClient get_restdetail = new HttpClient(new HttpClientHandler());
 
-            var subg = JsonConvert.DeserializeObject<List<Models.Getreginfouser>>(await get_restdetail.GetStringAsync("http://orders.example:42143/items/getreginfouser?regid=" + regidh + "&lat=" + lath + "&longt=" + longth));
-
-
-            restname.Text = subg[0].entityname;
-            rating.Text = subg[0].rating.ToString();
-            keyword.Text = subg[0].keyword;
-            location.Text = subg[0].subloc;
-            distance.Text = subg[0].dist;
-            delchgs.Text = subg[0].delchgs;
-            nextbooklen = subg[0].nextbookdate.Length;
-            if (subg[0].nextbookdate.Length > 5)
+            try
             {
-                nextbookdate.Text = subg[0].nextbookdate;
-                advbook.IsVisible = true;
+                var subg = JsonConvert.DeserializeObject<List<Models.Getreginfouser>>(await get_restdetail.GetStringAsync("http://orders.example:42143/items/getreginfouser?regid=" + regidh + "&lat=" + lath + "&longt=" + longth));
+
+
+                restname.Text = subg[0].entityname;
+                rating.Text = subg[0].rating.ToString();
+                keyword.Text = subg[0].keyword;
+                location.Text = subg[0].subloc;
+                distance.Text = subg[0].dist;
+                delchgs.Text = subg[0].delchgs;
+                nextbooklen = subg[0].nextbookdate.Length;
+                if (subg[0].nextbookdate.Length > 5)
+                {
+                    nextbookdate.Text = subg[0].nextbookdate;
+                    advbook.IsVisible = true;
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -198,17 +226,24 @@ namespace Syrovia
         {
             HttpClient itmlst = new HttpClient(new HttpClientHandler());
 
-            var resturantid = JsonConvert.DeserializeObject<List<Models.Valresult>>(await itmlst.GetStringAsync("http://orders.example:42143/items/restopen?regid=" + regidh));
-            var resstat = resturantid[0].RESULT;
-            if (resstat == "Closed")
+            try
+            {
+                var resturantid = JsonConvert.DeserializeObject<List<Models.Valresult>>(await itmlst.GetStringAsync("http://orders.example:42143/items/restopen?regid=" + regidh));
+                var resstat = resturantid[0].RESULT;
+                if (resstat == "Closed")
 
-            {
-                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-                await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                {
+                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                    await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                }
+                else
+                {
+                    await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
+                }
             }
-            else
+            catch (Exception ex)
             {
-                await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -216,17 +251,24 @@ namespace Syrovia
         {
             HttpClient itmlst = new HttpClient(new HttpClientHandler());
 
-            var resturantid = JsonConvert.DeserializeObject<List<Models.Valresult>>(await itmlst.GetStringAsync("http://orders.example:42143/items/restopen?regid=" + regid.Text));
-            var resstat = resturantid[0].RESULT;
-            if (resstat == "Closed")
+            try
             {
-                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-                await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
-            }
-            else
-            {
+                var resturantid = JsonConvert.DeserializeObject<List<Models.Valresult>>(await itmlst.GetStringAsync("http://orders.example:42143/items/restopen?regid=" + regid.Text));
+                var resstat = resturantid[0].RESULT;
+                if (resstat == "Closed")
+                {
+                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                    await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                }
+                else
+                {
 
-                await Navigation.PushAsync(new Cart(UserIDH, regid.Text, "", lath, longth, mcategoryh));
+                    await Navigation.PushAsync(new Cart(UserIDH, regid.Text, "", lath, longth, mcategoryh));
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -263,16 +305,23 @@ namespace Syrovia
         {
             HttpClient itmlst = new HttpClient(new HttpClientHandler());
 
-            bool answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
-            if (answer == true)
+            try
             {
-                var nres = JsonConvert.DeserializeObject<List<Models.Valresult>>(await itmlst.GetStringAsync("http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "")));
-                cotsumframe.IsVisible = false;
-                botframe.IsVisible = false;
-                List<Models.Getitemlistid> sub = JsonConvert.DeserializeObject<List<Models.Getitemlistid>>(await itmlst.GetStringAsync("http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
+                bool answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
+                if (answer == true)
+                {
+                    var nres = JsonConvert.DeserializeObject<List<Models.Valresult>>(await itmlst.GetStringAsync("http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "")));
+                    cotsumframe.IsVisible = false;
+                    botframe.IsVisible = false;
+                    List<Models.Getitemlistid> sub = JsonConvert.DeserializeObject<List<Models.Getitemlistid>>(await itmlst.GetStringAsync("http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
 
 
-                itemsview.ItemsSource = sub;
+                    itemsview.ItemsSource = sub;
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
     }

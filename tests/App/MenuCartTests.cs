@@ -117,9 +117,11 @@ namespace AppTests
             phone.Do("tap restlist 3 Pizza Piazza");
 
             Assert.Contains("-- alert: Alert! / Already item available in cart do you want replace ?  [Yes] [No]", phone.Do("tap itemsview 1 Add"));
-            phone.Do("answer No");
+            var s = phone.Do("answer No");
+            Assert.Contains("[itemsview 1] (margherita.png) | Add |", s);
+            Assert.DoesNotContain("(margherita.png) | (minus.png)", s);
             phone.Do("tap itemsview 2 Add");
-            var s = phone.Do("answer Yes");
+            s = phone.Do("answer Yes");
             Assert.Contains("[itemsview 1] (margherita.png) | Add |", s);
             Assert.Contains("[itemsview 2] (chickenpizza.png) | (minus.png) | 1 | (plus.png) |", s);
             Assert.Contains("View Cart >\n  1\n", s);
@@ -128,6 +130,44 @@ namespace AppTests
             s = phone.Do("tap restlist 1 Spice Route Biryani");
             Assert.Contains("[itemsview 1] (biryani.png) | Add |", s);
             Assert.StartsWith("== Cart ==", phone.Do("tap View Cart >"));
+
+            phone.Do("back");
+            phone.Do("back");
+            phone.Do("tap Search here");
+            phone.Do("type searchitlist dosa");
+            phone.Do("tap LV 2");
+            phone.Do("tap Add");
+            Assert.Contains("(dosa.png)\n  Add\n", phone.Do("answer No"));
+        }
+
+        [Fact]
+        public async Task WithoutANetworkTheMenuPagesSaySoAndKeepRunning()
+        {
+            await using var phone = await LoggedInAsync();
+            phone.Do("tap restlist 1 Spice Route Biryani");
+            phone.Do("tap itemsview 1 Add");
+            phone.Do("tap View Cart >");
+            phone.Offline(true);
+            foreach (var command in new[] { "back", "tap itemsview 2 Add", "tap itemsview 1 plus.png", "tap View Cart >", "tap Category 3" })
+            {
+                var s = phone.Do(command);
+                Assert.StartsWith("== ItemsNew ==", s);
+                Assert.Contains("-- alert: Faild / ", s);
+                phone.Do("answer OK");
+            }
+
+            phone.Offline(false);
+            phone.Do("back");
+            phone.Do("tap restlist 2 Dragon Wok");
+            phone.Offline(true);
+            Assert.Contains("-- alert: Faild / ", phone.Do("tap View Cart >"));
+            phone.Do("answer OK");
+            phone.Offline(false);
+            phone.Do("back");
+            phone.Offline(true);
+            var closed = phone.Do("tap restlist 2 Dragon Wok");
+            Assert.StartsWith("== ClosedItem ==", closed);
+            Assert.Contains("-- alert: Faild / ", closed);
         }
 
         [Fact]

@@ -29,6 +29,7 @@ namespace Syrovia
 
         List<Getitemlistid> listOfTableItems = new List<Getitemlistid>();
         double previousOffset = 0;
+        bool appeared = false;
         public Items(string subcat, string regid, string uname, string filttype, string lat, string longt, string mcategory)
         {
             this.InitializeComponent();
@@ -67,36 +68,56 @@ namespace Syrovia
         public async void checkclose() {
             HttpClient client = new HttpClient();
             var httpUrl = "http://orders.example:42143/items/restopen?regid=" + regidh;
-            List<Valresult> RestOpendet = JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(httpUrl));
-            if(RestOpendet[0].RESULT == "Closed")
+            try
             {
-                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-                await this.Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                List<Valresult> RestOpendet = JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(httpUrl));
+                if(RestOpendet[0].RESULT == "Closed")
+                {
+                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                    await this.Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
         protected async override void OnAppearing()
         {
+            // the constructor has checked and loaded the page for its first appearance
+            if (!appeared)
+            {
+                appeared = true;
+                return;
+            }
             loadimg.IsVisible = true;
 
             HttpClient clientok = new HttpClient();
             var httpUrlok = "http://orders.example:42143/items/restopen?regid=" + regidh;
-            List<Valresult> RestOpendet = JsonConvert.DeserializeObject<List<Valresult>>(await clientok.GetStringAsync(httpUrlok));
-            if (RestOpendet[0].RESULT == "Closed")
+            try
             {
-                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-                this.Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
-            }
-            else {
-
-                GetRep(filttypeh);
-                if (UserIDH != null)
+                List<Valresult> RestOpendet = JsonConvert.DeserializeObject<List<Valresult>>(await clientok.GetStringAsync(httpUrlok));
+                if (RestOpendet[0].RESULT == "Closed")
                 {
-                    if (UserIDH != "")
+                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                    this.Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                }
+                else {
+
+                    GetRep(filttypeh);
+                    if (UserIDH != null)
                     {
-                        getcartsum(UserIDH);
+                        if (UserIDH != "")
+                        {
+                            getcartsum(UserIDH);
+                        }
                     }
                 }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -145,28 +166,35 @@ namespace Syrovia
             HttpClient client = new HttpClient();
             var httpUrl = "http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(uname ?? "") + "&mcategory=" + mcategoryh;
 
-            List<Getordcartsum> listOfTableItems1 = JsonConvert.DeserializeObject<List<Getordcartsum>>(await client.GetStringAsync(httpUrl));
-
-            for (int j = 0; j < listOfTableItems1.Count; j++)
+            try
             {
-                Getordcartsum found = listOfTableItems1[j];
-                if (Convert.ToInt32(found.noofitems) > 0)
+                List<Getordcartsum> listOfTableItems1 = JsonConvert.DeserializeObject<List<Getordcartsum>>(await client.GetStringAsync(httpUrl));
+
+                for (int j = 0; j < listOfTableItems1.Count; j++)
                 {
-                    regid.Text = found.regid;
-                    cotsumframe.IsVisible = true;
-                    botframe.IsVisible = true;
-                    cartitem.Text = found.noofitems;
-                    if (Convert.ToInt32(found.noofitems) > 1)
+                    Getordcartsum found = listOfTableItems1[j];
+                    if (Convert.ToInt32(found.noofitems) > 0)
                     {
-                        itemsadd.Text = " Items added";
+                        regid.Text = found.regid;
+                        cotsumframe.IsVisible = true;
+                        botframe.IsVisible = true;
+                        cartitem.Text = found.noofitems;
+                        if (Convert.ToInt32(found.noofitems) > 1)
+                        {
+                            itemsadd.Text = " Items added";
+                        }
+                        resturent.Text = found.resturent;
                     }
-                    resturent.Text = found.resturent;
+                    else
+                    {
+                        cotsumframe.IsVisible = false;
+                        botframe.IsVisible = false;
+                    }
                 }
-                else
-                {
-                    cotsumframe.IsVisible = false;
-                    botframe.IsVisible = false;
-                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -175,36 +203,50 @@ namespace Syrovia
             HttpClient client = new HttpClient();
             var httpUrl = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=" + filttype + "&uname=" + Uri.EscapeDataString(UserIDH ?? "");
 
-            List<Getitemlistid> listOfItems = JsonConvert.DeserializeObject<List<Getitemlistid>>(await client.GetStringAsync(httpUrl));
-            listOfTableItems = listOfItems;
+            try
+            {
+                List<Getitemlistid> listOfItems = JsonConvert.DeserializeObject<List<Getitemlistid>>(await client.GetStringAsync(httpUrl));
+                listOfTableItems = listOfItems;
 
-            itemsview.ItemsSource = listOfItems;
+                itemsview.ItemsSource = listOfItems;
 
-            Task.WaitAll();
-            loadimg.IsVisible = false;
-            dis1.IsVisible = true;
+                Task.WaitAll();
+                loadimg.IsVisible = false;
+                dis1.IsVisible = true;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         private async void getrestdet() {
 
             HttpClient client = new HttpClient();
             var httpUrl = "http://orders.example:42143/items/getreginfouser?regid="+ regidh + "&lat=" + lath + "&longt=" + longth;
-            List<Getreginfouser> restdet = JsonConvert.DeserializeObject<List<Getreginfouser>>(await client.GetStringAsync(httpUrl));
-            
-            restname.Text = restdet[0].entityname;
-            restnamescr.Text = restdet[0].entityname;
-            rating.Text = restdet[0].rating.ToString();
-            keyword.Text = restdet[0].keyword;
-            location.Text = restdet[0].subloc;
-            distance.Text = restdet[0].dist;
-            delchgs.Text = restdet[0].delchgs;
-            nextbooklen = restdet[0].nextbookdate.Length;
-
-            if (restdet[0].nextbookdate.Length > 5)
+            try
             {
-                nextbookdate.Text = restdet[0].nextbookdate;
-                advbook.IsVisible = true;
-            }    
+                List<Getreginfouser> restdet = JsonConvert.DeserializeObject<List<Getreginfouser>>(await client.GetStringAsync(httpUrl));
+            
+                restname.Text = restdet[0].entityname;
+                restnamescr.Text = restdet[0].entityname;
+                rating.Text = restdet[0].rating.ToString();
+                keyword.Text = restdet[0].keyword;
+                location.Text = restdet[0].subloc;
+                distance.Text = restdet[0].dist;
+                delchgs.Text = restdet[0].delchgs;
+                nextbooklen = restdet[0].nextbookdate.Length;
+
+                if (restdet[0].nextbookdate.Length > 5)
+                {
+                    nextbookdate.Text = restdet[0].nextbookdate;
+                    advbook.IsVisible = true;
+                }    
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         void Button_Clicked(System.Object sender, System.EventArgs e)
@@ -277,28 +319,35 @@ namespace Syrovia
 
             HttpClient client = new HttpClient();
             var httpUrl = "http://orders.example:42143/items/getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh;
-            List<Getitemlist> ItemsPolOfde = JsonConvert.DeserializeObject<List<Getitemlist>>(await client.GetStringAsync(httpUrl));
-            if(ItemsPolOfde == null || ItemsPolOfde.Count <= 0) {
-                foreach (var child in label1.Children)
-                {
-                    if (child is Label)
+            try
+            {
+                List<Getitemlist> ItemsPolOfde = JsonConvert.DeserializeObject<List<Getitemlist>>(await client.GetStringAsync(httpUrl));
+                if(ItemsPolOfde == null || ItemsPolOfde.Count <= 0) {
+                    foreach (var child in label1.Children)
                     {
-                        string it = ((Label)child).Text;
-                        string id = ((Label)child).StyleId;
-                        string autoid = ((Label)child).AutomationId;
-
-                        if (id.StartsWith("Quantity"))
+                        if (child is Label)
                         {
-                            int qu = Convert.ToInt32(it);
-                            ((Label)child).Text = (qu + 1).ToString();
-                            Q = qu + 1;
+                            string it = ((Label)child).Text;
+                            string id = ((Label)child).StyleId;
+                            string autoid = ((Label)child).AutomationId;
+
+                            if (id.StartsWith("Quantity"))
+                            {
+                                int qu = Convert.ToInt32(it);
+                                ((Label)child).Text = (qu + 1).ToString();
+                                Q = qu + 1;
+                            }
                         }
                     }
-                }
 
-                string Amount = (Convert.ToDouble(rate) * Convert.ToDouble(Q)).ToString();
-                addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, Q.ToString(), rate, Amount, ItemCodeh);
-                getcartsum(UserIDH);
+                    string Amount = (Convert.ToDouble(rate) * Convert.ToDouble(Q)).ToString();
+                    addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, Q.ToString(), rate, Amount, ItemCodeh);
+                    getcartsum(UserIDH);
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -358,64 +407,71 @@ namespace Syrovia
 
             HttpClient client = new HttpClient();
             var httpUrl = "http://orders.example:42143/items/getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh;
-            List<Getitemlist> ItemsPolOfde = JsonConvert.DeserializeObject<List<Getitemlist>>(await client.GetStringAsync(httpUrl));
-            if (ItemsPolOfde == null || ItemsPolOfde.Count <= 0) {
-                foreach (var child in label1.Children)
-                {
-                    if (child is Label)
+            try
+            {
+                List<Getitemlist> ItemsPolOfde = JsonConvert.DeserializeObject<List<Getitemlist>>(await client.GetStringAsync(httpUrl));
+                if (ItemsPolOfde == null || ItemsPolOfde.Count <= 0) {
+                    foreach (var child in label1.Children)
                     {
-                        string it = ((Label)child).Text;
-                        string id = ((Label)child).StyleId;
-
-                        if (id.StartsWith("Quantity"))
+                        if (child is Label)
                         {
-                            int qu = Convert.ToInt32(it);
+                            string it = ((Label)child).Text;
+                            string id = ((Label)child).StyleId;
 
-                            if ((qu - 1) > 0)
+                            if (id.StartsWith("Quantity"))
                             {
+                                int qu = Convert.ToInt32(it);
 
-
-                                ((Label)child).Text = (qu - 1).ToString();
-                                Q = qu - 1;
-                                string Amount = (Convert.ToDouble(rate) * Convert.ToDouble(Q)).ToString();
-
-                                addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, Q.ToString(), rate, Amount, ItemCodeh);
-                                getcartsum(UserIDH);
-                            }
-                            else
-                            {
-
-                                foreach (var child2 in d2Rel.Children)
+                                if ((qu - 1) > 0)
                                 {
-                                    if (child2 is Frame)
+
+
+                                    ((Label)child).Text = (qu - 1).ToString();
+                                    Q = qu - 1;
+                                    string Amount = (Convert.ToDouble(rate) * Convert.ToDouble(Q)).ToString();
+
+                                    addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, Q.ToString(), rate, Amount, ItemCodeh);
+                                    getcartsum(UserIDH);
+                                }
+                                else
+                                {
+
+                                    foreach (var child2 in d2Rel.Children)
                                     {
-                                        var ss = ((Frame)child2).StyleId;
-
-                                        if (ss.StartsWith("but1"))
+                                        if (child2 is Frame)
                                         {
-                                            ((Frame)child2).IsVisible = true;
-                                        }
+                                            var ss = ((Frame)child2).StyleId;
 
-                                        if (ss.StartsWith("but2"))
-                                        {
-                                            ((Frame)child2).IsVisible = false;
+                                            if (ss.StartsWith("but1"))
+                                            {
+                                                ((Frame)child2).IsVisible = true;
+                                            }
+
+                                            if (ss.StartsWith("but2"))
+                                            {
+                                                ((Frame)child2).IsVisible = false;
+                                            }
                                         }
                                     }
+
+
+                                    string Amount = (Convert.ToDouble(rate) * Convert.ToDouble(Q)).ToString();
+                                    HttpClient client1 = new HttpClient();
+                                    var httpUrl1 = "http://orders.example:42143/items/updcartdetst?uname=" + Uri.EscapeDataString(UserIDH ?? "");
+                                    httpUrl1 += "&quantity=" + Q.ToString() + "&id=" + ItemCodeh;
+                                    List<Valresult> UpdInfo = JsonConvert.DeserializeObject<List<Valresult>>(await client1.GetStringAsync(httpUrl1));
+                                    getcartsum(UserIDH);
+                                
                                 }
 
-
-                                string Amount = (Convert.ToDouble(rate) * Convert.ToDouble(Q)).ToString();
-                                HttpClient client1 = new HttpClient();
-                                var httpUrl1 = "http://orders.example:42143/items/updcartdetst?uname=" + Uri.EscapeDataString(UserIDH ?? "");
-                                httpUrl1 += "&quantity=" + Q.ToString() + "&id=" + ItemCodeh;
-                                List<Valresult> UpdInfo = JsonConvert.DeserializeObject<List<Valresult>>(await client1.GetStringAsync(httpUrl1));
-                                getcartsum(UserIDH);
-                                
                             }
-
                         }
                     }
                 }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
     }

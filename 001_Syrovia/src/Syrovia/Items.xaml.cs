@@ -120,57 +120,89 @@ namespace Syrovia
                     string customizeditemvalueh = "";
 
 
-                    if (regid.Text != "" && regid.Text != null)
+                    try
                     {
-                        if (regidh != regid.Text)
+                        if (regid.Text != "" && regid.Text != null)
                         {
-                            bool answa = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
-
-                            if (answa == true)
+                            if (regidh != regid.Text)
                             {
-                                var uri = "http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "");
+                                bool answa = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
+
+                                if (answa == true)
+                                {
+                                    var uri = "http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "");
 
 
-                                string contentrep = await client.GetStringAsync(uri);
-                                var employeerep = JsonConvert
-                                    .DeserializeObject<List<Syrovia.Models.Valresult>>(contentrep);
+                                    string contentrep = await client.GetStringAsync(uri);
+                                    var employeerep = JsonConvert
+                                        .DeserializeObject<List<Syrovia.Models.Valresult>>(contentrep);
 
-                                var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount="+discounth;
+                                    var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount="+discounth;
+
+                                    string content = await client.GetStringAsync(uri2);
+                                    var employee = JsonConvert
+                                        .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
+
+                                    var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ Uri.EscapeDataString(UserIDH ?? "");
+
+                                    string content2 = await client.GetStringAsync(uri3);
+                                    var employee2 = JsonConvert
+                                        .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
+
+                                    var uri4 = "http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory="+ mcategoryh;
+                                    string content4 = await client.GetStringAsync(uri4);
+                                    var employee4 = JsonConvert
+                                        .DeserializeObject<List<Syrovia.Models.Getordcartsum>>(content4);
+                                    for (int item = 0; item < employee4.Count; item++)
+                                    {
+                                        Syrovia.Models.Getordcartsum element = employee4[item];
+                                        if (Convert.ToInt32(element.noofitems) > 0)
+                                        {
+                                            regid.Text = element.regid;
+                                            botframe.IsVisible = true;
+                                            cartitem.Text = element.noofitems;
+                                            if (Convert.ToInt32(element.noofitems) > 1)
+                                            {
+                                                itemsadd.Text = " Items added";
+                                            }
+                                            resturent.Text = element.resturent;
+                                            botframe.HeightRequest = 60;
+                                        }
+                                        else
+                                        {
+                                            botframe.IsVisible = false;
+                                        }
+                                    }
+                                }
+                                else
+                                {
+                                    s.IsVisible = true;
+                                    foreach (var j in cust.Children)
+                                    {
+                                        if (j is Frame && ((Frame)j).StyleId.StartsWith("but2"))
+                                        {
+                                            ((Frame)j).IsVisible = false;
+                                        }
+                                    }
+                                }
+                            }
+                            else
+                            {
+
+                                var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
 
                                 string content = await client.GetStringAsync(uri2);
                                 var employee = JsonConvert
                                     .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
 
-                                var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ Uri.EscapeDataString(UserIDH ?? "");
+                                var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "");
 
                                 string content2 = await client.GetStringAsync(uri3);
                                 var employee2 = JsonConvert
                                     .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
-
-                                var uri4 = "http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory="+ mcategoryh;
-                                string content4 = await client.GetStringAsync(uri4);
-                                var employee4 = JsonConvert
-                                    .DeserializeObject<List<Syrovia.Models.Getordcartsum>>(content4);
-                                for (int item = 0; item < employee4.Count; item++)
-                                {
-                                    Syrovia.Models.Getordcartsum element = employee4[item];
-                                    if (Convert.ToInt32(element.noofitems) > 0)
-                                    {
-                                        regid.Text = element.regid;
-                                        botframe.IsVisible = true;
-                                        cartitem.Text = element.noofitems;
-                                        if (Convert.ToInt32(element.noofitems) > 1)
-                                        {
-                                            itemsadd.Text = " Items added";
-                                        }
-                                        resturent.Text = element.resturent;
-                                        botframe.HeightRequest = 60;
-                                    }
-                                    else
-                                    {
-                                        botframe.IsVisible = false;
-                                    }
-                                }
+                                listOfTableItems = employee2;
+                                itemsview.ItemsSource = employee2;
+                                getcartsum(UserIDH);
                             }
                         }
                         else
@@ -191,27 +223,13 @@ namespace Syrovia
                             itemsview.ItemsSource = employee2;
                             getcartsum(UserIDH);
                         }
-                    }
-                    else
-                    {
-
-                        var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
-
-                        string content = await client.GetStringAsync(uri2);
-                        var employee = JsonConvert
-                            .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
-
-                        var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "");
-
-                        string content2 = await client.GetStringAsync(uri3);
-                        var employee2 = JsonConvert
-                            .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
-                        listOfTableItems = employee2;
-                        itemsview.ItemsSource = employee2;
-                        getcartsum(UserIDH);
-                    }
 
                     
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Faild", ex.Message, "OK");
+                    }
                 }
             }
         }
@@ -227,78 +245,85 @@ namespace Syrovia
 
 
 
-            if (regid.Text != "" && regid.Text != null)
+            try
             {
-                if (regidh != regid.Text)
+                if (regid.Text != "" && regid.Text != null)
                 {
-                    bool answa = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
-
-                    if (answa == true)
+                    if (regidh != regid.Text)
                     {
-                        var uri = "http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "");
+                        bool answa = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
+
+                        if (answa == true)
+                        {
+                            var uri = "http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "");
 
 
-                        string contentrep = await client.GetStringAsync(uri);
-                        var employeerep = JsonConvert
-                            .DeserializeObject<List<Syrovia.Models.Valresult>>(contentrep);
+                            string contentrep = await client.GetStringAsync(uri);
+                            var employeerep = JsonConvert
+                                .DeserializeObject<List<Syrovia.Models.Valresult>>(contentrep);
 
-                        var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount="+ itemdiscount;
+                            var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount="+ itemdiscount;
+
+                            string content = await client.GetStringAsync(uri2);
+                            var employee = JsonConvert
+                                .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
+
+                            var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ Uri.EscapeDataString(UserIDH ?? "");
+
+                            string content2 = await client.GetStringAsync(uri3);
+                            var employee2 = JsonConvert
+                                .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
+                            itemsview.ItemsSource = employee2;
+
+                            var uri4 = "http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory="+ mcategoryh;
+                            string content4 = await client.GetStringAsync(uri4);
+                            var employee4 = JsonConvert
+                                .DeserializeObject<List<Syrovia.Models.Getordcartsum>>(content4);
+                            for (int item = 0; item < employee4.Count; item++)
+                            {
+                                Syrovia.Models.Getordcartsum element = employee4[item];
+                                if (Convert.ToInt32(element.noofitems) > 0)
+                                {
+                                    regid.Text = element.regid;
+                                    botframe.IsVisible = true;
+                                    cartitem.Text = element.noofitems;
+                                    if (Convert.ToInt32(element.noofitems) > 1)
+                                    {
+                                        itemsadd.Text = " Items added";
+                                    }
+                                    resturent.Text = element.resturent;
+                                    botframe.HeightRequest = 60;
+                                }
+                                else
+                                {
+                                    botframe.IsVisible = false;
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
 
                         string content = await client.GetStringAsync(uri2);
                         var employee = JsonConvert
                             .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
-
-                        var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ Uri.EscapeDataString(UserIDH ?? "");
-
-                        string content2 = await client.GetStringAsync(uri3);
-                        var employee2 = JsonConvert
-                            .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
-                        itemsview.ItemsSource = employee2;
-
-                        var uri4 = "http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory="+ mcategoryh;
-                        string content4 = await client.GetStringAsync(uri4);
-                        var employee4 = JsonConvert
-                            .DeserializeObject<List<Syrovia.Models.Getordcartsum>>(content4);
-                        for (int item = 0; item < employee4.Count; item++)
-                        {
-                            Syrovia.Models.Getordcartsum element = employee4[item];
-                            if (Convert.ToInt32(element.noofitems) > 0)
-                            {
-                                regid.Text = element.regid;
-                                botframe.IsVisible = true;
-                                cartitem.Text = element.noofitems;
-                                if (Convert.ToInt32(element.noofitems) > 1)
-                                {
-                                    itemsadd.Text = " Items added";
-                                }
-                                resturent.Text = element.resturent;
-                                botframe.HeightRequest = 60;
-                            }
-                            else
-                            {
-                                botframe.IsVisible = false;
-                            }
-                        }
                     }
                 }
                 else
                 {
+
                     var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
 
                     string content = await client.GetStringAsync(uri2);
                     var employee = JsonConvert
                         .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
-                }
+                }            
             }
-            else
+            catch (Exception ex)
             {
-
-                var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
-
-                string content = await client.GetStringAsync(uri2);
-                var employee = JsonConvert
-                    .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
-            }            
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         public async void addtocartordupd(string itemcode, string itemanames, string uname, string refid, string quantity, string itemrate, string itemvalue, string cartid)
@@ -315,9 +340,16 @@ namespace Syrovia
 
 
 
-            string content = await client.GetStringAsync(uri2);
-            var employee = JsonConvert
-                .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
+            try
+            {
+                string content = await client.GetStringAsync(uri2);
+                var employee = JsonConvert
+                    .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         private async void ImageButton_Clicked(object sender, EventArgs e)
         {
@@ -325,19 +357,26 @@ namespace Syrovia
             var handler = new HttpClientHandler();
             HttpClient client = new HttpClient(handler);
             var uri = "http://orders.example:42143/items/restopen?regid=" + regidh;
-            string content = await client.GetStringAsync(uri);
-            var employee = JsonConvert
-                .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
+            try
+            {
+                string content = await client.GetStringAsync(uri);
+                var employee = JsonConvert
+                    .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
 
-            string resval = employee[0].RESULT;
-            if (resval == "Closed")
-            {
-                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-                await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                string resval = employee[0].RESULT;
+                if (resval == "Closed")
+                {
+                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                    await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                }
+                else
+                {
+                    await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
+                }
             }
-            else
+            catch (Exception ex)
             {
-                await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -346,19 +385,26 @@ namespace Syrovia
             var handler = new HttpClientHandler();
             HttpClient client = new HttpClient(handler);
             var uri = "http://orders.example:42143/items/restopen?regid=" + regidh;
-            string content = await client.GetStringAsync(uri);
-            var employee = JsonConvert
-                .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
+            try
+            {
+                string content = await client.GetStringAsync(uri);
+                var employee = JsonConvert
+                    .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
 
-            string resval = employee[0].RESULT;
-            if (resval == "Closed")
-            {
-                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-                await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                string resval = employee[0].RESULT;
+                if (resval == "Closed")
+                {
+                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                    await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                }
+                else
+                {
+                    await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
+                }
             }
-            else
+            catch (Exception ex)
             {
-                await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
         public async void getoff()
@@ -366,20 +412,27 @@ namespace Syrovia
             var handler = new HttpClientHandler();
             HttpClient client = new HttpClient(handler);
             var uri = "http://orders.example:42143/items/getofferdisrest?regid=" + regidh;
-            string content = await client.GetStringAsync(uri);
-            var employee = JsonConvert
-                .DeserializeObject<List<Syrovia.Models.Getofferdis>>(content);
-            LV.ItemsSource = employee;
-            offcnt = employee.Count;
-            if (employee.Count > 0)
+            try
             {
-                LV.IsVisible = true;
-            }
-            else
-            {
-                LV.IsVisible = false;
-            }
+                string content = await client.GetStringAsync(uri);
+                var employee = JsonConvert
+                    .DeserializeObject<List<Syrovia.Models.Getofferdis>>(content);
+                LV.ItemsSource = employee;
+                offcnt = employee.Count;
+                if (employee.Count > 0)
+                {
+                    LV.IsVisible = true;
+                }
+                else
+                {
+                    LV.IsVisible = false;
+                }
 
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
@@ -395,27 +448,34 @@ namespace Syrovia
         {
             var handler = new HttpClientHandler();
             HttpClient client = new HttpClient(handler);
-            bool answa = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
-
-            if (answa == true)
+            try
             {
-                var uri = "http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "");
+                bool answa = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
+
+                if (answa == true)
+                {
+                    var uri = "http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "");
 
 
-                string contentrep = await client.GetStringAsync(uri);
-                var employeerep = JsonConvert
-                    .DeserializeObject<List<Syrovia.Models.Valresult>>(contentrep);
+                    string contentrep = await client.GetStringAsync(uri);
+                    var employeerep = JsonConvert
+                        .DeserializeObject<List<Syrovia.Models.Valresult>>(contentrep);
 
-                cotsumframe.IsVisible = false;
-                botframe.IsVisible = false;
+                    cotsumframe.IsVisible = false;
+                    botframe.IsVisible = false;
 
-                var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ Uri.EscapeDataString(UserIDH ?? "");
+                    var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ Uri.EscapeDataString(UserIDH ?? "");
 
-                string content2 = await client.GetStringAsync(uri3);
-                var employee2 = JsonConvert
-                    .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
+                    string content2 = await client.GetStringAsync(uri3);
+                    var employee2 = JsonConvert
+                        .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
 
-                itemsview.ItemsSource = employee2;
+                    itemsview.ItemsSource = employee2;
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 

@@ -19,41 +19,49 @@ namespace Syrovia
             string customizeditemnameh = "";
             string customizeditemvalueh = "";
 
-            if (regid.Text != "" && regid.Text != null)
+            try
             {
-                if (regidh != regid.Text)
+                if (regid.Text != "" && regid.Text != null)
                 {
-                    bool answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
-                    if (answer == true)
+                    if (regidh != regid.Text)
                     {
-                        string repcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
-                        var repcartitemH = JsonConvert.DeserializeObject<List<Valresult>>(repcartH);
-                        string addcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount + "");
-                        var addcartitemH = JsonConvert.DeserializeObject<List<Valresult>>(addcartH);
-                        string itemlstH = await clientH.GetStringAsync(@"http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
-                        var itemlstitemH = JsonConvert.DeserializeObject<List<Getitemlistid>>(itemlstH);
-                        itemsview.ItemsSource = itemlstitemH;
-                        string cartsumH = await clientH.GetStringAsync(@"http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory=" + mcategoryh + "");
-                        var itemscartsumH = JsonConvert.DeserializeObject<List<Getordcartsum>>(cartsumH);
-                        foreach (var itemcartsumdataH in itemscartsumH)
+                        bool answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
+                        if (answer == true)
                         {
-                            if (Convert.ToInt32(itemcartsumdataH.noofitems) > 0)
+                            string repcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
+                            var repcartitemH = JsonConvert.DeserializeObject<List<Valresult>>(repcartH);
+                            string addcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount + "");
+                            var addcartitemH = JsonConvert.DeserializeObject<List<Valresult>>(addcartH);
+                            string itemlstH = await clientH.GetStringAsync(@"http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
+                            var itemlstitemH = JsonConvert.DeserializeObject<List<Getitemlistid>>(itemlstH);
+                            itemsview.ItemsSource = itemlstitemH;
+                            string cartsumH = await clientH.GetStringAsync(@"http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory=" + mcategoryh + "");
+                            var itemscartsumH = JsonConvert.DeserializeObject<List<Getordcartsum>>(cartsumH);
+                            foreach (var itemcartsumdataH in itemscartsumH)
                             {
-                                regid.Text = itemcartsumdataH.regid;
-                                botframe.IsVisible = true;
-                                cartitem.Text = itemcartsumdataH.noofitems;
-                                if (Convert.ToInt32(itemcartsumdataH.noofitems) > 1)
+                                if (Convert.ToInt32(itemcartsumdataH.noofitems) > 0)
                                 {
-                                    itemsadd.Text = " Items added";
+                                    regid.Text = itemcartsumdataH.regid;
+                                    botframe.IsVisible = true;
+                                    cartitem.Text = itemcartsumdataH.noofitems;
+                                    if (Convert.ToInt32(itemcartsumdataH.noofitems) > 1)
+                                    {
+                                        itemsadd.Text = " Items added";
+                                    }
+                                    resturent.Text = itemcartsumdataH.resturent;
+                                    botframe.HeightRequest = 60;
                                 }
-                                resturent.Text = itemcartsumdataH.resturent;
-                                botframe.HeightRequest = 60;
-                            }
-                            else
-                            {
-                                botframe.IsVisible = false;
+                                else
+                                {
+                                    botframe.IsVisible = false;
+                                }
                             }
                         }
+                    }
+                    else
+                    {
+                        string addcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount + "");
+                        var addcartitemH = JsonConvert.DeserializeObject<List<Valresult>>(addcartH);
                     }
                 }
                 else
@@ -62,10 +70,9 @@ namespace Syrovia
                     var addcartitemH = JsonConvert.DeserializeObject<List<Valresult>>(addcartH);
                 }
             }
-            else
+            catch (Exception ex)
             {
-                string addcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount + "");
-                var addcartitemH = JsonConvert.DeserializeObject<List<Valresult>>(addcartH);
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -83,37 +90,51 @@ namespace Syrovia
         private async void ImageButton_Clicked(object sender, EventArgs e)
         {
             HttpClient client = new HttpClient(new HttpClientHandler());
-            string restres = await client.GetStringAsync(@"http://orders.example:42143/items/restopen?regid=" + regidh + "");
-            var restdata = JsonConvert.DeserializeObject<List<Valresult>>(restres);
-            string valo = restdata[0].RESULT;
-            if (valo == "Closed")
+            try
             {
-                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-                await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
-            }
-            else
-            {
-                await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
+                string restres = await client.GetStringAsync(@"http://orders.example:42143/items/restopen?regid=" + regidh + "");
+                var restdata = JsonConvert.DeserializeObject<List<Valresult>>(restres);
+                string valo = restdata[0].RESULT;
+                if (valo == "Closed")
+                {
+                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                    await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                }
+                else
+                {
+                    await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
                 
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
         private async void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
         {
             HttpClient client = new HttpClient(new HttpClientHandler());
-            string restres = await client.GetStringAsync(@"http://orders.example:42143/items/restopen?regid=" + regidh + "");
-            var restdata = JsonConvert.DeserializeObject<List<Valresult>>(restres);
-            string valo = restdata[0].RESULT;
-            if (valo == "Closed")
+            try
             {
-                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-                await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
-            }
-            else
-            {
-                await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
-            }
+                string restres = await client.GetStringAsync(@"http://orders.example:42143/items/restopen?regid=" + regidh + "");
+                var restdata = JsonConvert.DeserializeObject<List<Valresult>>(restres);
+                string valo = restdata[0].RESULT;
+                if (valo == "Closed")
+                {
+                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                    await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                }
+                else
+                {
+                    await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
+                }
 
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         
@@ -121,70 +142,98 @@ namespace Syrovia
         private async void TapGestureRecognizer_Tapped_4(object sender, EventArgs e)
         {
             HttpClient client = new HttpClient(new HttpClientHandler());
-            bool answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
-            if (answer == true)
+            try
             {
-                string repcart = await client.GetStringAsync(@"http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
-                var repcartitem = JsonConvert.DeserializeObject<List<Valresult>>(repcart);
-                cotsumframe.IsVisible = false;
-                botframe.IsVisible = false;
-                string itemlst = await client.GetStringAsync(@"http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
-                var itemlstitem = JsonConvert.DeserializeObject<List<Getitemlistid>>(itemlst);
-                itemsview.ItemsSource = itemlstitem;
+                bool answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
+                if (answer == true)
+                {
+                    string repcart = await client.GetStringAsync(@"http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
+                    var repcartitem = JsonConvert.DeserializeObject<List<Valresult>>(repcart);
+                    cotsumframe.IsVisible = false;
+                    botframe.IsVisible = false;
+                    string itemlst = await client.GetStringAsync(@"http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
+                    var itemlstitem = JsonConvert.DeserializeObject<List<Getitemlistid>>(itemlst);
+                    itemsview.ItemsSource = itemlstitem;
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
         private async void SearchBar_TextChanged(object sender, TextChangedEventArgs e)
         {
             HttpClient client = new HttpClient(new HttpClientHandler());
-            if (e.NewTextValue.Length > 3)
+            try
             {
-                string itemlst = await client.GetStringAsync(@"http://orders.example:42143/items/getitemsearch?regid=" + regidh + "&cat=" + Uri.EscapeDataString(e.NewTextValue) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
-                var itemlstitem = JsonConvert.DeserializeObject<List<Getitemlistid>>(itemlst);
-                itemsview.ItemsSource = itemlstitem;
-            }
-            else
-            {
-                itemsview.ItemsSource = new ObservableCollection<Getitemlistid>(listOfTableItems);
+                if (e.NewTextValue.Length > 3)
+                {
+                    string itemlst = await client.GetStringAsync(@"http://orders.example:42143/items/getitemsearch?regid=" + regidh + "&cat=" + Uri.EscapeDataString(e.NewTextValue) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
+                    var itemlstitem = JsonConvert.DeserializeObject<List<Getitemlistid>>(itemlst);
+                    itemsview.ItemsSource = itemlstitem;
+                }
+                else
+                {
+                    itemsview.ItemsSource = new ObservableCollection<Getitemlistid>(listOfTableItems);
+
+                }
 
             }
-
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         public async void checkclose()
         {
             HttpClient client = new HttpClient(new HttpClientHandler());
-            string restres = await client.GetStringAsync(@"http://orders.example:42143/items/restopen?regid=" + regidh + "");
-            var restdata = JsonConvert.DeserializeObject<List<Valresult>>(restres);
-            string valo = restdata[0].RESULT;
-            if (valo == "Closed")
+            try
             {
-                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-                await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
-            }
+                string restres = await client.GetStringAsync(@"http://orders.example:42143/items/restopen?regid=" + regidh + "");
+                var restdata = JsonConvert.DeserializeObject<List<Valresult>>(restres);
+                string valo = restdata[0].RESULT;
+                if (valo == "Closed")
+                {
+                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                    await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                }
   
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         protected override async void OnAppearing()
         {
             HttpClient client = new HttpClient(new HttpClientHandler());
-            string restres = await client.GetStringAsync(@"http://orders.example:42143/items/restopen?regid=" + regidh + "");
-            var restdata = JsonConvert.DeserializeObject<List<Valresult>>(restres);
-            string valo = restdata[0].RESULT;
-            if (valo == "Closed")
+            try
             {
-                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-                Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
-            }
-            else
-            {
-                getitems();
-            if (UserIDH != null && UserIDH != "")
-            {
-                getcartsum(UserIDH);
-            }
-            }
+                string restres = await client.GetStringAsync(@"http://orders.example:42143/items/restopen?regid=" + regidh + "");
+                var restdata = JsonConvert.DeserializeObject<List<Valresult>>(restres);
+                string valo = restdata[0].RESULT;
+                if (valo == "Closed")
+                {
+                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
+                    Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+                }
+                else
+                {
+                    getitems();
+                if (UserIDH != null && UserIDH != "")
+                {
+                    getcartsum(UserIDH);
+                }
+                }
            
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         protected override bool OnBackButtonPressed()

@@ -68,21 +68,35 @@ namespace Syrovia
         {
             var client = new HttpClient(new HttpClientHandler());
             string urlget = "http://shop.example:42143/";
-            var value = await client.GetStringAsync(urlget + "items/getreginfouser?regid=" + regidh + "&lat="+lath+"&longt="+longth);
-            List<Getreginfouser> obj = JsonConvert.DeserializeObject<List<Getreginfouser>>(value);
-            restname.Text = obj[0].entityname;
-            rating.Text = obj[0].rating.ToString();
-            distance.Text = obj[0].dist.Replace("Distance - ","");
-            delchgs.Text = obj[0].delchgs;
+            try
+            {
+                var value = await client.GetStringAsync(urlget + "items/getreginfouser?regid=" + regidh + "&lat="+lath+"&longt="+longth);
+                List<Getreginfouser> obj = JsonConvert.DeserializeObject<List<Getreginfouser>>(value);
+                restname.Text = obj[0].entityname;
+                rating.Text = obj[0].rating.ToString();
+                distance.Text = obj[0].dist.Replace("Distance - ","");
+                delchgs.Text = obj[0].delchgs;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         public async void getcat()
         {
             var client = new HttpClient(new HttpClientHandler());
             string urlget = "http://shop.example:42143/";
-            var value = await client.GetStringAsync(urlget + "items/getcustcat?regid=" + regidh);
-            List<Getcustcat> obj = JsonConvert.DeserializeObject<List<Getcustcat>>(value);
-            Category.ItemsSource = obj;
+            try
+            {
+                var value = await client.GetStringAsync(urlget + "items/getcustcat?regid=" + regidh);
+                List<Getcustcat> obj = JsonConvert.DeserializeObject<List<Getcustcat>>(value);
+                Category.ItemsSource = obj;
 
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         async void subimgcat_Clicked(object sender, EventArgs e)
@@ -95,10 +109,17 @@ namespace Syrovia
                 selcat.Text = itemh;
                 var client = new HttpClient(new HttpClientHandler());
                 string urlget = "http://shop.example:42143/";
-                var value = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + itemh + "&uname="+ Uri.EscapeDataString(UserIDH ?? ""));
-                List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value);
-                listOfTableItems = obj;
-                itemsview.ItemsSource = obj;
+                try
+                {
+                    var value = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + itemh + "&uname="+ Uri.EscapeDataString(UserIDH ?? ""));
+                    List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value);
+                    listOfTableItems = obj;
+                    itemsview.ItemsSource = obj;
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("Faild", ex.Message, "OK");
+                }
             }
         }
 
@@ -106,14 +127,21 @@ namespace Syrovia
         {
             var client = new HttpClient(new HttpClientHandler());
             string urlget = "http://shop.example:42143/";
-            var value = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-            List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value);
-            listOfTableItems = obj;
-            itemsview.ItemsSource = obj;
-            Task.WaitAll();
-            loadimg.IsVisible = false;
-            dis1.IsVisible = true;
+            try
+            {
+                var value = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value);
+                listOfTableItems = obj;
+                itemsview.ItemsSource = obj;
+                Task.WaitAll();
+                loadimg.IsVisible = false;
+                dis1.IsVisible = true;
 
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         async void inc_Clicked(object sender, EventArgs e)
@@ -157,28 +185,35 @@ namespace Syrovia
             }
             var client = new HttpClient(new HttpClientHandler());
             string urlget = "http://shop.example:42143/";
-            var cust = await client.GetStringAsync(urlget + "items/getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh);
-            List<Getitemlist> objcust = JsonConvert.DeserializeObject<List<Getitemlist>>(cust);
-            if (objcust == null || objcust.Count==0)
+            try
             {
-                foreach (var layout1x in par.Children)
+                var cust = await client.GetStringAsync(urlget + "items/getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh);
+                List<Getitemlist> objcust = JsonConvert.DeserializeObject<List<Getitemlist>>(cust);
+                if (objcust == null || objcust.Count==0)
                 {
-                    if (layout1x is Label)
+                    foreach (var layout1x in par.Children)
                     {
-                        var text = ((Label)layout1x).Text;
-                        var ids = ((Label)layout1x).StyleId;
-                        if (ids.StartsWith("Quantity"))
+                        if (layout1x is Label)
                         {
-                            int num1 = Convert.ToInt32(text);
-                            ((Label)layout1x).Text = (num1 + 1).ToString();
-                            newquantity = num1 + 1;
+                            var text = ((Label)layout1x).Text;
+                            var ids = ((Label)layout1x).StyleId;
+                            if (ids.StartsWith("Quantity"))
+                            {
+                                int num1 = Convert.ToInt32(text);
+                                ((Label)layout1x).Text = (num1 + 1).ToString();
+                                newquantity = num1 + 1;
+                            }
                         }
                     }
-                }
 
-                string vl = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
-                await addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, newquantity.ToString(), rate, vl, ItemCodeh);
-                getcartsum(UserIDH);
+                    string vl = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
+                    await addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, newquantity.ToString(), rate, vl, ItemCodeh);
+                    getcartsum(UserIDH);
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -186,28 +221,35 @@ namespace Syrovia
         {
             var client = new HttpClient(new HttpClientHandler());
             string urlget = "http://shop.example:42143/";
-            var value = await client.GetStringAsync(urlget + "items/getordcartsum?uname=" + Uri.EscapeDataString(uname ?? "") + "&mcategory=" + mcategoryh);
-            List<Getordcartsum> obj = JsonConvert.DeserializeObject<List<Getordcartsum>>(value);
-            for (int i = 0; i < obj.Count; i++)
+            try
             {
-                var item = obj[i];
-                if (Convert.ToInt32(item.noofitems) > 0)
+                var value = await client.GetStringAsync(urlget + "items/getordcartsum?uname=" + Uri.EscapeDataString(uname ?? "") + "&mcategory=" + mcategoryh);
+                List<Getordcartsum> obj = JsonConvert.DeserializeObject<List<Getordcartsum>>(value);
+                for (int i = 0; i < obj.Count; i++)
                 {
-                    regid.Text = item.regid;
-                    cotsumframe.IsVisible = true;
-                    botframe.IsVisible = true;
-                    cartitem.Text = item.noofitems;
-                    if (Convert.ToInt32(item.noofitems) > 1)
+                    var item = obj[i];
+                    if (Convert.ToInt32(item.noofitems) > 0)
                     {
-                        itemsadd.Text = " Items added";
+                        regid.Text = item.regid;
+                        cotsumframe.IsVisible = true;
+                        botframe.IsVisible = true;
+                        cartitem.Text = item.noofitems;
+                        if (Convert.ToInt32(item.noofitems) > 1)
+                        {
+                            itemsadd.Text = " Items added";
+                        }
+                        resturent.Text = item.resturent;
                     }
-                    resturent.Text = item.resturent;
+                    else
+                    {
+                        cotsumframe.IsVisible = false;
+                        botframe.IsVisible = false;
+                    }
                 }
-                else
-                {
-                    cotsumframe.IsVisible = false;
-                    botframe.IsVisible = false;
-                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -253,54 +295,61 @@ namespace Syrovia
 
             var client = new HttpClient(new HttpClientHandler());
             string urlget = "http://shop.example:42143/";
-            var cust = await client.GetStringAsync(urlget + "items/getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh);
-            List<Getitemlist> objcust = JsonConvert.DeserializeObject<List<Getitemlist>>(cust);
-            if (objcust == null || objcust.Count == 0)
+            try
             {
-                foreach (var layout1x in par.Children)
+                var cust = await client.GetStringAsync(urlget + "items/getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh);
+                List<Getitemlist> objcust = JsonConvert.DeserializeObject<List<Getitemlist>>(cust);
+                if (objcust == null || objcust.Count == 0)
                 {
-                    if (layout1x is Label)
+                    foreach (var layout1x in par.Children)
                     {
-                        var text = ((Label)layout1x).Text;
-                        var ids = ((Label)layout1x).StyleId;
-                        if (ids.StartsWith("Quantity"))
+                        if (layout1x is Label)
                         {
-                            int num1 = Convert.ToInt32(text);
-                            if (num1 - 1 > 0)
+                            var text = ((Label)layout1x).Text;
+                            var ids = ((Label)layout1x).StyleId;
+                            if (ids.StartsWith("Quantity"))
                             {
-                                ((Label)layout1x).Text = (num1 - 1).ToString();
-                                newquantity = num1 - 1;
-                                string vl = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
-                                await addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, newquantity.ToString(), rate, vl, ItemCodeh);
-                                getcartsum(UserIDH);
-                            }
-                            else
-                            {
-                                foreach (var layout1 in parentStackLayout.Children)
+                                int num1 = Convert.ToInt32(text);
+                                if (num1 - 1 > 0)
                                 {
-                                    if (layout1 is Frame)
+                                    ((Label)layout1x).Text = (num1 - 1).ToString();
+                                    newquantity = num1 - 1;
+                                    string vl = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
+                                    await addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, newquantity.ToString(), rate, vl, ItemCodeh);
+                                    getcartsum(UserIDH);
+                                }
+                                else
+                                {
+                                    foreach (var layout1 in parentStackLayout.Children)
                                     {
-                                        var uh = ((Frame)layout1).StyleId;
-                                        if (uh.StartsWith("but1"))
+                                        if (layout1 is Frame)
                                         {
-                                            ((Frame)layout1).IsVisible = true;
-                                        }
+                                            var uh = ((Frame)layout1).StyleId;
+                                            if (uh.StartsWith("but1"))
+                                            {
+                                                ((Frame)layout1).IsVisible = true;
+                                            }
 
-                                        if (uh.StartsWith("but2"))
-                                        {
-                                            ((Frame)layout1).IsVisible = false;
+                                            if (uh.StartsWith("but2"))
+                                            {
+                                                ((Frame)layout1).IsVisible = false;
+                                            }
                                         }
                                     }
-                                }
 
-                                string vl = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
-                                var itemdeldata = client.GetStringAsync(urlget + "items/updcartdetst?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&quantity=" + newquantity + "&id=" + ItemCodeh);
-                                List<Valresult> allocitdel = JsonConvert.DeserializeObject<List<Valresult>>(await itemdeldata);
-                                getcartsum(UserIDH);
+                                    string vl = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
+                                    var itemdeldata = client.GetStringAsync(urlget + "items/updcartdetst?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&quantity=" + newquantity + "&id=" + ItemCodeh);
+                                    List<Valresult> allocitdel = JsonConvert.DeserializeObject<List<Valresult>>(await itemdeldata);
+                                    getcartsum(UserIDH);
+                                }
                             }
                         }
                     }
                 }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -403,47 +452,74 @@ namespace Syrovia
                 string customizeditemcodeh = "";
                 string customizeditemnameh = "";
                 string customizeditemvalueh = "";
-                if (regid.Text != "" && regid.Text != null)
+                try
                 {
-                    if (regidh != regid.Text)
+                    if (regid.Text != "" && regid.Text != null)
                     {
-
-                        bool answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
-                        if (answer != false)
+                        if (regidh != regid.Text)
                         {
-                            string urlget = "http://shop.example:42143/";
-                            var value1 = await client.GetStringAsync(urlget + "items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-                            List<Valresult> addcartrep = JsonConvert.DeserializeObject<List<Valresult>>(value1);
-                            var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")+ "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
-                            List<Valresult> addcartItems = JsonConvert.DeserializeObject<List<Valresult>>(value);
 
-                            var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-                            List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value2);
-                            itemsview.ItemsSource = obj;
-                            var value1x = await client.GetStringAsync(urlget + "items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory="+ mcategoryh);
-                            List<Getordcartsum> obj1x = JsonConvert.DeserializeObject<List<Getordcartsum>>(value1x);
-                            for (int i = 0; i < obj1x.Count; i++)
+                            bool answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
+                            if (answer != false)
                             {
-                                var item = obj1x[i];
-                                if (Convert.ToInt32(item.noofitems) > 0)
+                                string urlget = "http://shop.example:42143/";
+                                var value1 = await client.GetStringAsync(urlget + "items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                                List<Valresult> addcartrep = JsonConvert.DeserializeObject<List<Valresult>>(value1);
+                                var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")+ "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
+                                List<Valresult> addcartItems = JsonConvert.DeserializeObject<List<Valresult>>(value);
+
+                                var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                                List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value2);
+                                itemsview.ItemsSource = obj;
+                                var value1x = await client.GetStringAsync(urlget + "items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory="+ mcategoryh);
+                                List<Getordcartsum> obj1x = JsonConvert.DeserializeObject<List<Getordcartsum>>(value1x);
+                                for (int i = 0; i < obj1x.Count; i++)
                                 {
-                                    regid.Text = item.regid;
-                                    botframe.IsVisible = true;
-                                    cartitem.Text = item.noofitems;
-                                    if (Convert.ToInt32(item.noofitems) > 1)
+                                    var item = obj1x[i];
+                                    if (Convert.ToInt32(item.noofitems) > 0)
                                     {
-                                        itemsadd.Text= " Items added";
+                                        regid.Text = item.regid;
+                                        botframe.IsVisible = true;
+                                        cartitem.Text = item.noofitems;
+                                        if (Convert.ToInt32(item.noofitems) > 1)
+                                        {
+                                            itemsadd.Text= " Items added";
+                                        }
+                                        resturent.Text = item.resturent;
+                                        botframe.HeightRequest = 60;
                                     }
-                                    resturent.Text = item.resturent;
-                                    botframe.HeightRequest = 60;
-                                }
-                                else
-                                {
-                                    botframe.IsVisible = false;
+                                    else
+                                    {
+                                        botframe.IsVisible = false;
+                                    }
                                 }
                             }
-                        }
+                            else
+                            {
+                                fr.IsVisible = true;
+                                foreach (var layout in parent.Children)
+                                {
+                                    if (layout is Frame && ((Frame)layout).StyleId.StartsWith("but2"))
+                                    {
+                                        ((Frame)layout).IsVisible = false;
+                                    }
+                                }
+                            }
 
+                        }
+                        else
+                        {
+                            string urlget = "http://shop.example:42143/";
+                            var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
+                            List<Valresult> addcartItems = JsonConvert.DeserializeObject<List<Valresult>>(value);
+                            var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                            List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value2);
+
+                            listOfTableItems = obj;
+                            itemsview.ItemsSource = obj;
+                            Task.WaitAll();
+                            getcartsum(UserIDH);
+                        }
                     }
                     else
                     {
@@ -453,25 +529,16 @@ namespace Syrovia
                         var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                         List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value2);
 
+
                         listOfTableItems = obj;
                         itemsview.ItemsSource = obj;
                         Task.WaitAll();
                         getcartsum(UserIDH);
                     }
                 }
-                else
+                catch (Exception ex)
                 {
-                    string urlget = "http://shop.example:42143/";
-                    var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
-                    List<Valresult> addcartItems = JsonConvert.DeserializeObject<List<Valresult>>(value);
-                    var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-                    List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value2);
-
-
-                    listOfTableItems = obj;
-                    itemsview.ItemsSource = obj;
-                    Task.WaitAll();
-                    getcartsum(UserIDH);
+                    await DisplayAlert("Faild", ex.Message, "OK");
                 }
             }
 

@@ -40,10 +40,17 @@ namespace Syrovia
             HttpClientHandler clientHandler;
             cl = new HttpClient(clientHandler = new HttpClientHandler
             { });
-            var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=" + filttype + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-            var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data);
-            listOfTableItems = items;
-            itemsview.ItemsSource = items;
+            try
+            {
+                var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=" + filttype + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data);
+                listOfTableItems = items;
+                itemsview.ItemsSource = items;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         protected override bool OnBackButtonPressed()
@@ -117,27 +124,34 @@ namespace Syrovia
             HttpClientHandler clientHandler;
             cl = new HttpClient(clientHandler = new HttpClientHandler
             { });
-            var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh);
-            var itcustcount = JsonConvert.DeserializeObject<List<Getitemlist>>(data);
-            if (itcustcount == null || itcustcount.Count <= 0)
+            try
             {
-                foreach (View child in parentlay.Children)
+                var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh);
+                var itcustcount = JsonConvert.DeserializeObject<List<Getitemlist>>(data);
+                if (itcustcount == null || itcustcount.Count <= 0)
                 {
-                    if (child is Label)
+                    foreach (View child in parentlay.Children)
                     {
-                        string txt = ((Label)child).Text;
-                        if (((Label)child).StyleId.StartsWith("Quantity"))
+                        if (child is Label)
                         {
-                            int inccount1 = Convert.ToInt32(txt);
-                            ((Label)child).Text = (inccount1 + 1).ToString();
-                            inccount = inccount1 + 1;
+                            string txt = ((Label)child).Text;
+                            if (((Label)child).StyleId.StartsWith("Quantity"))
+                            {
+                                int inccount1 = Convert.ToInt32(txt);
+                                ((Label)child).Text = (inccount1 + 1).ToString();
+                                inccount = inccount1 + 1;
+                            }
                         }
                     }
+                    string itval = "";
+                    itval = (Convert.ToDouble(rate) * (Convert.ToDouble(inccount))).ToString();
+                    addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, inccount.ToString(), rate, itval, ItemCodeh);
+                    getcartsum();
                 }
-                string itval = "";
-                itval = (Convert.ToDouble(rate) * (Convert.ToDouble(inccount))).ToString();
-                addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, inccount.ToString(), rate, itval, ItemCodeh);
-                getcartsum();
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -190,56 +204,63 @@ namespace Syrovia
             HttpClientHandler clientHandler;
             cl = new HttpClient(clientHandler = new HttpClientHandler
             { });
-            var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh);
-            var itcustcount = JsonConvert.DeserializeObject<List<Getitemlist>>(data);
-            if (itcustcount == null || itcustcount.Count <= 0)
+            try
             {
-                foreach (View child in parentlay.Children)
+                var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh);
+                var itcustcount = JsonConvert.DeserializeObject<List<Getitemlist>>(data);
+                if (itcustcount == null || itcustcount.Count <= 0)
                 {
-                    if (child is Label)
+                    foreach (View child in parentlay.Children)
                     {
-                        string txt = ((Label)child).Text;
-                        if (((Label)child).StyleId.StartsWith("Quantity"))
+                        if (child is Label)
                         {
-                            int deccount1 = Convert.ToInt32(txt);
-                            if ((deccount1 - 1) > 0)
+                            string txt = ((Label)child).Text;
+                            if (((Label)child).StyleId.StartsWith("Quantity"))
                             {
-                                ((Label)child).Text = (deccount1 - 1).ToString();
-                                desccount = deccount1 - 1;
-                                string itval = "";
-                                itval = (Convert.ToDouble(rate) * (Convert.ToDouble(desccount))).ToString();
-                                addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, desccount.ToString(), rate, itval, ItemCodeh);
-                                getcartsum();
-                            }
-                            else
-                            {
-                                foreach (View cnt in gpl.Children)
+                                int deccount1 = Convert.ToInt32(txt);
+                                if ((deccount1 - 1) > 0)
                                 {
-                                    if (cnt is Frame)
+                                    ((Label)child).Text = (deccount1 - 1).ToString();
+                                    desccount = deccount1 - 1;
+                                    string itval = "";
+                                    itval = (Convert.ToDouble(rate) * (Convert.ToDouble(desccount))).ToString();
+                                    addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, desccount.ToString(), rate, itval, ItemCodeh);
+                                    getcartsum();
+                                }
+                                else
+                                {
+                                    foreach (View cnt in gpl.Children)
                                     {
-                                        string id = ((Frame)cnt).StyleId;
-                                        if (id.StartsWith("but1"))
+                                        if (cnt is Frame)
                                         {
-                                            ((Frame)cnt).IsVisible = true;
-                                        }
-                                        if (id.StartsWith("but2"))
-                                        {
-                                            ((Frame)cnt).IsVisible = false;
+                                            string id = ((Frame)cnt).StyleId;
+                                            if (id.StartsWith("but1"))
+                                            {
+                                                ((Frame)cnt).IsVisible = true;
+                                            }
+                                            if (id.StartsWith("but2"))
+                                            {
+                                                ((Frame)cnt).IsVisible = false;
+                                            }
                                         }
                                     }
+
+
+                                    string itval = "";
+                                    itval = (Convert.ToDouble(rate) * (Convert.ToDouble(desccount))).ToString();
+                                    var data1 = await cl.GetStringAsync("http://shop-api.example:42143/items/updcartdetst?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&quantity=" + desccount.ToString() + "&id=" + ItemCodeh);
+                                    JsonConvert.DeserializeObject<List<Valresult>>(data1);
+
+                                    getcartsum();
                                 }
-
-
-                                string itval = "";
-                                itval = (Convert.ToDouble(rate) * (Convert.ToDouble(desccount))).ToString();
-                                var data1 = await cl.GetStringAsync("http://shop-api.example:42143/items/updcartdetst?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&quantity=" + desccount.ToString() + "&id=" + ItemCodeh);
-                                JsonConvert.DeserializeObject<List<Valresult>>(data1);
-
-                                getcartsum();
                             }
                         }
                     }
                 }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -342,50 +363,75 @@ namespace Syrovia
                     String customizeditemvalueh = "";
 
 
-                    if (this.regid.Text != "" && this.regid.Text != null)
+                    try
                     {
-                        if (regidh != this.regid.Text)
+                        if (this.regid.Text != "" && this.regid.Text != null)
                         {
-                            var answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
-                            if (answer == true)
+                            if (regidh != this.regid.Text)
                             {
-
-                                var data3 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-                                JsonConvert.DeserializeObject<List<Valresult>>(data3);
-
-
-                                var data5 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
-                                JsonConvert.DeserializeObject<List<Valresult>>(data5);
-
-                                var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-                                var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data4);
-                                itemsview.ItemsSource = items;
-
-                                var data6 = await cl.GetStringAsync("http://shop-api.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-                                var cartsum = JsonConvert.DeserializeObject<List<Getordcartsum>>(data6);
-                                for (int j = 0; j < cartsum.Count; j++)
+                                var answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
+                                if (answer == true)
                                 {
-                                    var citem = cartsum[j];
-                                    if (Convert.ToInt32(citem.noofitems) > 0)
-                                    {
-                                        this.regid.Text = citem.regid;
 
-                                        botframe.IsVisible = true;
-                                        cartitem.Text = citem.noofitems;
-                                        if (Convert.ToInt32(citem.noofitems) > 1)
-                                        {
-                                            itemsadd.Text = " Items added";
-                                        }
-                                        resturent.Text = citem.resturent;
-                                        botframe.HeightRequest = 60;
-                                    }
-                                    else
+                                    var data3 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                                    JsonConvert.DeserializeObject<List<Valresult>>(data3);
+
+
+                                    var data5 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
+                                    JsonConvert.DeserializeObject<List<Valresult>>(data5);
+
+                                    var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                                    var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data4);
+                                    itemsview.ItemsSource = items;
+
+                                    var data6 = await cl.GetStringAsync("http://shop-api.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                                    var cartsum = JsonConvert.DeserializeObject<List<Getordcartsum>>(data6);
+                                    for (int j = 0; j < cartsum.Count; j++)
                                     {
-                                        botframe.IsVisible = false;
+                                        var citem = cartsum[j];
+                                        if (Convert.ToInt32(citem.noofitems) > 0)
+                                        {
+                                            this.regid.Text = citem.regid;
+
+                                            botframe.IsVisible = true;
+                                            cartitem.Text = citem.noofitems;
+                                            if (Convert.ToInt32(citem.noofitems) > 1)
+                                            {
+                                                itemsadd.Text = " Items added";
+                                            }
+                                            resturent.Text = citem.resturent;
+                                            botframe.HeightRequest = 60;
+                                        }
+                                        else
+                                        {
+                                            botframe.IsVisible = false;
+                                        }
+                                    }
+                                }
+                                else
+                                {
+                                    Btn.IsVisible = true;
+                                    foreach (View cnt in parentlay.Children)
+                                    {
+                                        if (cnt is Frame && ((Frame)cnt).StyleId.StartsWith("but2"))
+                                        {
+                                            ((Frame)cnt).IsVisible = false;
+                                        }
                                     }
                                 }
                             }
+                            else
+                            {
+                                var data5 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
+                                JsonConvert.DeserializeObject<List<Valresult>>(data5);
+                                var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                                var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data4);
+                                listOfTableItems = items;
+                                itemsview.ItemsSource = items;
+                                getcartsum();
+                            }
                         }
+
                         else
                         {
                             var data5 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
@@ -396,19 +442,12 @@ namespace Syrovia
                             itemsview.ItemsSource = items;
                             getcartsum();
                         }
-                    }
 
-                    else
+                    }
+                    catch (Exception ex)
                     {
-                        var data5 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
-                        JsonConvert.DeserializeObject<List<Valresult>>(data5);
-                        var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-                        var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data4);
-                        listOfTableItems = items;
-                        itemsview.ItemsSource = items;
-                        getcartsum();
+                        await DisplayAlert("Faild", ex.Message, "OK");
                     }
-
                 }
             }
         }
@@ -423,50 +462,64 @@ namespace Syrovia
             String customizeditemnameh = "";
             String customizeditemvalueh = "";
 
-            if (this.regid.Text != "" && this.regid.Text != null)
+            try
             {
-                if (regidh != this.regid.Text)
+                if (this.regid.Text != "" && this.regid.Text != null)
                 {
-
-
-                    var answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
-                    if (answer == true)
+                    if (regidh != this.regid.Text)
                     {
 
-                        var data3 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-                        JsonConvert.DeserializeObject<List<Valresult>>(data3);
+
+                        var answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
+                        if (answer == true)
+                        {
+
+                            var data3 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                            JsonConvert.DeserializeObject<List<Valresult>>(data3);
 
 
-                        var data5 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount);
-                        JsonConvert.DeserializeObject<List<Valresult>>(data5);
+                            var data5 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount);
+                            JsonConvert.DeserializeObject<List<Valresult>>(data5);
+
+                            var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                            var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data);
+                            itemsview.ItemsSource = items;
+
+                            var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                            var cartsum = JsonConvert.DeserializeObject<List<Getordcartsum>>(data4);
+                            for (int i = 0; i < cartsum.Count; i++)
+                            {
+                                var citem = cartsum[i];
+                                if (Convert.ToInt32(citem.noofitems) > 0)
+                                {
+                                    this.regid.Text = citem.regid;
+
+                                    botframe.IsVisible = true;
+                                    cartitem.Text = citem.noofitems;
+                                    if (Convert.ToInt32(citem.noofitems) > 1)
+                                    {
+                                        itemsadd.Text = " Items added";
+                                    }
+                                    resturent.Text = citem.resturent;
+                                    botframe.HeightRequest = 60;
+                                }
+                                else
+                                {
+                                    botframe.IsVisible = false;
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        var data11 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount);
+                        JsonConvert.DeserializeObject<List<Valresult>>(data11);
 
                         var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                         var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data);
+                        listOfTableItems = items;
                         itemsview.ItemsSource = items;
 
-                        var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-                        var cartsum = JsonConvert.DeserializeObject<List<Getordcartsum>>(data4);
-                        for (int i = 0; i < cartsum.Count; i++)
-                        {
-                            var citem = cartsum[i];
-                            if (Convert.ToInt32(citem.noofitems) > 0)
-                            {
-                                this.regid.Text = citem.regid;
-
-                                botframe.IsVisible = true;
-                                cartitem.Text = citem.noofitems;
-                                if (Convert.ToInt32(citem.noofitems) > 1)
-                                {
-                                    itemsadd.Text = " Items added";
-                                }
-                                resturent.Text = citem.resturent;
-                                botframe.HeightRequest = 60;
-                            }
-                            else
-                            {
-                                botframe.IsVisible = false;
-                            }
-                        }
                     }
                 }
                 else
@@ -481,16 +534,9 @@ namespace Syrovia
 
                 }
             }
-            else
+            catch (Exception ex)
             {
-                var data11 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount);
-                JsonConvert.DeserializeObject<List<Valresult>>(data11);
-
-                var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-                var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data);
-                listOfTableItems = items;
-                itemsview.ItemsSource = items;
-
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 
@@ -503,8 +549,15 @@ namespace Syrovia
             String customizeditemcodeh = "";
             String customizeditemnameh = "";
             String customizeditemvalueh = "";
-            var data3 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartordupd?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&customizeditemvalue=" + customizeditemvalueh + "&cartid=" + cartid);
-            JsonConvert.DeserializeObject<List<Valresult>>(data3);
+            try
+            {
+                var data3 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartordupd?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&customizeditemvalue=" + customizeditemvalueh + "&cartid=" + cartid);
+                JsonConvert.DeserializeObject<List<Valresult>>(data3);
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         public async void getcartsum()
         {
@@ -514,28 +567,35 @@ namespace Syrovia
             cl = new HttpClient(clientHandler = new HttpClientHandler
             { });
 
-            var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") +"&mcategory="+mcategoryh);
-            var cartsum = JsonConvert.DeserializeObject<List<Getordcartsum>>(data);
-            for (int i = 0; i < cartsum.Count; i++)
+            try
             {
-                var citem = cartsum[i];
-                if (Convert.ToInt32(citem.noofitems) > 0)
+                var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") +"&mcategory="+mcategoryh);
+                var cartsum = JsonConvert.DeserializeObject<List<Getordcartsum>>(data);
+                for (int i = 0; i < cartsum.Count; i++)
                 {
-                    this.regid.Text = citem.regid;
-                    cotsumframe.IsVisible = true;
-                    botframe.IsVisible = true;
-                    cartitem.Text = citem.noofitems;
-                    if (Convert.ToInt32(citem.noofitems) > 1)
+                    var citem = cartsum[i];
+                    if (Convert.ToInt32(citem.noofitems) > 0)
                     {
-                        itemsadd.Text = " Items added";
+                        this.regid.Text = citem.regid;
+                        cotsumframe.IsVisible = true;
+                        botframe.IsVisible = true;
+                        cartitem.Text = citem.noofitems;
+                        if (Convert.ToInt32(citem.noofitems) > 1)
+                        {
+                            itemsadd.Text = " Items added";
+                        }
+                        resturent.Text = citem.resturent;
                     }
-                    resturent.Text = citem.resturent;
+                    else
+                    {
+                        cotsumframe.IsVisible = false;
+                        botframe.IsVisible = false;
+                    }
                 }
-                else
-                {
-                    cotsumframe.IsVisible = false;
-                    botframe.IsVisible = false;
-                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
         void TapGestureRecognizer_Tapped_1(System.Object sender, System.EventArgs e)
@@ -555,18 +615,25 @@ namespace Syrovia
             HttpClientHandler clientHandler;
             cl = new HttpClient(clientHandler = new HttpClientHandler
             { });
-            var answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
-            if (answer == true)
+            try
             {
+                var answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
+                if (answer == true)
+                {
 
-                var data3 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-                JsonConvert.DeserializeObject<List<Valresult>>(data3);
-                var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-                var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data4);
-                listOfTableItems = items;
-                itemsview.ItemsSource = items;
-                cotsumframe.IsVisible = false;
-                botframe.IsVisible = false;
+                    var data3 = await cl.GetStringAsync("http://shop-api.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                    JsonConvert.DeserializeObject<List<Valresult>>(data3);
+                    var data4 = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                    var items = JsonConvert.DeserializeObject<List<Getitemlistid>>(data4);
+                    listOfTableItems = items;
+                    itemsview.ItemsSource = items;
+                    cotsumframe.IsVisible = false;
+                    botframe.IsVisible = false;
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
     }
