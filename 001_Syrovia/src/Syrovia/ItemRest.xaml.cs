@@ -65,7 +65,7 @@ namespace Syrovia
             HttpClient client = new HttpClient(new HttpClientHandler());
             try
             {
-                string json = await client.GetStringAsync(ApiBase + "getrestsearch?searchval=" + item + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&lat=" + lath + "&longt=" + longth + "&mcategory=" + mcategoryh);
+                string json = await client.GetStringAsync(ApiBase + "getrestsearch?searchval=" + Uri.EscapeDataString(item) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&lat=" + lath + "&longt=" + longth + "&mcategory=" + mcategoryh);
                 List<Getrestsearch> employee = JsonConvert.DeserializeObject<List<Getrestsearch>>(json);
                 if (employee == null || employee.Count == 0)
                 {
@@ -73,7 +73,7 @@ namespace Syrovia
                 }
                 else
                 {
-                    itemlist = JsonConvert.DeserializeObject<List<Getitemlsitsearch>>(await client.GetStringAsync(ApiBase + "getitemlsitsearch?searchval=" + item + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&lat=" + lath + "&longt=" + longth));
+                    itemlist = JsonConvert.DeserializeObject<List<Getitemlsitsearch>>(await client.GetStringAsync(ApiBase + "getitemlsitsearch?searchval=" + Uri.EscapeDataString(item) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&lat=" + lath + "&longt=" + longth));
                     string restregid = "";
                     foreach (View child in testanimals.Children)
                     {
@@ -351,7 +351,7 @@ namespace Syrovia
                                             string customizeditemcodeh = "";
                                             string customizeditemnameh = "";
                                             string customizeditemvalueh = "";
-                                            string orderUrl = ApiBase + "addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDHN ?? "") + "&refid=" + regidp + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
+                                            string orderUrl = ApiBase + "addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + Uri.EscapeDataString(ItemNameh) + "&uname=" + Uri.EscapeDataString(UserIDHN ?? "") + "&refid=" + regidp + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
                                             try
                                             {
                                                 if (regid.Text != "" && regid.Text != null)
@@ -772,9 +772,9 @@ namespace Syrovia
             HttpClient client = new HttpClient(new HttpClientHandler());
             try
             {
-                string json = await client.GetStringAsync(ApiBase + "getrestsearch?searchval=" + item + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&lat=" + lath + "&longt=" + longth);
+                string json = await client.GetStringAsync(ApiBase + "getrestsearch?searchval=" + Uri.EscapeDataString(item) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&lat=" + lath + "&longt=" + longth);
                 List<Getrestsearch> employee = JsonConvert.DeserializeObject<List<Getrestsearch>>(json);
-                List<Getitemlsitsearch> items = JsonConvert.DeserializeObject<List<Getitemlsitsearch>>(await client.GetStringAsync(ApiBase + "getitemlsitsearch?searchval=" + item + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&lat=" + lath + "&longt=" + longth));
+                List<Getitemlsitsearch> items = JsonConvert.DeserializeObject<List<Getitemlsitsearch>>(await client.GetStringAsync(ApiBase + "getitemlsitsearch?searchval=" + Uri.EscapeDataString(item) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&lat=" + lath + "&longt=" + longth));
             }
             catch (Exception ex)
             {
@@ -819,7 +819,7 @@ namespace Syrovia
                 {
                     if (!status.Contains("Closed"))
                     {
-                        JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "recentsearchupd?recentsearch=" + search + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
+                        JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "recentsearchupd?recentsearch=" + Uri.EscapeDataString(search) + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
                         await Navigation.PushAsync(new ItemsNew(search, restregid, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
                     }
                 }
@@ -874,7 +874,7 @@ namespace Syrovia
                 {
                     if (filtypeh == "Rest")
                     {
-                        JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "recentsearchupd?recentsearch=" + details + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
+                        JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "recentsearchupd?recentsearch=" + Uri.EscapeDataString(details) + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
                     }
                     await Navigation.PushAsync(new ItemsNew(details, "0", UserIDH, filtypeh, lath, longth, mcategoryh));
                 }
@@ -925,7 +925,7 @@ namespace Syrovia
                 {
                     if (!status.Contains("Closed"))
                     {
-                        JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "recentsearchupd?regid=" + restregid + "&searchtype=" + filtypeh + "&recentsearch=" + search + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
+                        JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "recentsearchupd?regid=" + restregid + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(search) + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
                         await Navigation.PushAsync(new ItemsNew(search, restregid, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
                     }
                 }
@@ -1165,7 +1165,7 @@ namespace Syrovia
                 string customizeditemcodeh = "";
                 string customizeditemnameh = "";
                 string customizeditemvalueh = "";
-                string orderUrl = ApiBase + "addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
+                string orderUrl = ApiBase + "addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + Uri.EscapeDataString(ItemNameh) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
                 try
                 {
                     if (regid.Text != "" && regid.Text != null)
@@ -1215,7 +1215,7 @@ namespace Syrovia
             string customizeditemcodeh = "";
             string customizeditemnameh = "";
             string customizeditemvalueh = "";
-            string orderUrl = ApiBase + "addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
+            string orderUrl = ApiBase + "addtocartord?itemcode=" + itemcode + "&itemanames=" + Uri.EscapeDataString(itemanames) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
             try
             {
                 if (regid.Text != "" && regid.Text != null)
@@ -1272,7 +1272,7 @@ namespace Syrovia
             string customizeditemcodeh = "";
             string customizeditemnameh = "";
             string customizeditemvalueh = "";
-            JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "addtocartordupd?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&customizeditemvalue=" + customizeditemvalueh + "&cartid=" + cartid));
+            JsonConvert.DeserializeObject<List<Valresult>>(await client.GetStringAsync(ApiBase + "addtocartordupd?itemcode=" + itemcode + "&itemanames=" + Uri.EscapeDataString(itemanames) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&customizeditemvalue=" + customizeditemvalueh + "&cartid=" + cartid));
         }
 
         public async void getcartsum(string uname)

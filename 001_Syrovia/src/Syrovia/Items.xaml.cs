@@ -137,7 +137,7 @@ namespace Syrovia
                                     var employeerep = JsonConvert
                                         .DeserializeObject<List<Syrovia.Models.Valresult>>(contentrep);
 
-                                    var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount="+discounth;
+                                    var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + Uri.EscapeDataString(ItemNameh) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount="+discounth;
 
                                     string content = await client.GetStringAsync(uri2);
                                     var employee = JsonConvert
@@ -189,7 +189,7 @@ namespace Syrovia
                             else
                             {
 
-                                var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
+                                var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + Uri.EscapeDataString(ItemNameh) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
 
                                 string content = await client.GetStringAsync(uri2);
                                 var employee = JsonConvert
@@ -208,7 +208,7 @@ namespace Syrovia
                         else
                         {
 
-                            var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
+                            var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + Uri.EscapeDataString(ItemNameh) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
 
                             string content = await client.GetStringAsync(uri2);
                             var employee = JsonConvert
@@ -262,7 +262,7 @@ namespace Syrovia
                             var employeerep = JsonConvert
                                 .DeserializeObject<List<Syrovia.Models.Valresult>>(contentrep);
 
-                            var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount="+ itemdiscount;
+                            var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + Uri.EscapeDataString(itemanames) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount="+ itemdiscount;
 
                             string content = await client.GetStringAsync(uri2);
                             var employee = JsonConvert
@@ -303,7 +303,7 @@ namespace Syrovia
                     }
                     else
                     {
-                        var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
+                        var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + Uri.EscapeDataString(itemanames) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
 
                         string content = await client.GetStringAsync(uri2);
                         var employee = JsonConvert
@@ -313,7 +313,7 @@ namespace Syrovia
                 else
                 {
 
-                    var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
+                    var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + Uri.EscapeDataString(itemanames) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
 
                     string content = await client.GetStringAsync(uri2);
                     var employee = JsonConvert
@@ -336,7 +336,7 @@ namespace Syrovia
             string customizeditemnameh = "";
             string customizeditemvalueh = "";
 
-            var uri2 = "http://orders.example:42143/items/addtocartordupd?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&customizeditemvalue=" + customizeditemvalueh + "&cartid=" + cartid;
+            var uri2 = "http://orders.example:42143/items/addtocartordupd?itemcode=" + itemcode + "&itemanames=" + Uri.EscapeDataString(itemanames) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&customizeditemvalue=" + customizeditemvalueh + "&cartid=" + cartid;
 
 
 

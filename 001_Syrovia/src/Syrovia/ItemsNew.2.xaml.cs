@@ -30,7 +30,7 @@ namespace Syrovia
                         {
                             string repcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
                             var repcartitemH = JsonConvert.DeserializeObject<List<Valresult>>(repcartH);
-                            string addcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount + "");
+                            string addcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + Uri.EscapeDataString(itemanames) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount + "");
                             var addcartitemH = JsonConvert.DeserializeObject<List<Valresult>>(addcartH);
                             string itemlstH = await clientH.GetStringAsync(@"http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
                             var itemlstitemH = JsonConvert.DeserializeObject<List<Getitemlistid>>(itemlstH);
@@ -60,13 +60,13 @@ namespace Syrovia
                     }
                     else
                     {
-                        string addcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount + "");
+                        string addcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + Uri.EscapeDataString(itemanames) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount + "");
                         var addcartitemH = JsonConvert.DeserializeObject<List<Valresult>>(addcartH);
                     }
                 }
                 else
                 {
-                    string addcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount + "");
+                    string addcartH = await clientH.GetStringAsync(@"http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + Uri.EscapeDataString(itemanames) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount + "");
                     var addcartitemH = JsonConvert.DeserializeObject<List<Valresult>>(addcartH);
                 }
             }
@@ -83,7 +83,7 @@ namespace Syrovia
             string customizeditemcodeH = "";
             string customizeditemnameH = "";
             string customizeditemvalueH = "";
-            string addparcel = await client.GetStringAsync(@"http://orders.example:42143/items/addtocartordupd?itemcode=" + itemcode + "&itemanames=" + itemanames + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeH + "&customizeditemname=" + customizeditemnameH + "&customizeditemvalue=" + customizeditemvalueH + "&customizeditemvalue=" + customizeditemvalueH + "&cartid=" + cartid + "");
+            string addparcel = await client.GetStringAsync(@"http://orders.example:42143/items/addtocartordupd?itemcode=" + itemcode + "&itemanames=" + Uri.EscapeDataString(itemanames) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeH + "&customizeditemname=" + customizeditemnameH + "&customizeditemvalue=" + customizeditemvalueH + "&customizeditemvalue=" + customizeditemvalueH + "&cartid=" + cartid + "");
             var addparcelResult = JsonConvert.DeserializeObject<List<Valresult>>(addparcel);
         }
 

@@ -465,7 +465,7 @@ namespace Syrovia
                                 string urlget = "http://shop.example:42143/";
                                 var value1 = await client.GetStringAsync(urlget + "items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                                 List<Valresult> addcartrep = JsonConvert.DeserializeObject<List<Valresult>>(value1);
-                                var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")+ "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
+                                var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + Uri.EscapeDataString(ItemNameh) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")+ "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
                                 List<Valresult> addcartItems = JsonConvert.DeserializeObject<List<Valresult>>(value);
 
                                 var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
@@ -510,7 +510,7 @@ namespace Syrovia
                         else
                         {
                             string urlget = "http://shop.example:42143/";
-                            var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
+                            var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + Uri.EscapeDataString(ItemNameh) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
                             List<Valresult> addcartItems = JsonConvert.DeserializeObject<List<Valresult>>(value);
                             var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                             List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value2);
@@ -524,7 +524,7 @@ namespace Syrovia
                     else
                     {
                         string urlget = "http://shop.example:42143/";
-                        var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + ItemNameh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
+                        var value = await client.GetStringAsync(urlget + "items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + Uri.EscapeDataString(ItemNameh) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth);
                         List<Valresult> addcartItems = JsonConvert.DeserializeObject<List<Valresult>>(value);
                         var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                         List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value2);
