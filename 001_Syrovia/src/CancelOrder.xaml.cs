@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Syrovia.Models;
@@ -58,7 +59,7 @@ namespace Syrovia
 			if (secs > 59)
 			{
 				timer.Stop();
-				timerimg.IsVisible = false;
+				Device.BeginInvokeOnMainThread(() => timerimg.IsVisible = false);
 
 			}
 			Device.BeginInvokeOnMainThread(() => {
@@ -99,7 +100,8 @@ namespace Syrovia
         {
 			await Task.Delay(60000);
 			timer.Stop();
-			await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+			if (Navigation.NavigationStack.LastOrDefault() == this)
+				await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
  
 		}
 		private void UserImageButton_Clicked(object sender, EventArgs e)
@@ -117,44 +119,55 @@ namespace Syrovia
 		public async void getcartsum(string ordno)
 		{
 
-			var clientitm = new HttpClient(new HttpClientHandler());
-			var resulti = await clientitm.GetStringAsync("http://orders.example:42143/items/getorddet?ordno=" + ordno);
-			List<Getorddet> datai = JsonConvert.DeserializeObject<List<Getorddet>>(resulti);
-			BindableLayout.SetItemsSource(itemsview, datai);
+			try
+			{
+				var clientitm = new HttpClient(new HttpClientHandler());
+				var resulti = await clientitm.GetStringAsync("http://orders.example:42143/items/getorddet?ordno=" + ordno);
+				List<Getorddet> datai = JsonConvert.DeserializeObject<List<Getorddet>>(resulti);
+				BindableLayout.SetItemsSource(itemsview, datai);
+			}
+			catch (Exception ex)
+			{
+				await DisplayAlert("Faild", ex.Message, "OK");
+			}
 
 		}
 		public async void getorder(string ordno)
 		{
-
-			var client = new HttpClient(new HttpClientHandler());
-			var result = await client.GetStringAsync("http://orders.example:42143/items/getorder?ordno=" + ordno);
-			List<Getorder> data = JsonConvert.DeserializeObject<List<Getorder>>(result);
-
-			for (int i = 0; i < data.Count; i++)
+			try
 			{
-				Getorder bd = data[i];
-				entityname.Text = bd.entityname;
-				eadd.Text = bd.entityaddresss;
-				regidh = bd.regid;
-				delname.Text = bd.delvertoname;
-				dadd.Text = bd.delvertoadd;
-				orderstatus.Text = bd.orderstatus;
+				var client = new HttpClient(new HttpClientHandler());
+				var result = await client.GetStringAsync("http://orders.example:42143/items/getorder?ordno=" + ordno);
+				List<Getorder> data = JsonConvert.DeserializeObject<List<Getorder>>(result);
 
-				if(bd.orderstatus =="Delivered")
-                {
-					orddeldet.IsVisible = true;
-					DateTime conv = Convert.ToDateTime(bd.deltime);
-					orddeldate.Text = "Delivered on : " + conv.ToString("MMMM dd yyyy hh:mm tt");
-					orddelby.Text = "by " + bd.delby;
+				for (int i = 0; i < data.Count; i++)
+				{
+					Getorder bd = data[i];
+					entityname.Text = bd.entityname;
+					eadd.Text = bd.entityaddresss;
+					regidh = bd.regid;
+					delname.Text = bd.delvertoname;
+					dadd.Text = bd.delvertoadd;
+					orderstatus.Text = bd.orderstatus;
 
+					if(bd.orderstatus =="Delivered")
+					{
+						orddeldet.IsVisible = true;
+						DateTime conv = Convert.ToDateTime(bd.deltime);
+						orddeldate.Text = "Delivered on : " + conv.ToString("MMMM dd yyyy hh:mm tt");
+						orddelby.Text = "by " + bd.delby;
+
+					}
+					else
+					{
+						orddeldet.IsVisible = false;
+					}
 				}
-                else
-                {
-					orddeldet.IsVisible = false;
-				}
-				
-			
-            }
+			}
+			catch (Exception ex)
+			{
+				await DisplayAlert("Faild", ex.Message, "OK");
+			}
 
 		}
 		private void proceed_Clicked(object sender, EventArgs e)
@@ -163,29 +176,35 @@ namespace Syrovia
 		}
 		public async void getcartsumord(string ordno)
 		{
-
-			var clientsum = new HttpClient(new HttpClientHandler());
-			var resultsum = await clientsum.GetStringAsync("http://orders.example:42143/items/getcartsumord?ordno=" + ordno);
-			List<Getordcartsumdet> datasum = JsonConvert.DeserializeObject<List<Getordcartsumdet>>(resultsum);
-			for (int i = 0; i < datasum.Count; i++)
+			try
 			{
-				Getordcartsumdet bd = datasum[i];
-
-				amount.Text = "₹" + bd.amount.ToString();
-				discount.Text = "₹" + bd.totaldiscount.ToString();
-				delchgs.Text = "₹" + bd.delcchgs.ToString();
-				payable.Text = "₹" + bd.totamount.ToString();
-				gstpack.Text = "₹" + bd.gstpack.ToString();
-				if (bd.paymenttype.ToString() == "Cash On Delivery")
+				var clientsum = new HttpClient(new HttpClientHandler());
+				var resultsum = await clientsum.GetStringAsync("http://orders.example:42143/items/getcartsumord?ordno=" + ordno);
+				List<Getordcartsumdet> datasum = JsonConvert.DeserializeObject<List<Getordcartsumdet>>(resultsum);
+				for (int i = 0; i < datasum.Count; i++)
 				{
-					pamenttype.Text = "Paid by cash";
+					Getordcartsumdet bd = datasum[i];
 
+					amount.Text = "₹" + bd.amount.ToString();
+					discount.Text = "₹" + bd.totaldiscount.ToString();
+					delchgs.Text = "₹" + bd.delcchgs.ToString();
+					payable.Text = "₹" + bd.totamount.ToString();
+					gstpack.Text = "₹" + bd.gstpack.ToString();
+					if (bd.paymenttype.ToString() == "Cash On Delivery")
+					{
+						pamenttype.Text = "Paid by cash";
+
+					}
+					else
+					{
+						pamenttype.Text = "Paid Via Bank";
+					}
+					itemdet.Text = ", " + bd.noofitems.ToString() + " Items, ₹" + bd.totamount.ToString();
 				}
-				else
-				{
-					pamenttype.Text = "Paid Via Bank";
-				}
-				itemdet.Text = ", " + bd.noofitems.ToString() + " Items, ₹" + bd.totamount.ToString();
+			}
+			catch (Exception ex)
+			{
+				await DisplayAlert("Faild", ex.Message, "OK");
 			}
 		}
 		private void ImageButton_Clicked(object sender, EventArgs e)
@@ -199,10 +218,24 @@ namespace Syrovia
             if (await DisplayAlert("Alert!", "Do you want to cancel this order ?", "Yes", "No"))
             {
 				timer.Stop();
-				var result = await client.GetStringAsync("http://orders.example:42143/items/canorder?uname=" + UserIDH + "&ordno=" + ordnoh);
-				List<Valresult> data = JsonConvert.DeserializeObject<List<Valresult>>(result);
-				await DisplayAlert("Alert!", "Order cancelled successfully", "Ok");
-				await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+				try
+				{
+					var result = await client.GetStringAsync("http://orders.example:42143/items/canorder?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&ordno=" + ordnoh);
+					List<Valresult> data = JsonConvert.DeserializeObject<List<Valresult>>(result);
+					if (data.Count > 0 && data[0].RESULT == "1")
+					{
+						await DisplayAlert("Alert!", "Order cancelled successfully", "Ok");
+						await Navigation.PushAsync(new MainPage(UserIDH, lath, longth, mcategoryh));
+					}
+					else
+					{
+						await DisplayAlert("Alert!", "Order could not be cancelled", "Ok");
+					}
+				}
+				catch (Exception ex)
+				{
+					await DisplayAlert("Faild", ex.Message, "OK");
+				}
 			}
 		}
 

@@ -44,64 +44,85 @@ namespace Syrovia
         }
         public async void getcartsum(string ordno)
         {
-            HttpClient client = new HttpClient(new HttpClientHandler());
-            string url = "http://api.foodorders.example:42143/items/getorddet?ordno="+ordno;
-            string result = await client.GetStringAsync(url);
-            var deserializedList = JsonConvert.DeserializeObject<List<Models.Getorddet>>(result);
-            BindableLayout.SetItemsSource(itemsview, deserializedList);
+            try
+            {
+                HttpClient client = new HttpClient(new HttpClientHandler());
+                string url = "http://api.foodorders.example:42143/items/getorddet?ordno="+ordno;
+                string result = await client.GetStringAsync(url);
+                var deserializedList = JsonConvert.DeserializeObject<List<Models.Getorddet>>(result);
+                BindableLayout.SetItemsSource(itemsview, deserializedList);
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         public async void getorder(string ordno)
         {
-            HttpClient client = new HttpClient(new HttpClientHandler());
-            string url = "http://api.foodorders.example:42143/items/getorder?ordno=" + ordno;
-            string result = await client.GetStringAsync(url);
-            var deserializedList = JsonConvert.DeserializeObject<List<Models.Getorder>>(result);
-            for (int i = 0; i < deserializedList.Count; i++)
+            try
             {
-                var lis = deserializedList[i];
-                entityname.Text = lis.entityname;
-                eadd.Text = lis.entityaddresss;
-                regidh = lis.regid;
-                delname.Text = lis.delvertoname;
-                dadd.Text = lis.delvertoadd;
-                orderstatus.Text = lis.orderstatus;
-                if(lis.orderstatus=="Delivered")
+                HttpClient client = new HttpClient(new HttpClientHandler());
+                string url = "http://api.foodorders.example:42143/items/getorder?ordno=" + ordno;
+                string result = await client.GetStringAsync(url);
+                var deserializedList = JsonConvert.DeserializeObject<List<Models.Getorder>>(result);
+                for (int i = 0; i < deserializedList.Count; i++)
                 {
-                    orddeldet.IsVisible = true;
-                    DateTime deldate = Convert.ToDateTime(lis.deltime);
-                    orddeldate.Text = "Delivered on : " + deldate.ToString("MMMM dd yyyy hh:mm tt");
-                    orddelby.Text = "by "+lis.delby;
-                }
-                else
-                {
-                    orddeldet.IsVisible = false;
-                }
+                    var lis = deserializedList[i];
+                    entityname.Text = lis.entityname;
+                    eadd.Text = lis.entityaddresss;
+                    regidh = lis.regid;
+                    delname.Text = lis.delvertoname;
+                    dadd.Text = lis.delvertoadd;
+                    orderstatus.Text = lis.orderstatus;
+                    if(lis.orderstatus=="Delivered")
+                    {
+                        orddeldet.IsVisible = true;
+                        DateTime deldate = Convert.ToDateTime(lis.deltime);
+                        orddeldate.Text = "Delivered on : " + deldate.ToString("MMMM dd yyyy hh:mm tt");
+                        orddelby.Text = "by "+lis.delby;
+                    }
+                    else
+                    {
+                        orddeldet.IsVisible = false;
+                    }
 
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
         public async void getcartsumord(string ordno)
         {
-            HttpClient client = new HttpClient(new HttpClientHandler());
-            string url = "http://api.foodorders.example:42143/items/getcartsumord?ordno=" + ordno;
-            string result = await client.GetStringAsync(url);
-            var deserializedList = JsonConvert.DeserializeObject<List<Models.Getordcartsumdet>>(result);
-            for (int i = 0; i < deserializedList.Count; i++)
+            try
             {
-                var lis = deserializedList[i];
-                amount.Text = "₹" + lis.amount.ToString();
-                discount.Text = "₹" + lis.totaldiscount.ToString();
-                delchgs.Text = "₹" + lis.delcchgs.ToString();
-                payable.Text = "₹" + lis.totamount.ToString();
-                gstpack.Text = "₹" + lis.gstpack.ToString();
-                if (lis.paymenttype.ToString() == "Cash On Delivery")
+                HttpClient client = new HttpClient(new HttpClientHandler());
+                string url = "http://api.foodorders.example:42143/items/getcartsumord?ordno=" + ordno;
+                string result = await client.GetStringAsync(url);
+                var deserializedList = JsonConvert.DeserializeObject<List<Models.Getordcartsumdet>>(result);
+                for (int i = 0; i < deserializedList.Count; i++)
                 {
-                    pamenttype.Text = "Paid by cash";                    
+                    var lis = deserializedList[i];
+                    amount.Text = "₹" + lis.amount.ToString();
+                    discount.Text = "₹" + lis.totaldiscount.ToString();
+                    delchgs.Text = "₹" + lis.delcchgs.ToString();
+                    payable.Text = "₹" + lis.totamount.ToString();
+                    gstpack.Text = "₹" + lis.gstpack.ToString();
+                    if (lis.paymenttype.ToString() == "Cash On Delivery")
+                    {
+                        pamenttype.Text = "Paid by cash";                    
+                    }
+                    else
+                    {
+                        pamenttype.Text = "Paid Via Bank";
+                    }
+                    itemdet.Text = ", " + lis.noofitems.ToString() + " Items, ₹" + lis.totamount.ToString();
                 }
-                else
-                {
-                    pamenttype.Text = "Paid Via Bank";
-                }
-                itemdet.Text = ", " + lis.noofitems.ToString() + " Items, ₹" + lis.totamount.ToString();
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
         private void ImageButton_Clicked(object sender, EventArgs e)
@@ -110,53 +131,59 @@ namespace Syrovia
         }
         private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            string regidcarth = "";
-            HttpClient clientr = new HttpClient(new HttpClientHandler());
-            string urlr = "http://api.foodorders.example:42143/items/restopen?regid=" + regidh;
-            string resultr = await clientr.GetStringAsync(urlr);
-            var deserializedListr = JsonConvert.DeserializeObject<List<Models.Valresult>>(resultr);
-            if (deserializedListr[0].RESULT == "Closed")
+            try
             {
-                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-            }
-            else
-            {
-                HttpClient client = new HttpClient(new HttpClientHandler());
-                string url = "http://api.foodorders.example:42143/items/getordcartsum?uname=" + UserIDH + "&mcategory="+mcategoryh;
-                string result = await client.GetStringAsync(url);
-                var deserializedList = JsonConvert.DeserializeObject<List<Models.Getordcartsum>>(result);
-                for (int i = 0; i < deserializedList.Count; i++)
+                string regidcarth = "";
+                HttpClient clientr = new HttpClient(new HttpClientHandler());
+                string urlr = "http://api.foodorders.example:42143/items/restopen?regid=" + regidh;
+                string resultr = await clientr.GetStringAsync(urlr);
+                var deserializedListr = JsonConvert.DeserializeObject<List<Models.Valresult>>(resultr);
+                if (deserializedListr[0].RESULT == "Closed")
                 {
-                    var lis = deserializedList[i];
-                    if (Convert.ToInt32(lis.noofitems) > 0)
-                    {
-                        regidcarth = lis.regid;
-                    }
-                }
-                if (regidcarth != "")
-                {
-                    bool answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
-                    if (answer == true)
-                    {
-                        string url2 = "http://api.foodorders.example:42143/items/addtocartrep?uname=" + UserIDH;
-                        string result2 = await client.GetStringAsync(url2);
-                        var deserializedList2 = JsonConvert.DeserializeObject<List<Models.Valresult>>(result2);
-
-
-                        string url3 = "http://api.foodorders.example:42143/items/reordupd?ordno=" + ordnoh + "&uname=" + UserIDH;
-                        string result3 = await client.GetStringAsync(url3);
-                        var deserializedList3 = JsonConvert.DeserializeObject<List<Models.InsertExec>>(result3);
-                    }
+                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
                 }
                 else
                 {
-                    string url1 = "http://api.foodorders.example:42143/items/reordupd?ordno=" + ordnoh + "&uname=" + UserIDH;
-                    string result1 = await client.GetStringAsync(url1);
-                    var deserializedList1 = JsonConvert.DeserializeObject<List<Models.InsertExec>>(result1);
-                }
-                await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
-            }
+                    HttpClient client = new HttpClient(new HttpClientHandler());
+                    string url = "http://api.foodorders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory="+mcategoryh;
+                    string result = await client.GetStringAsync(url);
+                    var deserializedList = JsonConvert.DeserializeObject<List<Models.Getordcartsum>>(result);
+                    for (int i = 0; i < deserializedList.Count; i++)
+                    {
+                        var lis = deserializedList[i];
+                        if (Convert.ToInt32(lis.noofitems) > 0)
+                        {
+                            regidcarth = lis.regid;
+                        }
+                    }
+                    if (regidcarth != "")
+                    {
+                        bool answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
+                        if (answer == true)
+                        {
+                            string url2 = "http://api.foodorders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "");
+                            string result2 = await client.GetStringAsync(url2);
+                            var deserializedList2 = JsonConvert.DeserializeObject<List<Models.Valresult>>(result2);
 
+
+                            string url3 = "http://api.foodorders.example:42143/items/reordupd?ordno=" + ordnoh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "");
+                            string result3 = await client.GetStringAsync(url3);
+                            var deserializedList3 = JsonConvert.DeserializeObject<List<Models.InsertExec>>(result3);
+                        }
+                    }
+                    else
+                    {
+                        string url1 = "http://api.foodorders.example:42143/items/reordupd?ordno=" + ordnoh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "");
+                        string result1 = await client.GetStringAsync(url1);
+                        var deserializedList1 = JsonConvert.DeserializeObject<List<Models.InsertExec>>(result1);
+                    }
+                    await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
         private void Help_Clicked(object sender, EventArgs e)
         {

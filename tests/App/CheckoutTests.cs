@@ -70,6 +70,64 @@ namespace AppTests
             Assert.DoesNotContain("Order Placed", s);
         }
 
+        // A refused cancellation (the order already cancelled, back on its page once the confirmation has closed) is not
+        // reported as made; the page left before its minute is up does not come back over the page the user went to.
+        [Fact]
+        public async Task ACancelledOrderIsNotCancelledAgainAndItsPageStaysBehind()
+        {
+            await using var phone = await AshaAtHerCart();
+            phone.Do("tap CHANGE");
+            phone.Do("tap addrview 1");
+            phone.Do("tap PLACE ORDER");
+            phone.Do("wait 5");
+            phone.Do("tap CANCEL");
+            phone.Do("answer Yes");
+            phone.Do("answer Ok");
+
+            Assert.StartsWith("== CancelOrder ==", phone.Do("back"));
+            phone.Do("tap CANCEL");
+            var s = phone.Do("answer Yes");
+            Assert.Contains("-- alert: Alert! / Order could not be cancelled", s);
+            Assert.DoesNotContain("Order cancelled successfully", s);
+            Assert.StartsWith("== CancelOrder ==", phone.Do("answer Ok"));
+
+            phone.Do("tap close.png");
+            phone.Do("tap menu.png");
+            phone.Do("tap Orders");
+            Assert.StartsWith("== MyOrders ==", phone.Do("wait 60"));
+        }
+
+        // Without a network placing the order, the address list, choosing an address and cancelling the order say it
+        // failed, and the app keeps running.
+        [Fact]
+        public async Task WithoutANetworkTheCartAndCheckoutSaySoAndKeepRunning()
+        {
+            await using var phone = await AshaAtHerCart();
+            phone.Do("tap CHANGE");
+            phone.Do("tap addrview 1");
+            phone.Offline(true);
+            void Faild(string command)
+            {
+                var s = phone.Do(command);
+                Assert.Contains("-- alert: Faild / Response status code does not indicate success: 502", s);
+                Assert.DoesNotContain("has stopped", s);
+                phone.Do("answer OK");
+            }
+            Faild("tap PLACE ORDER");
+            Faild("tap CHANGE");
+            phone.Do("back");
+            phone.Do("back");
+            Faild("tap addrview 1");
+
+            phone.Offline(false);
+            phone.Do("tap addrview 1");
+            phone.Do("tap PLACE ORDER");
+            phone.Offline(true);
+            phone.Do("tap CANCEL");
+            Faild("answer Yes");
+            Assert.StartsWith("== CancelOrder ==", phone.Text);
+        }
+
         // Free delivery within 1 km; farther, ₹10 + ₹6 a km less the restaurant's delivery discount, and the item
         // savings; grand total = items + GST and packing + delivery - delivery discount.
         [Fact]

@@ -114,6 +114,40 @@ namespace AppTests
             Assert.Contains("[addrview 2] Pizza Piazza | Out for Delivery", s);
         }
 
+        // Without a network the tracking page, MyOrders, an order's bill and the reorders say it failed, and the app
+        // keeps running.
+        [Fact]
+        public async Task WithoutANetworkTheOrderPagesSaySoAndKeepRunning()
+        {
+            await using var phone = await LoggedIn("9876543210");
+            void Faild(string command, int alerts = 1)
+            {
+                var s = phone.Do(command);
+                Assert.Contains("-- alert: Faild / Response status code does not indicate success: 502", s);
+                Assert.DoesNotContain("has stopped", s);
+                for (int i = 0; i < alerts; i++)
+                    phone.Do("answer OK");
+            }
+            phone.Offline(true);
+            Faild("tap On the way");
+            phone.Offline(false);
+            phone.Do("back");
+            phone.Do("tap menu.png");
+            phone.Offline(true);
+            Faild("tap Orders");
+
+            phone.Offline(false);
+            phone.Do("back");
+            phone.Do("tap Orders");
+            phone.Do("tap addrview 2 Spice Route Biryani");
+            phone.Offline(true);
+            Faild("tap REORDER");
+            phone.Do("tap back.png");
+            Faild("tap addrview 2 Reorder");
+            Faild("tap addrview 1 Pizza Piazza", 3);
+            Assert.StartsWith("== OrderDet ==", phone.Text);
+        }
+
         [Fact]
         public async Task AnotherUserSeesNoneOfTheseOrders()
         {

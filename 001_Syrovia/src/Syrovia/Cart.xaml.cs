@@ -32,21 +32,31 @@ namespace Syrovia
         }
         public async void getcartdet(string uname, string address)
         {
-            HttpClient client = new HttpClient(new HttpClientHandler());
-            var sum = JsonConvert.DeserializeObject<List<Getordcartsum>>(await client.GetStringAsync("http://orders.example:42143/items/getordcartsum?uname=" + uname + "&mcategory=" + mcategoryh));
-            regidh = sum[0].regid;
-            resturent.Text = sum[0].resturent;
-            var lines = JsonConvert.DeserializeObject<List<Getcartdet>>(await client.GetStringAsync("http://orders.example:42143/items/getcartdet?uname=" + uname + "&mcategory=" + mcategoryh));
-            BindableLayout.SetItemsSource(itemsview, lines);
-            if (address == "")
+            try
             {
-                var addru = JsonConvert.DeserializeObject<List<Addressuser>>(await client.GetStringAsync("http://orders.example:42143/items/address_user_cart?UserIDH=" + uname));
-                if (addru.Count > 0)
+                using HttpClient client = new HttpClient(new HttpClientHandler());
+                var sum = JsonConvert.DeserializeObject<List<Getordcartsum>>(await client.GetStringAsync("http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(uname ?? "") + "&mcategory=" + mcategoryh));
+                if (sum.Count > 0)
                 {
-                    deladdress.Text = addru[0].last_location;
-                    lath = addru[0].last_latitude;
-                    longth = addru[0].last_longitude;
+                    regidh = sum[0].regid;
+                    resturent.Text = sum[0].resturent;
                 }
+                var lines = JsonConvert.DeserializeObject<List<Getcartdet>>(await client.GetStringAsync("http://orders.example:42143/items/getcartdet?uname=" + Uri.EscapeDataString(uname ?? "") + "&mcategory=" + mcategoryh));
+                BindableLayout.SetItemsSource(itemsview, lines);
+                if (address == "")
+                {
+                    var addru = JsonConvert.DeserializeObject<List<Addressuser>>(await client.GetStringAsync("http://orders.example:42143/items/address_user_cart?UserIDH=" + Uri.EscapeDataString(uname ?? "")));
+                    if (addru.Count > 0)
+                    {
+                        deladdress.Text = addru[0].last_location;
+                        lath = addru[0].last_latitude;
+                        longth = addru[0].last_longitude;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
         private void ImageButton_Clicked(object sender, EventArgs e)
@@ -68,17 +78,24 @@ namespace Syrovia
                 await DisplayAlert("Alert!", "Please select the delivery address", "Ok");
                 return;
             }
-            var placemark = (await Geocoding.GetPlacemarksAsync(Convert.ToDouble(lath), Convert.ToDouble(longth)))?.FirstOrDefault();
-            HttpClient client = new HttpClient(new HttpClientHandler());
-            var result = await client.GetStringAsync("http://orders.example:42143/items/placeorder?UserIDH=" + UserIDH + "&regidh=" + regidh + "&transid=&useraddress=" + Uri.EscapeDataString(deladdress.Text) + "&lath=" + lath + "&longth=" + longth + "&location=" + Uri.EscapeDataString(placemark?.SubLocality ?? "") + "&mcategory=" + mcategoryh);
-            var res = JsonConvert.DeserializeObject<List<Valresult>>(result);
-            if (res[0].RESULT != "0")
+            try
             {
-                await Navigation.PushAsync(new CancelOrder(UserIDH, res[0].RESULT, lath, longth, mcategoryh));
+                var placemark = (await Geocoding.GetPlacemarksAsync(Convert.ToDouble(lath), Convert.ToDouble(longth)))?.FirstOrDefault();
+                using HttpClient client = new HttpClient(new HttpClientHandler());
+                var result = await client.GetStringAsync("http://orders.example:42143/items/placeorder?UserIDH=" + Uri.EscapeDataString(UserIDH ?? "") + "&regidh=" + regidh + "&transid=&useraddress=" + Uri.EscapeDataString(deladdress.Text) + "&lath=" + lath + "&longth=" + longth + "&location=" + Uri.EscapeDataString(placemark?.SubLocality ?? "") + "&mcategory=" + mcategoryh);
+                var res = JsonConvert.DeserializeObject<List<Valresult>>(result);
+                if (res.Count > 0 && res[0].RESULT != "0")
+                {
+                    await Navigation.PushAsync(new CancelOrder(UserIDH, res[0].RESULT, lath, longth, mcategoryh));
+                }
+                else
+                {
+                    await DisplayAlert("Notification", "Error", "Ok");
+                }
             }
-            else
+            catch (Exception ex)
             {
-                await DisplayAlert("Notification", "Error", "Ok");
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
     }

@@ -31,10 +31,17 @@ namespace Syrovia
         }
         public async void getadd(string uname)
         {
-            HttpClient client2 = new HttpClient(new HttpClientHandler());
-            var disp = await client2.GetStringAsync("http://api.example:42143/items/getuseradd?uname=" + uname);
-            var res = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Getuseradd>>(disp);
-            addrview.ItemsSource = res;
+            try
+            {
+                HttpClient client2 = new HttpClient(new HttpClientHandler());
+                var disp = await client2.GetStringAsync("http://api.example:42143/items/getuseradd?uname=" + Uri.EscapeDataString(uname ?? ""));
+                var res = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Getuseradd>>(disp);
+                addrview.ItemsSource = res;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         private async void addaddress_Clicked(object sender, EventArgs e)
@@ -135,20 +142,27 @@ namespace Syrovia
                 }
 
             }
-            HttpClient client = new HttpClient(new HttpClientHandler());
-            var display = await client.GetStringAsync("http://api.example:42143/rest/Saveaddress?address=" + Uri.EscapeDataString(useraddress ?? "") + "&lath=" + latlongh.Split(',')[0] + "&longth=" + latlongh.Split(',')[1] + "&UserIDH=" + UserIDH);
-            var res = Newtonsoft.Json.JsonConvert.DeserializeObject<List<InsertExec>>(display);
-            if (res[0].Success == "1")
+            try
             {
+                HttpClient client = new HttpClient(new HttpClientHandler());
+                var display = await client.GetStringAsync("http://api.example:42143/rest/Saveaddress?address=" + Uri.EscapeDataString(useraddress ?? "") + "&lath=" + latlongh.Split(',')[0] + "&longth=" + latlongh.Split(',')[1] + "&UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
+                var res = Newtonsoft.Json.JsonConvert.DeserializeObject<List<InsertExec>>(display);
+                if (res[0].Success == "1")
+                {
 
-                await Navigation.PushAsync(new Cart(UserIDH, regidH, useraddress, latlongh.Split(',')[0].ToString(), latlongh.Split(',')[1].ToString(),mcategoryh));
+                    await Navigation.PushAsync(new Cart(UserIDH, regidH, useraddress, latlongh.Split(',')[0].ToString(), latlongh.Split(',')[1].ToString(),mcategoryh));
 
 
+                }
+                else
+                {
+                    await DisplayAlert("Notification", "Error", "Ok");
+
+                }
             }
-            else
+            catch (Exception ex)
             {
-                await DisplayAlert("Notification", "Error", "Ok");
-
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
 

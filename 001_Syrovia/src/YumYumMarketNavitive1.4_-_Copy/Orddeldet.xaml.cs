@@ -44,89 +44,96 @@ namespace Syrovia
         }
         private async void poporddet()
         {
-                var client = new HttpClient(new HttpClientHandler());
-                var json = await client.GetStringAsync("http://ordersvc.example:42143/items/getrecordinfo?uname=" + UserIDH);
-                var data = JsonConvert.DeserializeObject<List<Getrecordinfo>>(json);
-                if(data!=null)
-                if (data.Count != 0)
-                {
-                        ordet.Text = "ORDER #" + data[0].ordernumber;
-                        itemdet.Text = DateTime.Now.ToString("HH:mm:ss")+" | "+ data[0].finalpayable;
-                        deltoname.Text = data[0].delto;
-                        deltoadd.Text = data[0].deladd;
-                    if (data[0].delrestmes!="")
+            try
+            {
+                    var client = new HttpClient(new HttpClientHandler());
+                    var json = await client.GetStringAsync("http://ordersvc.example:42143/items/getrecordinfo?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                    var data = JsonConvert.DeserializeObject<List<Getrecordinfo>>(json);
+                    if(data!=null)
+                    if (data.Count != 0)
                     {
-                        disreststa.IsVisible = true;
-                        pickname.Text = "<b>"+data[0].entityname+"</b>" + data[0].delrestmes;
-                    }
-                    else
-                    {
-                        disreststa.IsVisible = false;
-                    }
-                    if (data[0].deldelmes != "")
-                    {
-                        disdelsta.IsVisible = true;
-                        delbyname.Text = "<b>"+data[0].delby+ "</b>" + data[0].deldelmes;
-                    }
-                    else
-                    {
-                        disdelsta.IsVisible = false;
-                    }
-                        restphone.AutomationId = data[0].restphone;
-                        delphone.AutomationId = data[0].delphone;
-                        var map = new Map();
-                        var test = new Xamarin.Forms.GoogleMaps.Geocoder();
-                        showmaplayout.Children.Add(map);
-                        if (data[0].delrestmes != "" && data[0].deldelmes=="")
+                            ordet.Text = "ORDER #" + data[0].ordernumber;
+                            itemdet.Text = DateTime.Now.ToString("HH:mm:ss")+" | "+ data[0].finalpayable;
+                            deltoname.Text = data[0].delto;
+                            deltoadd.Text = data[0].deladd;
+                        if (data[0].delrestmes!="")
                         {
-                            string[] latlongpick = data[0].picklatlong.Split(',');
-                            map.MoveToRegion(MapSpan.FromCenterAndRadius(
-                            new Position(Convert.ToDouble(latlongpick[0]), Convert.ToDouble(latlongpick[1])), Distance.FromMiles(0.2)));
-                            var pincanm = new Pin
-                            {
-                                Label = "Your Location",
-                                Type = PinType.Place,
-                                Position = new Position(Convert.ToDouble(latlongpick[0]), Convert.ToDouble(latlongpick[1]))
-                            };
-                            map.Pins.Add(pincanm);
+                            disreststa.IsVisible = true;
+                            pickname.Text = "<b>"+data[0].entityname+"</b>" + data[0].delrestmes;
                         }
-                      if (data[0].delrestmes != "" && data[0].deldelmes!="")
+                        else
                         {
-                            string[] latlongpick = data[0].picklatlong.Split(',');
-                            string[] latlongdel = data[0].dellatlong.Split(',');
-                            var rest = new Pin
-                            {
-                                Label = "Pickup Location",
-                                Type = PinType.Place,
-                                Position = new Position(Convert.ToDouble(latlongpick[0]), Convert.ToDouble(latlongpick[1]))
-                            };
-                            var del = new Pin
-                            {
-                                Label = "Delivery Location",
-                                Type = PinType.Place,
-                                Position = new Position(Convert.ToDouble(latlongdel[0]), Convert.ToDouble(latlongdel[1]))
-                            };
-
-                            string lat1, lat2, long1, long2;
-                            lat1 = latlongpick[0];
-                            long1 = latlongpick[1];
-                            lat2 = latlongdel[0];
-                            long2 = latlongdel[1];
-                            var polyline = new Xamarin.Forms.Maps.Polyline
-                            {
-                                StrokeColor = Color.Orange,
-                                StrokeWidth = 8
-                            };
-
-                            polyline.Geopath.Add(new Position(Convert.ToDouble(lat1), Convert.ToDouble(long1)));
-                            polyline.Geopath.Add(new Position(Convert.ToDouble(lat2), Convert.ToDouble(long2)));
-                            map.MapElements.Add(polyline);
-                            map.MoveToRegion(MapSpan.FromCenterAndRadius(
-                             new Position(Convert.ToDouble(lat2), Convert.ToDouble(long2)), Distance.FromMiles(0.2)));
-                            map.Pins.Add(rest);
-                            map.Pins.Add(del);
+                            disreststa.IsVisible = false;
                         }
-                }
+                        if (data[0].deldelmes != "")
+                        {
+                            disdelsta.IsVisible = true;
+                            delbyname.Text = "<b>"+data[0].delby+ "</b>" + data[0].deldelmes;
+                        }
+                        else
+                        {
+                            disdelsta.IsVisible = false;
+                        }
+                            restphone.AutomationId = data[0].restphone;
+                            delphone.AutomationId = data[0].delphone;
+                            var map = new Map();
+                            var test = new Xamarin.Forms.GoogleMaps.Geocoder();
+                            showmaplayout.Children.Add(map);
+                            if (data[0].delrestmes != "" && data[0].deldelmes=="")
+                            {
+                                string[] latlongpick = data[0].picklatlong.Split(',');
+                                map.MoveToRegion(MapSpan.FromCenterAndRadius(
+                                new Position(Convert.ToDouble(latlongpick[0]), Convert.ToDouble(latlongpick[1])), Distance.FromMiles(0.2)));
+                                var pincanm = new Pin
+                                {
+                                    Label = "Your Location",
+                                    Type = PinType.Place,
+                                    Position = new Position(Convert.ToDouble(latlongpick[0]), Convert.ToDouble(latlongpick[1]))
+                                };
+                                map.Pins.Add(pincanm);
+                            }
+                          if (data[0].delrestmes != "" && data[0].deldelmes!="")
+                            {
+                                string[] latlongpick = data[0].picklatlong.Split(',');
+                                string[] latlongdel = data[0].dellatlong.Split(',');
+                                var rest = new Pin
+                                {
+                                    Label = "Pickup Location",
+                                    Type = PinType.Place,
+                                    Position = new Position(Convert.ToDouble(latlongpick[0]), Convert.ToDouble(latlongpick[1]))
+                                };
+                                var del = new Pin
+                                {
+                                    Label = "Delivery Location",
+                                    Type = PinType.Place,
+                                    Position = new Position(Convert.ToDouble(latlongdel[0]), Convert.ToDouble(latlongdel[1]))
+                                };
+
+                                string lat1, lat2, long1, long2;
+                                lat1 = latlongpick[0];
+                                long1 = latlongpick[1];
+                                lat2 = latlongdel[0];
+                                long2 = latlongdel[1];
+                                var polyline = new Xamarin.Forms.Maps.Polyline
+                                {
+                                    StrokeColor = Color.Orange,
+                                    StrokeWidth = 8
+                                };
+
+                                polyline.Geopath.Add(new Position(Convert.ToDouble(lat1), Convert.ToDouble(long1)));
+                                polyline.Geopath.Add(new Position(Convert.ToDouble(lat2), Convert.ToDouble(long2)));
+                                map.MapElements.Add(polyline);
+                                map.MoveToRegion(MapSpan.FromCenterAndRadius(
+                                 new Position(Convert.ToDouble(lat2), Convert.ToDouble(long2)), Distance.FromMiles(0.2)));
+                                map.Pins.Add(rest);
+                                map.Pins.Add(del);
+                            }
+                    }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         private void ImageButton_Clicked(object sender, EventArgs e)

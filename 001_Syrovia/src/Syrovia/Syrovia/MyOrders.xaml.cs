@@ -52,12 +52,19 @@ namespace Syrovia
 
         public async void getcartsum(string uname)
         {
-            HttpClient client = new HttpClient(new HttpClientHandler());
-            var data = await client.GetStringAsync("http://foodorders.example:42143/items/getorderinfo?uname=" + uname + "&mcategory=" + mcategoryh);
+            try
+            {
+                HttpClient client = new HttpClient(new HttpClientHandler());
+                var data = await client.GetStringAsync("http://foodorders.example:42143/items/getorderinfo?uname=" + Uri.EscapeDataString(uname ?? "") + "&mcategory=" + mcategoryh);
 
-            var post = JsonConvert.DeserializeObject<List<Getorderinfo>>(data);
+                var post = JsonConvert.DeserializeObject<List<Getorderinfo>>(data);
 
-            addrview.ItemsSource = post;
+                addrview.ItemsSource = post;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         private async void Button_Clicked(object sender, EventArgs e)
@@ -97,55 +104,61 @@ namespace Syrovia
                 }
             }
 
-            HttpClient clientrest = new HttpClient(new HttpClientHandler());
-            var datarest = await clientrest.GetStringAsync("http://foodorders.example:42143/items/restopen?regid=" + regidh);
-
-            var poslisrst = JsonConvert.DeserializeObject<List<Valresult>>(datarest);
-
-            string restresult = poslisrst[0].RESULT;
-
-            if (restresult == "Closed")
+            try
             {
-                await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
-            }
-            else
-            {
+                HttpClient clientrest = new HttpClient(new HttpClientHandler());
+                var datarest = await clientrest.GetStringAsync("http://foodorders.example:42143/items/restopen?regid=" + regidh);
 
-                HttpClient client = new HttpClient(new HttpClientHandler());
-                var data = await client.GetStringAsync("http://foodorders.example:42143/items/getordcartsum?uname=" + UserIDH + "&mcategory=" + mcategoryh);
+                var poslisrst = JsonConvert.DeserializeObject<List<Valresult>>(datarest);
 
-                var post = JsonConvert.DeserializeObject<List<Getordcartsum>>(data);
+                string restresult = poslisrst[0].RESULT;
 
-                for (int i = 0; i < post.Count; i++)
+                if (restresult == "Closed")
                 {
-                    var d = post[i];
-                    if (Convert.ToInt32(d.noofitems) > 0)
-                    {
-                        regidcarth = d.regid;
-                    }
-                }
-                if (regidcarth != "")
-                {
-                    if (await this.DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No"))
-                    {
-                        var datainstabto = await client.GetStringAsync("http://foodorders.example:42143/items/addtocartrep?uname=" + UserIDH);
-
-                        var psbtoresptabto = JsonConvert.DeserializeObject<List<Valresult>>(datainstabto);
-
-                        var dataupordno = await client.GetStringAsync("http://foodorders.example:42143/items/reordupd?ordno=" + ordnoh + "&uname=" + UserIDH);
-
-                        var psbuordupd = JsonConvert.DeserializeObject<List<InsertExec>>(dataupordno);
-                    }
+                    await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
                 }
                 else
                 {
-                    var dataupordno = await client.GetStringAsync("http://foodorders.example:42143/items/reordupd?ordno=" + ordnoh + "&uname=" + UserIDH);
 
-                    var psbuordupd = JsonConvert.DeserializeObject<List<InsertExec>>(dataupordno);
+                    HttpClient client = new HttpClient(new HttpClientHandler());
+                    var data = await client.GetStringAsync("http://foodorders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory=" + mcategoryh);
+
+                    var post = JsonConvert.DeserializeObject<List<Getordcartsum>>(data);
+
+                    for (int i = 0; i < post.Count; i++)
+                    {
+                        var d = post[i];
+                        if (Convert.ToInt32(d.noofitems) > 0)
+                        {
+                            regidcarth = d.regid;
+                        }
+                    }
+                    if (regidcarth != "")
+                    {
+                        if (await this.DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No"))
+                        {
+                            var datainstabto = await client.GetStringAsync("http://foodorders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+
+                            var psbtoresptabto = JsonConvert.DeserializeObject<List<Valresult>>(datainstabto);
+
+                            var dataupordno = await client.GetStringAsync("http://foodorders.example:42143/items/reordupd?ordno=" + ordnoh + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+
+                            var psbuordupd = JsonConvert.DeserializeObject<List<InsertExec>>(dataupordno);
+                        }
+                    }
+                    else
+                    {
+                        var dataupordno = await client.GetStringAsync("http://foodorders.example:42143/items/reordupd?ordno=" + ordnoh + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+
+                        var psbuordupd = JsonConvert.DeserializeObject<List<InsertExec>>(dataupordno);
+                    }
+                    await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
                 }
-                await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
             }
-
+            catch (Exception ex)
+            {
+                await DisplayAlert("Faild", ex.Message, "OK");
+            }
         }
 
         private async void Button_Clicked_1(object sender, EventArgs e)

@@ -40,16 +40,23 @@ namespace Syrovia
 
         public async void getorder(string ordno)
         {
-            var client = new HttpClient();
-            var content= await client.GetStringAsync("http://orders.example:42143/items/getorder?ordno="+ordno);
-            var vitem = JsonConvert.DeserializeObject<List<Getorder>>(content);
-            for (int i = 0; i < vitem.Count; i++)
+            try
             {
-                var dcsitem = vitem[i];
-                
-                regidh = dcsitem.regid;
-                delname.Text = dcsitem.delvertoname;
-                deladdress.Text = dcsitem.delvertoadd;
+                var client = new HttpClient();
+                var content= await client.GetStringAsync("http://orders.example:42143/items/getorder?ordno="+ordno);
+                var vitem = JsonConvert.DeserializeObject<List<Getorder>>(content);
+                for (int i = 0; i < vitem.Count; i++)
+                {
+                    var dcsitem = vitem[i];
+                    
+                    regidh = dcsitem.regid;
+                    delname.Text = dcsitem.delvertoname;
+                    deladdress.Text = dcsitem.delvertoadd;
+                }
+            }
+            catch (Exception ex)
+            {
+                await Application.Current.MainPage.DisplayAlert("Faild", ex.Message, "OK");
             }
 
             await Task.Delay(5000);
