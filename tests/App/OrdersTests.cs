@@ -1,5 +1,6 @@
 // J14, J15, J17: track the active order, see past orders and their bills, rate an order (jobs.md), on the seed's
 // orders of Asha (#1001 delivered, #1002 on its way) and on one placed the way the checkout page places it.
+using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Xunit;
@@ -146,6 +147,21 @@ namespace AppTests
             Faild("tap addrview 2 Reorder");
             Faild("tap addrview 1 Pizza Piazza", 3);
             Assert.StartsWith("== OrderDet ==", phone.Text);
+        }
+
+        [Fact]
+        public async Task APhoneThatWritesADecimalCommaTracksTheOrderAtItsPlaces()
+        {
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                await using var phone = await LoggedIn("9876543210");
+                Assert.Contains("pin \"Pickup Location\" 12.9128,77.6452 | pin \"Delivery Location\" 12.9352,77.6245", phone.Do("tap On the way"));
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = null;
+            }
         }
 
         [Fact]

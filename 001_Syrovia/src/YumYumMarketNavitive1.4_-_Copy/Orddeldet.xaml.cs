@@ -2,6 +2,7 @@ using Syrovia.Models;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -83,12 +84,12 @@ namespace Syrovia
                             {
                                 string[] latlongpick = data[0].picklatlong.Split(',');
                                 map.MoveToRegion(MapSpan.FromCenterAndRadius(
-                                new Position(Convert.ToDouble(latlongpick[0]), Convert.ToDouble(latlongpick[1])), Distance.FromMiles(0.2)));
+                                new Position(Convert.ToDouble(latlongpick[0], CultureInfo.InvariantCulture), Convert.ToDouble(latlongpick[1], CultureInfo.InvariantCulture)), Distance.FromMiles(0.2)));
                                 var pincanm = new Pin
                                 {
                                     Label = "Your Location",
                                     Type = PinType.Place,
-                                    Position = new Position(Convert.ToDouble(latlongpick[0]), Convert.ToDouble(latlongpick[1]))
+                                    Position = new Position(Convert.ToDouble(latlongpick[0], CultureInfo.InvariantCulture), Convert.ToDouble(latlongpick[1], CultureInfo.InvariantCulture))
                                 };
                                 map.Pins.Add(pincanm);
                             }
@@ -100,13 +101,13 @@ namespace Syrovia
                                 {
                                     Label = "Pickup Location",
                                     Type = PinType.Place,
-                                    Position = new Position(Convert.ToDouble(latlongpick[0]), Convert.ToDouble(latlongpick[1]))
+                                    Position = new Position(Convert.ToDouble(latlongpick[0], CultureInfo.InvariantCulture), Convert.ToDouble(latlongpick[1], CultureInfo.InvariantCulture))
                                 };
                                 var del = new Pin
                                 {
                                     Label = "Delivery Location",
                                     Type = PinType.Place,
-                                    Position = new Position(Convert.ToDouble(latlongdel[0]), Convert.ToDouble(latlongdel[1]))
+                                    Position = new Position(Convert.ToDouble(latlongdel[0], CultureInfo.InvariantCulture), Convert.ToDouble(latlongdel[1], CultureInfo.InvariantCulture))
                                 };
 
                                 string lat1, lat2, long1, long2;
@@ -120,11 +121,11 @@ namespace Syrovia
                                     StrokeWidth = 8
                                 };
 
-                                polyline.Geopath.Add(new Position(Convert.ToDouble(lat1), Convert.ToDouble(long1)));
-                                polyline.Geopath.Add(new Position(Convert.ToDouble(lat2), Convert.ToDouble(long2)));
+                                polyline.Geopath.Add(new Position(Convert.ToDouble(lat1, CultureInfo.InvariantCulture), Convert.ToDouble(long1, CultureInfo.InvariantCulture)));
+                                polyline.Geopath.Add(new Position(Convert.ToDouble(lat2, CultureInfo.InvariantCulture), Convert.ToDouble(long2, CultureInfo.InvariantCulture)));
                                 map.MapElements.Add(polyline);
                                 map.MoveToRegion(MapSpan.FromCenterAndRadius(
-                                 new Position(Convert.ToDouble(lat2), Convert.ToDouble(long2)), Distance.FromMiles(0.2)));
+                                 new Position(Convert.ToDouble(lat2, CultureInfo.InvariantCulture), Convert.ToDouble(long2, CultureInfo.InvariantCulture)), Distance.FromMiles(0.2)));
                                 map.Pins.Add(rest);
                                 map.Pins.Add(del);
                             }
