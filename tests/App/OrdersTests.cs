@@ -1,5 +1,6 @@
 // J14, J15, J17: track the active order, see past orders and their bills, rate an order (jobs.md), on the seed's
 // orders of Asha (#1001 delivered, #1002 on its way) and on one placed the way the checkout page places it.
+using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Xunit;
@@ -112,6 +113,55 @@ namespace AppTests
             s = phone.Do("tap Orders");
             Assert.Contains("[addrview 1] Spice Route Biryani | Order Placed | Koramangala | ₹188 | Gulab Jamun x 2 |", s);
             Assert.Contains("[addrview 2] Pizza Piazza | Out for Delivery", s);
+        }
+
+        // Without a network the tracking page, MyOrders, an order's bill and the reorders say it failed, and the app
+        // keeps running.
+        [Fact]
+        public async Task WithoutANetworkTheOrderPagesSaySoAndKeepRunning()
+        {
+            await using var phone = await LoggedIn("9876543210");
+            void Faild(string command, int alerts = 1)
+            {
+                var s = phone.Do(command);
+                Assert.Contains("-- alert: Faild / Response status code does not indicate success: 502", s);
+                Assert.DoesNotContain("has stopped", s);
+                for (int i = 0; i < alerts; i++)
+                    phone.Do("answer OK");
+            }
+            phone.Offline(true);
+            Faild("tap On the way");
+            phone.Offline(false);
+            phone.Do("back");
+            phone.Do("tap menu.png");
+            phone.Offline(true);
+            Faild("tap Orders");
+
+            phone.Offline(false);
+            phone.Do("back");
+            phone.Do("tap Orders");
+            phone.Do("tap addrview 2 Spice Route Biryani");
+            phone.Offline(true);
+            Faild("tap REORDER");
+            phone.Do("tap back.png");
+            Faild("tap addrview 2 Reorder");
+            Faild("tap addrview 1 Pizza Piazza", 3);
+            Assert.StartsWith("== OrderDet ==", phone.Text);
+        }
+
+        [Fact]
+        public async Task APhoneThatWritesADecimalCommaTracksTheOrderAtItsPlaces()
+        {
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                await using var phone = await LoggedIn("9876543210");
+                Assert.Contains("pin \"Pickup Location\" 12.9128,77.6452 | pin \"Delivery Location\" 12.9352,77.6245", phone.Do("tap On the way"));
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = null;
+            }
         }
 
         [Fact]
