@@ -114,6 +114,8 @@ namespace AppTests
                 phone.Do("answer OK");
             }
             Faild("tap PLACE ORDER");
+            Faild("tap Bill Summary");
+            phone.Do("back");
             Faild("tap CHANGE");
             phone.Do("back");
             phone.Do("back");

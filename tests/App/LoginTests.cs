@@ -155,6 +155,14 @@ namespace AppTests
             Assert.Contains("-- email to meera+food@example.com: ", phone.Do("tap ReSend OTP"));
             phone.Do("type auth " + phone.Otp());
             Assert.Contains("[menu.png]", phone.Do("tap Login"));
+            // every page asks for the same user: the menu's cart, the cart and its bill
+            phone.Do("tap restlist 1 Spice Route Biryani");
+            phone.Do("tap itemsview 1 Add");
+            Assert.Contains("[itemsview 1] Chicken Dum Biryani | X | 1 | ₹ 240", phone.Do("tap View Cart >"));
+            Assert.Contains("Item total\n  ₹240\n", phone.Do("tap Bill Summary"));
+            phone.Do("back");
+            phone.Do("back");
+            phone.Do("back");
             phone.Do("tap menu.png");
             Assert.StartsWith("== LoginPage ==", phone.Do("tap Logout"));
             Assert.Contains("[user.png]", phone.Restart());

@@ -34,30 +34,37 @@ namespace Syrovia
             var clienthand = new HttpClientHandler();
             var httpCliennt = new HttpClient(clienthand);
 
-            var json1 = await httpCliennt.GetStringAsync("http://shop.example:42143/" + "items/getcartsumdet?" + "lat=" + lat + "&tlong=" + tlong + "&uname=" + uname + "&regid=" + regid+ "&mcategory=" + mcategoryh);
-            var jobjt = JsonConvert.DeserializeObject<List<Getordcartsumdet>>(json1);
-            for (int i = 0; i < jobjt.Count; i++)
+            try
             {
-                var item = jobjt[i];
-                amount.Text =  "₹" + Convert.ToDouble(item.amount).ToString("0.##");
-                discount.Text = "₹" + Convert.ToDouble(item.totaldiscount).ToString("0.##");
-                delchgs.Text = "₹" + Convert.ToDouble(item.delcchgs).ToString("0.##");
-                payable.Text = "₹" + Convert.ToDouble(item.totamount).ToString("0.##");
-                gstpack.Text = "₹" + Convert.ToDouble(item.gstpack).ToString("0.##");
-                if (Convert.ToDouble(item.delcchgs) == 0){
-                    disdelfee.Text = "Free delivery";
-                }
-                else if(Convert.ToDouble(item.deldiscount) == 0){
-                    disdelfee.Text = "";
-                }
-                else
-                disdelfee.Text = "₹" + Convert.ToDouble(item.deldiscount).ToString("0.##") + " on delivery fee";
+                var json1 = await httpCliennt.GetStringAsync("http://shop.example:42143/" + "items/getcartsumdet?" + "lat=" + lat + "&tlong=" + tlong + "&uname=" + Uri.EscapeDataString(uname ?? "") + "&regid=" + regid+ "&mcategory=" + mcategoryh);
+                var jobjt = JsonConvert.DeserializeObject<List<Getordcartsumdet>>(json1);
+                for (int i = 0; i < jobjt.Count; i++)
+                {
+                    var item = jobjt[i];
+                    amount.Text =  "₹" + Convert.ToDouble(item.amount).ToString("0.##");
+                    discount.Text = "₹" + Convert.ToDouble(item.totaldiscount).ToString("0.##");
+                    delchgs.Text = "₹" + Convert.ToDouble(item.delcchgs).ToString("0.##");
+                    payable.Text = "₹" + Convert.ToDouble(item.totamount).ToString("0.##");
+                    gstpack.Text = "₹" + Convert.ToDouble(item.gstpack).ToString("0.##");
+                    if (Convert.ToDouble(item.delcchgs) == 0){
+                        disdelfee.Text = "Free delivery";
+                    }
+                    else if(Convert.ToDouble(item.deldiscount) == 0){
+                        disdelfee.Text = "";
+                    }
+                    else
+                    disdelfee.Text = "₹" + Convert.ToDouble(item.deldiscount).ToString("0.##") + " on delivery fee";
 
-                double? dissum = item.totaldiscount + item.deldiscount;
-                if (dissum > 0)
-                    savings.IsVisible = true;
-                else
-                    savings.IsVisible = false;
+                    double? dissum = item.totaldiscount + item.deldiscount;
+                    if (dissum > 0)
+                        savings.IsVisible = true;
+                    else
+                        savings.IsVisible = false;
+                }
+            }
+            catch (Exception ex)
+            {
+                await Application.Current.MainPage.DisplayAlert("Faild", ex.Message, "OK");
             }
         }
     }
