@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using FFImageLoading.Transformations;
@@ -184,7 +185,7 @@ namespace Syrovia
 
             try
             {
-                var subg = JsonConvert.DeserializeObject<List<Models.Getreginfouser>>(await get_restdetail.GetStringAsync("http://orders.example:42143/items/getreginfouser?regid=" + regidh + "&lat=" + lath + "&longt=" + longth));
+                var subg = JsonConvert.DeserializeObject<List<Models.Getreginfouser>>(await get_restdetail.GetStringAsync("http://orders.example:42143/items/getreginfouser?regid=" + regidh + "&lat=" + Convert.ToDouble(lath).ToString(CultureInfo.InvariantCulture) + "&longt=" + Convert.ToDouble(longth).ToString(CultureInfo.InvariantCulture)));
 
 
                 restname.Text = subg[0].entityname;

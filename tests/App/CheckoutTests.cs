@@ -1,4 +1,5 @@
 // J11 open the cart, J12 place an order, J13 cancel it, J16 reorder (jobs.md), and the bill's rules.
+using System.Globalization;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -128,6 +129,26 @@ namespace AppTests
             phone.Do("tap CANCEL");
             Faild("answer Yes");
             Assert.StartsWith("== CancelOrder ==", phone.Text);
+        }
+
+        [Fact]
+        public async Task APhoneThatWritesADecimalCommaOrdersToTheAddressItChose()
+        {
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                await using var phone = await AshaAtHerCart();
+                phone.Do("tap CHANGE");
+                phone.Do("tap addrview 1");
+                phone.Do("tap PLACE ORDER");
+                phone.Do("tap close.png");
+                phone.Do("tap menu.png");
+                Assert.Contains("[addrview 1] Spice Route Biryani | Order Placed | Koramangala | ₹272 |", phone.Do("tap Orders"));
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = null;
+            }
         }
 
         // Free delivery within 1 km; farther, ₹10 + ₹6 a km less the restaurant's delivery discount, and the item

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -223,7 +224,7 @@ namespace Syrovia
         private async void getrestdet() {
 
             HttpClient client = new HttpClient();
-            var httpUrl = "http://orders.example:42143/items/getreginfouser?regid="+ regidh + "&lat=" + lath + "&longt=" + longth;
+            var httpUrl = "http://orders.example:42143/items/getreginfouser?regid="+ regidh + "&lat=" + Convert.ToDouble(lath).ToString(CultureInfo.InvariantCulture) + "&longt=" + Convert.ToDouble(longth).ToString(CultureInfo.InvariantCulture);
             try
             {
                 List<Getreginfouser> restdet = JsonConvert.DeserializeObject<List<Getreginfouser>>(await client.GetStringAsync(httpUrl));

@@ -2,6 +2,7 @@ using Syrovia.Models;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using Xamarin.CommunityToolkit.Extensions;
@@ -49,8 +50,8 @@ namespace Syrovia
                     if (addru.Count > 0)
                     {
                         deladdress.Text = addru[0].last_location;
-                        lath = addru[0].last_latitude;
-                        longth = addru[0].last_longitude;
+                        lath = Convert.ToDouble(addru[0].last_latitude, CultureInfo.InvariantCulture).ToString();
+                        longth = Convert.ToDouble(addru[0].last_longitude, CultureInfo.InvariantCulture).ToString();
                     }
                 }
             }
@@ -82,7 +83,7 @@ namespace Syrovia
             {
                 var placemark = (await Geocoding.GetPlacemarksAsync(Convert.ToDouble(lath), Convert.ToDouble(longth)))?.FirstOrDefault();
                 using HttpClient client = new HttpClient(new HttpClientHandler());
-                var result = await client.GetStringAsync("http://orders.example:42143/items/placeorder?UserIDH=" + Uri.EscapeDataString(UserIDH ?? "") + "&regidh=" + regidh + "&transid=&useraddress=" + Uri.EscapeDataString(deladdress.Text) + "&lath=" + lath + "&longth=" + longth + "&location=" + Uri.EscapeDataString(placemark?.SubLocality ?? "") + "&mcategory=" + mcategoryh);
+                var result = await client.GetStringAsync("http://orders.example:42143/items/placeorder?UserIDH=" + Uri.EscapeDataString(UserIDH ?? "") + "&regidh=" + regidh + "&transid=&useraddress=" + Uri.EscapeDataString(deladdress.Text) + "&lath=" + Convert.ToDouble(lath).ToString(CultureInfo.InvariantCulture) + "&longth=" + Convert.ToDouble(longth).ToString(CultureInfo.InvariantCulture) + "&location=" + Uri.EscapeDataString(placemark?.SubLocality ?? "") + "&mcategory=" + mcategoryh);
                 var res = JsonConvert.DeserializeObject<List<Valresult>>(result);
                 if (res.Count > 0 && res[0].RESULT != "0")
                 {

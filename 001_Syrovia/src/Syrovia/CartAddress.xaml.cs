@@ -1,6 +1,7 @@
 using Syrovia.Models;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using Xamarin.Essentials;
@@ -114,7 +115,7 @@ namespace Syrovia
             }
 
 
-             Navigation.PushAsync(new Cart(UserIDH, regidH,address,latlong.Split(',')[0].ToString(),latlong.Split(',')[1].ToString(),mcategoryh));
+             Navigation.PushAsync(new Cart(UserIDH, regidH,address,Convert.ToDouble(latlong.Split(',')[0], CultureInfo.InvariantCulture).ToString(),Convert.ToDouble(latlong.Split(',')[1], CultureInfo.InvariantCulture).ToString(),mcategoryh));
 
         }
 
@@ -150,7 +151,7 @@ namespace Syrovia
                 if (res[0].Success == "1")
                 {
 
-                    await Navigation.PushAsync(new Cart(UserIDH, regidH, useraddress, latlongh.Split(',')[0].ToString(), latlongh.Split(',')[1].ToString(),mcategoryh));
+                    await Navigation.PushAsync(new Cart(UserIDH, regidH, useraddress, Convert.ToDouble(latlongh.Split(',')[0], CultureInfo.InvariantCulture).ToString(), Convert.ToDouble(latlongh.Split(',')[1], CultureInfo.InvariantCulture).ToString(),mcategoryh));
 
 
                 }

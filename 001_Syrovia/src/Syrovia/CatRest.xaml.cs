@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Net.Http;
@@ -56,7 +57,7 @@ namespace Syrovia
             try
             {
                 HttpClient h = new HttpClient(new HttpClientHandler());
-                var json = await h.GetStringAsync("http://api.example:42143/items/getrestlistcat?lat=" + lath + "&tlong=" + longth + "&cat=" + Uri.EscapeDataString(cat ?? "") + "&mcategory=" + mcategoryh);
+                var json = await h.GetStringAsync("http://api.example:42143/items/getrestlistcat?lat=" + Convert.ToDouble(lath).ToString(CultureInfo.InvariantCulture) + "&tlong=" + Convert.ToDouble(longth).ToString(CultureInfo.InvariantCulture) + "&cat=" + Uri.EscapeDataString(cat ?? "") + "&mcategory=" + mcategoryh);
 
                 var obj = JsonConvert.DeserializeObject<List<Getrestlistuser>>(json);
                 if (obj == null || obj.Count == 0)
@@ -79,7 +80,7 @@ namespace Syrovia
             try
             {
                 HttpClient h1 = new HttpClient(new HttpClientHandler());
-                var json = await h1.GetStringAsync("http://api.example:42143/items/getofferdis?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
+                var json = await h1.GetStringAsync("http://api.example:42143/items/getofferdis?lat=" + Convert.ToDouble(lat).ToString(CultureInfo.InvariantCulture) + "&tlong=" + Convert.ToDouble(tlong).ToString(CultureInfo.InvariantCulture) + "&mcategory=" + mcategoryh);
 
                 var obj1 = JsonConvert.DeserializeObject<List<Getofferdis>>(json);
                 LV.ItemsSource = obj1;

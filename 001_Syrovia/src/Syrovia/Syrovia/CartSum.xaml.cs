@@ -1,6 +1,7 @@
 using Syrovia.Models;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
@@ -36,7 +37,7 @@ namespace Syrovia
 
             try
             {
-                var json1 = await httpCliennt.GetStringAsync("http://shop.example:42143/" + "items/getcartsumdet?" + "lat=" + lat + "&tlong=" + tlong + "&uname=" + Uri.EscapeDataString(uname ?? "") + "&regid=" + regid+ "&mcategory=" + mcategoryh);
+                var json1 = await httpCliennt.GetStringAsync("http://shop.example:42143/" + "items/getcartsumdet?" + "lat=" + Convert.ToDouble(lat).ToString(CultureInfo.InvariantCulture) + "&tlong=" + Convert.ToDouble(tlong).ToString(CultureInfo.InvariantCulture) + "&uname=" + Uri.EscapeDataString(uname ?? "") + "&regid=" + regid+ "&mcategory=" + mcategoryh);
                 var jobjt = JsonConvert.DeserializeObject<List<Getordcartsumdet>>(json1);
                 for (int i = 0; i < jobjt.Count; i++)
                 {

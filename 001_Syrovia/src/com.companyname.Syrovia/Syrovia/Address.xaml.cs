@@ -2,6 +2,7 @@ using Syrovia.Models;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using Xamarin.Essentials;
@@ -125,7 +126,7 @@ namespace Syrovia
                     }
                 }
             }
-            Navigation.PushAsync(new Cart(UserIDH, regidH, useraddresshh, latlonghh.Split(',')[0].ToString(), latlonghh.Split(',')[1].ToString(), mcategoryh));
+            Navigation.PushAsync(new Cart(UserIDH, regidH, useraddresshh, Convert.ToDouble(latlonghh.Split(',')[0], CultureInfo.InvariantCulture).ToString(), Convert.ToDouble(latlonghh.Split(',')[1], CultureInfo.InvariantCulture).ToString(), mcategoryh));
         }
 
         private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
@@ -157,7 +158,7 @@ namespace Syrovia
                 List<InsertExec> InsertItems = JsonConvert.DeserializeObject<List<InsertExec>>(str);
                 if (InsertItems[0].Success == "1")
                 {
-                    await Navigation.PushAsync(new Cart(UserIDH, regidH, useraddress, latlongh.Split(',')[0].ToString(), latlongh.Split(',')[1].ToString(), mcategoryh));
+                    await Navigation.PushAsync(new Cart(UserIDH, regidH, useraddress, Convert.ToDouble(latlongh.Split(',')[0], CultureInfo.InvariantCulture).ToString(), Convert.ToDouble(latlongh.Split(',')[1], CultureInfo.InvariantCulture).ToString(), mcategoryh));
                 }
                 else
                 {
