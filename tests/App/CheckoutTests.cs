@@ -107,13 +107,7 @@ namespace AppTests
             phone.Do("tap CHANGE");
             phone.Do("tap addrview 1");
             phone.Offline(true);
-            void Faild(string command)
-            {
-                var s = phone.Do(command);
-                Assert.Contains("-- alert: Faild / Response status code does not indicate success: 502", s);
-                Assert.DoesNotContain("has stopped", s);
-                phone.Do("answer OK");
-            }
+            void Faild(string command) => phone.AnswerFailed(phone.Do(command));
             Faild("tap PLACE ORDER");
             Faild("tap Bill Summary");
             phone.Do("back");

@@ -54,17 +54,11 @@ namespace AppTests
             Assert.Contains("View Cart >", phone.Restart());
 
             phone.Offline(true);
-            var s = phone.Do("tap View Cart >");
-            Assert.DoesNotContain("has stopped", s);
-            Assert.Contains("-- alert: Faild /", s);
-            phone.Do("answer OK");
+            phone.AnswerFailed(phone.Do("tap View Cart >"));
 
-            s = phone.Restart();
+            var s = phone.Restart();
             Assert.StartsWith("== MainPage ==", s);
-            Assert.Contains("-- alert: Faild /", s);
-            while (s.Contains("-- alert: Faild /"))
-                s = phone.Do("answer OK");
-            Assert.DoesNotContain("has stopped", s);
+            phone.AnswerFailed(s);
         }
 
         [Fact]

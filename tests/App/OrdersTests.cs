@@ -121,14 +121,7 @@ namespace AppTests
         public async Task WithoutANetworkTheOrderPagesSaySoAndKeepRunning()
         {
             await using var phone = await LoggedIn("9876543210");
-            void Faild(string command, int alerts = 1)
-            {
-                var s = phone.Do(command);
-                Assert.Contains("-- alert: Faild / Response status code does not indicate success: 502", s);
-                Assert.DoesNotContain("has stopped", s);
-                for (int i = 0; i < alerts; i++)
-                    phone.Do("answer OK");
-            }
+            void Faild(string command) => phone.AnswerFailed(phone.Do(command));
             phone.Offline(true);
             Faild("tap On the way");
             phone.Offline(false);
@@ -145,7 +138,7 @@ namespace AppTests
             Faild("tap REORDER");
             phone.Do("tap back.png");
             Faild("tap addrview 2 Reorder");
-            Faild("tap addrview 1 Pizza Piazza", 3);
+            Faild("tap addrview 1 Pizza Piazza");
             Assert.StartsWith("== OrderDet ==", phone.Text);
         }
 

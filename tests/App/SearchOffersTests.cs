@@ -164,36 +164,25 @@ namespace AppTests
             Assert.Contains("Fresh Cuts Meat Shop", s);
         }
 
-        // Answers the "Faild" alerts of a page that could not reach the server; the app must not have stopped.
-        static string Failed(Session phone, string s)
-        {
-            Assert.DoesNotContain("has stopped", s);
-            Assert.Contains("-- alert: Faild /", s);
-            while (s.Contains("-- alert: Faild /"))
-                s = phone.Do("answer OK");
-            Assert.DoesNotContain("has stopped", s);
-            return s;
-        }
-
         [Fact]
         public async Task WithoutANetworkTheSearchCuisineOfferAndHubPagesSaySoAndKeepRunning()
         {
             await using var phone = await Session.StartAsync(Koramangala);
             phone.Offline(true);
-            Assert.StartsWith("== SearchList ==", Failed(phone, phone.Do("tap Search here")));
-            Failed(phone, phone.Do("type searchitlist dosa"));
+            Assert.StartsWith("== SearchList ==", phone.AnswerFailed(phone.Do("tap Search here")));
+            phone.AnswerFailed(phone.Do("type searchitlist dosa"));
             phone.Offline(false);
             phone.Do("back");
             phone.Offline(true);
-            Assert.StartsWith("== CatRest ==", Failed(phone, phone.Do("tap Category 1 biryani.png")));
+            Assert.StartsWith("== CatRest ==", phone.AnswerFailed(phone.Do("tap Category 1 biryani.png")));
             phone.Offline(false);
             phone.Do("back");
             phone.Do("tap Category 1 biryani.png");
             phone.Offline(true);
-            Assert.StartsWith("== Offerven ==", Failed(phone, phone.Do("tap LV 3")));
-            Assert.StartsWith("== Menutypes ==", Failed(phone, phone.Do("tap homeicon.png")));
-            Assert.StartsWith("== SearchAll ==", Failed(phone, phone.Do("tap Search")));
-            Failed(phone, phone.Do("type searchdet chicken"));
+            Assert.StartsWith("== Offerven ==", phone.AnswerFailed(phone.Do("tap LV 3")));
+            Assert.StartsWith("== Menutypes ==", phone.AnswerFailed(phone.Do("tap homeicon.png")));
+            Assert.StartsWith("== SearchAll ==", phone.AnswerFailed(phone.Do("tap Search")));
+            phone.AnswerFailed(phone.Do("type searchdet chicken"));
         }
     }
 }

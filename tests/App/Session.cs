@@ -56,6 +56,18 @@ namespace AppTests
         // The phone loses (true) or gets back (false) its network: every request then fails with 502 Bad Gateway.
         public void Offline(bool offline) => backend.Offline = offline;
 
+        // Answers the "Faild" alerts on the screen s, left by requests that found no network (see Offline), checking that
+        // the app has not stopped; returns the screen after them.
+        public string AnswerFailed(string s)
+        {
+            Assert.DoesNotContain("has stopped", s);
+            Assert.Contains("-- alert: Faild / Response status code does not indicate success: 502", s);
+            while (s.Contains("-- alert: Faild /"))
+                s = Do("answer OK");
+            Assert.DoesNotContain("has stopped", s);
+            return s;
+        }
+
         // The app closed and started again on the same phone, against the same backend.
         public string Restart()
         {
