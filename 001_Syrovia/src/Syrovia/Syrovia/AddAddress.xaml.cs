@@ -119,7 +119,7 @@ namespace Syrovia
             try
             {
                 HttpClient client = new HttpClient(new HttpClientHandler());                 
-                var useraddupd = await client.GetStringAsync("http://shop-api.example:42143/items/useraddupd?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&flatno=" + Esc(doorno.Text) + "&useradd=" + Esc(street.Text) + "&locality=" + Esc(locality.Text) + "&city=" + Esc(city.Text) + "&pincode=" + Esc(pincode.Text) + "&latlong=" + Inv(latH) + "," + Inv(longtH) + "&addtype=" + Esc(addtypeH) + "&othval=" + Esc(othname.Text));
+                var useraddupd = await client.GetStringAsync("http://shop-api.example:42143/items/useraddupd?uname=" + Esc(UserIDH) + "&flatno=" + Esc(doorno.Text) + "&useradd=" + Esc(street.Text) + "&locality=" + Esc(locality.Text) + "&city=" + Esc(city.Text) + "&pincode=" + Esc(pincode.Text) + "&latlong=" + Inv(latH) + "," + Inv(longtH) + "&addtype=" + Esc(addtypeH) + "&othval=" + Esc(othname.Text));
                 var useraddres = JsonConvert.DeserializeObject<List<InsertExec>>(useraddupd);
                 if (useraddres[0].Success != "1")
                 {
@@ -134,7 +134,7 @@ namespace Syrovia
                 else
                 {
                     string useradd = doorno.Text + " " + street.Text + " " + locality.Text + " " + city.Text + " " + pincode.Text;
-                    var carts = await client.GetStringAsync("http://shop-api.example:42143/rest/Saveaddress?address=" + Esc(useradd) + "&lath=" + Inv(latH) + "&longth=" + Inv(longtH) + "&UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
+                    var carts = await client.GetStringAsync("http://shop-api.example:42143/rest/Saveaddress?address=" + Esc(useradd) + "&lath=" + Inv(latH) + "&longth=" + Inv(longtH) + "&UserIDH=" + Esc(UserIDH));
                     var res = JsonConvert.DeserializeObject<List<InsertExec>>(carts);
                     await Navigation.PushAsync(new Cart(UserIDH, regidH,useradd, latH, longtH, mcategoryh));
                 }
@@ -149,7 +149,7 @@ namespace Syrovia
             try
             {
                 HttpClient client = new HttpClient(new HttpClientHandler());
-                var userdets = await client.GetStringAsync("http://shop-api.example:42143/items/getuserdet?uname=" + Uri.EscapeDataString(uname ?? ""));
+                var userdets = await client.GetStringAsync("http://shop-api.example:42143/items/getuserdet?uname=" + Esc(uname));
                 var userdet = JsonConvert.DeserializeObject<List<Getuserdet>>(userdets);
                 if (userdet.Count == 0) return;
 

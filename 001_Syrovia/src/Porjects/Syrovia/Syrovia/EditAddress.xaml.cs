@@ -52,7 +52,7 @@ namespace Syrovia
             try
             {
                 HttpClient httpClient1 = new HttpClient(new HttpClientHandler());
-                var consresp1 = await httpClient1.GetStringAsync("http://api.example:42143/items/getuseraddid?id=" + idh + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "");
+                var consresp1 = await httpClient1.GetStringAsync("http://api.example:42143/items/getuseraddid?id=" + idh + "&uname=" + Escape(UserIDH) + "");
                 var jsonvorderhis = JsonConvert.DeserializeObject<List<Getuseraddid>>(consresp1);
                 if (jsonvorderhis.Count == 0) return;
 
@@ -122,7 +122,7 @@ namespace Syrovia
             try
             {
                 HttpClient httpClientinsernt = new HttpClient(new HttpClientHandler());
-                var consrespinsert = await httpClientinsernt.GetStringAsync("http://api.example:42143/items/useraddupd?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&flatno=" + Escape(doorno.Text) + "&useradd=" + Escape(street.Text) + "&locality=" + Escape(locality.Text) + "&city=" + Escape(city.Text) + "&pincode=" + Escape(pincode.Text) + "&latlong=" + latlongh + "&addtype=" +Escape(addtypeH) + "&othval=" +Escape(othname.Text) + "&id=" + idh);
+                var consrespinsert = await httpClientinsernt.GetStringAsync("http://api.example:42143/items/useraddupd?uname=" + Escape(UserIDH) + "&flatno=" + Escape(doorno.Text) + "&useradd=" + Escape(street.Text) + "&locality=" + Escape(locality.Text) + "&city=" + Escape(city.Text) + "&pincode=" + Escape(pincode.Text) + "&latlong=" + latlongh + "&addtype=" +Escape(addtypeH) + "&othval=" +Escape(othname.Text) + "&id=" + idh);
                 var jsonvordernsert = JsonConvert.DeserializeObject<List<InsertExec>>(consrespinsert);
 
 
@@ -148,7 +148,7 @@ namespace Syrovia
             {
                 HttpClient httpClient2 = new HttpClient(new HttpClientHandler());
 
-                var consresp2 = await httpClient2.GetStringAsync("http://api.example:42143/items/getuserdet?uname=" + Uri.EscapeDataString(uname ?? "") + "");
+                var consresp2 = await httpClient2.GetStringAsync("http://api.example:42143/items/getuserdet?uname=" + Escape(uname) + "");
                 var jsonvorderhis2 = JsonConvert.DeserializeObject<List<Getuserdet>>(consresp2);
                 if (jsonvorderhis2.Count == 0) return;
 
