@@ -10,8 +10,10 @@ namespace Syrovia
 {
     public partial class Items : ContentPage
     {
-        private sealed partial class ItemTemplate
+        private sealed class ItemTemplate
         {
+            internal Items root;
+
             internal object LoadDataTemplate()
             {
                 var itemLayout = new StackLayout
