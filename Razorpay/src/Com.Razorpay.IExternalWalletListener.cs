@@ -143,38 +143,4 @@ namespace Com.Razorpay {
 		}
 #pragma warning restore 0169
 	}
-
-	public class PaymentErrorEventArgs : global::System.EventArgs {
-
-		int p0;
-		string? p1;
-
-		public PaymentErrorEventArgs (int p0, string? p1)
-		{
-			this.p0 = p0;
-			this.p1 = p1;
-		}
-
-		public int P0 {
-			get { return p0; }
-		}
-
-		public string? P1 {
-			get { return p1; }
-		}
-	}
-
-	public class PaymentSuccessEventArgs : global::System.EventArgs {
-
-		string? p0;
-
-		public PaymentSuccessEventArgs (string? p0)
-		{
-			this.p0 = p0;
-		}
-
-		public string? P0 {
-			get { return p0; }
-		}
-	}
 }
