@@ -13,27 +13,22 @@ namespace Syrovia
 {
     public partial class SearchAll : ContentPage
     {
-        private static string EncodeQuery(object value)
-        {
-            return Uri.EscapeDataString(value?.ToString() ?? string.Empty);
-        }
-
         private async void ListView_ItemSelectedItems(object sender, SelectionChangedEventArgs e)
         {
             string searchtype = (e.CurrentSelection.FirstOrDefault() as Getrecentsearch)?.searchtype;
             string recentsearch = (e.CurrentSelection.FirstOrDefault() as Getrecentsearch)?.recentsearch;
             string regid = (e.CurrentSelection.FirstOrDefault() as Getrecentsearch)?.regid.ToString();
-            HttpClient uvres = new HttpClient(new HttpClientHandler());
+            HttpClient client = new HttpClient(new HttpClientHandler());
             string CookID = CrossDeviceInfo.Current.Id;
             if (searchtype.ToUpper().Contains("REST"))
             {
                 filtypeh = "Rest";
-                var uurrss = await uvres.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EncodeQuery(regid) + "&searchtype=" + EncodeQuery(filtypeh) + "&recentsearch=" + EncodeQuery(recentsearch) + "&cookid=" + EncodeQuery(CookID) + "&uname=" + EncodeQuery(UserIDH) + "");
-                var aulresult = JsonConvert.DeserializeObject<List<Valresult>>(uurrss);
+                var streamtype = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + QueryValue(regid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(recentsearch) + "&cookid=" + QueryValue(CookID) + "&uname=" + QueryValue(UserIDH) + "");
+                var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
 
-                var openorcl = await uvres.GetStringAsync("http://api.example:42143/items/restopen?regid=" + EncodeQuery(regid) + "");
-                var joccli = JsonConvert.DeserializeObject<List<Valresult>>(openorcl);
-                if (joccli[0].RESULT == "Closed")
+                var streamshopopen = await client.GetStringAsync("http://api.example:42143/items/restopen?regid=" + QueryValue(regid) + "");
+                var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
+                if (listshopopen[0].RESULT == "Closed")
                 {
                     await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
                     await Navigation.PushAsync(new MainPage(UserIDH,lath,longth,mcategoryh));
@@ -46,8 +41,8 @@ namespace Syrovia
             else
             {
                 filtypeh = "SubCat";
-                var uurrss = await uvres.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EncodeQuery(regid) + "&searchtype=" + EncodeQuery(filtypeh) + "&recentsearch=" + EncodeQuery(recentsearch) + "&cookid=" + EncodeQuery(CookID) + "&uname=" + EncodeQuery(UserIDH) + "");
-                var aultss = JsonConvert.DeserializeObject<List<Valresult>>(uurrss);
+                var streamtype = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + QueryValue(regid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(recentsearch) + "&cookid=" + QueryValue(CookID) + "&uname=" + QueryValue(UserIDH) + "");
+                var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
                 await Navigation.PushAsync(new ItemRest(UserIDH, recentsearch,lath,longth,mcategoryh));
             }
         }
@@ -57,17 +52,17 @@ namespace Syrovia
             string searchtype = (e.CurrentSelection.FirstOrDefault() as Getsearchlist)?.searchtype;
             string recentsearch = searchdet.Text;
             string regid = (e.CurrentSelection.FirstOrDefault() as Getsearchlist)?.refid.ToString();
-            HttpClient uvres = new HttpClient(new HttpClientHandler());
+            HttpClient client = new HttpClient(new HttpClientHandler());
             string CookID = CrossDeviceInfo.Current.Id;
             if (searchtype.ToUpper().Contains("REST"))
             {
                 filtypeh = "Rest";
-                var uurrss = await uvres.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EncodeQuery(regid) + "&searchtype=" + EncodeQuery(filtypeh) + "&recentsearch=" + EncodeQuery(recentsearch) + "&cookid=" + EncodeQuery(CookID) + "&uname=" + EncodeQuery(UserIDH) + "&mcategory=" + EncodeQuery(mcategoryh));
-                var aulresult = JsonConvert.DeserializeObject<List<Valresult>>(uurrss);
+                var streamtype = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + QueryValue(regid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(recentsearch) + "&cookid=" + QueryValue(CookID) + "&uname=" + QueryValue(UserIDH) + "&mcategory=" + QueryValue(mcategoryh));
+                var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
 
-                var openorcl = await uvres.GetStringAsync("http://api.example:42143/items/restopen?regid=" + EncodeQuery(regid) + "");
-                var joccli = JsonConvert.DeserializeObject<List<Valresult>>(openorcl);
-                if (joccli[0].RESULT == "Closed")
+                var streamshopopen = await client.GetStringAsync("http://api.example:42143/items/restopen?regid=" + QueryValue(regid) + "");
+                var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
+                if (listshopopen[0].RESULT == "Closed")
                 {
                     await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
                     await Navigation.PushAsync(new MainPage(UserIDH,lath,longth,mcategoryh));
@@ -80,8 +75,8 @@ namespace Syrovia
             else
             {
                 filtypeh = "SubCat";
-                var uurrss = await uvres.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + EncodeQuery(regid) + "&searchtype=" + EncodeQuery(filtypeh) + "&recentsearch=" + EncodeQuery(recentsearch) + "&cookid=" + EncodeQuery(CookID) + "&uname=" + EncodeQuery(UserIDH) + "&mcategory=" + EncodeQuery(mcategoryh));
-                var aultss = JsonConvert.DeserializeObject<List<Valresult>>(uurrss);
+                var streamtype = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + QueryValue(regid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(recentsearch) + "&cookid=" + QueryValue(CookID) + "&uname=" + QueryValue(UserIDH) + "&mcategory=" + QueryValue(mcategoryh));
+                var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
                 await Navigation.PushAsync(new ItemRest(UserIDH, recentsearch,lath,longth,mcategoryh));
             }
         }
