@@ -26,7 +26,7 @@ namespace Syrovia
                     HorizontalOptions = LayoutOptions.Center,
                     Margin = new Thickness(0, 0, 15, 0)
                 };
-                firstColumn.Children.Add(CreateCategoryImage("cat1", "img1"));
+                firstColumn.Children.Add(TemplateImageButton("cat1", "img1"));
                 firstColumn.Children.Add(new Label
                 {
                     StyleId = "mcattype",
@@ -59,7 +59,7 @@ namespace Syrovia
                     HorizontalOptions = LayoutOptions.Center,
                     Margin = new Thickness(0, 0, 5, 0)
                 };
-                secondColumn.Children.Add(CreateCategoryImage("cat2", "img2"));
+                secondColumn.Children.Add(TemplateImageButton("cat2", "img2"));
 
                 var secondName = CreateCategoryLabel("cat2", LayoutOptions.FillAndExpand);
                 secondName.StyleId = "subcat";
@@ -81,34 +81,6 @@ namespace Syrovia
 
                 return row;
             });
-        }
-
-        private StackLayout CreateCategoryImage(string categoryPath, string imagePath)
-        {
-            var button = new StackLayout
-            {
-                StyleId = "imgbut",
-                Padding = new Thickness(0),
-                WidthRequest = 70,
-                HeightRequest = 70
-            };
-            button.SetBinding(Element.AutomationIdProperty, categoryPath);
-
-            var tap = new TapGestureRecognizer();
-            tap.Tapped += subimgcat_Clicked;
-            button.GestureRecognizers.Add(tap);
-
-            var image = new CachedImage
-            {
-                WidthRequest = 70,
-                HeightRequest = 70
-            };
-            image.SetBinding(Element.AutomationIdProperty, categoryPath);
-            image.SetBinding(CachedImage.SourceProperty, imagePath);
-            image.Transformations.Add(new CircleTransformation());
-            button.Children.Add(image);
-
-            return button;
         }
 
         private Label CreateCategoryLabel(string path, LayoutOptions horizontalOptions)
