@@ -233,24 +233,24 @@ namespace Syrovia
         {
             if(e.CurrentSelection!=null && e.CurrentSelection.Count > 0)
             {
-                var shoplist = (Getsearchlist)e.CurrentSelection[0];
-                if(shoplist.searchtype== "Item by Category")
+                var item = (Getsearchlist)e.CurrentSelection[0];
+                if(item.searchtype== "Item by Category")
                 {
-                    await Navigation.PushAsync(new Items("", shoplist.refid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
+                    await Navigation.PushAsync(new Items("", item.refid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), item.mcategory));
 
                 }
-                else if(shoplist.searchtype == "Sub Category")
+                else if(item.searchtype == "Sub Category")
                 {
-                    await Navigation.PushAsync(new ItemRest(UserIDH, searchdet.Text, lath.ToString(), longth.ToString(), shoplist.mcategory));
+                    await Navigation.PushAsync(new ItemRest(UserIDH, searchdet.Text, lath.ToString(), longth.ToString(), item.mcategory));
 
                 }
-                else if (shoplist.searchtype == "in Dish")
+                else if (item.searchtype == "in Dish")
                 {
 
-                    await Navigation.PushAsync(new Items("", shoplist.refid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
+                    await Navigation.PushAsync(new Items("", item.refid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), item.mcategory));
 
                 }
-                else if (shoplist.searchtype == "inshops")
+                else if (item.searchtype == "inshops")
                 {
                     filtypeh = "inshops";
                     var cookid = CrossDeviceInfo.Current.Id;
@@ -258,10 +258,10 @@ namespace Syrovia
                     try
                     {
                         var client = new HttpClient();
-                        var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid="+QueryValue(shoplist.refid)+"&searchtype="+QueryValue(filtypeh)+"&recentsearch="+QueryValue(shoplist.uname)+"&cookid="+QueryValue(cookid)+"&uname="+QueryValue(UserIDH));
+                        var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid="+QueryValue(item.refid)+"&searchtype="+QueryValue(filtypeh)+"&recentsearch="+QueryValue(item.uname)+"&cookid="+QueryValue(cookid)+"&uname="+QueryValue(UserIDH));
                         var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
 
-                        var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid="+QueryValue(shoplist.refid)) ;
+                        var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid="+QueryValue(item.refid)) ;
                         var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
                         if (listshopopen[0].RESULT=="Closed")
                         {
@@ -272,7 +272,7 @@ namespace Syrovia
                         }
                         else
                         {
-                            await Navigation.PushAsync(new ItemsNew("", shoplist.refid.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                            await Navigation.PushAsync(new ItemsNew("", item.refid.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
                         }
                     }
                     catch (Exception ex)
@@ -419,8 +419,8 @@ namespace Syrovia
         {
             if (e.CurrentSelection != null && e.CurrentSelection.Count > 0)
             {
-                var shoplist = (Getsearchlist)e.CurrentSelection[0];
-                if (shoplist.searchtype == "Item by Category")
+                var item = (Getsearchlist)e.CurrentSelection[0];
+                if (item.searchtype == "Item by Category")
                 {
                     filtypeh = "Subcat";
                     var cookiddata = CrossDeviceInfo.Current.Id;
@@ -428,10 +428,10 @@ namespace Syrovia
                     try
                     {
                         var client = new HttpClient();
-                        var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
+                        var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(item.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(item.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
                         var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
 
-                        await Navigation.PushAsync(new Items("", shoplist.refid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
+                        await Navigation.PushAsync(new Items("", item.refid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), item.mcategory));
                     }
                     catch (Exception ex)
                     {
@@ -439,7 +439,7 @@ namespace Syrovia
                     }
 
                 }
-                else if (shoplist.searchtype == "Sub Category")
+                else if (item.searchtype == "Sub Category")
                 {
                     filtypeh = "SubCat";
                     var cookiddata = CrossDeviceInfo.Current.Id;
@@ -447,10 +447,10 @@ namespace Syrovia
                     try
                     {
                         var client = new HttpClient();
-                        var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
+                        var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(item.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(item.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
                         var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
 
-                        await Navigation.PushAsync(new ItemRest(UserIDH, searchdet.Text, lath.ToString(), longth.ToString(), shoplist.mcategory));
+                        await Navigation.PushAsync(new ItemRest(UserIDH, searchdet.Text, lath.ToString(), longth.ToString(), item.mcategory));
                     }
                     catch (Exception ex)
                     {
@@ -458,7 +458,7 @@ namespace Syrovia
                     }
 
                 }
-                else if (shoplist.searchtype == "in Dish")
+                else if (item.searchtype == "in Dish")
                 {
                     filtypeh = "SubCat";
                     var cookiddata = CrossDeviceInfo.Current.Id;
@@ -466,10 +466,10 @@ namespace Syrovia
                     try
                     {
                         var client = new HttpClient();
-                        var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
+                        var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(item.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(item.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
                         var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
 
-                        await Navigation.PushAsync(new Items("", shoplist.refid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), shoplist.mcategory));
+                        await Navigation.PushAsync(new Items("", item.refid.ToString(), UserIDH, "Item by Subcat", lath.ToString(), longth.ToString(), item.mcategory));
                     }
                     catch (Exception ex)
                     {
@@ -477,7 +477,7 @@ namespace Syrovia
                     }
 
                 }
-                else if (shoplist.searchtype == "inshops")
+                else if (item.searchtype == "inshops")
                 {
                     filtypeh = "Rest";
                     var cookiddata = CrossDeviceInfo.Current.Id;
@@ -485,10 +485,10 @@ namespace Syrovia
                     try
                     {
                         var client = new HttpClient();
-                        var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(shoplist.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(shoplist.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
+                        var streamtype1 = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(item.refid) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(item.uname) + "&cookid=" + QueryValue(cookiddata) + "&uname=" + QueryValue(UserIDH));
                         var listtype1 = JsonConvert.DeserializeObject<List<Valresult>>(streamtype1);
 
-                        var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid=" + QueryValue(shoplist.refid));
+                        var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid=" + QueryValue(item.refid));
                         var listshopopen = JsonConvert.DeserializeObject<List<Valresult>>(streamshopopen);
                         if (listshopopen[0].RESULT == "Closed")
                         {
@@ -499,7 +499,7 @@ namespace Syrovia
                         }
                         else
                         {
-                            await Navigation.PushAsync(new ItemsNew("", shoplist.refid.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                            await Navigation.PushAsync(new ItemsNew("", item.refid.ToString(), UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
                         }
                     }
                     catch (Exception ex)
@@ -553,14 +553,14 @@ namespace Syrovia
             
 
             var client = new HttpClient();
-            string locgeocoord = CrossDeviceInfo.Current.Id;
+            string cookid = CrossDeviceInfo.Current.Id;
 
             try
             {
                 if (navcond.ToUpper().Contains("REST"))
                 {
                     filtypeh = "Rest";
-                    var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(refidh) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(seritem) + "&cookid=" + QueryValue(locgeocoord) + "&uname=" + QueryValue(UserIDH));
+                    var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(refidh) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(seritem) + "&cookid=" + QueryValue(cookid) + "&uname=" + QueryValue(UserIDH));
                     var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
 
                     var streamshopopen = await client.GetStringAsync("http://shopapi.example:42143/items/restopen?regid=" + QueryValue(refidh));
@@ -581,7 +581,7 @@ namespace Syrovia
                 else
                 {
                     filtypeh = "SubCat";
-                    var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(refidh) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(seritem) + "&cookid=" + QueryValue(locgeocoord) + "&uname=" + QueryValue(UserIDH));
+                    var streamtype = await client.GetStringAsync("http://shopapi.example:42143/items/recentsearchupd?regid=" + QueryValue(refidh) + "&searchtype=" + QueryValue(filtypeh) + "&recentsearch=" + QueryValue(seritem) + "&cookid=" + QueryValue(cookid) + "&uname=" + QueryValue(UserIDH));
                     var listtype = JsonConvert.DeserializeObject<List<Valresult>>(streamtype);
 
                     await Navigation.PushAsync(new ItemRest(UserIDH, seritem, lath, longth, mcategoryh));
