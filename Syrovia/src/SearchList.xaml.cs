@@ -131,72 +131,72 @@ namespace Syrovia
             {
                 HttpClient client = new HttpClient(new HttpClientHandler());
                 var content = await client.GetStringAsync("http://api.example:42143/items/getrecentsearch?cookid=" + EscapeQueryValue(cookid) + "&uname="+ EscapeQueryValue(UserIDH) + "&mcategory="+ EscapeQueryValue(mcategoryh));
-                var ratelist = JsonConvert.DeserializeObject<List<Getrecentsearch>>(content);
-                if(ratelist == null || ratelist.Count == 0)
+                var list = JsonConvert.DeserializeObject<List<Getrecentsearch>>(content);
+                if(list == null || list.Count == 0)
                 {
                     search1.IsVisible = false;
                     search2.IsVisible = false;
                     search3.IsVisible = false;
                     search4.IsVisible = false;
                 }
-                else if (ratelist.Count == 1)
+                else if (list.Count == 1)
                 {
                     search1.IsVisible = true;
                     search2.IsVisible = false;
                     search3.IsVisible = false;
                     search4.IsVisible = false;
-                    recentsearch1.Text = ratelist[0].recentsearch;
-                    searchtype1.Text = ratelist[0].searchtype;
-                    regid1.Text = ratelist[0].regid.ToString();
+                    recentsearch1.Text = list[0].recentsearch;
+                    searchtype1.Text = list[0].searchtype;
+                    regid1.Text = list[0].regid.ToString();
                 
                 }
-                else if (ratelist.Count == 2)
+                else if (list.Count == 2)
                 {
                     search1.IsVisible = true;
                     search2.IsVisible = true;
                     search3.IsVisible = false;
                     search4.IsVisible = false;
-                    recentsearch1.Text = ratelist[0].recentsearch;
-                    searchtype1.Text = ratelist[0].searchtype;
-                    regid1.Text = ratelist[0].regid.ToString();
-                    recentsearch2.Text = ratelist[1].recentsearch;
-                    searchtype2.Text = ratelist[1].searchtype;
-                    regid2.Text = ratelist[1].regid.ToString();
+                    recentsearch1.Text = list[0].recentsearch;
+                    searchtype1.Text = list[0].searchtype;
+                    regid1.Text = list[0].regid.ToString();
+                    recentsearch2.Text = list[1].recentsearch;
+                    searchtype2.Text = list[1].searchtype;
+                    regid2.Text = list[1].regid.ToString();
                 }
-                else if (ratelist.Count == 3)
+                else if (list.Count == 3)
                 {
                     search1.IsVisible = true;
                     search2.IsVisible = true;
                     search3.IsVisible = true;
                     search4.IsVisible = false;
-                    recentsearch1.Text = ratelist[0].recentsearch;
-                    searchtype1.Text = ratelist[0].searchtype;
-                    regid1.Text = ratelist[0].regid.ToString();
-                    recentsearch2.Text = ratelist[1].recentsearch;
-                    searchtype2.Text = ratelist[1].searchtype;
-                    regid2.Text = ratelist[1].regid.ToString();
-                    recentsearch3.Text = ratelist[2].recentsearch;
-                    searchtype3.Text = ratelist[2].searchtype;
-                    regid3.Text = ratelist[2].regid.ToString();
+                    recentsearch1.Text = list[0].recentsearch;
+                    searchtype1.Text = list[0].searchtype;
+                    regid1.Text = list[0].regid.ToString();
+                    recentsearch2.Text = list[1].recentsearch;
+                    searchtype2.Text = list[1].searchtype;
+                    regid2.Text = list[1].regid.ToString();
+                    recentsearch3.Text = list[2].recentsearch;
+                    searchtype3.Text = list[2].searchtype;
+                    regid3.Text = list[2].regid.ToString();
                 }
-                else if (ratelist.Count == 4)
+                else if (list.Count == 4)
                 {
                     search1.IsVisible = true;
                     search2.IsVisible = true;
                     search3.IsVisible = true;
                     search4.IsVisible = true;
-                    recentsearch1.Text = ratelist[0].recentsearch;
-                    searchtype1.Text = ratelist[0].searchtype;
-                    regid1.Text = ratelist[0].regid.ToString();
-                    recentsearch2.Text = ratelist[1].recentsearch;
-                    searchtype2.Text = ratelist[1].searchtype;
-                    regid2.Text = ratelist[1].regid.ToString();
-                    recentsearch3.Text = ratelist[2].recentsearch;
-                    searchtype3.Text = ratelist[2].searchtype;
-                    regid3.Text = ratelist[2].regid.ToString();
-                    recentsearch4.Text = ratelist[3].recentsearch;
-                    searchtype4.Text = ratelist[3].searchtype;
-                    regid4.Text = ratelist[3].regid.ToString();
+                    recentsearch1.Text = list[0].recentsearch;
+                    searchtype1.Text = list[0].searchtype;
+                    regid1.Text = list[0].regid.ToString();
+                    recentsearch2.Text = list[1].recentsearch;
+                    searchtype2.Text = list[1].searchtype;
+                    regid2.Text = list[1].regid.ToString();
+                    recentsearch3.Text = list[2].recentsearch;
+                    searchtype3.Text = list[2].searchtype;
+                    regid3.Text = list[2].regid.ToString();
+                    recentsearch4.Text = list[3].recentsearch;
+                    searchtype4.Text = list[3].searchtype;
+                    regid4.Text = list[3].regid.ToString();
                 }
             }
             catch (Exception ex)
@@ -230,10 +230,10 @@ namespace Syrovia
                                 if (v1 is Label)
                                 {
                                     Label label = v1 as Label;
-                                    string mcat = label.Text;
+                                    string text = label.Text;
                                     if (label.StyleId.StartsWith("searchtype"))
                                     {
-                                        if (mcat == "in Restaurant")
+                                        if (text == "in Restaurant")
                                         {
                                             filtypeh = "Rest";
                                       
@@ -259,7 +259,7 @@ namespace Syrovia
 
 
                                         }
-                                            if (mcat == "in Dish")
+                                            if (text == "in Dish")
                                             {
                                             filtypeh = "SubCat";
 
@@ -290,9 +290,9 @@ namespace Syrovia
             string cookid = CrossDeviceInfo.Current.Id;
             if (sl != null)
             {
-                string mcategory = sl.AutomationId;
+                string cat = sl.AutomationId;
                 
-            await this.Navigation.PushAsync(new CatRest(UserIDH, mcategory, lath.ToString(), longth.ToString(), mcategoryh));
+            await this.Navigation.PushAsync(new CatRest(UserIDH, cat, lath.ToString(), longth.ToString(), mcategoryh));
 
             }
          
@@ -351,30 +351,30 @@ namespace Syrovia
         private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
 
-            StackLayout apt = sender as StackLayout;
+            StackLayout sl = sender as StackLayout;
             string searchtype = "";
             string details = "";
             string refidh = "";
-            foreach(View v1 in apt.Children)
+            foreach(View v1 in sl.Children)
             {
 
                 if (v1 is Label)
                 {
                     Label label = v1 as Label;
-                    string mcat = label.Text;
+                    string text = label.Text;
                     string stype1 = label.StyleId;
                     if (stype1.StartsWith("recentsearch"))
                     {
-                        details = mcat;
+                        details = text;
                     }
                         if (stype1.StartsWith("searchtype"))
                     {
-                     searchtype = mcat;
+                     searchtype = text;
                     }
                         if (stype1.StartsWith("regid"))
                     {
                         
-                        refidh = mcat;
+                        refidh = text;
                     }
                 }
             }
