@@ -142,8 +142,8 @@ namespace Syrovia
                 {
                     try
                     {
-                        var HttpRequestResultres = await httpclient.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(mname ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-                        var valacc = JsonConvert.DeserializeObject<List<Valresult>>(HttpRequestResultres);
+                        var json = await httpclient.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(mname ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        var result = JsonConvert.DeserializeObject<List<Valresult>>(json);
 
                         await Navigation.PushAsync(new ItemsNew(mname, regidh, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
                     }
@@ -205,8 +205,8 @@ namespace Syrovia
                 {
                     if (filtypeh == "Rest")
                     {
-                        var HttpRequestResultres = await httpclient.GetStringAsync("http://api.example:42143/items/recentsearchupd?recentsearch=" + Uri.EscapeDataString(details ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-                        var valacc = JsonConvert.DeserializeObject<List<Valresult>>(HttpRequestResultres);
+                        var json = await httpclient.GetStringAsync("http://api.example:42143/items/recentsearchupd?recentsearch=" + Uri.EscapeDataString(details ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        var result = JsonConvert.DeserializeObject<List<Valresult>>(json);
                     }
                     await Navigation.PushAsync(new ItemsNew("a", "0", UserIDH, filtypeh, lath, longth, mcategoryh));
                 }
@@ -223,8 +223,8 @@ namespace Syrovia
                     if (filtypeh == "Rest")
                     {
 
-                        var HttpRequestResultres = await httpclient.GetStringAsync("http://api.example:42143/items/recentsearchupd?recentsearch=" + Uri.EscapeDataString(details ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-                        var valacc = JsonConvert.DeserializeObject<List<Valresult>>(HttpRequestResultres);
+                        var json = await httpclient.GetStringAsync("http://api.example:42143/items/recentsearchupd?recentsearch=" + Uri.EscapeDataString(details ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        var result = JsonConvert.DeserializeObject<List<Valresult>>(json);
 
 
                     }
@@ -289,9 +289,9 @@ namespace Syrovia
                 {
                     try
                     {
-                        var HttpRequestResultres = await httpclient.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(mname ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        var json = await httpclient.GetStringAsync("http://api.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(mname ?? "") + "&cookid=" + cookid + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                 
-                        var valacc = JsonConvert.DeserializeObject<List<Valresult>>(HttpRequestResultres);
+                        var result = JsonConvert.DeserializeObject<List<Valresult>>(json);
                   
                             await Navigation.PushAsync(new ItemsNew(mname, regidh, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
                     }

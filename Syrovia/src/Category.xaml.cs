@@ -100,8 +100,8 @@ namespace Syrovia
             if (sender is ImageButton imageButton)
             {
                 // Getting access to the unique identifier.
-                string StaffIdNo = imageButton.AutomationId;
-                Navigation.PushAsync(new CatRest(UserIDH, StaffIdNo, lath.ToString(), longth.ToString(), mcategoryh));
+                string cat = imageButton.AutomationId;
+                Navigation.PushAsync(new CatRest(UserIDH, cat, lath.ToString(), longth.ToString(), mcategoryh));
             }
         }
 

@@ -48,9 +48,9 @@ namespace Syrovia
         {
             try
             {
-                var location = await Geocoding.GetPlacemarksAsync(Convert.ToDouble(lath), Convert.ToDouble(longth));
+                var placemarks = await Geocoding.GetPlacemarksAsync(Convert.ToDouble(lath), Convert.ToDouble(longth));
 
-                var placemark = location?.FirstOrDefault();
+                var placemark = placemarks?.FirstOrDefault();
                 if (placemark != null)
                 {
                     curloc.Text = "Delivered to :" + placemark.PostalCode;
@@ -90,9 +90,9 @@ namespace Syrovia
 
                 var response = await httpClient.GetStringAsync("http://api.example:42143/items/getofferdisall");
 
-                var resut = JsonConvert.DeserializeObject<List<Getofferdis>>(response);
+                var result = JsonConvert.DeserializeObject<List<Getofferdis>>(response);
 
-                LV.ItemsSource = resut;
+                LV.ItemsSource = result;
             }
             catch (Exception ex)
             {

@@ -117,9 +117,9 @@ namespace Syrovia
 
                     if (c is Label)
                     {
-                        var labtext = (Label)c;
-                        var text = labtext.Text;
-                        var nam = labtext.StyleId;
+                        var label = (Label)c;
+                        var text = label.Text;
+                        var nam = label.StyleId;
                         if (nam.StartsWith("regid"))
                         {
                             regidh = text;
@@ -221,9 +221,9 @@ namespace Syrovia
                         {
                             if (childins is Label)
                             {
-                                var labtext = (Label)childins;
-                                var text = labtext.Text;
-                                var nam = labtext.StyleId;
+                                var label = (Label)childins;
+                                var text = label.Text;
+                                var nam = label.StyleId;
                                 if (nam.StartsWith("regid"))
                                 {
                                     regidh = text;
