@@ -36,10 +36,7 @@ namespace Syrovia
         }
         public async void GetRep(string filttype)
         {
-            HttpClient cl;
-            HttpClientHandler clientHandler;
-            cl = new HttpClient(clientHandler = new HttpClientHandler
-            { });
+            HttpClient cl = new HttpClient(new HttpClientHandler());
             try
             {
                 var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=" + filttype + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
@@ -120,10 +117,7 @@ namespace Syrovia
                 }
             }
 
-            HttpClient cl;
-            HttpClientHandler clientHandler;
-            cl = new HttpClient(clientHandler = new HttpClientHandler
-            { });
+            HttpClient cl = new HttpClient(new HttpClientHandler());
             try
             {
                 var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh);
@@ -200,10 +194,7 @@ namespace Syrovia
                     }
                 }
             }
-            HttpClient cl;
-            HttpClientHandler clientHandler;
-            cl = new HttpClient(clientHandler = new HttpClientHandler
-            { });
+            HttpClient cl = new HttpClient(new HttpClientHandler());
             try
             {
                 var data = await cl.GetStringAsync("http://shop-api.example:42143/items/getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh);
@@ -318,10 +309,7 @@ namespace Syrovia
                         }
                     }
                     Btn.IsVisible = false;
-                    HttpClient cl;
-                    HttpClientHandler clientHandler;
-                    cl = new HttpClient(clientHandler = new HttpClientHandler
-                    { });
+                    HttpClient cl = new HttpClient(new HttpClientHandler());
 
                     foreach (View cnt in parentlay.Children)
                     {
@@ -454,10 +442,7 @@ namespace Syrovia
 
         public async void addtocart(string itemcode, string itemanames, string uname, string refid, string quantity, string itemrate, string itemvalue, string itemdiscount)
         {
-            HttpClient cl;
-            HttpClientHandler clientHandler;
-            cl = new HttpClient(clientHandler = new HttpClientHandler
-            { });
+            HttpClient cl = new HttpClient(new HttpClientHandler());
             String customizeditemcodeh = "";
             String customizeditemnameh = "";
             String customizeditemvalueh = "";
@@ -542,10 +527,7 @@ namespace Syrovia
 
         public async void addtocartordupd(string itemcode, string itemanames, string uname, string refid, string quantity, string itemrate, string itemvalue, string cartid)
         {
-            HttpClient cl;
-            HttpClientHandler clientHandler;
-            cl = new HttpClient(clientHandler = new HttpClientHandler
-            { });
+            HttpClient cl = new HttpClient(new HttpClientHandler());
             String customizeditemcodeh = "";
             String customizeditemnameh = "";
             String customizeditemvalueh = "";
@@ -562,10 +544,7 @@ namespace Syrovia
         public async void getcartsum()
         {
 
-            HttpClient cl;
-            HttpClientHandler clientHandler;
-            cl = new HttpClient(clientHandler = new HttpClientHandler
-            { });
+            HttpClient cl = new HttpClient(new HttpClientHandler());
 
             try
             {
@@ -611,10 +590,7 @@ namespace Syrovia
 
         private async void TapGestureRecognizer_Tapped_4(object sender, EventArgs e)
         {
-            HttpClient cl;
-            HttpClientHandler clientHandler;
-            cl = new HttpClient(clientHandler = new HttpClientHandler
-            { });
+            HttpClient cl = new HttpClient(new HttpClientHandler());
             try
             {
                 var answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
