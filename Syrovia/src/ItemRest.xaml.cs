@@ -26,7 +26,7 @@ namespace Syrovia
 
         public ObservableCollection<Getcategory> Seasonlist { get; set; } = new ObservableCollection<Getcategory>();
 
-        public List<AnimalGroup> Animals { get; private set; } = new List<AnimalGroup>();
+        public List<ItemGroup> ItemGroups { get; private set; } = new List<ItemGroup>();
 
         private List<Getitemlsitsearch> itemlist = new List<Getitemlsitsearch>();
         private List<Getitemlsitsearch> itemlistfilt = new List<Getitemlsitsearch>();
@@ -66,8 +66,8 @@ namespace Syrovia
             try
             {
                 string json = await client.GetStringAsync(ApiBase + "getrestsearch?searchval=" + Uri.EscapeDataString(item) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&lat=" + lath + "&longt=" + longth + "&mcategory=" + mcategoryh);
-                List<Getrestsearch> employee = JsonConvert.DeserializeObject<List<Getrestsearch>>(json);
-                if (employee == null || employee.Count == 0)
+                List<Getrestsearch> restaurants = JsonConvert.DeserializeObject<List<Getrestsearch>>(json);
+                if (restaurants == null || restaurants.Count == 0)
                 {
                     await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
                 }
@@ -79,7 +79,7 @@ namespace Syrovia
                     {
                         if (child is StackLayout mainstack && mainstack.StyleId.StartsWith("mainstack"))
                         {
-                            for (int i = 0; i < employee.Count; i++)
+                            for (int i = 0; i < restaurants.Count; i++)
                             {
                                 Xamarin.Forms.PancakeView.PancakeView card = new Xamarin.Forms.PancakeView.PancakeView
                                 {
@@ -103,7 +103,7 @@ namespace Syrovia
                                 };
                                 Label nameLabel = new Label
                                 {
-                                    Text = employee[i].entityname,
+                                    Text = restaurants[i].entityname,
                                     HorizontalOptions = LayoutOptions.FillAndExpand,
                                     FontSize = 24,
                                     FontAttributes = FontAttributes.Bold
@@ -123,7 +123,7 @@ namespace Syrovia
                                 };
                                 Label ratingLabel = new Label
                                 {
-                                    Text = employee[i].rating,
+                                    Text = restaurants[i].rating,
                                     HorizontalOptions = LayoutOptions.End,
                                     FontSize = 20,
                                     FontAttributes = FontAttributes.Bold
@@ -137,7 +137,7 @@ namespace Syrovia
                                 };
                                 Label distanceLabel = new Label
                                 {
-                                    Text = employee[i].dispdistn,
+                                    Text = restaurants[i].dispdistn,
                                     HorizontalOptions = LayoutOptions.End,
                                     FontSize = 20,
                                     FontAttributes = FontAttributes.Bold,
@@ -149,7 +149,7 @@ namespace Syrovia
                                 ratingRow.Children.Add(distanceLabel);
                                 Label offerLabel = new Label
                                 {
-                                    Text = employee[i].offer,
+                                    Text = restaurants[i].offer,
                                     HorizontalOptions = LayoutOptions.FillAndExpand,
                                     FontSize = 16
                                 };
@@ -170,8 +170,8 @@ namespace Syrovia
                                     HeightRequest = 170,
                                     Margin = new Thickness(10, 10, 20, 10)
                                 };
-                                restregid = employee[i].regid.ToString();
-                                itemlistfilt = itemlist.Where(x => x.regid == employee[i].regid).ToList();
+                                restregid = restaurants[i].regid.ToString();
+                                itemlistfilt = itemlist.Where(x => x.regid == restaurants[i].regid).ToList();
                                 for (int j = 0; j < itemlistfilt.Count; j++)
                                 {
                                     Getitemlsitsearch product = itemlistfilt[j];
@@ -773,7 +773,7 @@ namespace Syrovia
             try
             {
                 string json = await client.GetStringAsync(ApiBase + "getrestsearch?searchval=" + Uri.EscapeDataString(item) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&lat=" + lath + "&longt=" + longth);
-                List<Getrestsearch> employee = JsonConvert.DeserializeObject<List<Getrestsearch>>(json);
+                List<Getrestsearch> restaurants = JsonConvert.DeserializeObject<List<Getrestsearch>>(json);
                 List<Getitemlsitsearch> items = JsonConvert.DeserializeObject<List<Getitemlsitsearch>>(await client.GetStringAsync(ApiBase + "getitemlsitsearch?searchval=" + Uri.EscapeDataString(item) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&lat=" + lath + "&longt=" + longth));
             }
             catch (Exception ex)
@@ -941,8 +941,8 @@ namespace Syrovia
             StackLayout layout = sender as StackLayout;
             int p = 1;
             string rate = "";
-            StackLayout layout1a = layout.Parent as StackLayout;
-            StackLayout buttons = (layout1a.Parent as Frame).Parent as StackLayout;
+            StackLayout qtyLayout = layout.Parent as StackLayout;
+            StackLayout buttons = (qtyLayout.Parent as Frame).Parent as StackLayout;
             Grid itemGrid = ((((buttons.Parent as AbsoluteLayout).Parent as AbsoluteLayout).Parent as Frame).Parent as StackLayout).Parent as Grid;
             string ItemCodeh = "";
             string ItemNameh = "";
@@ -979,7 +979,7 @@ namespace Syrovia
                 List<Getitemlist> customized = JsonConvert.DeserializeObject<List<Getitemlist>>(await client.GetStringAsync(ApiBase + "getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh));
                 if (customized == null || customized.Count <= 0)
                 {
-                    foreach (View child in layout1a.Children)
+                    foreach (View child in qtyLayout.Children)
                     {
                         if (child is Label label && label.StyleId.StartsWith("Quantity"))
                         {
@@ -1004,10 +1004,10 @@ namespace Syrovia
             StackLayout layout = sender as StackLayout;
             int p = 1;
             string rate = "";
-            StackLayout layout1a = layout.Parent as StackLayout;
-            Frame parentFrame = layout1a.Parent as Frame;
-            StackLayout layout1 = parentFrame.Parent as StackLayout;
-            Grid itemGrid = ((((layout1.Parent as AbsoluteLayout).Parent as AbsoluteLayout).Parent as Frame).Parent as StackLayout).Parent as Grid;
+            StackLayout qtyLayout = layout.Parent as StackLayout;
+            Frame parentFrame = qtyLayout.Parent as Frame;
+            StackLayout buttons = parentFrame.Parent as StackLayout;
+            Grid itemGrid = ((((buttons.Parent as AbsoluteLayout).Parent as AbsoluteLayout).Parent as Frame).Parent as StackLayout).Parent as Grid;
             string ItemCodeh = "";
             string ItemNameh = "";
             string value = "";
@@ -1043,7 +1043,7 @@ namespace Syrovia
                 List<Getitemlist> customized = JsonConvert.DeserializeObject<List<Getitemlist>>(await client.GetStringAsync(ApiBase + "getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh));
                 if (customized == null || customized.Count <= 0)
                 {
-                    foreach (View child in layout1a.Children)
+                    foreach (View child in qtyLayout.Children)
                     {
                         if (child is Label label && label.StyleId.StartsWith("Quantity"))
                         {
@@ -1058,7 +1058,7 @@ namespace Syrovia
                             }
                             else
                             {
-                                foreach (View sibling in layout1.Children)
+                                foreach (View sibling in buttons.Children)
                                 {
                                     if (sibling is Frame siblingFrame)
                                     {
@@ -1345,12 +1345,12 @@ namespace Syrovia
             }
         }
 
-        public class Animal
+        public class ItemInfo
         {
             public string ItemName { get; set; }
         }
 
-        public class AnimalGroup : List<Getitemlsitsearch>
+        public class ItemGroup : List<Getitemlsitsearch>
         {
             public long regid { get; set; }
             public string entityname { get; set; }
@@ -1358,7 +1358,7 @@ namespace Syrovia
             public string dispdistn { get; set; }
             public string offer { get; set; }
 
-            public AnimalGroup(long regidh, string entname, string userrating, string disp, string offern, List<Getitemlsitsearch> animals) : base(animals)
+            public ItemGroup(long regidh, string entname, string userrating, string disp, string offern, List<Getitemlsitsearch> items) : base(items)
             {
                 regid = regidh;
                 entityname = entname;
