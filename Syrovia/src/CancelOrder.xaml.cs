@@ -142,20 +142,20 @@ namespace Syrovia
 
 				for (int i = 0; i < data.Count; i++)
 				{
-					Getorder bd = data[i];
-					entityname.Text = bd.entityname;
-					eadd.Text = bd.entityaddresss;
-					regidh = bd.regid;
-					delname.Text = bd.delvertoname;
-					dadd.Text = bd.delvertoadd;
-					orderstatus.Text = bd.orderstatus;
+					Getorder order = data[i];
+					entityname.Text = order.entityname;
+					eadd.Text = order.entityaddresss;
+					regidh = order.regid;
+					delname.Text = order.delvertoname;
+					dadd.Text = order.delvertoadd;
+					orderstatus.Text = order.orderstatus;
 
-					if(bd.orderstatus =="Delivered")
+					if(order.orderstatus =="Delivered")
 					{
 						orddeldet.IsVisible = true;
-						DateTime conv = Convert.ToDateTime(bd.deltime);
-						orddeldate.Text = "Delivered on : " + conv.ToString("MMMM dd yyyy hh:mm tt");
-						orddelby.Text = "by " + bd.delby;
+						DateTime deldate = Convert.ToDateTime(order.deltime);
+						orddeldate.Text = "Delivered on : " + deldate.ToString("MMMM dd yyyy hh:mm tt");
+						orddelby.Text = "by " + order.delby;
 
 					}
 					else
@@ -183,14 +183,14 @@ namespace Syrovia
 				List<Getordcartsumdet> datasum = JsonConvert.DeserializeObject<List<Getordcartsumdet>>(resultsum);
 				for (int i = 0; i < datasum.Count; i++)
 				{
-					Getordcartsumdet bd = datasum[i];
+					Getordcartsumdet sum = datasum[i];
 
-					amount.Text = "₹" + bd.amount.ToString();
-					discount.Text = "₹" + bd.totaldiscount.ToString();
-					delchgs.Text = "₹" + bd.delcchgs.ToString();
-					payable.Text = "₹" + bd.totamount.ToString();
-					gstpack.Text = "₹" + bd.gstpack.ToString();
-					if (bd.paymenttype.ToString() == "Cash On Delivery")
+					amount.Text = "₹" + sum.amount.ToString();
+					discount.Text = "₹" + sum.totaldiscount.ToString();
+					delchgs.Text = "₹" + sum.delcchgs.ToString();
+					payable.Text = "₹" + sum.totamount.ToString();
+					gstpack.Text = "₹" + sum.gstpack.ToString();
+					if (sum.paymenttype.ToString() == "Cash On Delivery")
 					{
 						pamenttype.Text = "Paid by cash";
 
@@ -199,7 +199,7 @@ namespace Syrovia
 					{
 						pamenttype.Text = "Paid Via Bank";
 					}
-					itemdet.Text = ", " + bd.noofitems.ToString() + " Items, ₹" + bd.totamount.ToString();
+					itemdet.Text = ", " + sum.noofitems.ToString() + " Items, ₹" + sum.totamount.ToString();
 				}
 			}
 			catch (Exception ex)

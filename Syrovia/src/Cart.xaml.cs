@@ -46,12 +46,12 @@ namespace Syrovia
                 BindableLayout.SetItemsSource(itemsview, lines);
                 if (address == "")
                 {
-                    var addru = JsonConvert.DeserializeObject<List<Addressuser>>(await client.GetStringAsync("http://orders.example:42143/items/address_user_cart?UserIDH=" + Uri.EscapeDataString(uname ?? "")));
-                    if (addru.Count > 0)
+                    var addresses = JsonConvert.DeserializeObject<List<Addressuser>>(await client.GetStringAsync("http://orders.example:42143/items/address_user_cart?UserIDH=" + Uri.EscapeDataString(uname ?? "")));
+                    if (addresses.Count > 0)
                     {
-                        deladdress.Text = addru[0].last_location;
-                        lath = Convert.ToDouble(addru[0].last_latitude, CultureInfo.InvariantCulture).ToString();
-                        longth = Convert.ToDouble(addru[0].last_longitude, CultureInfo.InvariantCulture).ToString();
+                        deladdress.Text = addresses[0].last_location;
+                        lath = Convert.ToDouble(addresses[0].last_latitude, CultureInfo.InvariantCulture).ToString();
+                        longth = Convert.ToDouble(addresses[0].last_longitude, CultureInfo.InvariantCulture).ToString();
                     }
                 }
             }

@@ -34,8 +34,8 @@ namespace Syrovia
         {
             try
             {
-                HttpClient client2 = new HttpClient(new HttpClientHandler());
-                var disp = await client2.GetStringAsync("http://api.example:42143/items/getuseradd?uname=" + Uri.EscapeDataString(uname ?? ""));
+                HttpClient client = new HttpClient(new HttpClientHandler());
+                var disp = await client.GetStringAsync("http://api.example:42143/items/getuseradd?uname=" + Uri.EscapeDataString(uname ?? ""));
                 var res = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Getuseradd>>(disp);
                 addrview.ItemsSource = res;
             }
@@ -122,10 +122,10 @@ namespace Syrovia
         private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
 
-            var stflayout = sender as StackLayout;
+            var layout = sender as StackLayout;
             string useraddress = "";
             string latlongh = "";
-            foreach (var child in stflayout.Children)
+            foreach (var child in layout.Children)
             {
                 if (child is Label)
                 {

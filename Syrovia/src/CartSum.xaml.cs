@@ -33,15 +33,15 @@ namespace Syrovia
         public async void getcartsum(string lat, string tlong, string uname, string regid)
         {
             var clienthand = new HttpClientHandler();
-            var httpCliennt = new HttpClient(clienthand);
+            var httpClient = new HttpClient(clienthand);
 
             try
             {
-                var json1 = await httpCliennt.GetStringAsync("http://shop.example:42143/" + "items/getcartsumdet?" + "lat=" + Convert.ToDouble(lat).ToString(CultureInfo.InvariantCulture) + "&tlong=" + Convert.ToDouble(tlong).ToString(CultureInfo.InvariantCulture) + "&uname=" + Uri.EscapeDataString(uname ?? "") + "&regid=" + regid+ "&mcategory=" + mcategoryh);
-                var jobjt = JsonConvert.DeserializeObject<List<Getordcartsumdet>>(json1);
-                for (int i = 0; i < jobjt.Count; i++)
+                var json = await httpClient.GetStringAsync("http://shop.example:42143/" + "items/getcartsumdet?" + "lat=" + Convert.ToDouble(lat).ToString(CultureInfo.InvariantCulture) + "&tlong=" + Convert.ToDouble(tlong).ToString(CultureInfo.InvariantCulture) + "&uname=" + Uri.EscapeDataString(uname ?? "") + "&regid=" + regid+ "&mcategory=" + mcategoryh);
+                var sums = JsonConvert.DeserializeObject<List<Getordcartsumdet>>(json);
+                for (int i = 0; i < sums.Count; i++)
                 {
-                    var item = jobjt[i];
+                    var item = sums[i];
                     amount.Text =  "₹" + Convert.ToDouble(item.amount).ToString("0.##");
                     discount.Text = "₹" + Convert.ToDouble(item.totaldiscount).ToString("0.##");
                     delchgs.Text = "₹" + Convert.ToDouble(item.delcchgs).ToString("0.##");

@@ -57,9 +57,9 @@ namespace Syrovia
                 HttpClient client = new HttpClient(new HttpClientHandler());
                 var data = await client.GetStringAsync("http://foodorders.example:42143/items/getorderinfo?uname=" + Uri.EscapeDataString(uname ?? "") + "&mcategory=" + mcategoryh);
 
-                var post = JsonConvert.DeserializeObject<List<Getorderinfo>>(data);
+                var orders = JsonConvert.DeserializeObject<List<Getorderinfo>>(data);
 
-                addrview.ItemsSource = post;
+                addrview.ItemsSource = orders;
             }
             catch (Exception ex)
             {
@@ -69,9 +69,9 @@ namespace Syrovia
 
         private async void Button_Clicked(object sender, EventArgs e)
         {
-            StackLayout main1 = ((((((sender as Button).Parent) as Frame).Parent) as StackLayout).Parent as StackLayout).Parent as StackLayout;
+            StackLayout card = ((((((sender as Button).Parent) as Frame).Parent) as StackLayout).Parent as StackLayout).Parent as StackLayout;
             string ordnoh = "", regidh = "", regidcarth = "";
-            foreach (View view in main1.Children)
+            foreach (View view in card.Children)
             {
                 if (view is StackLayout)
                 {
@@ -109,9 +109,9 @@ namespace Syrovia
                 HttpClient clientrest = new HttpClient(new HttpClientHandler());
                 var datarest = await clientrest.GetStringAsync("http://foodorders.example:42143/items/restopen?regid=" + regidh);
 
-                var poslisrst = JsonConvert.DeserializeObject<List<Valresult>>(datarest);
+                var reststatus = JsonConvert.DeserializeObject<List<Valresult>>(datarest);
 
-                string restresult = poslisrst[0].RESULT;
+                string restresult = reststatus[0].RESULT;
 
                 if (restresult == "Closed")
                 {
@@ -123,34 +123,34 @@ namespace Syrovia
                     HttpClient client = new HttpClient(new HttpClientHandler());
                     var data = await client.GetStringAsync("http://foodorders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory=" + mcategoryh);
 
-                    var post = JsonConvert.DeserializeObject<List<Getordcartsum>>(data);
+                    var sums = JsonConvert.DeserializeObject<List<Getordcartsum>>(data);
 
-                    for (int i = 0; i < post.Count; i++)
+                    for (int i = 0; i < sums.Count; i++)
                     {
-                        var d = post[i];
-                        if (Convert.ToInt32(d.noofitems) > 0)
+                        var sum = sums[i];
+                        if (Convert.ToInt32(sum.noofitems) > 0)
                         {
-                            regidcarth = d.regid;
+                            regidcarth = sum.regid;
                         }
                     }
                     if (regidcarth != "")
                     {
                         if (await this.DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No"))
                         {
-                            var datainstabto = await client.GetStringAsync("http://foodorders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                            var datareplace = await client.GetStringAsync("http://foodorders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
 
-                            var psbtoresptabto = JsonConvert.DeserializeObject<List<Valresult>>(datainstabto);
+                            var replaceresult = JsonConvert.DeserializeObject<List<Valresult>>(datareplace);
 
                             var dataupordno = await client.GetStringAsync("http://foodorders.example:42143/items/reordupd?ordno=" + ordnoh + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
 
-                            var psbuordupd = JsonConvert.DeserializeObject<List<InsertExec>>(dataupordno);
+                            var reorderresult = JsonConvert.DeserializeObject<List<InsertExec>>(dataupordno);
                         }
                     }
                     else
                     {
                         var dataupordno = await client.GetStringAsync("http://foodorders.example:42143/items/reordupd?ordno=" + ordnoh + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
 
-                        var psbuordupd = JsonConvert.DeserializeObject<List<InsertExec>>(dataupordno);
+                        var reorderresult = JsonConvert.DeserializeObject<List<InsertExec>>(dataupordno);
                     }
                     await Navigation.PushAsync(new Cart(UserIDH, regidh, "", lath, longth, mcategoryh));
                 }
@@ -170,10 +170,10 @@ namespace Syrovia
 
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            StackLayout addrid = sender as StackLayout;
-            string ordno = (addrid as StackLayout).AutomationId;
+            StackLayout layout = sender as StackLayout;
+            string ordno = (layout as StackLayout).AutomationId;
 
-            foreach (View view in addrid.Children)
+            foreach (View view in layout.Children)
             {
                 if (view is Label)
                 {

@@ -85,13 +85,13 @@ namespace Syrovia
                                 string[] latlongpick = data[0].picklatlong.Split(',');
                                 map.MoveToRegion(MapSpan.FromCenterAndRadius(
                                 new Position(Convert.ToDouble(latlongpick[0], CultureInfo.InvariantCulture), Convert.ToDouble(latlongpick[1], CultureInfo.InvariantCulture)), Distance.FromMiles(0.2)));
-                                var pincanm = new Pin
+                                var pin = new Pin
                                 {
                                     Label = "Your Location",
                                     Type = PinType.Place,
                                     Position = new Position(Convert.ToDouble(latlongpick[0], CultureInfo.InvariantCulture), Convert.ToDouble(latlongpick[1], CultureInfo.InvariantCulture))
                                 };
-                                map.Pins.Add(pincanm);
+                                map.Pins.Add(pin);
                             }
                           if (data[0].delrestmes != "" && data[0].deldelmes!="")
                             {

@@ -44,14 +44,14 @@ namespace Syrovia
             {
                 var client = new HttpClient();
                 var content= await client.GetStringAsync("http://orders.example:42143/items/getorder?ordno="+ordno);
-                var vitem = JsonConvert.DeserializeObject<List<Getorder>>(content);
-                for (int i = 0; i < vitem.Count; i++)
+                var orders = JsonConvert.DeserializeObject<List<Getorder>>(content);
+                for (int i = 0; i < orders.Count; i++)
                 {
-                    var dcsitem = vitem[i];
+                    var order = orders[i];
                     
-                    regidh = dcsitem.regid;
-                    delname.Text = dcsitem.delvertoname;
-                    deladdress.Text = dcsitem.delvertoadd;
+                    regidh = order.regid;
+                    delname.Text = order.delvertoname;
+                    deladdress.Text = order.delvertoadd;
                 }
             }
             catch (Exception ex)

@@ -67,19 +67,19 @@ namespace Syrovia
                 var deserializedList = JsonConvert.DeserializeObject<List<Models.Getorder>>(result);
                 for (int i = 0; i < deserializedList.Count; i++)
                 {
-                    var lis = deserializedList[i];
-                    entityname.Text = lis.entityname;
-                    eadd.Text = lis.entityaddresss;
-                    regidh = lis.regid;
-                    delname.Text = lis.delvertoname;
-                    dadd.Text = lis.delvertoadd;
-                    orderstatus.Text = lis.orderstatus;
-                    if(lis.orderstatus=="Delivered")
+                    var order = deserializedList[i];
+                    entityname.Text = order.entityname;
+                    eadd.Text = order.entityaddresss;
+                    regidh = order.regid;
+                    delname.Text = order.delvertoname;
+                    dadd.Text = order.delvertoadd;
+                    orderstatus.Text = order.orderstatus;
+                    if(order.orderstatus=="Delivered")
                     {
                         orddeldet.IsVisible = true;
-                        DateTime deldate = Convert.ToDateTime(lis.deltime);
+                        DateTime deldate = Convert.ToDateTime(order.deltime);
                         orddeldate.Text = "Delivered on : " + deldate.ToString("MMMM dd yyyy hh:mm tt");
-                        orddelby.Text = "by "+lis.delby;
+                        orddelby.Text = "by "+order.delby;
                     }
                     else
                     {
@@ -103,13 +103,13 @@ namespace Syrovia
                 var deserializedList = JsonConvert.DeserializeObject<List<Models.Getordcartsumdet>>(result);
                 for (int i = 0; i < deserializedList.Count; i++)
                 {
-                    var lis = deserializedList[i];
-                    amount.Text = "₹" + lis.amount.ToString();
-                    discount.Text = "₹" + lis.totaldiscount.ToString();
-                    delchgs.Text = "₹" + lis.delcchgs.ToString();
-                    payable.Text = "₹" + lis.totamount.ToString();
-                    gstpack.Text = "₹" + lis.gstpack.ToString();
-                    if (lis.paymenttype.ToString() == "Cash On Delivery")
+                    var sum = deserializedList[i];
+                    amount.Text = "₹" + sum.amount.ToString();
+                    discount.Text = "₹" + sum.totaldiscount.ToString();
+                    delchgs.Text = "₹" + sum.delcchgs.ToString();
+                    payable.Text = "₹" + sum.totamount.ToString();
+                    gstpack.Text = "₹" + sum.gstpack.ToString();
+                    if (sum.paymenttype.ToString() == "Cash On Delivery")
                     {
                         pamenttype.Text = "Paid by cash";                    
                     }
@@ -117,7 +117,7 @@ namespace Syrovia
                     {
                         pamenttype.Text = "Paid Via Bank";
                     }
-                    itemdet.Text = ", " + lis.noofitems.ToString() + " Items, ₹" + lis.totamount.ToString();
+                    itemdet.Text = ", " + sum.noofitems.ToString() + " Items, ₹" + sum.totamount.ToString();
                 }
             }
             catch (Exception ex)
@@ -150,10 +150,10 @@ namespace Syrovia
                     var deserializedList = JsonConvert.DeserializeObject<List<Models.Getordcartsum>>(result);
                     for (int i = 0; i < deserializedList.Count; i++)
                     {
-                        var lis = deserializedList[i];
-                        if (Convert.ToInt32(lis.noofitems) > 0)
+                        var sum = deserializedList[i];
+                        if (Convert.ToInt32(sum.noofitems) > 0)
                         {
-                            regidcarth = lis.regid;
+                            regidcarth = sum.regid;
                         }
                     }
                     if (regidcarth != "")

@@ -203,8 +203,8 @@ namespace Syrovia
             }
 
             var httpClient = new HttpClient(new HttpClientHandler());
-            var conterr = await httpClient.GetStringAsync("http://orders.example:42143/items/delitem?ordno=" + this.ordnoh + "&rat=5&itemcode=" + itemcode);
-            var resterr = JsonConvert.DeserializeObject<List<InsertExec>>(conterr);
+            var con = await httpClient.GetStringAsync("http://orders.example:42143/items/delitem?ordno=" + this.ordnoh + "&rat=5&itemcode=" + itemcode);
+            var res = JsonConvert.DeserializeObject<List<InsertExec>>(con);
         }
 
         private async void ImageButton_Clicked_1(object sender, EventArgs e)
@@ -234,16 +234,16 @@ namespace Syrovia
             }
 
             var httpClient = new HttpClient(new HttpClientHandler());
-            var conterr = await httpClient.GetStringAsync("http://orders.example:42143/items/delitem?ordno=" + this.ordnoh + "&rat=1&itemcode=" + itemcode);
-            var resterr = JsonConvert.DeserializeObject<List<InsertExec>>(conterr);
+            var con = await httpClient.GetStringAsync("http://orders.example:42143/items/delitem?ordno=" + this.ordnoh + "&rat=1&itemcode=" + itemcode);
+            var res = JsonConvert.DeserializeObject<List<InsertExec>>(con);
 
         }
 
         private async void Button_Clicked(object sender, EventArgs e)
         {
             var httpClient = new HttpClient(new HttpClientHandler());
-            var conterr = await httpClient.GetStringAsync("http://orders.example:42143/items/updfeed?ordno=" + this.ordnoh + "&comm=" + Uri.EscapeDataString(custfeed.Text ?? ""));
-            var resterr = JsonConvert.DeserializeObject<List<InsertExec>>(conterr);
+            var con = await httpClient.GetStringAsync("http://orders.example:42143/items/updfeed?ordno=" + this.ordnoh + "&comm=" + Uri.EscapeDataString(custfeed.Text ?? ""));
+            var res = JsonConvert.DeserializeObject<List<InsertExec>>(con);
             await Navigation.PushAsync(new MyOrders(this.UserIDH, this.lath.ToString(), this.longth.ToString(), this.mcategoryh));
         }
         private async void disfoodrate()
