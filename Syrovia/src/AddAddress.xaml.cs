@@ -63,13 +63,13 @@ namespace Syrovia
             }
         }
 
-        private static string Esc(string value)
+        private static string Escape(string value)
         {
             return Uri.EscapeDataString(value ?? "");
         }
 
         // The coordinates come from LocateMe in the phone's culture; the server reads them invariant.
-        private static string Inv(string value)
+        private static string Invariant(string value)
         {
             return Convert.ToDouble(value).ToString(CultureInfo.InvariantCulture);
         }
@@ -119,7 +119,7 @@ namespace Syrovia
             try
             {
                 HttpClient client = new HttpClient(new HttpClientHandler());                 
-                var useraddupd = await client.GetStringAsync("http://shop-api.example:42143/items/useraddupd?uname=" + Esc(UserIDH) + "&flatno=" + Esc(doorno.Text) + "&useradd=" + Esc(street.Text) + "&locality=" + Esc(locality.Text) + "&city=" + Esc(city.Text) + "&pincode=" + Esc(pincode.Text) + "&latlong=" + Inv(latH) + "," + Inv(longtH) + "&addtype=" + Esc(addtypeH) + "&othval=" + Esc(othname.Text));
+                var useraddupd = await client.GetStringAsync("http://shop-api.example:42143/items/useraddupd?uname=" + Escape(UserIDH) + "&flatno=" + Escape(doorno.Text) + "&useradd=" + Escape(street.Text) + "&locality=" + Escape(locality.Text) + "&city=" + Escape(city.Text) + "&pincode=" + Escape(pincode.Text) + "&latlong=" + Invariant(latH) + "," + Invariant(longtH) + "&addtype=" + Escape(addtypeH) + "&othval=" + Escape(othname.Text));
                 var useraddres = JsonConvert.DeserializeObject<List<InsertExec>>(useraddupd);
                 if (useraddres[0].Success != "1")
                 {
@@ -134,8 +134,8 @@ namespace Syrovia
                 else
                 {
                     string useradd = doorno.Text + " " + street.Text + " " + locality.Text + " " + city.Text + " " + pincode.Text;
-                    var carts = await client.GetStringAsync("http://shop-api.example:42143/rest/Saveaddress?address=" + Esc(useradd) + "&lath=" + Inv(latH) + "&longth=" + Inv(longtH) + "&UserIDH=" + Esc(UserIDH));
-                    var res = JsonConvert.DeserializeObject<List<InsertExec>>(carts);
+                    var saved = await client.GetStringAsync("http://shop-api.example:42143/rest/Saveaddress?address=" + Escape(useradd) + "&lath=" + Invariant(latH) + "&longth=" + Invariant(longtH) + "&UserIDH=" + Escape(UserIDH));
+                    var res = JsonConvert.DeserializeObject<List<InsertExec>>(saved);
                     await Navigation.PushAsync(new Cart(UserIDH, regidH,useradd, latH, longtH, mcategoryh));
                 }
             }
@@ -149,7 +149,7 @@ namespace Syrovia
             try
             {
                 HttpClient client = new HttpClient(new HttpClientHandler());
-                var userdets = await client.GetStringAsync("http://shop-api.example:42143/items/getuserdet?uname=" + Esc(uname));
+                var userdets = await client.GetStringAsync("http://shop-api.example:42143/items/getuserdet?uname=" + Escape(uname));
                 var userdet = JsonConvert.DeserializeObject<List<Getuserdet>>(userdets);
                 if (userdet.Count == 0) return;
 

@@ -48,9 +48,9 @@ namespace Syrovia
             try
             {
                 HttpClient client = new HttpClient(new HttpClientHandler());
-                String s = await client.GetStringAsync($"http://api.example:42143/items/getuseradd?uname={Uri.EscapeDataString(uname ?? "")}");
-                List<Getuseradd> json = JsonConvert.DeserializeObject<List<Getuseradd>>(s);
-                addrview.ItemsSource = json;
+                String json = await client.GetStringAsync($"http://api.example:42143/items/getuseradd?uname={Uri.EscapeDataString(uname ?? "")}");
+                List<Getuseradd> addresses = JsonConvert.DeserializeObject<List<Getuseradd>>(json);
+                addrview.ItemsSource = addresses;
             }
             catch (Exception ex)
             {
@@ -100,8 +100,8 @@ namespace Syrovia
             ImageButton button = sender as ImageButton;
             string useraddresshh = "";
             string latlonghh = "";
-            var strr = (button.Parent as Grid);
-            foreach (var item in strr.Children)
+            var grid = (button.Parent as Grid);
+            foreach (var item in grid.Children)
             {
                 if (item is StackLayout)
                 {
@@ -131,10 +131,10 @@ namespace Syrovia
 
         private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            var button = sender as StackLayout;
+            var layout = sender as StackLayout;
             string useraddress = "";
             string latlongh = "";
-            foreach (var item in button.Children)
+            foreach (var item in layout.Children)
             {
                 if (item is Label)
                 {

@@ -29,25 +29,25 @@ namespace Syrovia
             try
             {
                 Xamarin.Forms.Maps.Geocoder geoCoder = new Xamarin.Forms.Maps.Geocoder();
-                var locations = await Geolocation.GetLastKnownLocationAsync();
-                if (locations != null)
+                var location = await Geolocation.GetLastKnownLocationAsync();
+                if (location != null)
                 {
-                if (locations != null)
+                if (location != null)
                 {
-                    var position = new Xamarin.Forms.Maps.Position(locations.Latitude, locations.Longitude);
+                    var position = new Xamarin.Forms.Maps.Position(location.Latitude, location.Longitude);
                     IEnumerable<string> possibleAddresses = await geoCoder.GetAddressesForPositionAsync(position);
                     var address = possibleAddresses.FirstOrDefault();
                     curloc.Text = address;
-                    string lat = locations.Latitude.ToString();
-                    string longt = locations.Longitude.ToString();
+                    string lat = location.Latitude.ToString();
+                    string longt = location.Longitude.ToString();
                     var uname = CrossDeviceInfo.Current.Id;
                     HttpClientHandler clientHandler = new HttpClientHandler();
                     HttpClient client = new HttpClient(clientHandler);
                     try
                     {
 
-                        var mediaTypeInfoObject = await client.GetStringAsync("http://api.example:42143/items/valcook?uname=" + uname);
-                        var signininfo = JsonConvert.DeserializeObject<List<Valresult>>(mediaTypeInfoObject);
+                        var json = await client.GetStringAsync("http://api.example:42143/items/valcook?uname=" + uname);
+                        var signininfo = JsonConvert.DeserializeObject<List<Valresult>>(json);
                         if (signininfo[0].RESULT != "")
                         {
                             UserIDH = signininfo[0].RESULT;
@@ -55,7 +55,7 @@ namespace Syrovia
                                 {
                                 if (!String.IsNullOrEmpty(curloc.Text))
                                 {
-                                    var curlocs = await client.GetStringAsync("http://api.example:42143/rest/Saveaddress?address=" + Uri.EscapeDataString(curloc.Text) + "&lath=" + locations.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&longth=" + locations.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
+                                    var curlocs = await client.GetStringAsync("http://api.example:42143/rest/Saveaddress?address=" + Uri.EscapeDataString(curloc.Text) + "&lath=" + location.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&longth=" + location.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
                                     var tstatus = JsonConvert.DeserializeObject<List<InsertExec>>(curlocs);
                                     for (int i = 0; i < tstatus.Count; i++)
                                     {

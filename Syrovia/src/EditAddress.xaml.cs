@@ -53,16 +53,16 @@ namespace Syrovia
             {
                 HttpClient httpClient1 = new HttpClient(new HttpClientHandler());
                 var consresp1 = await httpClient1.GetStringAsync("http://api.example:42143/items/getuseraddid?id=" + idh + "&uname=" + Escape(UserIDH) + "");
-                var jsonvorderhis = JsonConvert.DeserializeObject<List<Getuseraddid>>(consresp1);
-                if (jsonvorderhis.Count == 0) return;
+                var addresses = JsonConvert.DeserializeObject<List<Getuseraddid>>(consresp1);
+                if (addresses.Count == 0) return;
 
-                doorno.Text = jsonvorderhis[0].flatno;
-                street.Text = jsonvorderhis[0].useraddress;
-                locality.Text = jsonvorderhis[0].locality;
-                pincode.Text = jsonvorderhis[0].userpin.ToString();
-                city.Text = jsonvorderhis[0].usercity.ToString();
-                addtypeH = jsonvorderhis[0].addtype.ToString();
-                latlongh = jsonvorderhis[0].latlong.ToString();
+                doorno.Text = addresses[0].flatno;
+                street.Text = addresses[0].useraddress;
+                locality.Text = addresses[0].locality;
+                pincode.Text = addresses[0].userpin.ToString();
+                city.Text = addresses[0].usercity.ToString();
+                addtypeH = addresses[0].addtype.ToString();
+                latlongh = addresses[0].latlong.ToString();
             }
             catch (Exception ex)
             {
@@ -121,12 +121,12 @@ namespace Syrovia
         {
             try
             {
-                HttpClient httpClientinsernt = new HttpClient(new HttpClientHandler());
-                var consrespinsert = await httpClientinsernt.GetStringAsync("http://api.example:42143/items/useraddupd?uname=" + Escape(UserIDH) + "&flatno=" + Escape(doorno.Text) + "&useradd=" + Escape(street.Text) + "&locality=" + Escape(locality.Text) + "&city=" + Escape(city.Text) + "&pincode=" + Escape(pincode.Text) + "&latlong=" + latlongh + "&addtype=" +Escape(addtypeH) + "&othval=" +Escape(othname.Text) + "&id=" + idh);
-                var jsonvordernsert = JsonConvert.DeserializeObject<List<InsertExec>>(consrespinsert);
+                HttpClient httpClient = new HttpClient(new HttpClientHandler());
+                var consrespinsert = await httpClient.GetStringAsync("http://api.example:42143/items/useraddupd?uname=" + Escape(UserIDH) + "&flatno=" + Escape(doorno.Text) + "&useradd=" + Escape(street.Text) + "&locality=" + Escape(locality.Text) + "&city=" + Escape(city.Text) + "&pincode=" + Escape(pincode.Text) + "&latlong=" + latlongh + "&addtype=" +Escape(addtypeH) + "&othval=" +Escape(othname.Text) + "&id=" + idh);
+                var result = JsonConvert.DeserializeObject<List<InsertExec>>(consrespinsert);
 
 
-                if (jsonvordernsert[0].Success == "1")
+                if (result[0].Success == "1")
                 {
                     await Navigation.PushAsync(new Address(UserIDH, regidH, latH, longtH,mcategoryh));
                 }
@@ -149,11 +149,11 @@ namespace Syrovia
                 HttpClient httpClient2 = new HttpClient(new HttpClientHandler());
 
                 var consresp2 = await httpClient2.GetStringAsync("http://api.example:42143/items/getuserdet?uname=" + Escape(uname) + "");
-                var jsonvorderhis2 = JsonConvert.DeserializeObject<List<Getuserdet>>(consresp2);
-                if (jsonvorderhis2.Count == 0) return;
+                var userdet = JsonConvert.DeserializeObject<List<Getuserdet>>(consresp2);
+                if (userdet.Count == 0) return;
 
-                pname.Text = jsonvorderhis2[0].username;
-                phoneno.Text = jsonvorderhis2[0].userphone.ToString();
+                pname.Text = userdet[0].username;
+                phoneno.Text = userdet[0].userphone.ToString();
             }
             catch (Exception ex)
             {

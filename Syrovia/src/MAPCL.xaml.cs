@@ -47,13 +47,13 @@ namespace Syrovia
 
                 if (location != null)
                 {
-                    var add = await Geocoding.GetPlacemarksAsync(location.Latitude, location.Longitude);
-                    var s = add?.FirstOrDefault();
+                    var placemarks = await Geocoding.GetPlacemarksAsync(location.Latitude, location.Longitude);
+                    var placemark = placemarks?.FirstOrDefault();
 
 
-                    if (s != null)
+                    if (placemark != null)
                     {
-                        curloc.Text = s.AdminArea + " " + s.Locality + " " + s.PostalCode;
+                        curloc.Text = placemark.AdminArea + " " + placemark.Locality + " " + placemark.PostalCode;
                     }
 
                 }
@@ -122,13 +122,13 @@ namespace Syrovia
                         curlocname.Text = realaddress;
                         lath = position.Latitude.ToString();
                         longth = position.Longitude.ToString();
-                        var add = await Geocoding.GetPlacemarksAsync(position.Latitude, position.Longitude);
-                        var s = add?.FirstOrDefault();
+                        var placemarks = await Geocoding.GetPlacemarksAsync(position.Latitude, position.Longitude);
+                        var placemark = placemarks?.FirstOrDefault();
 
 
-                        if (s != null)
+                        if (placemark != null)
                         {
-                            pincode = s.PostalCode;
+                            pincode = placemark.PostalCode;
                         }
                         map.Pins.Add(pin);
                     }
@@ -166,8 +166,8 @@ namespace Syrovia
 
                             await Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
                         };
-                        var add = await Geocoding.GetPlacemarksAsync(Convert.ToDouble(lath), Convert.ToDouble(longth));
-                        var placemark = add?.FirstOrDefault();
+                        var placemarks = await Geocoding.GetPlacemarksAsync(Convert.ToDouble(lath), Convert.ToDouble(longth));
+                        var placemark = placemarks?.FirstOrDefault();
 
 
                         if (placemark != null)
@@ -183,10 +183,10 @@ namespace Syrovia
                 else {
                     map.MoveToRegion(MapSpan.FromCenterAndRadius
                            (new Position((Convert.ToDouble(lat)), (Convert.ToDouble(longt))), Distance.FromMiles(0.05)));
-                    Position position13 = new Position((Convert.ToDouble(lat)), (Convert.ToDouble(longt)));
-                    IEnumerable<string> adress13 = await geoCoder.GetAddressesForPositionAsync(position13);
+                    Position position1 = new Position((Convert.ToDouble(lat)), (Convert.ToDouble(longt)));
+                    IEnumerable<string> adress = await geoCoder.GetAddressesForPositionAsync(position1);
                     addressh = address;
-                    string a = adress13.FirstOrDefault();
+                    string realaddress = adress.FirstOrDefault();
                     curlocname.Text = address;
                     lath = lat;
                     longth = longt;
@@ -206,8 +206,8 @@ namespace Syrovia
                         await Navigation.PushAsync(new LoginPage(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
                     };
 
-                    var add = await Geocoding.GetPlacemarksAsync(Convert.ToDouble(lath), Convert.ToDouble(longth));
-                    var placemark = add?.FirstOrDefault();
+                    var placemarks = await Geocoding.GetPlacemarksAsync(Convert.ToDouble(lath), Convert.ToDouble(longth));
+                    var placemark = placemarks?.FirstOrDefault();
 
 
                     if (placemark != null)
@@ -286,22 +286,22 @@ namespace Syrovia
             var geoCoder = new Geocoder();
             try
             {
-                var locations = await Geolocation.GetLastKnownLocationAsync();
+                var location = await Geolocation.GetLastKnownLocationAsync();
 
-                if (locations != null)
+                if (location != null)
                 {
                     Map map = (Map)showmaplayout.Children[0];
-                    if (locations != null)
+                    if (location != null)
                     {
-                        Position position1 = new Position(locations.Latitude, locations.Longitude);
+                        Position position1 = new Position(location.Latitude, location.Longitude);
                         IEnumerable<string> adress = await geoCoder.GetAddressesForPositionAsync(position1);
                         string a = adress.FirstOrDefault();
                         curlocname.Text = a;
-                        lath = locations.Latitude.ToString();
-                        longth = locations.Longitude.ToString();
-                        pincode = (await Geocoding.GetPlacemarksAsync(locations.Latitude, locations.Longitude))?.FirstOrDefault()?.PostalCode;
+                        lath = location.Latitude.ToString();
+                        longth = location.Longitude.ToString();
+                        pincode = (await Geocoding.GetPlacemarksAsync(location.Latitude, location.Longitude))?.FirstOrDefault()?.PostalCode;
                         map.MoveToRegion(MapSpan.FromCenterAndRadius
-                        (new Position(locations.Latitude, locations.Longitude), Distance.FromMiles(0.05)));
+                        (new Position(location.Latitude, location.Longitude), Distance.FromMiles(0.05)));
                     }
 
                 
