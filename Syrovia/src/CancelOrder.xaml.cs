@@ -44,8 +44,7 @@ namespace Syrovia
 			timer.Elapsed += Timer_Elapsed;
 			timer.Start();
 			navpt();
-			OrderConfirmed confirmedPopup = new OrderConfirmed(UserIDH, ordnoh, lath, longth, mcategoryh);
-			this.ShowPopup(confirmedPopup);
+			this.ShowPopup(new OrderConfirmed(UserIDH, ordnoh, lath, longth, mcategoryh));
 		}
 		protected override bool OnBackButtonPressed()
 		{

@@ -145,8 +145,7 @@ namespace Syrovia
                         Position position1 = new Position(position.Latitude, position.Longitude);
                         IEnumerable<string> adress = await geoCoder.GetAddressesForPositionAsync(position1);
                         addressh = adress.FirstOrDefault();
-                        string a = adress.FirstOrDefault();
-                        curlocname.Text = a;
+                        curlocname.Text = adress.FirstOrDefault();
                         lath = position.Latitude.ToString();
                         longth = position.Longitude.ToString();
                         var pin = new Pin
@@ -295,8 +294,7 @@ namespace Syrovia
                     {
                         Position position1 = new Position(location.Latitude, location.Longitude);
                         IEnumerable<string> adress = await geoCoder.GetAddressesForPositionAsync(position1);
-                        string a = adress.FirstOrDefault();
-                        curlocname.Text = a;
+                        curlocname.Text = adress.FirstOrDefault();
                         lath = location.Latitude.ToString();
                         longth = location.Longitude.ToString();
                         pincode = (await Geocoding.GetPlacemarksAsync(location.Latitude, location.Longitude))?.FirstOrDefault()?.PostalCode;

@@ -111,9 +111,7 @@ namespace Syrovia
 
                 var reststatus = JsonConvert.DeserializeObject<List<Valresult>>(datarest);
 
-                string restresult = reststatus[0].RESULT;
-
-                if (restresult == "Closed")
+                if (reststatus[0].RESULT == "Closed")
                 {
                     await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
                 }
@@ -171,7 +169,7 @@ namespace Syrovia
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
             StackLayout layout = sender as StackLayout;
-            string ordno = (layout as StackLayout).AutomationId;
+            string ordno = layout.AutomationId;
 
             foreach (View view in layout.Children)
             {
