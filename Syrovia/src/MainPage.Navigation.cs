@@ -24,22 +24,22 @@ namespace Syrovia
 
                 HttpClientHandler clienthttp = new HttpClientHandler();
                 HttpClient client = new HttpClient(clienthttp);
-                var ids = await client.GetStringAsync("http://delivery.example:42143/items/valcook?uname=" + identifier);
-                var valres = JsonConvert.DeserializeObject<List<Valresult>>(ids);
+                var content = await client.GetStringAsync("http://delivery.example:42143/items/valcook?uname=" + identifier);
+                var valres = JsonConvert.DeserializeObject<List<Valresult>>(content);
                 if (valres[0].RESULT != "")
                 {
                     UserIDH = valres[0].RESULT;
                     if (UserIDH != null)
                     {
-                        var addu = await client.GetStringAsync("http://delivery.example:42143/items/address_user_cart?UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
-                        var addru = JsonConvert.DeserializeObject<List<Addressuser>>(addu);
-                        if (addru.Count > 0)
+                        var addresscontent = await client.GetStringAsync("http://delivery.example:42143/items/address_user_cart?UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        var addresses = JsonConvert.DeserializeObject<List<Addressuser>>(addresscontent);
+                        if (addresses.Count > 0)
                         {
-                            curloc.Text = addru[0].last_location;
-                            lath = Convert.ToDouble(addru[0].last_latitude, CultureInfo.InvariantCulture);
-                            longth = Convert.ToDouble(addru[0].last_longitude, CultureInfo.InvariantCulture);
-                            curloc.Text = "Delivered to :" + addru[0].last_pincode;
-                            Models.userpincode.pincode = addru[0].last_pincode;
+                            curloc.Text = addresses[0].last_location;
+                            lath = Convert.ToDouble(addresses[0].last_latitude, CultureInfo.InvariantCulture);
+                            longth = Convert.ToDouble(addresses[0].last_longitude, CultureInfo.InvariantCulture);
+                            curloc.Text = "Delivered to :" + addresses[0].last_pincode;
+                            Models.userpincode.pincode = addresses[0].last_pincode;
                             getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                         }
                         else
@@ -121,27 +121,27 @@ namespace Syrovia
 
         private async void TapGestureRecognizer_Tapped_2(object sender, EventArgs e)
         {
-            Xamarin.Forms.StackLayout Labelsend = sender as Xamarin.Forms.StackLayout;
+            Xamarin.Forms.StackLayout layout = sender as Xamarin.Forms.StackLayout;
             string reststatus = "";
             string identifier = CrossDeviceInfo.Current.Id;
 
-            if (Labelsend != null)
+            if (layout != null)
             {
-                var recprnt = Labelsend.AutomationId;
+                var restname = layout.AutomationId;
                 string regidh = "";
-                foreach (Xamarin.Forms.View child in Labelsend.Children)
+                foreach (Xamarin.Forms.View child in layout.Children)
                 {
                     if (child is Xamarin.Forms.Label)
                     {
-                        var texts = (child as Xamarin.Forms.Label).Text;
-                        var stys = (child as Xamarin.Forms.Label).StyleId;
-                        if (stys.StartsWith("regid"))
+                        var text = (child as Xamarin.Forms.Label).Text;
+                        var styleid = (child as Xamarin.Forms.Label).StyleId;
+                        if (styleid.StartsWith("regid"))
                         {
-                            regidh = texts;
+                            regidh = text;
                         }
-                        if (stys.StartsWith("reststa"))
+                        if (styleid.StartsWith("reststa"))
                         {
-                            reststatus = texts;
+                            reststatus = text;
                         }
                     }
                 }
@@ -149,17 +149,17 @@ namespace Syrovia
                 HttpClient client = new HttpClient(clienthttp);
                 if (reststatus.Contains("Closed"))
                 {
-                    await Navigation.PushAsync(new ClosedItem(recprnt, regidh, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
+                    await Navigation.PushAsync(new ClosedItem(restname, regidh, UserIDH, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
                     return;
                 }
                 else
                 {
                     try
                     {
-                        var recup = await client.GetStringAsync("http://delivery.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(recprnt ?? "") + "&cookid=" + identifier + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        var content = await client.GetStringAsync("http://delivery.example:42143/items/recentsearchupd?regid=" + regidh + "&searchtype=" + filtypeh + "&recentsearch=" + Uri.EscapeDataString(restname ?? "") + "&cookid=" + identifier + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
 
-                        var recres = JsonConvert.DeserializeObject<List<Valresult>>(recup);
-                        await Navigation.PushAsync(new ItemsNew(recprnt, regidh, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
+                        var results = JsonConvert.DeserializeObject<List<Valresult>>(content);
+                        await Navigation.PushAsync(new ItemsNew(restname, regidh, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
                     }
                     catch (Exception ex)
                     {
@@ -215,23 +215,23 @@ namespace Syrovia
                 HttpClientHandler clienthttp = new HttpClientHandler();
                 HttpClient client = new HttpClient(clienthttp);
 
-                var ids = await client.GetStringAsync("http://delivery.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "")+ "&mcategory=" + mcategoryh); //itemcountoforder
-                var valres = JsonConvert.DeserializeObject<List<Getordcartsum>>(ids);
+                var content = await client.GetStringAsync("http://delivery.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "")+ "&mcategory=" + mcategoryh); //itemcountoforder
+                var valres = JsonConvert.DeserializeObject<List<Getordcartsum>>(content);
                 if (valres.Count > 0)
                 {
                     for (int i = 0; i < valres.Count; i++)
                     {
-                        var items = valres[i];
-                        if (Convert.ToInt32(items.noofitems) > 0)
+                        var cartsum = valres[i];
+                        if (Convert.ToInt32(cartsum.noofitems) > 0)
                         {
-                            regid.Text = items.regid;
+                            regid.Text = cartsum.regid;
                             cotsumframe.IsVisible = true;
-                            cartitem.Text = items.noofitems;
-                            if (Convert.ToInt32(items.noofitems) > 1)
+                            cartitem.Text = cartsum.noofitems;
+                            if (Convert.ToInt32(cartsum.noofitems) > 1)
                             {
                                 itemsadd.Text = " Items added";
                             }
-                            resturent.Text = items.resturent;
+                            resturent.Text = cartsum.resturent;
                         }
                         else
                         {
@@ -301,14 +301,14 @@ namespace Syrovia
         private async void offrestclick(object sender, EventArgs e)
         {
             Xamarin.Forms.StackLayout stack = sender as Xamarin.Forms.StackLayout;
-            var titl = stack.AutomationId;
-            if (titl == "")
+            var regidh = stack.AutomationId;
+            if (regidh == "")
             {
                 await Navigation.PushAsync(new Offerven( UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
             }
             else
             {
-                await Navigation.PushAsync(new ItemsNew("", titl, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
+                await Navigation.PushAsync(new ItemsNew("", regidh, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
             }
         }
         private async Task poporddet()
@@ -316,8 +316,8 @@ namespace Syrovia
             HttpClientHandler clienthttp = new HttpClientHandler();
             HttpClient client = new HttpClient(clienthttp);
 
-            var ids = await client.GetStringAsync("http://delivery.example:42143/items/getrecordinfo?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-            var recinfo = JsonConvert.DeserializeObject<List<Getrecordinfo>>(ids);
+            var content = await client.GetStringAsync("http://delivery.example:42143/items/getrecordinfo?uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+            var recinfo = JsonConvert.DeserializeObject<List<Getrecordinfo>>(content);
             if (recinfo == null || recinfo.Count == 0)
             {
                 orddet.IsVisible = false;
@@ -349,15 +349,15 @@ namespace Syrovia
                 HttpClientHandler clienthttp = new HttpClientHandler();
                 HttpClient client = new HttpClient(clienthttp);
 
-                var ids = await client.GetStringAsync("http://delivery.example:42143/items/getrestcnt?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
-                var recinfo = JsonConvert.DeserializeObject<List<Valresult>>(ids);
-                if (recinfo == null || recinfo.Count == 0)
+                var content = await client.GetStringAsync("http://delivery.example:42143/items/getrestcnt?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
+                var results = JsonConvert.DeserializeObject<List<Valresult>>(content);
+                if (results == null || results.Count == 0)
                 {
                     orddet.IsVisible = false;
                 }
                 else
                 {
-                    pcount = recinfo[0].RESULT;
+                    pcount = results[0].RESULT;
                 }
             }
             catch (Exception ex)

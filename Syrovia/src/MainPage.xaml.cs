@@ -67,9 +67,9 @@ namespace Syrovia
             {
                 var client = new HttpClient(new HttpClientHandler());
                 string content = await client.GetStringAsync("http://api.example:42143/items/getofferdisnew?lat=" + lat + "&tlong=" + tlong+ "&mcategory="+ mcategoryh);
-                List<getoffimg> employee = JsonConvert.DeserializeObject<List<getoffimg>>(content);
-                this.LV.ItemsSource = employee;
-                totoff = employee.Count;
+                List<getoffimg> offers = JsonConvert.DeserializeObject<List<getoffimg>>(content);
+                this.LV.ItemsSource = offers;
+                totoff = offers.Count;
             }
             catch (Exception ex)
             {
@@ -97,15 +97,15 @@ namespace Syrovia
                             userprbt.WidthRequest = 50;
                             userprbt.HeightRequest = 50;
                             UserIDH = UserIDHN;
-                            string content12 = await client.GetStringAsync("http://api.example:42143/items/address_user_cart?UserIDH=" + Uri.EscapeDataString(UserIDHN ?? ""));
-                            List<Addressuser> valuesnew = JsonConvert.DeserializeObject<List<Addressuser>>(content12);
-                            if (valuesnew.Count > 0)
+                            string addresscontent = await client.GetStringAsync("http://api.example:42143/items/address_user_cart?UserIDH=" + Uri.EscapeDataString(UserIDHN ?? ""));
+                            List<Addressuser> addresses = JsonConvert.DeserializeObject<List<Addressuser>>(addresscontent);
+                            if (addresses.Count > 0)
                             {
-                                lath = Convert.ToDouble(valuesnew[0].last_latitude, CultureInfo.InvariantCulture);
-                                longth = Convert.ToDouble(valuesnew[0].last_longitude, CultureInfo.InvariantCulture);
-                                this.curloc.Text = "Delivered to :" + valuesnew[0].last_pincode;
-                                this.loct.Text = valuesnew[0].last_location;
-                                userpincode.pincode = valuesnew[0].last_pincode;
+                                lath = Convert.ToDouble(addresses[0].last_latitude, CultureInfo.InvariantCulture);
+                                longth = Convert.ToDouble(addresses[0].last_longitude, CultureInfo.InvariantCulture);
+                                this.curloc.Text = "Delivered to :" + addresses[0].last_pincode;
+                                this.loct.Text = addresses[0].last_location;
+                                userpincode.pincode = addresses[0].last_pincode;
                                 getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                                 getcat(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                                 popcnt(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
@@ -119,11 +119,11 @@ namespace Syrovia
                                     lath = location.Latitude;
                                     longth = location.Longitude;
                                     var locations = await Geocoding.GetPlacemarksAsync(lath, longth);
-                                    var mks = locations?.FirstOrDefault();
-                                    if (mks != null)
+                                    var placemark = locations?.FirstOrDefault();
+                                    if (placemark != null)
                                     {
-                                        this.curloc.Text = "Delivered to :" + mks.PostalCode;
-                                        userpincode.pincode = mks.PostalCode;
+                                        this.curloc.Text = "Delivered to :" + placemark.PostalCode;
+                                        userpincode.pincode = placemark.PostalCode;
                                         getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                                         getcat(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                                         popcnt(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
@@ -142,12 +142,12 @@ namespace Syrovia
                                 lath = location.Latitude;
                                 longth = location.Longitude;
                                 var locations = await Geocoding.GetPlacemarksAsync(lath, longth);
-                                var mks = locations?.FirstOrDefault();
-                                if (mks != null)
+                                var placemark = locations?.FirstOrDefault();
+                                if (placemark != null)
                                 {
-                                    this.curloc.Text = "Delivered to :" + mks.PostalCode;
-                                    this.loct.Text = mks.SubAdminArea;
-                                    userpincode.pincode = mks.PostalCode;
+                                    this.curloc.Text = "Delivered to :" + placemark.PostalCode;
+                                    this.loct.Text = placemark.SubAdminArea;
+                                    userpincode.pincode = placemark.PostalCode;
                                     getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                                     getcat(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                                     popcnt(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
@@ -166,12 +166,12 @@ namespace Syrovia
                             lath = location.Latitude;
                             longth = location.Longitude;
                             var locations = await Geocoding.GetPlacemarksAsync(lath, longth);
-                            var mks = locations?.FirstOrDefault();
-                            if (mks != null)
+                            var placemark = locations?.FirstOrDefault();
+                            if (placemark != null)
                             {
-                                this.curloc.Text = "Delivered to :" + mks.PostalCode;
-                                this.loct.Text = mks.SubAdminArea;
-                                userpincode.pincode = mks.PostalCode;
+                                this.curloc.Text = "Delivered to :" + placemark.PostalCode;
+                                this.loct.Text = placemark.SubAdminArea;
+                                userpincode.pincode = placemark.PostalCode;
                                 getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                                 getcat(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                                 popcnt(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
@@ -199,15 +199,15 @@ namespace Syrovia
                     userprbt.HeightRequest = 50;
                     if (lat == "" || lat== null)
                     {
-                        string content12 = await client.GetStringAsync("http://api.example:42143/items/address_user_cart?UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
-                        List<Addressuser> valuesnew = JsonConvert.DeserializeObject<List<Addressuser>>(content12);
-                        if (valuesnew.Count>0)
+                        string addresscontent = await client.GetStringAsync("http://api.example:42143/items/address_user_cart?UserIDH=" + Uri.EscapeDataString(UserIDH ?? ""));
+                        List<Addressuser> addresses = JsonConvert.DeserializeObject<List<Addressuser>>(addresscontent);
+                        if (addresses.Count>0)
                         {
-                            this.curloc.Text = valuesnew[0].last_location;
-                            lath = Convert.ToDouble(valuesnew[0].last_latitude, CultureInfo.InvariantCulture);
-                            longth = Convert.ToDouble(valuesnew[0].last_longitude, CultureInfo.InvariantCulture);
-                            this.curloc.Text = "Delivered to :" + valuesnew[0].last_pincode;
-                            userpincode.pincode = valuesnew[0].last_pincode;
+                            this.curloc.Text = addresses[0].last_location;
+                            lath = Convert.ToDouble(addresses[0].last_latitude, CultureInfo.InvariantCulture);
+                            longth = Convert.ToDouble(addresses[0].last_longitude, CultureInfo.InvariantCulture);
+                            this.curloc.Text = "Delivered to :" + addresses[0].last_pincode;
+                            userpincode.pincode = addresses[0].last_pincode;
                             getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                             getcat(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                             popcnt(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
@@ -222,12 +222,12 @@ namespace Syrovia
                                 lath = location.Latitude;
                                 longth = location.Longitude;
                                 var locations = await Geocoding.GetPlacemarksAsync(lath, longth);
-                                var mks = locations?.FirstOrDefault();
-                                if (mks != null)
+                                var placemark = locations?.FirstOrDefault();
+                                if (placemark != null)
                                 {
-                                    this.curloc.Text = "Delivered to :" + mks.PostalCode;
-                                    this.loct.Text = mks.SubAdminArea;
-                                    userpincode.pincode = mks.PostalCode;
+                                    this.curloc.Text = "Delivered to :" + placemark.PostalCode;
+                                    this.loct.Text = placemark.SubAdminArea;
+                                    userpincode.pincode = placemark.PostalCode;
                                     getrest(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                                     getcat(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
                                     popcnt(lath.ToString(CultureInfo.InvariantCulture), longth.ToString(CultureInfo.InvariantCulture));
@@ -261,8 +261,8 @@ namespace Syrovia
             {
                 var client = new HttpClient(new HttpClientHandler());
                 string contents = await client.GetStringAsync("http://api.example:42143/items/getsubcategorylist?mcategory="+ mcategoryh);
-                List<Getcatlist> employeech = JsonConvert.DeserializeObject<List<Getcatlist>>(contents);
-                this.Category.ItemsSource = employeech;
+                List<Getcatlist> categories = JsonConvert.DeserializeObject<List<Getcatlist>>(contents);
+                this.Category.ItemsSource = categories;
             }
             catch (Exception ex)
             {
@@ -271,14 +271,14 @@ namespace Syrovia
         }
         private async void subimg_Clicked(object sender, EventArgs e)
         {
-            StackLayout rblankbutton = sender as StackLayout;
+            StackLayout layout = sender as StackLayout;
             string stat="";
             string id = CrossDeviceInfo.Current.Id;
-            if (rblankbutton != null)
+            if (layout != null)
             {
-                string result = rblankbutton.StyleId;
-              string  resultn = rblankbutton.AutomationId;
-                Frame cf = ((AbsoluteLayout)rblankbutton.Parent).Parent as Frame;
+                string result = layout.StyleId;
+              string  resultn = layout.AutomationId;
+                Frame cf = ((AbsoluteLayout)layout.Parent).Parent as Frame;
                 StackLayout sl = cf.Parent as StackLayout;
                 string regidh = "";
                 foreach (var item in sl.Children)
@@ -289,15 +289,15 @@ namespace Syrovia
                         {
                             if (item2 is Label)
                             {
-                                string current1 = ((Label)item2).Text;
-                                string current0 = ((Label)item2).StyleId;
-                                if (current0.StartsWith("regid"))
+                                string text = ((Label)item2).Text;
+                                string styleid = ((Label)item2).StyleId;
+                                if (styleid.StartsWith("regid"))
                                 {
-                                    regidh = current1;
+                                    regidh = text;
                                 }
-                                if (current0.StartsWith("reststa"))
+                                if (styleid.StartsWith("reststa"))
                                 {
-                                    stat = current1;
+                                    stat = text;
                                 }
                             }
                         }
@@ -325,23 +325,23 @@ namespace Syrovia
         }
         private async void subimgcat_Clicked(object sender, EventArgs e)
         {
-            StackLayout rblankbutton = sender as StackLayout;
+            StackLayout layout = sender as StackLayout;
             string id = CrossDeviceInfo.Current.Id;
-            if (rblankbutton != null)
+            if (layout != null)
             {
-                string result = rblankbutton.StyleId;
-                string resultn = rblankbutton.AutomationId;
+                string result = layout.StyleId;
+                string resultn = layout.AutomationId;
                 await Navigation.PushAsync(new CatRest(UserIDH, resultn, lath.ToString(), longth.ToString(), mcategoryh));
             }
         }
 
         private void cat_Clicked(object sender, EventArgs e)
         {
-            Button rblankbutton = sender as Button;
-            if (rblankbutton != null)
+            Button button = sender as Button;
+            if (button != null)
             {
-                string result = rblankbutton.StyleId;
-                string resultn = rblankbutton.AutomationId;
+                string result = button.StyleId;
+                string resultn = button.AutomationId;
                 Navigation.PushAsync(new Category(resultn, UserID.Text, filtypeh, lath.ToString(), longth.ToString(), mcategoryh));
             }
         }
@@ -371,19 +371,19 @@ namespace Syrovia
             {
                 var client = new HttpClient(new HttpClientHandler());
                     string contents = await client.GetStringAsync("http://api.example:42143/items/getrestlist?lat=" + lat + "&tlong=" + tlong+ "&mcategory="+ mcategoryh);
-                    List<Getrestlistuser> employee = JsonConvert.DeserializeObject<List<Getrestlistuser>>(contents);
-                    string contentsnm = await client.GetStringAsync("http://api.example:42143/items/getrestlistclosed?lat=" + lath.ToString(CultureInfo.InvariantCulture) + "&tlong=" + longth.ToString(CultureInfo.InvariantCulture) + "&mcategory=" + mcategoryh);
-                    List<Valresult> valuesnm = JsonConvert.DeserializeObject<List<Valresult>>(contentsnm);
-                    if (valuesnm==null || valuesnm.Count==0)
+                    List<Getrestlistuser> restaurants = JsonConvert.DeserializeObject<List<Getrestlistuser>>(contents);
+                    string contentsclosed = await client.GetStringAsync("http://api.example:42143/items/getrestlistclosed?lat=" + lath.ToString(CultureInfo.InvariantCulture) + "&tlong=" + longth.ToString(CultureInfo.InvariantCulture) + "&mcategory=" + mcategoryh);
+                    List<Valresult> valuesclosed = JsonConvert.DeserializeObject<List<Valresult>>(contentsclosed);
+                    if (valuesclosed==null || valuesclosed.Count==0)
                     {
                         await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
                     }
 
                     else
                     {
-                        if (valuesnm[0].RESULT == "Y")
+                        if (valuesclosed[0].RESULT == "Y")
                         {
-                            this.restlist.ItemsSource = employee;
+                            this.restlist.ItemsSource = restaurants;
                         }
                         else
                         {
@@ -408,18 +408,18 @@ namespace Syrovia
             {
                 var client = new HttpClient(new HttpClientHandler());
                 string contents = await client.GetStringAsync("http://api.example:42143/items/getrestlistcl?lat=" + lat + "&tlong=" + tlong + "&mcategory=" + mcategoryh);
-                List<Getrestlistuser> employee = JsonConvert.DeserializeObject<List<Getrestlistuser>>(contents);
-                if (employee==null || employee.Count==0)
+                List<Getrestlistuser> restaurants = JsonConvert.DeserializeObject<List<Getrestlistuser>>(contents);
+                if (restaurants==null || restaurants.Count==0)
                 {
-                    string contents1 = await client.GetStringAsync("http://api.example:42143/items/getrestlistclosed?lat=" + lath.ToString(CultureInfo.InvariantCulture) + "&tlong=" + longth.ToString(CultureInfo.InvariantCulture) + "&mcategory=" + mcategoryh);
-                    List<Valresult> employee1 = JsonConvert.DeserializeObject<List<Valresult>>(contents1);
-                    if (employee1==null || employee1.Count==0)
+                    string contentsclosed = await client.GetStringAsync("http://api.example:42143/items/getrestlistclosed?lat=" + lath.ToString(CultureInfo.InvariantCulture) + "&tlong=" + longth.ToString(CultureInfo.InvariantCulture) + "&mcategory=" + mcategoryh);
+                    List<Valresult> valuesclosed = JsonConvert.DeserializeObject<List<Valresult>>(contentsclosed);
+                    if (valuesclosed==null || valuesclosed.Count==0)
                     {
                         await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
                     }
                     else
                     {
-                        if (employee1[0].RESULT == "Y")
+                        if (valuesclosed[0].RESULT == "Y")
                         {
                             await Navigation.PushAsync(new NARest(UserIDH, lath.ToString(), longth.ToString(), mcategoryh));
                         }
@@ -457,8 +457,8 @@ namespace Syrovia
             {
                 var client = new HttpClient(new HttpClientHandler());
                 string contents = await client.GetStringAsync("http://api.example:42143/items/getsubcategorylist?mcategory=" + mcategoryh);
-                List<Getcatlist> employee = JsonConvert.DeserializeObject<List<Getcatlist>>(contents);
-                this.Category.ItemsSource = employee;
+                List<Getcatlist> categories = JsonConvert.DeserializeObject<List<Getcatlist>>(contents);
+                this.Category.ItemsSource = categories;
             }
             catch (Exception ex)
             {
@@ -470,20 +470,20 @@ namespace Syrovia
 
         private void LV_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var orderDetailsModelDetailsModelDetailsModelDetails = e.CurrentSelection?.FirstOrDefault() as getoffimg;
-            var details = orderDetailsModelDetailsModelDetailsModelDetails == null ? null : $"{orderDetailsModelDetailsModelDetailsModelDetails.regid}";
+            var offer = e.CurrentSelection?.FirstOrDefault() as getoffimg;
+            var details = offer == null ? null : $"{offer.regid}";
             Navigation.PushAsync(new ItemsNew("", details, UserIDH, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
         }
 
         private async void Cat_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             var id = CrossDeviceInfo.Current.Id;
-            var pageDetails = e.CurrentSelection?.FirstOrDefault() as Getcatlist;
+            var subcategory = e.CurrentSelection?.FirstOrDefault() as Getcatlist;
             string details;
-            details = pageDetails?.cat1;
+            details = subcategory?.cat1;
             if (details==null)
             {
-                details = pageDetails?.cat1;
+                details = subcategory?.cat1;
             }
             else
             {
@@ -498,8 +498,8 @@ namespace Syrovia
                         var client = new HttpClient(new HttpClientHandler());
                         if (filtypeh == "Rest")
                         {
-                            string contentmsence = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?recentsearch=" + Uri.EscapeDataString(details ?? "") + "&cookid=" + id + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
-                            List<Valresult> valuesmsence = JsonConvert.DeserializeObject<List<Valresult>>(contentmsence);
+                            string content = await client.GetStringAsync("http://api.example:42143/items/recentsearchupd?recentsearch=" + Uri.EscapeDataString(details ?? "") + "&cookid=" + id + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
+                            List<Valresult> results = JsonConvert.DeserializeObject<List<Valresult>>(content);
                         }
                         await Navigation.PushAsync(new ItemsNew(details,"0", UserID.Text, "Rest", lath.ToString(), longth.ToString(), mcategoryh));
                     }
