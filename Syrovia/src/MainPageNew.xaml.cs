@@ -99,9 +99,9 @@ namespace Syrovia
 
             var content = await httpClient.GetStringAsync("http://offers.example:42143/items/getofferdisall");
 
-            List<Getofferdis> post = JsonConvert.DeserializeObject<List<Getofferdis>>(content);
+            List<Getofferdis> offers = JsonConvert.DeserializeObject<List<Getofferdis>>(content);
 
-            LV.ItemsSource = post;
+            LV.ItemsSource = offers;
 
         }
 
@@ -140,8 +140,8 @@ namespace Syrovia
 
         private void LV_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            Getofferdis groupstudio = e.CurrentSelection.FirstOrDefault() as Getofferdis;
-            string regno = groupstudio?.regid.ToString();
+            Getofferdis offer = e.CurrentSelection.FirstOrDefault() as Getofferdis;
+            string regno = offer?.regid.ToString();
 
             Navigation.PushAsync(new ItemsNew("", regno, UserIDH,"Rest",lath.ToString(), longth.ToString(), mcategoryh));
 
@@ -177,8 +177,7 @@ namespace Syrovia
 
             Device.BeginInvokeOnMainThread(() =>
             {
-                int a = this.LV.Position;
-                if (a == 2)
+                if (this.LV.Position == 2)
                 {
                     this.LV.Position = 0;
                 }
