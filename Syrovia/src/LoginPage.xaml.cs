@@ -52,7 +52,7 @@ namespace Syrovia
 
         }
 
-        async void sendotp(System.Object sendert, EventArgs e)
+        async void sendotp(System.Object sender, EventArgs e)
         {
             var cookid = CrossDeviceInfo.Current.Id;
             var otp = "";
@@ -72,10 +72,10 @@ namespace Syrovia
                 if (loginname.Text.Contains("@") == true)
                 {
                     var xsendotp = await client.GetStringAsync("http://appvendor.example:42143/items/crotpem?uname=" + Uri.EscapeDataString(loginname.Text) + "&cookid=" + cookid);
-                    List<Valresult> sendotp = JsonConvert.DeserializeObject<List<Valresult>>(xsendotp);
-                    foreach (var post in sendotp)
+                    List<Valresult> otplist = JsonConvert.DeserializeObject<List<Valresult>>(xsendotp);
+                    foreach (var result in otplist)
                     {
-                        otp = post.RESULT;
+                        otp = result.RESULT;
                     }
                     var bodyh = "Dear User, Your OTP is " + otp + " . Valid for 10 minutes. Please do not share this OTP. Regards Appvendor Team";
                     var xreg = await client.GetStringAsync("http://appvendor.example:42143/items/sendemail?remail=" + Uri.EscapeDataString(loginname.Text) + "&bodyh=" + bodyh + "&subjecth=One Time Password (OTP) for your Syrovia Login");
@@ -85,10 +85,10 @@ namespace Syrovia
                 else
                 {
                         var xsendotp = await client.GetStringAsync("http://appvendor.example:42143/items/crotpphone?uname=" + Uri.EscapeDataString(loginname.Text) + "&cookid=" + cookid);
-                        List<Valresult> sendotp = JsonConvert.DeserializeObject<List<Valresult>>(xsendotp);
-                        foreach (var post in sendotp)
+                        List<Valresult> otplist = JsonConvert.DeserializeObject<List<Valresult>>(xsendotp);
+                        foreach (var result in otplist)
                         {
-                            otp = post.RESULT;
+                            otp = result.RESULT;
                         }
 
                      HttpClientHandler smsHandler = new HttpClientHandler();

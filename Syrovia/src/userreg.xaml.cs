@@ -33,7 +33,7 @@ namespace Syrovia
 
         }
 
-        private async void register_Clicked(object sendert, EventArgs e)
+        private async void register_Clicked(object sender, EventArgs e)
         {
             string cookid = CrossDeviceInfo.Current.Id;
             string otp="";
@@ -65,7 +65,7 @@ namespace Syrovia
                     if (valemail[i].RESULT == "0")
                     {
                         string reg = await client.GetStringAsync("http://api.example:42143/items/reguser?uname=" + Uri.EscapeDataString(loginname.Text) + "&phone=" + Uri.EscapeDataString(loginphone.Text) + "&email=" + Uri.EscapeDataString(loginemail.Text ?? ""));
-                        var boduser = JsonConvert.DeserializeObject<System.Collections.Generic.List<Models.Valresult>>(reg);
+                        var regresult = JsonConvert.DeserializeObject<System.Collections.Generic.List<Models.Valresult>>(reg);
 
                         string otppost = await client.GetStringAsync("http://api.example:42143/items/crotpphone?uname=" + Uri.EscapeDataString(loginphone.Text) + "&cookid=" + cookid);
                         var otplog = JsonConvert.DeserializeObject<System.Collections.Generic.List<Models.Valresult>>(otppost);
@@ -77,13 +77,13 @@ namespace Syrovia
                        
                         }
 
-                        HttpClientHandler insecureHandler = new HttpClientHandler();
-                                string by = "YOUR_SMS_API_KEY";
+                        HttpClientHandler smsHandler = new HttpClientHandler();
+                                string key = "YOUR_SMS_API_KEY";
                                 string to = Uri.EscapeDataString(loginphone.Text);
                                 string id = "YOUR_SENDER_ID";
                                 string msg = "Dear User, Your OTP is " + otp + " . Valid for 10 minutes. Please do not share this OTP. Regards Example Services.";
-                                string url = $"https://login.easywaysms.com/app/smsapi/index.php?key={by}&contacts={to}&senderid={id}&campaign=0&routeid=7&type=text&msg={msg}";
-                                HttpClient clients = new HttpClient(insecureHandler);
+                                string url = $"https://login.easywaysms.com/app/smsapi/index.php?key={key}&contacts={to}&senderid={id}&campaign=0&routeid=7&type=text&msg={msg}";
+                                HttpClient clients = new HttpClient(smsHandler);
                                 string otpsend = await clients.GetStringAsync(url);
                                 await Navigation.PushAsync(new Auth(loginphone.Text, lath, longth, mcategoryh));
                     }
