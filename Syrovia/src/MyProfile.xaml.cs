@@ -49,8 +49,8 @@ namespace Syrovia
             else
             {
 
-                HttpClient httpbute = new HttpClient();
-                var respbnch = await httpbute.GetStringAsync("http://api.foodapp.example:42143/items/updprofilename?username=" + Uri.EscapeDataString(username.Text) + "&uname=" + Uri.EscapeDataString(UserIDH ?? string.Empty));
+                HttpClient client = new HttpClient();
+                var response = await client.GetStringAsync("http://api.foodapp.example:42143/items/updprofilename?username=" + Uri.EscapeDataString(username.Text) + "&uname=" + Uri.EscapeDataString(UserIDH ?? string.Empty));
 
                 await DisplayAlert("Faild", "Name updated", "OK");
             }
@@ -83,8 +83,8 @@ namespace Syrovia
                 userphone.IsEnabled = true;
             }
             else if (userphone.Text.Length == 10) {
-                HttpClient httpbute = new HttpClient();
-                var respbnch = await httpbute.GetStringAsync("http://api.foodapp.example:42143/items/updprofilephone?userphone=" + Uri.EscapeDataString(userphone.Text) + "&uname=" + Uri.EscapeDataString(UserIDH ?? string.Empty));
+                HttpClient client = new HttpClient();
+                var response = await client.GetStringAsync("http://api.foodapp.example:42143/items/updprofilephone?userphone=" + Uri.EscapeDataString(userphone.Text) + "&uname=" + Uri.EscapeDataString(UserIDH ?? string.Empty));
 
                 await DisplayAlert("Faild", "Phone number updated", "OK");
             }
@@ -142,8 +142,8 @@ namespace Syrovia
             else
             {
               
-                HttpClient httpbute = new HttpClient();
-                var respbnch = await httpbute.GetStringAsync("http://api.foodapp.example:42143/items/updprofileemail?useremail=" + Uri.EscapeDataString(useremail.Text) + "&uname=" + Uri.EscapeDataString(UserIDH ?? string.Empty));
+                HttpClient client = new HttpClient();
+                var response = await client.GetStringAsync("http://api.foodapp.example:42143/items/updprofileemail?useremail=" + Uri.EscapeDataString(useremail.Text) + "&uname=" + Uri.EscapeDataString(UserIDH ?? string.Empty));
 
                 await DisplayAlert("Faild", "Email updated", "OK");
             }
@@ -158,16 +158,16 @@ namespace Syrovia
 
         public async void getuserprofile()
         {
-            HttpClient httpcnst = new HttpClient();
+            HttpClient client = new HttpClient();
 
-            var response = await httpcnst.GetStringAsync("http://api.foodapp.example:42143/items/getuserprofile?uname="+Uri.EscapeDataString(UserIDH ?? string.Empty));
-            var responseguess = JsonConvert.DeserializeObject<List<Getuserprofile>>(response);
-            for (int i = 0; i < responseguess.Count; i++)
+            var response = await client.GetStringAsync("http://api.foodapp.example:42143/items/getuserprofile?uname="+Uri.EscapeDataString(UserIDH ?? string.Empty));
+            var profiles = JsonConvert.DeserializeObject<List<Getuserprofile>>(response);
+            for (int i = 0; i < profiles.Count; i++)
             {
-                Getuserprofile detaildata = responseguess[i];
-                username.Text = detaildata.username.ToString();
-                userphone.Text = detaildata.userphone.ToString();
-                useremail.Text = detaildata.useremail.ToString();
+                Getuserprofile profile = profiles[i];
+                username.Text = profile.username.ToString();
+                userphone.Text = profile.userphone.ToString();
+                useremail.Text = profile.useremail.ToString();
             }
         }
 

@@ -30,7 +30,7 @@ namespace Syrovia
             showloc();
             if (uname != null && uname != "")
             {
-                getcartsum(useridh);
+                getprofilemenu(useridh);
                 userprbt.Source = "menu.png";
                 userprbt.WidthRequest = 50;
                 userprbt.HeightRequest = 50;
@@ -77,13 +77,13 @@ namespace Syrovia
             }
         }
         // Retrieve profile menu
-        public async void getcartsum(string uname)
+        public async void getprofilemenu(string uname)
         {
-            HttpClient http2 = new HttpClient(new HttpClientHandler());
-            String Uri = "http://delivery-api.example:42143/items/getprofilemenu?uname=" + System.Uri.EscapeDataString(uname ?? "");
+            HttpClient client = new HttpClient(new HttpClientHandler());
+            String url = "http://delivery-api.example:42143/items/getprofilemenu?uname=" + System.Uri.EscapeDataString(uname ?? "");
             try
             {
-                var responseString = await http2.GetStringAsync(Uri);
+                var responseString = await client.GetStringAsync(url);
                 List<Valresult> menulst = JsonConvert.DeserializeObject<List<Valresult>>(responseString);
                 menulist.ItemsSource = menulst;
             }
@@ -126,11 +126,11 @@ namespace Syrovia
             }
             if (details.RESULT == "Logout")
             {
-                HttpClient http2 = new HttpClient(new HttpClientHandler());
-                String Uri = "http://delivery-api.example:42143/items/logout?uname=" + System.Uri.EscapeDataString(useridh ?? "");
+                HttpClient client = new HttpClient(new HttpClientHandler());
+                String url = "http://delivery-api.example:42143/items/logout?uname=" + System.Uri.EscapeDataString(useridh ?? "");
                 try
                 {
-                    var responseString = await http2.GetStringAsync(Uri);
+                    var responseString = await client.GetStringAsync(url);
                     List<Valresult> menulst = JsonConvert.DeserializeObject<List<Valresult>>(responseString);
                     await Navigation.PushAsync(new LoginPage(useridh,lath.ToString(), longth.ToString(), mcategoryh));
                 }
@@ -143,11 +143,11 @@ namespace Syrovia
         // Update restaurant open/closed display on change event
         private async void Switch_Toggled(object sender, ToggledEventArgs e)
         {
-            Switch tswith = sender as Switch;
+            Switch toggle = sender as Switch;
             HttpClient client = new HttpClient(new HttpClientHandler());
-            if (tswith != null)
+            if (toggle != null)
             {
-                Grid mainGrid = tswith.Parent as Grid;
+                Grid mainGrid = toggle.Parent as Grid;
                 foreach (var child in mainGrid.Children)
                 {
                     if (child is Label)
@@ -157,18 +157,18 @@ namespace Syrovia
                         string txt = lbl.Text;
                         if (lbl.StyleId.StartsWith("available"))
                         {
-                            if (tswith.IsToggled)
+                            if (toggle.IsToggled)
                             {
                                 lbl.Text = "Open";
-                                String Uri = "http://delivery-api.example:42143/items/updrestdis?uname=" + System.Uri.EscapeDataString(useridh ?? "") + "&display=1";
-                                var responseString = await client.GetStringAsync(Uri);
+                                String url = "http://delivery-api.example:42143/items/updrestdis?uname=" + System.Uri.EscapeDataString(useridh ?? "") + "&display=1";
+                                var responseString = await client.GetStringAsync(url);
                                 JsonConvert.DeserializeObject<List<Getitemlist>>(responseString);
                             }
                             else
                             {
                                 lbl.Text = "Closed";
-                                String Uri = "http://delivery-api.example:42143/items/updrestdis?uname=" + System.Uri.EscapeDataString(useridh ?? "") + "&display=0";
-                                var responseString = await client.GetStringAsync(Uri);
+                                String url = "http://delivery-api.example:42143/items/updrestdis?uname=" + System.Uri.EscapeDataString(useridh ?? "") + "&display=0";
+                                var responseString = await client.GetStringAsync(url);
                                 JsonConvert.DeserializeObject<List<Getitemlist>>(responseString);
                             }
                         }
