@@ -27,40 +27,40 @@ namespace Syrovia
                     String discounth="";
 
 
-                    StackLayout cust = s.Parent as StackLayout;
-                    AbsoluteLayout dep1 = cust.Parent as AbsoluteLayout;
+                    StackLayout buttons = s.Parent as StackLayout;
+                    AbsoluteLayout dep1 = buttons.Parent as AbsoluteLayout;
                     AbsoluteLayout dep2 = dep1.Parent as AbsoluteLayout;
                     Frame dep3 = dep2.Parent as Frame;
                     StackLayout dep4 = dep3.Parent as StackLayout;
-                    Grid bsv = dep4.Parent as Grid;                    
+                    Grid grid = dep4.Parent as Grid;                    
                     
-                    foreach (var it in bsv.Children)
+                    foreach (var child in grid.Children)
                     {
-                        if (it is StackLayout && ((StackLayout)it).StyleId.StartsWith("itemdet"))
+                        if (child is StackLayout && ((StackLayout)child).StyleId.StartsWith("itemdet"))
                         {
-                            foreach (var dj in ((StackLayout)it).Children)
+                            foreach (var child1 in ((StackLayout)child).Children)
                             {
-                                if (dj is Label)
+                                if (child1 is Label)
                                 {
-                                    string itg = ((Label)dj).Text;
-                                    string ghu = ((Label)dj).StyleId;
-                                    if (ghu.StartsWith("ItemCode"))
+                                    string dataid = ((Label)child1).Text;
+                                    string id = ((Label)child1).StyleId;
+                                    if (id.StartsWith("ItemCode"))
                                     {
-                                        ItemCodeh = itg;
+                                        ItemCodeh = dataid;
                                     }
-                                    if (ghu.StartsWith("ItemName"))
+                                    if (id.StartsWith("ItemName"))
                                     {
-                                        ItemNameh = itg;
+                                        ItemNameh = dataid;
                                     }
-                                    if (ghu.StartsWith("pricehid"))
+                                    if (id.StartsWith("pricehid"))
                                     {
                                         
-                                        rate = itg.Replace("₹", "");
+                                        rate = dataid.Replace("₹", "");
                                     }
-                                    if (ghu.StartsWith("discounthid"))
+                                    if (id.StartsWith("discounthid"))
                                     {
 
-                                        discounth = itg.Replace("₹", "");
+                                        discounth = dataid.Replace("₹", "");
                                     }
                                 }
                             }
@@ -70,36 +70,36 @@ namespace Syrovia
                     s.IsVisible = false;
                     var handler = new HttpClientHandler();
                     HttpClient client = new HttpClient(handler);
-                    foreach (var j in cust.Children)
+                    foreach (var j in buttons.Children)
                     {
                         if (j is Frame)
                         {
 
-                            string sfg = ((Frame)j).StyleId;
-                            if (sfg.StartsWith("but1"))
+                            string frameid = ((Frame)j).StyleId;
+                            if (frameid.StartsWith("but1"))
                             {
                                 ((Frame)j).IsVisible = false;
                             }
-                            if (sfg.StartsWith("but2"))
+                            if (frameid.StartsWith("but2"))
                             {
                                 ((Frame)j).IsVisible = true;
-                                var bsl = ((Layout)j).Children;
-                                foreach (Xamarin.Forms.Element hgf in bsl)
+                                var children = ((Layout)j).Children;
+                                foreach (Xamarin.Forms.Element layout in children)
                                 {
-                                    if (hgf is StackLayout && ((StackLayout)hgf).StyleId.StartsWith("itqty"))
+                                    if (layout is StackLayout && ((StackLayout)layout).StyleId.StartsWith("itqty"))
                                     {
                                         if (ItemCodeh == itemcodes)
                                         {
-                                            ((StackLayout)hgf).IsVisible = true;
+                                            ((StackLayout)layout).IsVisible = true;
 
-                                            foreach (var sd in ((StackLayout)hgf).Children)
+                                            foreach (var child in ((StackLayout)layout).Children)
                                             {
-                                                if (sd is Label)
+                                                if (child is Label)
                                                 {
-                                                    string en = ((Label)sd).StyleId;
-                                                    if (en.StartsWith("Quantity"))
+                                                    string id = ((Label)child).StyleId;
+                                                    if (id.StartsWith("Quantity"))
                                                     {
-                                                        ((Label)sd).Text = "1";
+                                                        ((Label)child).Text = "1";
                                                     }
                                                 }
 
@@ -134,28 +134,28 @@ namespace Syrovia
 
 
                                     string contentrep = await client.GetStringAsync(uri);
-                                    var employeerep = JsonConvert
+                                    var replaced = JsonConvert
                                         .DeserializeObject<List<Syrovia.Models.Valresult>>(contentrep);
 
                                     var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + Uri.EscapeDataString(ItemNameh) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount="+discounth;
 
                                     string content = await client.GetStringAsync(uri2);
-                                    var employee = JsonConvert
+                                    var added = JsonConvert
                                         .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
 
                                     var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ Uri.EscapeDataString(UserIDH ?? "");
 
                                     string content2 = await client.GetStringAsync(uri3);
-                                    var employee2 = JsonConvert
+                                    var items = JsonConvert
                                         .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
 
                                     var uri4 = "http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory="+ mcategoryh;
                                     string content4 = await client.GetStringAsync(uri4);
-                                    var employee4 = JsonConvert
+                                    var cartsum = JsonConvert
                                         .DeserializeObject<List<Syrovia.Models.Getordcartsum>>(content4);
-                                    for (int item = 0; item < employee4.Count; item++)
+                                    for (int i = 0; i < cartsum.Count; i++)
                                     {
-                                        Syrovia.Models.Getordcartsum element = employee4[item];
+                                        Syrovia.Models.Getordcartsum element = cartsum[i];
                                         if (Convert.ToInt32(element.noofitems) > 0)
                                         {
                                             regid.Text = element.regid;
@@ -177,7 +177,7 @@ namespace Syrovia
                                 else
                                 {
                                     s.IsVisible = true;
-                                    foreach (var j in cust.Children)
+                                    foreach (var j in buttons.Children)
                                     {
                                         if (j is Frame && ((Frame)j).StyleId.StartsWith("but2"))
                                         {
@@ -192,16 +192,16 @@ namespace Syrovia
                                 var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + Uri.EscapeDataString(ItemNameh) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
 
                                 string content = await client.GetStringAsync(uri2);
-                                var employee = JsonConvert
+                                var added = JsonConvert
                                     .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
 
                                 var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "");
 
                                 string content2 = await client.GetStringAsync(uri3);
-                                var employee2 = JsonConvert
+                                var items = JsonConvert
                                     .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
-                                listOfTableItems = employee2;
-                                itemsview.ItemsSource = employee2;
+                                listOfTableItems = items;
+                                itemsview.ItemsSource = items;
                                 getcartsum(UserIDH);
                             }
                         }
@@ -211,16 +211,16 @@ namespace Syrovia
                             var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + ItemCodeh + "&itemanames=" + Uri.EscapeDataString(ItemNameh) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + regidh + "&quantity=1&itemrate=" + rate + "&itemvalue=" + rate + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + discounth;
 
                             string content = await client.GetStringAsync(uri2);
-                            var employee = JsonConvert
+                            var added = JsonConvert
                                 .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
 
                             var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "");
 
                             string content2 = await client.GetStringAsync(uri3);
-                            var employee2 = JsonConvert
+                            var items = JsonConvert
                                 .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
-                            listOfTableItems = employee2;
-                            itemsview.ItemsSource = employee2;
+                            listOfTableItems = items;
+                            itemsview.ItemsSource = items;
                             getcartsum(UserIDH);
                         }
 
@@ -259,29 +259,29 @@ namespace Syrovia
 
 
                             string contentrep = await client.GetStringAsync(uri);
-                            var employeerep = JsonConvert
+                            var replaced = JsonConvert
                                 .DeserializeObject<List<Syrovia.Models.Valresult>>(contentrep);
 
                             var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + Uri.EscapeDataString(itemanames) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount="+ itemdiscount;
 
                             string content = await client.GetStringAsync(uri2);
-                            var employee = JsonConvert
+                            var added = JsonConvert
                                 .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
 
                             var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ Uri.EscapeDataString(UserIDH ?? "");
 
                             string content2 = await client.GetStringAsync(uri3);
-                            var employee2 = JsonConvert
+                            var items = JsonConvert
                                 .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
-                            itemsview.ItemsSource = employee2;
+                            itemsview.ItemsSource = items;
 
                             var uri4 = "http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory="+ mcategoryh;
                             string content4 = await client.GetStringAsync(uri4);
-                            var employee4 = JsonConvert
+                            var cartsum = JsonConvert
                                 .DeserializeObject<List<Syrovia.Models.Getordcartsum>>(content4);
-                            for (int item = 0; item < employee4.Count; item++)
+                            for (int i = 0; i < cartsum.Count; i++)
                             {
-                                Syrovia.Models.Getordcartsum element = employee4[item];
+                                Syrovia.Models.Getordcartsum element = cartsum[i];
                                 if (Convert.ToInt32(element.noofitems) > 0)
                                 {
                                     regid.Text = element.regid;
@@ -306,7 +306,7 @@ namespace Syrovia
                         var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + Uri.EscapeDataString(itemanames) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
 
                         string content = await client.GetStringAsync(uri2);
-                        var employee = JsonConvert
+                        var added = JsonConvert
                             .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
                     }
                 }
@@ -316,7 +316,7 @@ namespace Syrovia
                     var uri2 = "http://orders.example:42143/items/addtocartord?itemcode=" + itemcode + "&itemanames=" + Uri.EscapeDataString(itemanames) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeh + "&customizeditemname=" + customizeditemnameh + "&customizeditemvalue=" + customizeditemvalueh + "&itemdiscount=" + itemdiscount;
 
                     string content = await client.GetStringAsync(uri2);
-                    var employee = JsonConvert
+                    var added = JsonConvert
                         .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
                 }            
             }
@@ -343,7 +343,7 @@ namespace Syrovia
             try
             {
                 string content = await client.GetStringAsync(uri2);
-                var employee = JsonConvert
+                var updated = JsonConvert
                     .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
             }
             catch (Exception ex)
@@ -360,10 +360,10 @@ namespace Syrovia
             try
             {
                 string content = await client.GetStringAsync(uri);
-                var employee = JsonConvert
+                var restopen = JsonConvert
                     .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
 
-                string resval = employee[0].RESULT;
+                string resval = restopen[0].RESULT;
                 if (resval == "Closed")
                 {
                     await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
@@ -388,10 +388,10 @@ namespace Syrovia
             try
             {
                 string content = await client.GetStringAsync(uri);
-                var employee = JsonConvert
+                var restopen = JsonConvert
                     .DeserializeObject<List<Syrovia.Models.Valresult>>(content);
 
-                string resval = employee[0].RESULT;
+                string resval = restopen[0].RESULT;
                 if (resval == "Closed")
                 {
                     await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
@@ -415,11 +415,11 @@ namespace Syrovia
             try
             {
                 string content = await client.GetStringAsync(uri);
-                var employee = JsonConvert
+                var offers = JsonConvert
                     .DeserializeObject<List<Syrovia.Models.Getofferdis>>(content);
-                LV.ItemsSource = employee;
-                offcnt = employee.Count;
-                if (employee.Count > 0)
+                LV.ItemsSource = offers;
+                offcnt = offers.Count;
+                if (offers.Count > 0)
                 {
                     LV.IsVisible = true;
                 }
@@ -458,7 +458,7 @@ namespace Syrovia
 
 
                     string contentrep = await client.GetStringAsync(uri);
-                    var employeerep = JsonConvert
+                    var replaced = JsonConvert
                         .DeserializeObject<List<Syrovia.Models.Valresult>>(contentrep);
 
                     cotsumframe.IsVisible = false;
@@ -467,10 +467,10 @@ namespace Syrovia
                     var uri3 = "http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname="+ Uri.EscapeDataString(UserIDH ?? "");
 
                     string content2 = await client.GetStringAsync(uri3);
-                    var employee2 = JsonConvert
+                    var items = JsonConvert
                         .DeserializeObject<List<Syrovia.Models.Getitemlistid>>(content2);
 
-                    itemsview.ItemsSource = employee2;
+                    itemsview.ItemsSource = items;
                 }
             }
             catch (Exception ex)

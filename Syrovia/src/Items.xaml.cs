@@ -322,8 +322,8 @@ namespace Syrovia
             var httpUrl = "http://orders.example:42143/items/getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh;
             try
             {
-                List<Getitemlist> ItemsPolOfde = JsonConvert.DeserializeObject<List<Getitemlist>>(await client.GetStringAsync(httpUrl));
-                if(ItemsPolOfde == null || ItemsPolOfde.Count <= 0) {
+                List<Getitemlist> customized = JsonConvert.DeserializeObject<List<Getitemlist>>(await client.GetStringAsync(httpUrl));
+                if(customized == null || customized.Count <= 0) {
                     foreach (var child in label1.Children)
                     {
                         if (child is Label)
@@ -360,9 +360,9 @@ namespace Syrovia
 
             var label1 = ctrlClick.Parent as StackLayout;
 
-            var d1Rel = label1.Parent as Frame;
-            var d2Rel = d1Rel.Parent as StackLayout;
-            var d3 = d2Rel.Parent as AbsoluteLayout;
+            var d1 = label1.Parent as Frame;
+            var d2 = d1.Parent as StackLayout;
+            var d3 = d2.Parent as AbsoluteLayout;
             var d4 = d3.Parent as AbsoluteLayout;
             var d5 = d4.Parent as Frame;
             var d6 = d5.Parent as StackLayout;
@@ -373,7 +373,7 @@ namespace Syrovia
             String perval = "";
             
 
-            var d8 = d2Rel.Parent;
+            var d8 = d2.Parent;
 
             foreach (var child in d7.Children)
             {
@@ -410,8 +410,8 @@ namespace Syrovia
             var httpUrl = "http://orders.example:42143/items/getcustomized?parentitem=" + ItemCodeh + "&regid=" + regidh;
             try
             {
-                List<Getitemlist> ItemsPolOfde = JsonConvert.DeserializeObject<List<Getitemlist>>(await client.GetStringAsync(httpUrl));
-                if (ItemsPolOfde == null || ItemsPolOfde.Count <= 0) {
+                List<Getitemlist> customized = JsonConvert.DeserializeObject<List<Getitemlist>>(await client.GetStringAsync(httpUrl));
+                if (customized == null || customized.Count <= 0) {
                     foreach (var child in label1.Children)
                     {
                         if (child is Label)
@@ -437,18 +437,18 @@ namespace Syrovia
                                 else
                                 {
 
-                                    foreach (var child2 in d2Rel.Children)
+                                    foreach (var child2 in d2.Children)
                                     {
                                         if (child2 is Frame)
                                         {
-                                            var ss = ((Frame)child2).StyleId;
+                                            var frameid = ((Frame)child2).StyleId;
 
-                                            if (ss.StartsWith("but1"))
+                                            if (frameid.StartsWith("but1"))
                                             {
                                                 ((Frame)child2).IsVisible = true;
                                             }
 
-                                            if (ss.StartsWith("but2"))
+                                            if (frameid.StartsWith("but2"))
                                             {
                                                 ((Frame)child2).IsVisible = false;
                                             }
