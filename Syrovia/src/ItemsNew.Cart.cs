@@ -83,8 +83,8 @@ namespace Syrovia
             string customizeditemcodeH = "";
             string customizeditemnameH = "";
             string customizeditemvalueH = "";
-            string addparcel = await client.GetStringAsync(@"http://orders.example:42143/items/addtocartordupd?itemcode=" + itemcode + "&itemanames=" + Uri.EscapeDataString(itemanames) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeH + "&customizeditemname=" + customizeditemnameH + "&customizeditemvalue=" + customizeditemvalueH + "&customizeditemvalue=" + customizeditemvalueH + "&cartid=" + cartid + "");
-            var addparcelResult = JsonConvert.DeserializeObject<List<Valresult>>(addparcel);
+            string cartupd = await client.GetStringAsync(@"http://orders.example:42143/items/addtocartordupd?itemcode=" + itemcode + "&itemanames=" + Uri.EscapeDataString(itemanames) + "&uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&refid=" + refid + "&quantity=" + quantity + "&itemrate=" + itemrate + "&itemvalue=" + itemvalue + "&customizeditemcode" + customizeditemcodeH + "&customizeditemname=" + customizeditemnameH + "&customizeditemvalue=" + customizeditemvalueH + "&customizeditemvalue=" + customizeditemvalueH + "&cartid=" + cartid + "");
+            var cartupdResult = JsonConvert.DeserializeObject<List<Valresult>>(cartupd);
         }
 
         private async void ImageButton_Clicked(object sender, EventArgs e)

@@ -101,11 +101,11 @@ namespace Syrovia
 
         async void subimgcat_Clicked(object sender, EventArgs e)
         {
-            var istk = sender as StackLayout;
-            if (istk != null)
+            var tapped = sender as StackLayout;
+            if (tapped != null)
             {
-                var selectedidh = istk.StyleId;
-                var itemh = istk.AutomationId;
+                var selectedidh = tapped.StyleId;
+                var itemh = tapped.AutomationId;
                 selcat.Text = itemh;
                 var client = new HttpClient(new HttpClientHandler());
                 string urlget = "http://shop.example:42143/";
@@ -146,13 +146,13 @@ namespace Syrovia
 
         async void inc_Clicked(object sender, EventArgs e)
         {
-            var istk = sender as StackLayout;
+            var tapped = sender as StackLayout;
             int newquantity = 1;
             string rate = "";
             string ItemCodeh = "";
             string ItemNameh = "";
-            var par = istk.Parent as StackLayout;
-            var parentStackLayout = (StackLayout)((Frame)((StackLayout)istk.Parent).Parent).Parent;
+            var par = tapped.Parent as StackLayout;
+            var parentStackLayout = (StackLayout)((Frame)((StackLayout)tapped.Parent).Parent).Parent;
             var parentGrid = (Grid)((StackLayout)((Frame)((AbsoluteLayout)((AbsoluteLayout)parentStackLayout.Parent).Parent).Parent).Parent).Parent;
             foreach (var child in parentGrid.Children)
             {
@@ -191,23 +191,23 @@ namespace Syrovia
                 List<Getitemlist> objcust = JsonConvert.DeserializeObject<List<Getitemlist>>(cust);
                 if (objcust == null || objcust.Count==0)
                 {
-                    foreach (var layout1x in par.Children)
+                    foreach (var child in par.Children)
                     {
-                        if (layout1x is Label)
+                        if (child is Label)
                         {
-                            var text = ((Label)layout1x).Text;
-                            var ids = ((Label)layout1x).StyleId;
+                            var text = ((Label)child).Text;
+                            var ids = ((Label)child).StyleId;
                             if (ids.StartsWith("Quantity"))
                             {
-                                int num1 = Convert.ToInt32(text);
-                                ((Label)layout1x).Text = (num1 + 1).ToString();
-                                newquantity = num1 + 1;
+                                int quantity = Convert.ToInt32(text);
+                                ((Label)child).Text = (quantity + 1).ToString();
+                                newquantity = quantity + 1;
                             }
                         }
                     }
 
-                    string vl = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
-                    await addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, newquantity.ToString(), rate, vl, ItemCodeh);
+                    string amount = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
+                    await addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, newquantity.ToString(), rate, amount, ItemCodeh);
                     getcartsum(UserIDH);
                 }
             }
@@ -255,12 +255,12 @@ namespace Syrovia
 
         async void desc_Clicked(object sender, EventArgs e)
         {
-            var istk = sender as StackLayout;
+            var tapped = sender as StackLayout;
             int newquantity = 1;
             string rate = "";
             string ItemCodeh = "";
             string ItemNameh = "";
-            var par = istk.Parent as StackLayout;
+            var par = tapped.Parent as StackLayout;
             var par1 = par.Parent as Frame;
             var parentStackLayout = (StackLayout)par1.Parent;
             var parentGrid = (Grid)((StackLayout)((Frame)((AbsoluteLayout)((AbsoluteLayout)parentStackLayout.Parent).Parent).Parent).Parent).Parent;
@@ -301,21 +301,21 @@ namespace Syrovia
                 List<Getitemlist> objcust = JsonConvert.DeserializeObject<List<Getitemlist>>(cust);
                 if (objcust == null || objcust.Count == 0)
                 {
-                    foreach (var layout1x in par.Children)
+                    foreach (var child in par.Children)
                     {
-                        if (layout1x is Label)
+                        if (child is Label)
                         {
-                            var text = ((Label)layout1x).Text;
-                            var ids = ((Label)layout1x).StyleId;
+                            var text = ((Label)child).Text;
+                            var ids = ((Label)child).StyleId;
                             if (ids.StartsWith("Quantity"))
                             {
-                                int num1 = Convert.ToInt32(text);
-                                if (num1 - 1 > 0)
+                                int quantity = Convert.ToInt32(text);
+                                if (quantity - 1 > 0)
                                 {
-                                    ((Label)layout1x).Text = (num1 - 1).ToString();
-                                    newquantity = num1 - 1;
-                                    string vl = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
-                                    await addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, newquantity.ToString(), rate, vl, ItemCodeh);
+                                    ((Label)child).Text = (quantity - 1).ToString();
+                                    newquantity = quantity - 1;
+                                    string amount = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
+                                    await addtocartordupd(ItemCodeh, ItemNameh, UserIDH, regidh, newquantity.ToString(), rate, amount, ItemCodeh);
                                     getcartsum(UserIDH);
                                 }
                                 else
@@ -324,22 +324,22 @@ namespace Syrovia
                                     {
                                         if (layout1 is Frame)
                                         {
-                                            var uh = ((Frame)layout1).StyleId;
-                                            if (uh.StartsWith("but1"))
+                                            var frameid = ((Frame)layout1).StyleId;
+                                            if (frameid.StartsWith("but1"))
                                             {
                                                 ((Frame)layout1).IsVisible = true;
                                             }
 
-                                            if (uh.StartsWith("but2"))
+                                            if (frameid.StartsWith("but2"))
                                             {
                                                 ((Frame)layout1).IsVisible = false;
                                             }
                                         }
                                     }
 
-                                    string vl = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
+                                    string amount = (Convert.ToDouble(rate) * Convert.ToDouble(newquantity)).ToString();
                                     var itemdeldata = client.GetStringAsync(urlget + "items/updcartdetst?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&quantity=" + newquantity + "&id=" + ItemCodeh);
-                                    List<Valresult> allocitdel = JsonConvert.DeserializeObject<List<Valresult>>(await itemdeldata);
+                                    List<Valresult> updinfo = JsonConvert.DeserializeObject<List<Valresult>>(await itemdeldata);
                                     getcartsum(UserIDH);
                                 }
                             }
@@ -412,13 +412,13 @@ namespace Syrovia
 
                     if (layout is Frame)
                     {
-                        var uh = ((Frame)layout).StyleId;
-                        if (uh.StartsWith("but1"))
+                        var frameid = ((Frame)layout).StyleId;
+                        if (frameid.StartsWith("but1"))
                         {
                             ((Frame)layout).IsVisible = false;
                         }
 
-                        if (uh.StartsWith("but2"))
+                        if (frameid.StartsWith("but2"))
                         {
                             
                             ((Frame)layout).IsVisible = true;
@@ -426,19 +426,19 @@ namespace Syrovia
                             {
                                 if (layout1 is StackLayout)
                                 {
-                                    var uh2 = ((StackLayout)layout1).StyleId;
-                                    if (uh2.StartsWith("itqty") && ItemCodeh == selectedidh)
+                                    var stackid = ((StackLayout)layout1).StyleId;
+                                    if (stackid.StartsWith("itqty") && ItemCodeh == selectedidh)
                                     {
                                         ((StackLayout)layout1).IsVisible = true;
-                                        foreach (var layout1x in ((StackLayout)layout1).Children)
+                                        foreach (var child in ((StackLayout)layout1).Children)
                                         {
-                                            if (layout1x is Label)
+                                            if (child is Label)
                                             {
-                                                var text = ((Label)layout1x).Text;
-                                                var ids = ((Label)layout1x).StyleId;
+                                                var text = ((Label)child).Text;
+                                                var ids = ((Label)child).StyleId;
                                                 if (ids.StartsWith("Quantity"))
                                                 {
-                                                    ((Label)layout1x).Text = "1";
+                                                    ((Label)child).Text = "1";
                                                 }
                                             }
                                         }
@@ -471,11 +471,11 @@ namespace Syrovia
                                 var value2 = await client.GetStringAsync(urlget + "items/getitemcat?regid=" + regidh + "&cat=" + selcat.Text + "&uname=" + Uri.EscapeDataString(UserIDH ?? ""));
                                 List<Getitemlistid> obj = JsonConvert.DeserializeObject<List<Getitemlistid>>(value2);
                                 itemsview.ItemsSource = obj;
-                                var value1x = await client.GetStringAsync(urlget + "items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory="+ mcategoryh);
-                                List<Getordcartsum> obj1x = JsonConvert.DeserializeObject<List<Getordcartsum>>(value1x);
-                                for (int i = 0; i < obj1x.Count; i++)
+                                var value3 = await client.GetStringAsync(urlget + "items/getordcartsum?uname=" + Uri.EscapeDataString(UserIDH ?? "") + "&mcategory="+ mcategoryh);
+                                List<Getordcartsum> cartsum = JsonConvert.DeserializeObject<List<Getordcartsum>>(value3);
+                                for (int i = 0; i < cartsum.Count; i++)
                                 {
-                                    var item = obj1x[i];
+                                    var item = cartsum[i];
                                     if (Convert.ToInt32(item.noofitems) > 0)
                                     {
                                         regid.Text = item.regid;
