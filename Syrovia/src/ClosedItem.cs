@@ -61,11 +61,11 @@ namespace Syrovia
         }
         protected async override void OnAppearing()
         {
-            HttpClient itmlst = new HttpClient(new HttpClientHandler());
+            HttpClient client = new HttpClient(new HttpClientHandler());
 
             try
             {
-                var resturantid = JsonConvert.DeserializeObject<List<Models.Valresult>>(await itmlst.GetStringAsync("http://orders.example:42143/items/restopen?regid=" + regidh));
+                var restopen = JsonConvert.DeserializeObject<List<Models.Valresult>>(await client.GetStringAsync("http://orders.example:42143/items/restopen?regid=" + regidh));
 
                 GetRep(filttypeh);
                 if (UserIDH != null)
@@ -126,16 +126,16 @@ namespace Syrovia
         }
         public async void getcartsum(string uname)
         {
-            HttpClient getsumitm = new HttpClient(new HttpClientHandler());
+            HttpClient client = new HttpClient(new HttpClientHandler());
 
             try
             {
-                List<Models.Getordcartsum> sub3 = JsonConvert.DeserializeObject<List<Models.Getordcartsum>>(await getsumitm.GetStringAsync("http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(uname ?? "") + "&mcategory=" + mcategoryh));
+                List<Models.Getordcartsum> cartsum = JsonConvert.DeserializeObject<List<Models.Getordcartsum>>(await client.GetStringAsync("http://orders.example:42143/items/getordcartsum?uname=" + Uri.EscapeDataString(uname ?? "") + "&mcategory=" + mcategoryh));
 
 
-                for (var i = 0; i < sub3.Count; i++)
+                for (var i = 0; i < cartsum.Count; i++)
                 {
-                    var row = sub3[i];
+                    var row = cartsum[i];
                     if (Convert.ToInt32(row.noofitems) > 0)
                     {
                         regid.Text = row.regid;
@@ -164,15 +164,15 @@ namespace Syrovia
         }
         public async void GetRep(string filttype)
         {
-            HttpClient get_item = new HttpClient(new HttpClientHandler());
+            HttpClient client = new HttpClient(new HttpClientHandler());
 
             try
             {
-                var sub = JsonConvert.DeserializeObject<List<Models.Getitemlistid>>(await get_item.GetStringAsync("http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=" + filttype + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
+                var items = JsonConvert.DeserializeObject<List<Models.Getitemlistid>>(await client.GetStringAsync("http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=" + filttype + "&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
 
-                listOfTableItems = sub;
+                listOfTableItems = items;
 
-                itemsview.ItemsSource = sub;
+                itemsview.ItemsSource = items;
             }
             catch (Exception ex)
             {
@@ -181,23 +181,23 @@ namespace Syrovia
         }
         private async void getrestdet()
         {
-            HttpClient get_restdetail = new HttpClient(new HttpClientHandler());
+            HttpClient client = new HttpClient(new HttpClientHandler());
 
             try
             {
-                var subg = JsonConvert.DeserializeObject<List<Models.Getreginfouser>>(await get_restdetail.GetStringAsync("http://orders.example:42143/items/getreginfouser?regid=" + regidh + "&lat=" + Convert.ToDouble(lath).ToString(CultureInfo.InvariantCulture) + "&longt=" + Convert.ToDouble(longth).ToString(CultureInfo.InvariantCulture)));
+                var restdet = JsonConvert.DeserializeObject<List<Models.Getreginfouser>>(await client.GetStringAsync("http://orders.example:42143/items/getreginfouser?regid=" + regidh + "&lat=" + Convert.ToDouble(lath).ToString(CultureInfo.InvariantCulture) + "&longt=" + Convert.ToDouble(longth).ToString(CultureInfo.InvariantCulture)));
 
 
-                restname.Text = subg[0].entityname;
-                rating.Text = subg[0].rating.ToString();
-                keyword.Text = subg[0].keyword;
-                location.Text = subg[0].subloc;
-                distance.Text = subg[0].dist;
-                delchgs.Text = subg[0].delchgs;
-                nextbooklen = subg[0].nextbookdate.Length;
-                if (subg[0].nextbookdate.Length > 5)
+                restname.Text = restdet[0].entityname;
+                rating.Text = restdet[0].rating.ToString();
+                keyword.Text = restdet[0].keyword;
+                location.Text = restdet[0].subloc;
+                distance.Text = restdet[0].dist;
+                delchgs.Text = restdet[0].delchgs;
+                nextbooklen = restdet[0].nextbookdate.Length;
+                if (restdet[0].nextbookdate.Length > 5)
                 {
-                    nextbookdate.Text = subg[0].nextbookdate;
+                    nextbookdate.Text = restdet[0].nextbookdate;
                     advbook.IsVisible = true;
                 }
             }
@@ -215,8 +215,8 @@ namespace Syrovia
             {
 
 
-                var txta = bt.AutomationId.Split('~');
-                var regid = txta[3];
+                var splData = bt.AutomationId.Split('~');
+                var regid = splData[3];
 
 
             }
@@ -225,12 +225,12 @@ namespace Syrovia
 
         private async void ImageButton_Clicked(object sender, EventArgs e)
         {
-            HttpClient itmlst = new HttpClient(new HttpClientHandler());
+            HttpClient client = new HttpClient(new HttpClientHandler());
 
             try
             {
-                var resturantid = JsonConvert.DeserializeObject<List<Models.Valresult>>(await itmlst.GetStringAsync("http://orders.example:42143/items/restopen?regid=" + regidh));
-                var resstat = resturantid[0].RESULT;
+                var restopen = JsonConvert.DeserializeObject<List<Models.Valresult>>(await client.GetStringAsync("http://orders.example:42143/items/restopen?regid=" + regidh));
+                var resstat = restopen[0].RESULT;
                 if (resstat == "Closed")
 
                 {
@@ -250,12 +250,12 @@ namespace Syrovia
 
         private async void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
         {
-            HttpClient itmlst = new HttpClient(new HttpClientHandler());
+            HttpClient client = new HttpClient(new HttpClientHandler());
 
             try
             {
-                var resturantid = JsonConvert.DeserializeObject<List<Models.Valresult>>(await itmlst.GetStringAsync("http://orders.example:42143/items/restopen?regid=" + regid.Text));
-                var resstat = resturantid[0].RESULT;
+                var restopen = JsonConvert.DeserializeObject<List<Models.Valresult>>(await client.GetStringAsync("http://orders.example:42143/items/restopen?regid=" + regid.Text));
+                var resstat = restopen[0].RESULT;
                 if (resstat == "Closed")
                 {
                     await DisplayAlert("Alert!", "Currently restaurant unvailable to accept order", "Ok");
@@ -304,20 +304,20 @@ namespace Syrovia
 
         private async void TapGestureRecognizer_Tapped_4(object sender, EventArgs e)
         {
-            HttpClient itmlst = new HttpClient(new HttpClientHandler());
+            HttpClient client = new HttpClient(new HttpClientHandler());
 
             try
             {
                 bool answer = await DisplayAlert("Alert!", "Already item available in cart do you want replace ?", "Yes", "No");
                 if (answer == true)
                 {
-                    var nres = JsonConvert.DeserializeObject<List<Models.Valresult>>(await itmlst.GetStringAsync("http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "")));
+                    var replaced = JsonConvert.DeserializeObject<List<Models.Valresult>>(await client.GetStringAsync("http://orders.example:42143/items/addtocartrep?uname=" + Uri.EscapeDataString(UserIDH ?? "")));
                     cotsumframe.IsVisible = false;
                     botframe.IsVisible = false;
-                    List<Models.Getitemlistid> sub = JsonConvert.DeserializeObject<List<Models.Getitemlistid>>(await itmlst.GetStringAsync("http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
+                    List<Models.Getitemlistid> items = JsonConvert.DeserializeObject<List<Models.Getitemlistid>>(await client.GetStringAsync("http://orders.example:42143/items/getitemlsit?subcat=" + regidh + "&filttype=Rest&uname=" + Uri.EscapeDataString(UserIDH ?? "")));
 
 
-                    itemsview.ItemsSource = sub;
+                    itemsview.ItemsSource = items;
                 }
             }
             catch (Exception ex)
