@@ -111,10 +111,10 @@ namespace Syrovia
                     imgname2=imgname.Text;
                 }
                 var statusResult = await client.GetStringAsync("http://app-server.example:42143/Items/newitem?itemname=" + Uri.EscapeDataString(ItemName.Text) + "&description=" + Uri.EscapeDataString(Description.Text) + "&category=" + Uri.EscapeDataString(catnamepick.SelectedItem.ToString()) + "&subcategory=" + Uri.EscapeDataString(subcatname.SelectedItem?.ToString() ?? "") + "&Uom=" + Uri.EscapeDataString(UOM.Text) + "&itemtype=" + Uri.EscapeDataString(itemtypeh.SelectedItem?.ToString() ?? "") + "&createdby=" + Uri.EscapeDataString(UserIDH ?? "") + "&imagename=" + Uri.EscapeDataString(imgname2) + "&imagepath=" + Uri.EscapeDataString(fileURL));
-                var listlogin = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.InsertExec>>(statusResult);
-                for (int i = 0; i < listlogin.Count; i++)
+                var results = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.InsertExec>>(statusResult);
+                for (int i = 0; i < results.Count; i++)
                 {
-                    if (listlogin[i].Success == "1")
+                    if (results[i].Success == "1")
                     {
                         await Navigation.PushAsync(new MainPage("", "","",mcategoryh), true);
                     }
@@ -127,8 +127,7 @@ namespace Syrovia
             }
             catch (Exception ex)
             {
-                var exp = ex.Message;
-                await DisplayAlert("Faild", exp, "OK");
+                await DisplayAlert("Faild", ex.Message, "OK");
             }
         }
         private async void imgupload_Clicked(object sender, EventArgs e)
@@ -144,16 +143,16 @@ namespace Syrovia
                     var result = await Xamarin.Essentials.FilePicker.PickAsync();
                     if (result != null)
                     {
-                        System.Net.Http.HttpClient client_f = new System.Net.Http.HttpClient();
-                        var requestm_f = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, "http://app-server.example:42143/items/document");
+                        System.Net.Http.HttpClient client = new System.Net.Http.HttpClient();
+                        var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, "http://app-server.example:42143/items/document");
                         var content = new System.Net.Http.MultipartFormDataContent();
                         content.Add(new System.Net.Http.StreamContent(await result.OpenReadAsync()), "image", result.FileName);
                         content.Add(new System.Net.Http.StringContent(catnamepick.SelectedItem.ToString()), "uname");
                         content.Add(new System.Net.Http.StringContent(result.FileName), "path");
-                        requestm_f.Content = content;
-                        var responsem_f = await client_f.SendAsync(requestm_f);
-                        responsem_f.EnsureSuccessStatusCode();
-                        var validm_f = await responsem_f.Content.ReadAsStringAsync();
+                        request.Content = content;
+                        var response = await client.SendAsync(request);
+                        response.EnsureSuccessStatusCode();
+                        var body = await response.Content.ReadAsStringAsync();
                         imgname.Text = result.FileName;
                         catimg.Source = result.FullPath;
                     }
@@ -171,12 +170,12 @@ namespace Syrovia
             System.Net.Http.HttpClient client = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler());
             try
             {
-                var conType = await client.GetStringAsync("http://app-server.example:42143/items/getittype");
-                var listsite1 = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.Valresult>>(conType);
+                var content = await client.GetStringAsync("http://app-server.example:42143/items/getittype");
+                var results = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.Valresult>>(content);
                 itemtypelist = new System.Collections.ObjectModel.ObservableCollection<string>();
-                foreach (var str in listsite1)
+                foreach (var row in results)
                 {
-                    itemtypelist.Add(str.RESULT);
+                    itemtypelist.Add(row.RESULT);
                 }
                 itemtypeh.ItemsSource = itemtypelist;
             }
@@ -192,12 +191,12 @@ namespace Syrovia
             System.Net.Http.HttpClient client = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler());
             try
             {
-                var conType = await client.GetStringAsync("http://app-server.example:42143/items/getcatlist");
-                var listsite1 = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.Valresult>>(conType);
+                var content = await client.GetStringAsync("http://app-server.example:42143/items/getcatlist");
+                var results = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.Valresult>>(content);
                 categorylist = new System.Collections.ObjectModel.ObservableCollection<string>();
-                foreach (var str in listsite1)
+                foreach (var row in results)
                 {
-                    categorylist.Add(str.RESULT);
+                    categorylist.Add(row.RESULT);
                 }
                 catnamepick.ItemsSource = categorylist;
             }
@@ -213,12 +212,12 @@ namespace Syrovia
             System.Net.Http.HttpClient client = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler());
             try
             {
-                var conType = await client.GetStringAsync("http://app-server.example:42143/items/getsubcatlist?category=" + Uri.EscapeDataString(categoryt));
-                var listsite1 = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.Valresult>>(conType);
+                var content = await client.GetStringAsync("http://app-server.example:42143/items/getsubcatlist?category=" + Uri.EscapeDataString(categoryt));
+                var results = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.Valresult>>(content);
                 subcategorylist = new System.Collections.ObjectModel.ObservableCollection<string>();
-                foreach (var str in listsite1)
+                foreach (var row in results)
                 {
-                    subcategorylist.Add(str.RESULT);
+                    subcategorylist.Add(row.RESULT);
                 }
                 subcatname.ItemsSource = subcategorylist;
             }
